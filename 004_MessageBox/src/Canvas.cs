@@ -1,0 +1,1493 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Resources;
+using System.Text;
+
+internal sealed class Canvas : IDisposable
+{
+    protected GdiPlusStatus lastStatus;
+
+    internal ResourceHandle handle;
+
+    private ResourceManager my_ResourceManager;
+
+    protected Canvas(ResourceHandle handle)
+    {
+        lastStatus = GdiPlusStatus.Ok;
+        SetHandle(handle);
+        my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
+    }
+
+    public Canvas(GenericHandle deviceContext)
+    {
+        ResourceHandle nativeHandle = default(ResourceHandle);
+        lastStatus = GdiPlusNative.GdipCreateFromHDC(deviceContext, out nativeHandle);
+        SetHandle(nativeHandle);
+        my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
+    }
+
+    public Canvas(NativeImage image)
+    {
+        ResourceHandle nativeHandle = default(ResourceHandle);
+        // With a null image no native call is made, and the canvas keeps a default handle.
+        if (image != null)
+        {
+            lastStatus = GdiPlusNative.GdipGetImageGraphicsContext(image.handle, out nativeHandle);
+        }
+        SetHandle(nativeHandle);
+        my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
+    }
+
+    public Canvas(GenericHandle deviceContext, HandleValue device)
+    {
+        ResourceHandle nativeHandle = default(ResourceHandle);
+        lastStatus = GdiPlusNative.GdipCreateFromHDC2(deviceContext, (IntPtr)device, out nativeHandle);
+        SetHandle(nativeHandle);
+        my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
+    }
+
+    public Canvas(NativeHandle3 window, bool useIcm)
+    {
+        ResourceHandle nativeHandle = default(ResourceHandle);
+        if (useIcm)
+        {
+            lastStatus = GdiPlusNative.GdipCreateFromHWNDICM(window, out nativeHandle);
+        }
+        else
+        {
+            lastStatus = GdiPlusNative.GdipCreateFromHWND(window, out nativeHandle);
+        }
+        SetHandle(nativeHandle);
+        my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
+    }
+
+    public GdiPlusStatus SetBrushColor(Color color)
+    {
+        return RecordStatus(GdiPlusNative.GdipGraphicsClear(handle, color.ToArgb()));
+    }
+
+    public void Dispose()
+    {
+        ReleaseHandle(true);
+        GC.SuppressFinalize(this);
+    }
+
+    /// <summary>
+    /// The handle is reset after it is deleted, so calling Dispose again does not delete it a
+    /// second time.
+    /// </summary>
+    protected void ReleaseHandle(bool disposing)
+    {
+        if ((IntPtr)handle != IntPtr.Zero)
+        {
+            GdiPlusNative.GdipDeleteGraphics(handle);
+            handle = default(ResourceHandle);
+        }
+    }
+
+    public GdiPlusStatus DrawImageRect(NativeBrush pen, IntRect rect, float startAngle, float sweepAngle)
+    {
+        return DrawImageRectScaled(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+    }
+
+    public GdiPlusStatus DrawImageRectF(NativeBrush pen, FloatRect rect, float startAngle, float sweepAngle)
+    {
+        return DrawImageRectScaledF(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+    }
+
+    public GdiPlusStatus DrawImageRectScaled(NativeBrush pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawArcI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
+    }
+
+    public GdiPlusStatus DrawImageRectScaledF(NativeBrush pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawArc(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
+    }
+
+    public GdiPlusStatus DrawQuadPoints(NativeBrush pen, Offset point1, Offset point2, Offset point3, Offset point4)
+    {
+        return DrawQuadInts(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
+    }
+
+    public GdiPlusStatus DrawQuadPointsF(NativeBrush pen, FloatPoint2 point1, FloatPoint2 point2, FloatPoint2 point3, FloatPoint2 point4)
+    {
+        return DrawQuadFloats(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
+    }
+
+    public GdiPlusStatus DrawQuadInts(NativeBrush pen, int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawBezierI(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
+    }
+
+    public GdiPlusStatus DrawQuadFloats(NativeBrush pen, float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawBezier(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
+    }
+
+    public GdiPlusStatus DrawPolygonPoints(NativeBrush pen, Offset[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawBeziersI(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawPolygonPointsF(NativeBrush pen, FloatPoint2[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawBeziers(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawPolylinePoints(NativeBrush pen, Offset[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawClosedCurveI(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawPolylinePointsF(NativeBrush pen, FloatPoint2[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawClosedCurve(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawClosedCurvePoints(NativeBrush pen, Offset[] points, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2I(handle, pen.handle, points, points.Length, tension));
+    }
+
+    public GdiPlusStatus DrawClosedCurvePointsF(NativeBrush pen, FloatPoint2[] points, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2(handle, pen.handle, points, points.Length, tension));
+    }
+
+    public GdiPlusStatus DrawCurvePoints(NativeBrush pen, Offset[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawCurveI(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawCurvePointsF(NativeBrush pen, FloatPoint2[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawCurve(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawCurveTensionPoints(NativeBrush pen, Offset[] points, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawCurve2I(handle, pen.handle, points, points.Length, tension));
+    }
+
+    public GdiPlusStatus DrawCurveTensionPointsF(NativeBrush pen, FloatPoint2[] points, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawCurve2(handle, pen.handle, points, points.Length, tension));
+    }
+
+    public GdiPlusStatus FillPolygonPoints(NativeBrush pen, Offset[] points, int offset, int numberOfSegments, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawCurve3I(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
+    }
+
+    public GdiPlusStatus FillPolygonPointsF(NativeBrush pen, FloatPoint2[] points, int offset, int numberOfSegments, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawCurve3(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
+    }
+
+    public GdiPlusStatus DrawRect(NativeBrush pen, IntRect rect)
+    {
+        return DrawRectInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus DrawRectF(NativeBrush pen, FloatRect rect)
+    {
+        return DrawRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus DrawRectInts(NativeBrush pen, int x, int y, int width, int height)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawEllipseI(handle, pen.handle, x, y, width, height));
+    }
+
+    public GdiPlusStatus DrawRectFloats(NativeBrush pen, float x, float y, float width, float height)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawEllipse(handle, pen.handle, x, y, width, height));
+    }
+
+    /// <summary>
+    /// Uses the shorter side as the size of a square, so the capsule path for it ends up as a plain
+    /// square at rect's origin.
+    /// </summary>
+    public void DrawRoundedRect(NativeBrush pen, FloatRect rect)
+    {
+        float size = rect.Width < rect.Height ? rect.Width : rect.Height;
+        DrawRoundedRectFloats(pen, rect.X, rect.Y, size);
+    }
+
+    public void DrawRoundedRectFloats(NativeBrush pen, float x, float y, float size)
+    {
+        InkCanvas path = BuildCapsulePath(new FloatRect(x, y, size, size));
+        DrawPath(pen, path);
+        path.Dispose();
+    }
+
+    public GdiPlusStatus DrawBezierPoints(NativeImage image, Offset[] points)
+    {
+        // Image drawing to points takes 3 or 4 points only. Any other count is recorded as
+        // InvalidParameter without a native call.
+        int count = points.Length;
+        if (count != 3 && count != 4)
+        {
+            return RecordStatus(GdiPlusStatus.InvalidParameter);
+        }
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsI(handle, image != null ? image.handle : default(ObjectHandle2), points, count));
+    }
+
+    public GdiPlusStatus DrawBezierPointsF(NativeImage image, FloatPoint2[] points)
+    {
+        int count = points.Length;
+        if (count != 3 && count != 4)
+        {
+            return RecordStatus(GdiPlusStatus.InvalidParameter);
+        }
+        return RecordStatus(GdiPlusNative.GdipDrawImagePoints(handle, image != null ? image.handle : default(ObjectHandle2), points, count));
+    }
+
+    public GdiPlusStatus DrawPointF(NativeImage image, FloatPoint2 point)
+    {
+        return DrawPointXY(image, point.X, point.Y);
+    }
+
+    public GdiPlusStatus DrawPointInt(NativeImage image, Offset point)
+    {
+        return DrawRectAt(image, point.X, point.Y);
+    }
+
+    public GdiPlusStatus DrawRectInt(NativeImage image, IntRect rect)
+    {
+        return DrawRectIntsOn(image, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    /// <summary>
+    /// Draws the whole source image, at its own size and unit, scaled into rect.
+    /// </summary>
+    public GdiPlusStatus DrawRectFOn(NativeImage image, FloatRect rect)
+    {
+        FloatRect bounds;
+        TextFormat unit;
+        image.GetImageInfo(out bounds, out unit);
+        return DrawTextRectFloats(image, rect, 0f, 0f, bounds.Width, bounds.Height, unit, null);
+    }
+
+    public GdiPlusStatus DrawRectAt(NativeImage image, int x, int y)
+    {
+        FloatRect bounds;
+        TextFormat unit;
+        image.GetImageInfo(out bounds, out unit);
+        // Places the image at its natural size with its top-left corner at x, y.
+        bounds.Offset(x, y);
+        return DrawTextRectFloats(image, bounds, 0f, 0f, bounds.Width, bounds.Height, unit, null);
+    }
+
+    public GdiPlusStatus DrawPointXY(NativeImage image, float x, float y)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImage(handle, image != null ? image.handle : default(ObjectHandle2), x, y));
+    }
+
+    public GdiPlusStatus DrawRectIntsOn(NativeImage image, int x, int y, int width, int height)
+    {
+        return DrawRectFOn(image, new FloatRect(x, y, width, height));
+    }
+
+    public GdiPlusStatus DrawRectFloatsOn(NativeImage image, float x, float y, float width, float height)
+    {
+        FloatRect bounds;
+        TextFormat unit;
+        image.GetImageInfo(out bounds, out unit);
+        return DrawTextRectFloats(image, new FloatRect(x, y, width, height), 0f, 0f, bounds.Width, bounds.Height, unit, null);
+    }
+
+    public GdiPlusStatus DrawTextInts(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ObjectHandle2), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
+    }
+
+    public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint2[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawTextRectF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit)
+    {
+        FloatRect bounds;
+        TextFormat imageUnit;
+        image.GetImageInfo(out bounds, out imageUnit);
+        return DrawTextRectFloats(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
+    }
+
+    public GdiPlusStatus DrawLinePoints(NativeBrush pen, Offset point1, Offset point2)
+    {
+        return DrawLineInts(pen, point1.X, point1.Y, point2.X, point2.Y);
+    }
+
+    public GdiPlusStatus DrawLinePointsF(NativeBrush pen, FloatPoint2 point1, FloatPoint2 point2)
+    {
+        return DrawLineFloats(pen, point1.X, point1.Y, point2.X, point2.Y);
+    }
+
+    public GdiPlusStatus DrawLineInts(NativeBrush pen, int x1, int y1, int x2, int y2)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawLineI(handle, pen.handle, x1, y1, x2, y2));
+    }
+
+    public GdiPlusStatus DrawLineFloats(NativeBrush pen, float x1, float y1, float x2, float y2)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawLine(handle, pen.handle, x1, y1, x2, y2));
+    }
+
+    public GdiPlusStatus DrawLinesPoints(NativeBrush pen, Offset[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawLinesI(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawLinesPointsF(NativeBrush pen, FloatPoint2[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawLines(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawPath(NativeBrush pen, InkCanvas path)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawPath(handle, pen != null ? pen.handle : default(NullableHandle), path != null ? path.Handle : default(OptionalHandle)));
+    }
+
+    public GdiPlusStatus DrawEllipseRect(NativeBrush pen, IntRect rect, float startAngle, float sweepAngle)
+    {
+        return DrawEllipseInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+    }
+
+    public GdiPlusStatus DrawEllipseRectF(NativeBrush pen, FloatRect rect, float startAngle, float sweepAngle)
+    {
+        return DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+    }
+
+    public GdiPlusStatus DrawEllipseInts(NativeBrush pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawPieI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
+    }
+
+    public GdiPlusStatus DrawEllipseFloats(NativeBrush pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawPie(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
+    }
+
+    public GdiPlusStatus FillPoints(NativeBrush pen, Offset[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawPolygonI(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus FillPointsF(NativeBrush pen, FloatPoint2[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawPolygon(handle, pen.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus FillRectInts(NativeBrush pen, IntRect rect)
+    {
+        return FillRectIntsDirect(pen, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus FillRectF(NativeBrush pen, FloatRect rect)
+    {
+        return FillRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus FillRectIntsDirect(NativeBrush pen, int x, int y, int width, int height)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawRectangleI(handle, pen.handle, x, y, width, height));
+    }
+
+    public GdiPlusStatus FillRectFloats(NativeBrush pen, float x, float y, float width, float height)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawRectangle(handle, pen.handle, x, y, width, height));
+    }
+
+    public GdiPlusStatus FillRectangles(NativeBrush pen, IntRect[] rects)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawRectanglesI(handle, pen.handle, rects, rects.Length));
+    }
+
+    public GdiPlusStatus FillRectanglesF(NativeBrush pen, FloatRect[] rects)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawRectangles(handle, pen.handle, rects, rects.Length));
+    }
+
+    public void FillRoundedRect(NativeBrush pen, float x, float y, float width, float height, float radius)
+    {
+        InkCanvas path = BuildTopRoundedPathFloats(x, y, width, height, radius);
+        DrawPath(pen, path);
+        path.Dispose();
+    }
+
+    public void FillRoundedRectOpposite(NativeBrush pen, float x, float y, float width, float height, float radius)
+    {
+        InkCanvas path = BuildBottomRoundedPathFloats(x, y, width, height, radius);
+        DrawPath(pen, path);
+        path.Dispose();
+    }
+
+    public void DrawRectBorder(NativeBrush pen, RectangleF rect, float radius)
+    {
+        DrawBorderFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, radius);
+    }
+
+    public void DrawBorderFloats(NativeBrush pen, float x, float y, float width, float height, float radius)
+    {
+        BorderSides sides = BorderSides.All;
+        DrawBorderSides(pen, x, y, width, height, sides, radius);
+    }
+
+    public void DrawBorderSides(NativeBrush pen, float x, float y, float width, float height, BorderSides sides, float radius)
+    {
+        DrawBorderInRect(pen, new RectangleF(x, y, width, height), sides, radius);
+    }
+
+    public void DrawBorderInRect(NativeBrush pen, RectangleF rect, BorderSides sides, float radius)
+    {
+        if (!rect.IsEmpty)
+        {
+            InkCanvas path = BuildRoundedRectPath(new FloatRect(rect.X, rect.Y, rect.Width, rect.Height), sides, radius);
+            DrawPath(pen, path);
+            path.Dispose();
+        }
+    }
+
+    public GdiPlusStatus DrawBorderPoints(NativeResource brush, Offset[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillClosedCurveI(handle, brush.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawBorderPointsF(NativeResource brush, FloatPoint2[] points)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillClosedCurve(handle, brush.handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawBorderPointsMode(NativeResource brush, Offset[] points, WrapMode fillMode, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillClosedCurve2I(handle, brush.handle, points, points.Length, tension, fillMode));
+    }
+
+    public GdiPlusStatus DrawBorderPointsFMode(NativeResource brush, FloatPoint2[] points, WrapMode fillMode, float tension)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillClosedCurve2(handle, brush.handle, points, points.Length, tension, fillMode));
+    }
+
+    public void DrawBorderRectInts(NativeResource brush, IntRect rect)
+    {
+        DrawBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public void DrawBorderRectF(NativeResource brush, FloatRect rect)
+    {
+        DrawBorderRectFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public void DrawBorderInts(NativeResource brush, int x, int y, int width, int height)
+    {
+        InkCanvas path = new InkCanvas();
+        path.FillIntRectangle(x, y, width, height);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    public void DrawBorderRectFloats(NativeResource brush, float x, float y, float width, float height)
+    {
+        InkCanvas path = new InkCanvas();
+        path.FillFloatRectangle(x, y, width, height);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    public GdiPlusStatus DrawBorderPath(NativeResource brush, InkCanvas path)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillPath(handle, brush.handle, path.Handle));
+    }
+
+    public GdiPlusStatus DrawBorderRectIntsRadius(NativeResource brush, IntRect rect, float startAngle, float sweepAngle)
+    {
+        return DrawBorderIntsRadius(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+    }
+
+    public GdiPlusStatus DrawBorderRectFRadius(NativeResource brush, FloatRect rect, float startAngle, float sweepAngle)
+    {
+        return DrawBorderFloatsRadius(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+    }
+
+    public GdiPlusStatus DrawBorderIntsRadius(NativeResource brush, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillPieI(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
+    }
+
+    public GdiPlusStatus DrawBorderFloatsRadius(NativeResource brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillPie(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
+    }
+
+    public GdiPlusStatus DrawBorderPointsDefault(NativeResource brush, Offset[] points)
+    {
+        return DrawBorderPointsWrapMode(brush, points, WrapMode.Alternate);
+    }
+
+    public GdiPlusStatus DrawBorderPointsFDefault(NativeResource brush, FloatPoint2[] points)
+    {
+        return DrawBorderPointsFWrapMode(brush, points, points.Length, WrapMode.Alternate);
+    }
+
+    public GdiPlusStatus DrawBorderPointsWrapMode(NativeResource brush, Offset[] points, WrapMode fillMode)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillPolygonI(handle, brush.handle, points, points.Length, fillMode));
+    }
+
+    public GdiPlusStatus DrawBorderPointsFWrapMode(NativeResource brush, FloatPoint2[] points, int count, WrapMode fillMode)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillPolygon(handle, brush.handle, points, points.Length, fillMode));
+    }
+
+    public GdiPlusStatus FillBorderRectInts(NativeResource brush, IntRect rect)
+    {
+        return FillBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus FillBorderRectF(NativeResource brush, FloatRect rect)
+    {
+        return FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus FillBorderInts(NativeResource brush, int x, int y, int width, int height)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillRectangleI(handle, brush.handle, x, y, width, height));
+    }
+
+    public GdiPlusStatus FillBorderFloats(NativeResource brush, float x, float y, float width, float height)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillRectangle(handle, brush.handle, x, y, width, height));
+    }
+
+    public GdiPlusStatus FillBorderRects(NativeResource brush, IntRect[] rects)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillRectanglesI(handle, brush.handle, rects, rects.Length));
+    }
+
+    public GdiPlusStatus FillBorderRectsF(NativeResource brush, FloatRect[] rects)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillRectangles(handle, brush.handle, rects, rects.Length));
+    }
+
+    public GdiPlusStatus DrawBorderTransform(NativeResource brush, NativeObject region)
+    {
+        return RecordStatus(GdiPlusNative.GdipFillRegion(handle, brush.handle, region.nativeHandle));
+    }
+
+    public void DrawBorderIntsAll(NativeResource brush, int x, int y, int width, int height, int radius)
+    {
+        float xF = System.Convert.ToSingle(x);
+        float yF = System.Convert.ToSingle(y);
+        float widthF = System.Convert.ToSingle(width);
+        float heightF = System.Convert.ToSingle(height);
+        float radiusF = System.Convert.ToSingle(radius);
+        DrawBorderFloatsAll(brush, xF, yF, widthF, heightF, radiusF);
+    }
+
+    public void DrawBorderFloatsAll(NativeResource brush, float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        InkCanvas path = BuildRoundedRectPath(rect, radius);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    public void DrawBorderSidesFloats(NativeResource brush, float x, float y, float width, float height, BorderSides sides, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        InkCanvas path = BuildRoundedRectPath(rect, sides, radius);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    /// <summary>
+    /// stops.Owner chooses whether the bands are stacked vertically or laid out horizontally.
+    /// </summary>
+    public void DrawSegmentedBorder(ItemCollection stops, RectangleF rect, float radius)
+    {
+        DrawSegmentedBorderFloats(stops, rect.X, rect.Y, rect.Width, rect.Height, radius);
+    }
+
+    public void DrawSegmentedBorderFloats(ItemCollection stops, float x, float y, float width, float height, float radius)
+    {
+        BorderSides sides = BorderSides.All;
+        DrawSegmentedBorderSides(stops, x, y, width, height, sides, radius);
+    }
+
+    public void DrawSegmentedBorderSides(ItemCollection stops, float x, float y, float width, float height, BorderSides sides, float radius)
+    {
+        RectangleF rect = new RectangleF(x, y, width, height);
+        int[] sizes = GetSegmentSizes(stops, rect);
+        if (sizes.Length == 1)
+        {
+            FillSingleGradient(stops, rect, sizes, sides, radius);
+            return;
+        }
+        if (stops.Owner == Direction.Horizontal)
+        {
+            FillHorizontalSegments(stops, rect, sizes, sides, radius);
+            return;
+        }
+        FillVerticalSegments(stops, rect, sizes, sides, radius);
+    }
+
+    public void DrawBorderShapeInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    {
+        float xF = System.Convert.ToSingle(x);
+        float yF = System.Convert.ToSingle(y);
+        float widthF = System.Convert.ToSingle(width);
+        float heightF = System.Convert.ToSingle(height);
+        float radiusF = System.Convert.ToSingle(radius);
+        DrawBorderShapeF(brush, xF, yF, widthF, heightF, radiusF);
+    }
+
+    public void DrawBorderShapeF(NativeResource brush, float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        InkCanvas path = BuildTopRoundedPath(rect, radius);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    public void DrawBorderRoundInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    {
+        float xF = System.Convert.ToSingle(x);
+        float yF = System.Convert.ToSingle(y);
+        float widthF = System.Convert.ToSingle(width);
+        float heightF = System.Convert.ToSingle(height);
+        float radiusF = System.Convert.ToSingle(radius);
+        DrawBorderRoundFloats(brush, xF, yF, widthF, heightF, radiusF);
+    }
+
+    public void DrawBorderRoundFloats(NativeResource brush, float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        InkCanvas path = BuildBottomRoundedPath(rect, radius);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    /// <summary>
+    /// The gradient runs from the top edge to the bottom edge and fills the left-rounded shape.
+    /// </summary>
+    public void DrawGradientBorder(RectangleF rect, Color color1, Color color2, float radius)
+    {
+        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
+        FloatPoint2 end = new FloatPoint2(rect.X, rect.Bottom);
+        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
+        {
+            DrawGradientRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
+        }
+    }
+
+    public void DrawGradientRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        InkCanvas path = BuildLeftRoundedPath(rect, radius);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    /// <summary>
+    /// The gradient runs from the top edge to the bottom edge and fills the right-rounded shape.
+    /// </summary>
+    public void DrawGradientFill(RectangleF rect, Color color1, Color color2, float radius)
+    {
+        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
+        FloatPoint2 end = new FloatPoint2(rect.X, rect.Bottom);
+        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
+        {
+            DrawGradientRectFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
+        }
+    }
+
+    public void DrawGradientRectFloats(NativeResource brush, float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        InkCanvas path = BuildRightRoundedPath(rect, radius);
+        DrawBorderPath(brush, path);
+        path.Dispose();
+    }
+
+    public void SetPen(PenHandle intention)
+    {
+        GdiPlusNative.GdipFlush(handle, intention);
+    }
+
+    public static Canvas CreateCanvas(GenericHandle deviceContext)
+    {
+        return new Canvas(deviceContext);
+    }
+
+    public static Canvas CreateCanvasWithFlags(GenericHandle deviceContext, HandleValue device)
+    {
+        return new Canvas(deviceContext, device);
+    }
+
+    public static Canvas CreateCanvasFromFile(NativeHandle3 window, bool useIcm)
+    {
+        return new Canvas(window, useIcm);
+    }
+
+    public static Canvas CreateCanvasFromSurface(NativeImage image)
+    {
+        return new Canvas(image);
+    }
+
+    /// <summary>
+    /// A rectangle wider than it is tall gets half-circle ends on the left and right. One taller
+    /// than it is wide gets half-circle ends at the top and bottom. A square becomes a plain
+    /// rectangle. If building the path fails, it falls back to the rectangle. The figure is always
+    /// closed in the finally block.
+    /// </summary>
+    private InkCanvas BuildCapsulePath(FloatRect rect)
+    {
+        InkCanvas path = new InkCanvas();
+        try
+        {
+            float diameter;
+            FloatRect arcRect;
+            FloatPoint size;
+            if (rect.Width > rect.Height)
+            {
+                diameter = rect.Height;
+                size = new FloatPoint(diameter, diameter);
+                arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
+                path.DrawRectangleF(arcRect, 90f, 180f);
+                arcRect.X = rect.Right() - diameter;
+                path.DrawRectangleF(arcRect, 270f, 180f);
+                return path;
+            }
+            if (rect.Width < rect.Height)
+            {
+                diameter = rect.Width;
+                size = new FloatPoint(diameter, diameter);
+                arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
+                path.DrawRectangleF(arcRect, 180f, 180f);
+                arcRect.Y = rect.Bottom() - diameter;
+                path.DrawRectangleF(arcRect, 0f, 180f);
+                return path;
+            }
+            path.FillRectangleF(rect);
+            return path;
+        }
+        catch (Exception)
+        {
+            path.FillRectangleF(rect);
+        }
+        finally
+        {
+            path.End();
+        }
+        return path;
+    }
+
+    /// <summary>
+    /// The returned device context is to be given back through SetSource.
+    /// </summary>
+    public GenericHandle GetImageSource()
+    {
+        GenericHandle deviceContext;
+        RecordStatus(GdiPlusNative.GdipGetDC(handle, out deviceContext));
+        return deviceContext;
+    }
+
+    internal ResourceHandle GetHandle()
+    {
+        return handle;
+    }
+
+    internal NullableHandle GetNativeBrush(NativeBrush pen)
+    {
+        return pen.handle;
+    }
+
+    public GdiPlusStatus GetDpi(out int x, out int y)
+    {
+        return RecordStatus(GdiPlusNative.GdipGetRenderingOrigin(handle, out x, out y));
+    }
+
+    /// <summary>
+    /// Walks the corners clockwise, starting at the top-left. Each corner adds a 90-degree arc if
+    /// its flag is set, or otherwise a straight line that continues the outline. Keep the order
+    /// unchanged, because the path joins each figure to the one before it.
+    /// </summary>
+    private InkCanvas BuildRoundedRectPath(FloatRect rect, BorderSides sides, float radius)
+    {
+        InkCanvas path = new InkCanvas();
+        // With zero radius or no corners selected, the result is a plain rectangle.
+        if (radius <= 0f || sides == 0)
+        {
+            path.DrawRectangleOutline(rect);
+            path.End();
+            return path;
+        }
+        float diameter = GetArcDiameter(rect, sides, radius);
+        FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
+        if ((sides & BorderSides.TopLeft) == BorderSides.TopLeft)
+        {
+            path.DrawRectangleF(arcRect, 180f, 90f);
+        }
+        else
+        {
+            path.DrawFloatLine(rect.X, rect.Y, rect.Right() - diameter / 2f, rect.Y);
+        }
+        arcRect.X = rect.Right() - diameter;
+        if ((sides & BorderSides.TopRight) == BorderSides.TopRight)
+        {
+            path.DrawRectangleF(arcRect, 270f, 90f);
+        }
+        else
+        {
+            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - diameter / 2f);
+        }
+        arcRect.Y = rect.Bottom() - diameter;
+        if ((sides & BorderSides.BottomRight) == BorderSides.BottomRight)
+        {
+            path.DrawRectangleF(arcRect, 0f, 90f);
+        }
+        else
+        {
+            path.DrawFloatLine(rect.Right(), rect.Bottom(), rect.X + diameter / 2f, rect.Bottom());
+        }
+        arcRect.X = rect.X;
+        if ((sides & BorderSides.BottomLeft) == BorderSides.BottomLeft)
+        {
+            path.DrawRectangleF(arcRect, 90f, 90f);
+        }
+        else
+        {
+            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + diameter / 2f);
+        }
+        path.End();
+        return path;
+    }
+
+    /// <summary>
+    /// A radius of at least half the shorter side would make the arcs meet. That case becomes a
+    /// capsule instead.
+    /// </summary>
+    private InkCanvas BuildRoundedRectPath(FloatRect rect, float radius)
+    {
+        InkCanvas path;
+        if (radius <= 0f)
+        {
+            path = new InkCanvas();
+            path.DrawRectangleOutline(rect);
+            path.End();
+            return path;
+        }
+        if (radius >= Math.Min(rect.Width, rect.Height) / 2d)
+        {
+            return BuildCapsulePath(rect);
+        }
+        float diameter = radius * 2f;
+        FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
+        path = new InkCanvas();
+        path.DrawRectangleF(arcRect, 180f, 90f);
+        arcRect.X = rect.Right() - diameter;
+        path.DrawRectangleF(arcRect, 270f, 90f);
+        arcRect.Y = rect.Bottom() - diameter;
+        path.DrawRectangleF(arcRect, 0f, 90f);
+        arcRect.X = rect.Left();
+        path.DrawRectangleF(arcRect, 90f, 90f);
+        path.End();
+        return path;
+    }
+
+    /// <summary>
+    /// Rounds only the top two corners. If the diameter reaches the width, one 180-degree arc
+    /// covers the whole top instead of two corners.
+    /// </summary>
+    private InkCanvas BuildTopRoundedPath(FloatRect rect, float radius)
+    {
+        InkCanvas path;
+        if (radius <= 0f)
+        {
+            path = new InkCanvas();
+            path.DrawRectangleOutline(rect);
+            path.End();
+            return path;
+        }
+        float diameter = radius * 2f;
+        if (diameter >= rect.Width)
+        {
+            path = new InkCanvas();
+            // The side lines go to y = radius, which is measured as an absolute coordinate rather
+            // than from rect.Y.
+            if (rect.Bottom() > radius)
+            {
+                path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, radius);
+            }
+            path.DrawRectangleF(rect, 180f, 180f);
+            if (rect.Bottom() > radius)
+            {
+                path.DrawFloatLine(rect.Right(), radius, rect.Right(), rect.Bottom());
+            }
+            path.End();
+            return path;
+        }
+        FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
+        path = new InkCanvas();
+        if (rect.Bottom() > radius)
+        {
+            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, radius);
+        }
+        path.DrawRectangleF(arcRect, 180f, 90f);
+        arcRect.X = rect.Right() - diameter;
+        path.DrawRectangleF(arcRect, 270f, 90f);
+        if (rect.Bottom() > radius)
+        {
+            path.DrawFloatLine(rect.Right(), radius, rect.Right(), rect.Bottom());
+        }
+        path.End();
+        return path;
+    }
+
+    /// <summary>
+    /// Rounds only the bottom two corners. If the diameter reaches the width, it uses a single
+    /// 180-degree arc.
+    /// </summary>
+    private InkCanvas BuildBottomRoundedPath(FloatRect rect, float radius)
+    {
+        InkCanvas path;
+        if (radius <= 0f)
+        {
+            path = new InkCanvas();
+            path.DrawRectangleOutline(rect);
+            path.End();
+            return path;
+        }
+        float diameter = radius * 2f;
+        if (diameter >= rect.Width)
+        {
+            path = new InkCanvas();
+            if (rect.Height - radius > 0f)
+            {
+                path.DrawFloatLine(rect.X, rect.Y, rect.X, rect.Height - radius);
+            }
+            path.DrawRectangleF(rect, 0f, 180f);
+            if (rect.Height - radius > 0f)
+            {
+                path.DrawFloatLine(rect.Right(), rect.Height - radius, rect.Right(), rect.Y);
+            }
+            path.End();
+            return path;
+        }
+        FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Bottom() - diameter, diameter, diameter);
+        path = new InkCanvas();
+        if (rect.Bottom() > radius)
+        {
+            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Height - radius);
+        }
+        path.DrawRectangleF(arcRect, 0f, 90f);
+        arcRect.X = rect.Left();
+        path.DrawRectangleF(arcRect, 90f, 90f);
+        if (rect.Bottom() > radius)
+        {
+            path.DrawFloatLine(rect.X, rect.Height - radius, rect.X, rect.Y);
+        }
+        path.End();
+        return path;
+    }
+
+    /// <summary>
+    /// Rounds the left corners, drawing the arcs counter-clockwise so the top edge, the arcs and
+    /// the bottom edge join in order. If the diameter reaches the height, it uses a single arc of
+    /// -180 degrees.
+    /// </summary>
+    private InkCanvas BuildLeftRoundedPath(FloatRect rect, float radius)
+    {
+        InkCanvas path = new InkCanvas();
+        InkCanvas outline;
+        if (radius <= 0f)
+        {
+            outline = new InkCanvas();
+            outline.DrawRectangleOutline(rect);
+            outline.End();
+            return outline;
+        }
+        float diameter = radius * 2f;
+        if (diameter >= rect.Height)
+        {
+            if (rect.Width - radius > 0f)
+            {
+                path.DrawFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
+            }
+            path.DrawRectangleF(rect, 270f, -180f);
+            if (rect.Width - radius > 0f)
+            {
+                path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.Right(), rect.Bottom());
+            }
+            path.End();
+            return path;
+        }
+        FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
+        if (rect.Width > radius)
+        {
+            path.DrawFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
+        }
+        path.DrawRectangleF(arcRect, 270f, -90f);
+        arcRect.Y = rect.Bottom() - diameter;
+        path.DrawRectangleF(arcRect, 180f, -90f);
+        if (rect.Width > radius)
+        {
+            path.DrawFloatLine(rect.X + radius, rect.Bottom(), rect.Right(), rect.Bottom());
+        }
+        path.End();
+        return path;
+    }
+
+    /// <summary>
+    /// Rounds the right corners, drawing clockwise. If the diameter reaches the height, it uses a
+    /// single 180-degree arc.
+    /// </summary>
+    private InkCanvas BuildRightRoundedPath(FloatRect rect, float radius)
+    {
+        InkCanvas path = new InkCanvas();
+        InkCanvas outline;
+        if (radius <= 0f)
+        {
+            outline = new InkCanvas();
+            outline.DrawRectangleOutline(rect);
+            outline.End();
+            return outline;
+        }
+        float diameter = radius * 2f;
+        if (diameter >= rect.Height)
+        {
+            if (rect.Width - radius > 0f)
+            {
+                path.DrawFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
+            }
+            path.DrawRectangleF(rect, 270f, 180f);
+            if (rect.Width - radius > 0f)
+            {
+                path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
+            }
+            path.End();
+            return path;
+        }
+        FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Y, diameter, diameter);
+        if (rect.Width > radius)
+        {
+            path.DrawFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
+        }
+        path.DrawRectangleF(arcRect, 270f, 90f);
+        arcRect.Y = rect.Bottom() - diameter;
+        path.DrawRectangleF(arcRect, 0f, 90f);
+        if (rect.Width > radius)
+        {
+            path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
+        }
+        path.End();
+        return path;
+    }
+
+    public InkCanvas BuildRoundedRectPathFloats(float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        return BuildRoundedRectPath(rect, radius);
+    }
+
+    public InkCanvas BuildTopRoundedPathFloats(float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        return BuildTopRoundedPath(rect, radius);
+    }
+
+    public InkCanvas BuildBottomRoundedPathFloats(float x, float y, float width, float height, float radius)
+    {
+        FloatRect rect = new FloatRect(x, y, width, height);
+        return BuildBottomRoundedPath(rect, radius);
+    }
+
+    public Region2 GetRegion()
+    {
+        Region2 mode;
+        RecordStatus(GdiPlusNative.GdipGetSmoothingMode(handle, out mode));
+        return mode;
+    }
+
+    public void SetSource(GenericHandle deviceContext)
+    {
+        RecordStatus(GdiPlusNative.GdipReleaseDC(handle, deviceContext));
+    }
+
+    protected void SetHandle(ResourceHandle handle)
+    {
+        this.handle = handle;
+    }
+
+    public GdiPlusStatus SetTranslation(int x, int y)
+    {
+        return RecordStatus(GdiPlusNative.GdipSetRenderingOrigin(handle, x, y));
+    }
+
+    public GdiPlusStatus SetRegion(Region2 mode)
+    {
+        return RecordStatus(GdiPlusNative.GdipSetSmoothingMode(handle, mode));
+    }
+
+    /// <summary>
+    /// Only failures are kept, so lastStatus holds the most recent error and a later success does
+    /// not clear it.
+    /// </summary>
+    protected GdiPlusStatus RecordStatus(GdiPlusStatus status)
+    {
+        if (status != GdiPlusStatus.Ok)
+        {
+            return lastStatus = status;
+        }
+        return status;
+    }
+
+    /// <summary>
+    /// Fills the rectangle as stacked horizontal bands from top to bottom. Only the first band gets
+    /// the top corners and only the last band gets the bottom corners. The middle bands are plain
+    /// rectangles, so they stay square where they meet. The sizes must come from GetSegmentSizes
+    /// for the same stops and rectangle.
+    /// </summary>
+    private void FillVerticalSegments(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    {
+        int stopIndex = 0;
+        int sizeIndex = 0;
+        rect.Height = (float)sizes[sizeIndex];
+        NativeResource brush;
+        // If the first stop is above 0, the first band is a solid fill in that stop's colour.
+        // Otherwise it is the gradient from stop 0 to stop 1, and the stop index moves on so the
+        // loop starts at the next gap.
+        if (stops.GetItem(stopIndex).Position > 0)
+        {
+            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+        }
+        else
+        {
+            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y), new FloatPoint2(rect.X, rect.Bottom), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            stopIndex++;
+        }
+        sizeIndex++;
+        BorderSides segmentSides = sides & (BorderSides.TopLeft | BorderSides.TopRight);
+        if (!rect.IsEmpty)
+        {
+            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+        }
+        brush.Dispose();
+        // stopIndex is at least 1 here whenever this loop body runs, so looking back at stopIndex
+        // - 1 stays in range. When two stops share a position, the gap between them has zero size
+        // and no band is drawn. When the next stop reaches 100, the loop stops so the last band
+        // can be drawn with the rounded bottom corners.
+        while (stopIndex < stops.Count - 1)
+        {
+            if (stops.GetItem(stopIndex - 1).Position != stops.GetItem(stopIndex).Position)
+            {
+                if (stops.GetItem(stopIndex + 1).Position >= 100)
+                {
+                    stopIndex++;
+                    break;
+                }
+                rect.Y = rect.Bottom;
+                rect.Height = (float)sizes[sizeIndex];
+                // The gradient ends reach 1 pixel past the band on each side. This keeps the ends
+                // of the band from picking up the brush's wrap-around colours at the seams.
+                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y - 1f), new FloatPoint2(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                brush = gradient;
+                using (gradient)
+                {
+                    if (!rect.IsEmpty)
+                    {
+                        FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+                    }
+                }
+            }
+            stopIndex++;
+            sizeIndex++;
+        }
+        rect.Y = rect.Bottom;
+        rect.Height = (float)sizes[sizeIndex];
+        // The last band is solid when the last stop is below 100. Otherwise it is the gradient
+        // from the previous stop to the last one.
+        if (stops.GetItem(stopIndex).Position < 100)
+        {
+            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+        }
+        else
+        {
+            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y - 1f), new FloatPoint2(rect.X, rect.Bottom), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+        }
+        segmentSides = sides & (BorderSides.BottomLeft | BorderSides.BottomRight);
+        if (!rect.IsEmpty)
+        {
+            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+        }
+        brush.Dispose();
+    }
+
+    /// <summary>
+    /// Same as FillVerticalSegments, turned sideways. Bands run left to right, the first band gets
+    /// the left corners and the last band gets the right corners.
+    /// </summary>
+    private void FillHorizontalSegments(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    {
+        int stopIndex = 0;
+        int sizeIndex = 0;
+        rect.Width = (float)sizes[sizeIndex];
+        NativeResource brush;
+        if (stops.GetItem(stopIndex).Position > 0)
+        {
+            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+        }
+        else
+        {
+            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y), new FloatPoint2(rect.Right, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            stopIndex++;
+        }
+        sizeIndex++;
+        BorderSides segmentSides = sides & (BorderSides.TopLeft | BorderSides.BottomLeft);
+        if (!rect.IsEmpty)
+        {
+            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+        }
+        brush.Dispose();
+        while (stopIndex < stops.Count - 1)
+        {
+            if (stops.GetItem(stopIndex - 1).Position != stops.GetItem(stopIndex).Position)
+            {
+                if (stops.GetItem(stopIndex + 1).Position >= 100)
+                {
+                    stopIndex++;
+                    break;
+                }
+                rect.X = rect.Right;
+                rect.Width = (float)sizes[sizeIndex];
+                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint2(rect.X - 1f, rect.Y), new FloatPoint2(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                brush = gradient;
+                using (gradient)
+                {
+                    if (!rect.IsEmpty)
+                    {
+                        FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+                    }
+                }
+            }
+            stopIndex++;
+            sizeIndex++;
+        }
+        rect.X = rect.Right;
+        rect.Width = (float)sizes[sizeIndex];
+        if (stops.GetItem(stopIndex).Position < 100)
+        {
+            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+        }
+        else
+        {
+            brush = new GdiPlusBrush(new FloatPoint2(rect.X - 1f, rect.Y), new FloatPoint2(rect.Right, rect.Y), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+        }
+        segmentSides = sides & (BorderSides.TopRight | BorderSides.BottomRight);
+        if (!rect.IsEmpty)
+        {
+            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+        }
+        brush.Dispose();
+    }
+
+    /// <summary>
+    /// With only one band there is a single gradient from the first stop to the second, drawn over
+    /// the whole rounded shape. Any stops after the second are not used in this case.
+    /// </summary>
+    private void FillSingleGradient(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    {
+        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
+        FloatPoint2 end;
+        if (stops.Owner == Direction.Vertical)
+        {
+            end = new FloatPoint2(rect.X, rect.Bottom);
+        }
+        else if (stops.Owner == Direction.Horizontal)
+        {
+            end = new FloatPoint2(rect.Right, rect.Y);
+        }
+        else
+        {
+            // When the direction is neither vertical nor horizontal, the gradient ends at a point
+            // worked out from the first band size and the radius.
+            end = new FloatPoint2(0f, sizes[0] + radius);
+        }
+        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, stops.GetItem(0).Color, stops.GetItem(1).Color))
+        {
+            if (!rect.IsEmpty)
+            {
+                DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, sides, radius);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Picks one arc diameter for every rounded corner so that arcs never overlap within the
+    /// rectangle. Normally the diameter is capped at the height and then at the width. When only
+    /// the top corners, or only the bottom corners, are rounded, the height may fit a full arc of
+    /// twice the height instead. The same rule applies to the width for left-only or right-only
+    /// corners. Example: radius 10, height 8 and only the top corners rounded gives a diameter of
+    /// 16 rather than 8.
+    /// </summary>
+    private float GetArcDiameter(FloatRect rect, BorderSides sides, float radius)
+    {
+        float diameter = radius * 2f;
+        if (rect.Height < radius * 2f
+            && (((sides & BorderSides.TopLeft) == BorderSides.TopLeft || (sides & BorderSides.TopRight) == BorderSides.TopRight) && (sides & (BorderSides.BottomLeft | BorderSides.BottomRight)) == 0
+                || ((sides & BorderSides.BottomLeft) == BorderSides.BottomLeft || (sides & BorderSides.BottomRight) == BorderSides.BottomRight) && (sides & (BorderSides.TopLeft | BorderSides.TopRight)) == 0))
+        {
+            if (rect.Height < radius)
+            {
+                diameter = rect.Height * 2f;
+            }
+            else
+            {
+                diameter = radius * 2f;
+            }
+        }
+        else if (diameter > rect.Height)
+        {
+            diameter = rect.Height;
+        }
+
+        if (rect.Width < radius * 2f
+            && (((sides & BorderSides.TopLeft) == BorderSides.TopLeft || (sides & BorderSides.BottomLeft) == BorderSides.BottomLeft) && (sides & (BorderSides.TopRight | BorderSides.BottomRight)) == 0
+                || ((sides & BorderSides.BottomRight) == BorderSides.BottomRight || (sides & BorderSides.TopRight) == BorderSides.TopRight) && (sides & (BorderSides.TopLeft | BorderSides.BottomLeft)) == 0))
+        {
+            if (rect.Width < radius)
+            {
+                if (diameter > rect.Width * 2f)
+                {
+                    diameter = rect.Width * 2f;
+                }
+            }
+            else if (diameter > radius * 2f)
+            {
+                diameter = radius * 2f;
+            }
+        }
+        else if (diameter > rect.Width)
+        {
+            diameter = rect.Width;
+        }
+
+        return diameter;
+    }
+
+    /// <summary>
+    /// Splits the rectangle's length along the stop direction into whole-pixel bands, one per gap
+    /// between adjacent stops, plus a leading band when the first stop is above 0 and a trailing
+    /// band when the last stop is below 100. Positions are read as percentages of the length.
+    /// Example: height 200 with stops at 20, 50 and 100 gives bands 40, 60 and 100.
+    /// </summary>
+    private int[] GetSegmentSizes(ItemCollection stops, RectangleF rect)
+    {
+        int index = 0;
+        int total = 0;
+        // At least two stops are needed because every band except the solid edge bands is a
+        // gradient between a stop and the next one.
+        if (stops == null || stops.Count < 2)
+        {
+            throw new ArgumentException(my_ResourceManager.GetString(StringResources2.ResolveString(-1873027890)));
+        }
+
+        // N stops give N-1 gaps. The two checks below add a solid band before the first stop or
+        // after the last one, so the array length always matches the number of bands the fill
+        // methods walk through.
+        int length = stops.Count - 1;
+        if (stops.GetItem(0).Position > 0)
+        {
+            length++;
+        }
+        if (stops.GetItem(stops.Count - 1).Position < 100)
+        {
+            length++;
+        }
+
+        int[] sizes = new int[length];
+        // The leading solid band runs from 0 up to the first stop's position. For example, height
+        // 200 with the first stop at 20 gives 40.
+        if (stops.GetItem(index).Position > 0)
+        {
+            if (stops.Owner == Direction.Vertical)
+            {
+                sizes[index] = (int)Math.Round((double)rect.Height * (double)stops.GetItem(index).Position / 100d);
+                total += sizes[index];
+            }
+            else if (stops.Owner == Direction.Horizontal)
+            {
+                sizes[index] = (int)Math.Round((double)rect.Width * (double)stops.GetItem(index).Position / 100d);
+                total += sizes[index];
+            }
+            index++;
+        }
+
+        int stop = 0;
+        // Each gap is rounded on its own, so the sum can drift from the full length by a pixel or
+        // so. The final step below takes up that remainder.
+        while (stop < stops.Count - 1)
+        {
+            if (stops.Owner == Direction.Vertical)
+            {
+                sizes[index] = (int)Math.Round((double)rect.Height * (double)(stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
+            }
+            else if (stops.Owner == Direction.Horizontal)
+            {
+                sizes[index] = (int)Math.Round((double)rect.Width * (double)(stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
+            }
+            total += sizes[index];
+            stop++;
+            index++;
+        }
+
+        // With a trailing solid band, that band takes whatever length is left. Otherwise the
+        // rounding remainder is added to the last gradient band, so the bands always add up to the
+        // whole length. Example: height 101 with stops at 0, 50 and 100 rounds to 50 and 50, and
+        // the last band becomes 51.
+        if (stops.GetItem(stops.Count - 1).Position < 100)
+        {
+            int last = sizes.Length - 1;
+            if (stops.Owner == Direction.Vertical)
+            {
+                sizes[last] = (int)(rect.Height - total);
+            }
+            else if (stops.Owner == Direction.Horizontal)
+            {
+                sizes[last] = (int)(rect.Width - total);
+            }
+        }
+        else
+        {
+            int last = sizes.Length - 1;
+            if (stops.Owner == Direction.Vertical)
+            {
+                sizes[last] += (int)(rect.Height - total);
+            }
+            else if (stops.Owner == Direction.Horizontal)
+            {
+                sizes[last] += (int)(rect.Width - total);
+            }
+        }
+        return sizes;
+    }
+}

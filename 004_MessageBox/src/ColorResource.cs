@@ -1,0 +1,36 @@
+using System.Drawing;
+
+/// <summary>
+/// A solid-color brush that also keeps the color managed-side for hashing.
+/// </summary>
+internal sealed class ColorResource : NativeResource {
+    private Color color;
+    public ColorResource() {
+    }
+    public ColorResource(Color color) {
+        PenHandle2 fill;
+        status = GdiPlusNative.afb(color.ToArgb(), out fill);
+        SetHandle((NativeHandle2)fill);
+        this.color = color;
+    }
+    /// <summary>
+    /// Refreshes the cached color from the native value. The returned status is the sticky one, not
+    /// only this call's result.
+    /// </summary>
+    private GdiPlusStatus GetColor(out Color result) {
+        int argb;
+        UpdateStatus(GdiPlusNative.aki((PenHandle2)handle, out argb));
+        result = Color.FromArgb(argb);
+        color = result;
+        return status;
+    }
+    /// <summary>
+    /// The hash follows the cached color, and SetColor does not refresh that cache.
+    /// </summary>
+    public override int GetHashCode() {
+        return color.GetHashCode();
+    }
+    private GdiPlusStatus SetColor(Color value) {
+        return UpdateStatus(GdiPlusNative.amx((PenHandle2)handle, value.ToArgb()));
+    }
+}

@@ -1,0 +1,123 @@
+using System.Drawing;
+
+/// <summary>
+/// Wraps a native handle and keeps the last failing status until GetLastStatus reads and clears it.
+/// </summary>
+internal sealed class GdiPlusObject
+{
+    /// <summary>
+    ///  The internal object. Do not access this directly,
+    ///  or bad stuff will happen
+    /// </summary>
+    private GdiPlusStatus lastStatus;
+
+    ///<summary>
+    /// Internal native pointer, this is what we really work with
+    ///</summary>
+    internal GdiPlusHandle NativeHandle;
+
+    private GdiPlusObject()
+    {
+        NativeHandle = default(GdiPlusHandle);
+        // The native call fills NativeHandle, and its status becomes the initial last status.
+        lastStatus = GdiPlusNative.aef(out NativeHandle);
+    }
+
+    /// <summary>
+    ///  Done for image.Clone & Brush.Clone ...
+    /// </summary>
+    internal GdiPlusObject(GdiPlusHandle nativeObject, GdiPlusStatus status)
+    {
+        Attach(nativeObject);
+        this.lastStatus = status;
+    }
+
+    /// <summary>
+    /// The boolean argument selects between this plain variant and ResetWithColors, which passes
+    /// colours.
+    /// </summary>
+    private GdiPlusStatus Reset(GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.alh(this.NativeHandle, order, false, 0, 0));
+    }
+
+    private GdiPlusStatus Translate(GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.ali(this.NativeHandle, order, false, 0));
+    }
+
+    private GdiPlusStatus Scale(GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.alj(this.NativeHandle, order, false));
+    }
+
+    /// <summary>
+    ///  Clone the matrix
+    /// </summary>
+    private GdiPlusObject Clone()
+    {
+        GdiPlusHandle cloneMatrix;
+        CheckStatus(GdiPlusNative.adp(this.NativeHandle, out cloneMatrix));
+        // The clone receives this object's pending status as well as the new handle.
+        return new GdiPlusObject(cloneMatrix, this.lastStatus);
+    }
+
+    private void ReleaseNative()
+    {
+        GdiPlusNative.afp(this.NativeHandle);
+    }
+
+    ///<summary>
+    /// Gets the status from the last method called and resets it
+    ///</summary>
+    private GdiPlusStatus GetLastStatus()
+    {
+        // This is a read-and-clear: a second call right after the first returns Ok.
+        GdiPlusStatus status = this.lastStatus;
+        this.lastStatus = GdiPlusStatus.Ok;
+        return status;
+    }
+
+    private GdiPlusStatus Apply(GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.ala(this.NativeHandle, order));
+    }
+
+    private GdiPlusStatus ResetWithColors(Color c0, Color c1, GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.alh(this.NativeHandle, order, true, c0.ToArgb(), c1.ToArgb()));
+    }
+
+    private GdiPlusStatus TranslateBy(float angle, GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.ali(this.NativeHandle, order, true, angle));
+    }
+
+    internal void Attach(GdiPlusHandle p_nativeObject)
+    {
+        this.NativeHandle = p_nativeObject;
+    }
+
+    private GdiPlusStatus ScaleBy(GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.alj(this.NativeHandle, order, true));
+    }
+
+    /// <summary>
+    /// Only non-Ok results overwrite lastStatus. A later success never clears a stored failure.
+    /// </summary>
+    private GdiPlusStatus CheckStatus(GdiPlusStatus p_status)
+    {
+        if (p_status != GdiPlusStatus.Ok)
+        {
+            return (this.lastStatus = p_status);
+        }
+
+        return p_status;
+    }
+
+    private GdiPlusStatus Multiply(GraphicsObject order)
+    {
+        return CheckStatus(GdiPlusNative.alk(this.NativeHandle, order));
+    }
+}

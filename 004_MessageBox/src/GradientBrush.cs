@@ -1,0 +1,33 @@
+using System.Drawing;
+
+/// <summary>
+/// A brush made from a style and two colors. Creation errors are kept in status, and the handle is
+/// stored even on failure.
+/// </summary>
+internal sealed class GradientBrush : NativeResource {
+    public GradientBrush(ae style, Color foreColor, Color backColor) {
+        ContextHandle brush;
+        brush = default(ContextHandle);
+        status = GdiPlusNative.aee(style, foreColor.ToArgb(), backColor.ToArgb(), out brush);
+        SetHandle((NativeHandle2)brush);
+    }
+    private GdiPlusStatus GetForegroundColor(out Color color) {
+        int argb;
+        // If the call fails, argb keeps whatever the native side left in it, so check the returned
+        // status first.
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.ahx((ContextHandle)handle, out argb));
+        color = Color.FromArgb(argb);
+        return result;
+    }
+    private GdiPlusStatus GetBackgroundColor(out Color color) {
+        int argb;
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.ahy((ContextHandle)handle, out argb));
+        color = Color.FromArgb(argb);
+        return result;
+    }
+    private ae GetStyle() {
+        ae style;
+        UpdateStatus(GdiPlusNative.ahz((ContextHandle)handle, out style));
+        return style;
+    }
+}

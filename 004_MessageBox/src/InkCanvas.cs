@@ -1,0 +1,513 @@
+using System;
+using EvreRex.MessageBox;
+
+/// <summary>
+/// Wraps one native shape path handle; every builder call adds to that path and passes its status
+/// through RecordStatus.
+/// </summary>
+internal sealed class InkCanvas: IDisposable
+{
+
+    /// <summary>
+    /// Holds the first failure seen since the last TakeResult; success never overwrites it.
+    /// </summary>
+    protected GdiPlusStatus LastResult;
+    internal OptionalHandle Handle;
+
+    public InkCanvas()
+        : this(default(WrapMode))
+    {
+    }
+
+    public InkCanvas(WrapMode mode)
+    {
+        this.Handle = null;
+        // The handle is set only through the out parameter, so a failed create leaves it at
+        // whatever the native call wrote.
+        this.LastResult = GdiPlusNative.ShapeInkCreate(mode, out this.Handle);
+    }
+
+    /// <summary>
+    /// Adopts an existing native handle without creating one, so this instance owns it and will
+    /// destroy it on Dispose.
+    /// </summary>
+    protected InkCanvas(OptionalHandle handle)
+    {
+        this.LastResult = GdiPlusStatus.Ok;
+        this.SetHandle(handle);
+    }
+
+    /// <summary>
+    /// Copies the source path into a new native handle; a failed clone is recorded and the handle
+    /// is still taken as returned.
+    /// </summary>
+    public InkCanvas(InkCanvas source)
+    {
+        OptionalHandle clone = null;
+        this.RecordStatus(GdiPlusNative.ShapeInkClone(source.Handle, out clone));
+        this.SetHandle(clone);
+    }
+
+    public GdiPlusStatus DrawRectangle(IntRect rect, float first, float second)
+    {
+        return this.DrawIntRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+    }
+
+    public GdiPlusStatus DrawRectangleF(FloatRect rect, float first, float second)
+    {
+        return this.DrawFloatRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+    }
+
+    public GdiPlusStatus DrawIntRectangle(int x, int y, int width, int height, float first, float second)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkExtentsCreate(this.Handle, x, y, width, height, first, second));
+    }
+
+    public GdiPlusStatus DrawFloatRectangle(float x, float y, float width, float height, float first, float second)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkExtentsCreateF(this.Handle, x, y, width, height, first, second));
+    }
+
+    public GdiPlusStatus DrawQuad(Offset p1, Offset p2, Offset p3, Offset p4)
+    {
+        return this.DrawIntQuad(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
+    }
+
+    public GdiPlusStatus DrawQuadF(FloatPoint2 p1, FloatPoint2 p2, FloatPoint2 p3, FloatPoint2 p4)
+    {
+        return this.DrawFloatQuad(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
+    }
+
+    public GdiPlusStatus DrawIntQuad(int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkBezierCreate(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
+    }
+
+    public GdiPlusStatus DrawFloatQuad(float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkBezierCreateF(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
+    }
+
+    public GdiPlusStatus DrawIntPoints(Offset[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkCleanPolysCreate(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawBezier(FloatPoint2[] points)
+    {
+        int len = points.Length;
+        // Fewer than four points cannot form one cubic segment, so nothing is added and Ok is
+        // returned.
+        if (len < 4)
+        {
+            return GdiPlusStatus.Ok;
+        }
+
+        // Trims trailing points that do not complete a segment: a segment needs 4 points, then 3
+        // more each. For 9 points, (9-4)%3 = 2, so 7 are passed.
+        len -= (len - 4) % 3;
+        return this.RecordStatus(GdiPlusNative.ShapeInkCleanPolysCreateF(this.Handle, points, len));
+    }
+
+    public GdiPlusStatus DrawPoints(Offset[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolygonCreate(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawPointsF(FloatPoint2[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolygonCreateF(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawPointsWidth(Offset[] points, float width)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolyCreate(this.Handle, points, points.Length, width));
+    }
+
+    public GdiPlusStatus DrawPointsFWidth(FloatPoint2[] points, float width)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolyCreateF(this.Handle, points, points.Length, width));
+    }
+
+    public GdiPlusStatus FillPoints(Offset[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolyTCreate(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus FillPointsF(FloatPoint2[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolyTCreateF(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus FillPointsWidth(Offset[] points, float width)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolyT2Create(this.Handle, points, points.Length, width));
+    }
+
+    public GdiPlusStatus FillPointsFWidth(FloatPoint2[] points, float width)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPolyT2CreateF(this.Handle, points, points.Length, width));
+    }
+
+    public GdiPlusStatus DrawPointsShaded(Offset[] points, int index, int count, float factor)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkDashedPolyCreate(this.Handle, points, points.Length, index, count, factor));
+    }
+
+    public GdiPlusStatus DrawPointsFShaded(FloatPoint2[] points, int index, int count, float factor)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkDashedPolyCreateF(this.Handle, points, points.Length, index, count, factor));
+    }
+
+    public GdiPlusStatus FillRectangle(IntRect rect)
+    {
+        return this.FillIntRectangle(rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus FillRectangleF(FloatRect rect)
+    {
+        return this.FillFloatRectangle(rect.X, rect.Y, rect.Width, rect.Height);
+    }
+
+    public GdiPlusStatus FillIntRectangle(int x, int y, int width, int height)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkRectCreate(this.Handle, x, y, width, height));
+    }
+
+    public GdiPlusStatus FillFloatRectangle(float x, float y, float width, float height)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkRectCreateF(this.Handle, x, y, width, height));
+    }
+
+    public GdiPlusStatus DrawLine(Offset start, Offset end)
+    {
+        return this.DrawIntLine(start.X, start.Y, end.X, end.Y);
+    }
+
+    public GdiPlusStatus DrawLineF(FloatPoint2 start, FloatPoint2 end)
+    {
+        return this.DrawFloatLine(start.X, start.Y, end.X, end.Y);
+    }
+
+    public GdiPlusStatus DrawIntLine(int x1, int y1, int x2, int y2)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkLineCreate(this.Handle, x1, y1, x2, y2));
+    }
+
+    public GdiPlusStatus DrawFloatLine(float x1, float y1, float x2, float y2)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkLineCreateF(this.Handle, x1, y1, x2, y2));
+    }
+
+    public GdiPlusStatus DrawIntSegments(Offset[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPointsCreate(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawSegmentsF(FloatPoint2[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkPointsCreateF(this.Handle, points, points.Length));
+    }
+
+    /// <summary>
+    /// A null other passes a null handle to the native call rather than failing here.
+    /// </summary>
+    public GdiPlusStatus CombineWith(InkCanvas other, bool connect)
+    {
+        OptionalHandle otherHandle = null;
+        if (other != null)
+        {
+            otherHandle = other.Handle;
+        }
+
+        return this.RecordStatus(GdiPlusNative.ShapeInkCliet(this.Handle, otherHandle, connect));
+    }
+
+    public GdiPlusStatus DrawRoundRectangle(IntRect rect, float first, float second)
+    {
+        return this.DrawIntRoundRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+    }
+
+    public GdiPlusStatus DrawRoundRectangleF(FloatRect rect, float first, float second)
+    {
+        return this.DrawFloatRoundRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+    }
+
+    public GdiPlusStatus DrawIntRoundRectangle(int x, int y, int width, int height, float first, float second)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkMinClipCreate(this.Handle, x, y, width, height, first, second));
+    }
+
+    public GdiPlusStatus DrawFloatRoundRectangle(float x, float y, float width, float height, float first, float second)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkMinClipCreateF(this.Handle, x, y, width, height, first, second));
+    }
+
+    public GdiPlusStatus DrawIntCurve(Offset[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkViewPolyCreate(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus DrawCurve(FloatPoint2[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkViewPolyCreateF(this.Handle, points, points.Length));
+    }
+
+    /// <summary>
+    /// Builds the corners in order top-left, bottom-left, bottom-right, top-right; for rect
+    /// (10,20,30,40) that is (10,20),(10,60),(40,60),(40,20).
+    /// </summary>
+    public GdiPlusStatus DrawRectangleOutline(FloatRect rect)
+    {
+        FloatPoint2[] poly = new FloatPoint2[4];
+        poly[0] = new FloatPoint2(rect.X, rect.Y);
+        poly[1] = new FloatPoint2(rect.X, rect.Y + rect.Height);
+        poly[2] = new FloatPoint2(rect.X + rect.Width, rect.Y + rect.Height);
+        poly[3] = new FloatPoint2(rect.X + rect.Width, rect.Y);
+        FloatPoint2[] pts = poly;
+        return this.RecordStatus(GdiPlusNative.ShapeInkViewPolyCreateF(this.Handle, pts, 4));
+    }
+
+    public GdiPlusStatus DrawRectangles(IntRect[] rects)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkViewRectsCreate(this.Handle, rects, rects.Length));
+    }
+
+    public GdiPlusStatus DrawRectanglesF(FloatRect[] rects)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkViewRectsCreateF(this.Handle, rects, rects.Length));
+    }
+
+    /// <summary>
+    /// Destroys the current path and creates an empty one with the default mode; neither status is
+    /// recorded, and any mode set before is lost.
+    /// </summary>
+    public void Reset()
+    {
+        GdiPlusNative.ShapeInkDestroy(this.Handle);
+        GdiPlusNative.ShapeInkCreate(default(WrapMode), out this.Handle);
+    }
+
+    public GdiPlusStatus Present()
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkHit(this.Handle));
+    }
+
+    /// <summary>
+    /// The returned instance owns the cloned handle; disposing one leaves the other intact.
+    /// </summary>
+    public InkCanvas Clone()
+    {
+        OptionalHandle clone = null;
+        this.RecordStatus(GdiPlusNative.ShapeInkClone(this.Handle, out clone));
+        return new InkCanvas(clone);
+    }
+
+    public GdiPlusStatus Begin()
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkCutAt(this.Handle));
+    }
+
+    public GdiPlusStatus End()
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkReduce(this.Handle));
+    }
+
+    public void Dispose()
+    {
+        this.ReleaseHandle(true);
+        GC.SuppressFinalize(this);
+    }
+
+    /// <summary>
+    /// Safe to call twice: the handle is cleared after destroying, so the second call does nothing.
+    /// </summary>
+    protected void ReleaseHandle(bool disposing)
+    {
+        if (this.Handle != IntPtr.Zero)
+        {
+            GdiPlusNative.ShapeInkDestroy(this.Handle);
+            this.Handle = default(OptionalHandle);
+        }
+    }
+
+    public GdiPlusStatus FillWithBrush(NativeWrapper wrapper, float width)
+    {
+        // A null wrapper sends a default brush handle to the native call.
+        BrushHandle brushHandle = default(BrushHandle);
+        if (wrapper != null)
+        {
+            brushHandle = wrapper.nativeHandle;
+        }
+
+        return this.RecordStatus(GdiPlusNative.ShapeInkDrawLine(this.Handle, brushHandle, width));
+    }
+
+    public WrapMode GetMode()
+    {
+        WrapMode mode = 0;
+        this.RecordStatus(GdiPlusNative.ShapeInkGetHandle(this.Handle, out mode));
+        return mode;
+    }
+
+    public GdiPlusStatus GetPosition(out FloatPoint2 position)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkGetPoints(this.Handle, out position));
+    }
+
+    /// <summary>
+    /// Reads and clears the sticky error, so each failure is reported once.
+    /// </summary>
+    public GdiPlusStatus TakeResult()
+    {
+        GdiPlusStatus result = this.LastResult;
+        this.LastResult = GdiPlusStatus.Ok;
+        return result;
+    }
+
+    public GdiPlusStatus SetClipPoints(Offset[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkSetPointsXY(this.Handle, points, points.Length));
+    }
+
+    public GdiPlusStatus SetClipPointsF(FloatPoint2[] points)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkSetPoints(this.Handle, points, points.Length));
+    }
+
+    /// <summary>
+    /// Passes the whole array, so an empty array sends a length of zero.
+    /// </summary>
+    public GdiPlusStatus LoadBytes(byte[] data)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkSetTimes(this.Handle, data, data.Length));
+    }
+
+    public int GetCount()
+    {
+        int count = 0;
+        this.RecordStatus(GdiPlusNative.ShapeInkGetTime(this.Handle, out count));
+        return count;
+    }
+
+    public bool HitTestPoint(Offset point, NativeBrush brush, Canvas canvas)
+    {
+        return this.HitTest(point.X, point.Y, brush, canvas);
+    }
+
+    public bool HitTestPointF(FloatPoint2 point, NativeBrush brush, Canvas canvas)
+    {
+        return this.HitTest(point.X, point.Y, brush, canvas);
+    }
+
+    public bool HitTest(float x, float y, NativeBrush brush, Canvas canvas)
+    {
+        bool hit;
+        this.RecordStatus(GdiPlusNative.ShapeInkHitZoneF(this.Handle, x, y, brush.handle, canvas.handle, out hit));
+        return hit;
+    }
+
+    public bool ContainsPoint(Offset point, Canvas canvas)
+    {
+        return this.ContainsIntPoint(point.X, point.Y, canvas);
+    }
+
+    public bool ContainsPointF(FloatPoint2 point, Canvas canvas)
+    {
+        return this.ContainsFloatPoint(point.X, point.Y, canvas);
+    }
+
+    /// <summary>
+    /// Unlike the float overload, this status is not recorded, so a failure here never reaches
+    /// TakeResult.
+    /// </summary>
+    public bool ContainsIntPoint(int x, int y, Canvas canvas)
+    {
+        bool inside;
+        GdiPlusNative.ShapeInkHitNoZone(this.Handle, x, y, canvas.handle, out inside);
+        return inside;
+    }
+
+    public bool ContainsFloatPoint(float x, float y, Canvas canvas)
+    {
+        bool inside;
+        this.RecordStatus(GdiPlusNative.ShapeInkHitNoZone(this.Handle, x, y, canvas.handle, out inside));
+        return inside;
+    }
+
+    public GdiPlusStatus DrawWithBrush(NativeWrapper wrapper, float width)
+    {
+        BrushHandle brushHandle = default(BrushHandle);
+        if (wrapper != null)
+        {
+            brushHandle = wrapper.nativeHandle;
+        }
+
+        return this.RecordStatus(GdiPlusNative.ShapeInkLineDeviation(this.Handle, brushHandle, width));
+    }
+
+    public GdiPlusStatus Lock()
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkInterpolate(this.Handle));
+    }
+
+    public GdiPlusStatus Unlock()
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkClean(this.Handle));
+    }
+
+    public GdiPlusStatus SetMode(WrapMode mode)
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkJoinToShapes(this.Handle, mode));
+    }
+
+    public GdiPlusStatus Commit()
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkSmooth(this.Handle));
+    }
+
+    private void SetHandle(OptionalHandle handle)
+    {
+        this.Handle = handle;
+    }
+
+    /// <summary>
+    /// Keeps only failures, so later successful calls do not hide an earlier error.
+    /// </summary>
+    private GdiPlusStatus RecordStatus(GdiPlusStatus status)
+    {
+        if (status != GdiPlusStatus.Ok)
+        {
+            this.LastResult = status;
+        }
+
+        return status;
+    }
+
+    public GdiPlusStatus Save()
+    {
+        return this.RecordStatus(GdiPlusNative.ShapeInkSmoothCurvesAggressive(this.Handle));
+    }
+
+    public GdiPlusStatus DrawBrushedPolygon(FloatPoint2[] points, FloatRect rect, NativeWrapper wrapper, DrawStyle style, float value)
+    {
+        BrushHandle brushHandle = default(BrushHandle);
+        if (wrapper != null)
+        {
+            brushHandle = wrapper.nativeHandle;
+        }
+
+        return this.RecordStatus(GdiPlusNative.ShapeInkCleanPolysCreateFExt(this.Handle, brushHandle, points, points.Length, rect.X, rect.Y, rect.Width, rect.Height, style, value));
+    }
+
+    public GdiPlusStatus StrokeWithPen(NativeBrush brush, NativeWrapper wrapper, float width)
+    {
+        BrushHandle brushHandle = default(BrushHandle);
+        if (wrapper != null)
+        {
+            brushHandle = wrapper.nativeHandle;
+        }
+
+        return this.RecordStatus(GdiPlusNative.ShapeInkShapesCreate(this.Handle, brush.handle, brushHandle, width));
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+
+/// <summary>
+/// Owns a native handle, freed by Dispose. Errors are kept in status the same way as in
+/// NativeWrapper.
+/// </summary>
+internal class NativeResource : IDisposable {
+    protected GdiPlusStatus status;
+    internal NativeHandle2 handle;
+    /// <summary>
+    /// A default-built resource has no handle and starts in the NotImplemented state.
+    /// </summary>
+    public NativeResource() {
+        UpdateStatus(GdiPlusStatus.NotImplemented);
+    }
+    public NativeResource(NativeHandle2 nativeHandle, GdiPlusStatus initialStatus) {
+        status = initialStatus;
+        SetHandle(nativeHandle);
+    }
+    internal virtual NativeResource Clone() {
+        NativeHandle2 clonedHandle;
+        clonedHandle = default(NativeHandle2);
+        UpdateStatus(GdiPlusNative.adn(handle, out clonedHandle));
+        // The clone receives this object's current status, including any earlier error that was
+        // never taken.
+        NativeResource clone = new NativeResource(clonedHandle, status);
+        return clone;
+    }
+    public void Dispose() {
+        ReleaseResources(true);
+        GC.SuppressFinalize(this);
+    }
+    protected virtual void ReleaseResources(bool disposing) {
+        // Clearing the handle makes a second Dispose do nothing. The type has no finalizer, so an
+        // undisposed handle is never freed.
+        if (handle.Value != IntPtr.Zero) {
+            GdiPlusNative.afg(handle);
+            handle = default(NativeHandle2);
+        }
+    }
+    private void Delete() {
+        ReleaseResources(true);
+    }
+    public GdiPlusStatus TakeStatus() {
+        GdiPlusStatus lastStatus = status;
+        status = GdiPlusStatus.Ok;
+        return lastStatus;
+    }
+    private ag GetResourceType() {
+        ag type;
+        UpdateStatus(GdiPlusNative.ahv(handle, out type));
+        return type;
+    }
+    public void SetHandle(NativeHandle2 nativeHandle) {
+        handle = nativeHandle;
+    }
+    protected GdiPlusStatus UpdateStatus(GdiPlusStatus result) {
+        if (result != GdiPlusStatus.Ok) {
+            return status = result;
+        }
+        return result;
+    }
+}

@@ -1,0 +1,7 @@
+namespace EvreRex.TouchList
+{
+    /// <summary>
+    /// Handler signature; args carries the details of the automatic edit starting.
+    /// </summary>
+    public delegate void AutoEditingBeginEventHandler(object sender, AutoEditingBeginEventArgs args);
+}

@@ -1,0 +1,7 @@
+namespace EvreRex.TouchList
+{
+    /// <summary>
+    /// Handler signature for the end of an automatic edit; args carries details.
+    /// </summary>
+    public delegate void AutoEditingEndEventHandler(object sender, AutoEditingEndEventArgs args);
+}

@@ -1,0 +1,13 @@
+namespace EvreRex.TouchList
+{
+    /// <summary>
+    /// Outcome of a finished edit. Save is 0, the enum's default value.
+    /// </summary>
+    public enum EditingFinishedType
+    {
+        Save,
+        Discard
+    }
+
+    public delegate void EditingEventHandler(object sender, EditingEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace EvreRex.TouchList
+{
+    /// <summary>
+    /// Handler signature for supplying a row item while the list gathers one.
+    /// </summary>
+    public delegate void GatheringItemEventHandler(object sender, GatheringItemEventArgs args);
+}
