@@ -1,3 +1,5 @@
+// In a namespace so that it does not clash with the Keyboard's global TrialTracker.
+namespace EvreRex.MessageBox {
 /// <summary>
 /// Keeps a trial start date in the current user's registry, under a value name built from
 /// productId, and reports the remaining days of a 30-day evaluation.
@@ -101,6 +103,7 @@ internal sealed class TrialTracker
         return DateCodec.EncodeDate(date);
     }
 }
+}
 
 internal struct FloatPoint
 {
@@ -177,7 +180,7 @@ internal sealed class NativeImage : System.IDisposable
         SetHandle(nativeHandle);
     }
 
-    public NativeImage(EvreRex.MessageBox.IStream stream, bool useEmbeddedColorManagement)
+    public NativeImage(System.Runtime.InteropServices.ComTypes.IStream stream, bool useEmbeddedColorManagement)
     {
         GdiPlusNative.LoadImageFromStream(stream, out handle);
     }
@@ -196,7 +199,7 @@ internal sealed class NativeImage : System.IDisposable
         }
     }
 
-    public static NativeImage Open(EvreRex.MessageBox.IStream stream, bool useEmbeddedColorManagement)
+    public static NativeImage Open(System.Runtime.InteropServices.ComTypes.IStream stream, bool useEmbeddedColorManagement)
     {
         return new NativeImage(stream, useEmbeddedColorManagement);
     }

@@ -84,9 +84,9 @@ internal sealed class ImageWrapper : IDisposable {
         }
         image = newImage;
         if (newImage != null) {
-            cr info;
+            ImageInfo info;
             image.GetImageInfo(out info);
-            size = new Size((int)info.avv, (int)info.avw);
+            size = new Size((int)info.Width, (int)info.Height);
             return;
         }
         size = new Size(0, 0);

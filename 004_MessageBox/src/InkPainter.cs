@@ -3,6 +3,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using EvreRex.MessageBox;
+using StartupOutput = GdiplusStartupOutput;
 
 /// <summary>
 /// Paints shapes through native GDI+ when it is started, and through System.Drawing otherwise;

@@ -24,7 +24,7 @@ internal sealed class NativeWrapper {
     }
     private NativeWrapper(FloatRect rect, FloatPoint2[] points) {
         c handle;
-        lastStatus = GdiPlusNative.aeo(rect, points, out handle);
+        lastStatus = GdiPlusNative.aeo(ref rect, points, out handle);
         SetNativeHandle(handle);
     }
     private NativeWrapper(float m11, float m12, float m21, float m22, float dx, float dy) {

@@ -434,7 +434,7 @@ namespace EvreRex.MessageBox
 					// Replaces the current colors with the theme's defaults, so custom colors set
 					// before a theme change are lost. m_ThemeColors must already exist here, but
 					// EndInit assigns Theme before it creates m_ThemeColors.
-					m_ThemeColors.CopyFrom(MessageBoxPanel.CreateThemeColors(m_Theme), true);
+					m_ThemeColors.CopyFromWithDefaults(MessageBoxPanel.CreateThemeColors(m_Theme), true);
 				}
 			}
 		}
@@ -623,7 +623,7 @@ namespace EvreRex.MessageBox
 					// The path is made relative to the folder of this library's code base.
 					string  sImageFileIcon = sCodeBase + StringResources2.ResolveString(-1873027092) + value;
 					if(!File.Exists(sImageFileIcon))
-						System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027100), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+						System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027100), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
 					else
 					{
 						if(!WinCESettings.UsePngLibrary)
@@ -631,13 +631,13 @@ namespace EvreRex.MessageBox
 							try 
 							{
 								if(Path.GetExtension(sImageFileIcon).ToLower() != StringResources2.ResolveString(-1873027275))
-									System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027296), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+									System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027296), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
 								else
 									SetIconImage(ImageWrapper.FromFile(sImageFileIcon));
 							}
 							catch(Exception)
 							{
-								System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027429), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+								System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027429), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
 							}
 						}
 						// The size is read even when the image failed to load or the extension was
@@ -704,7 +704,7 @@ namespace EvreRex.MessageBox
 						try 
 						{
 							if(Path.GetExtension(ImageResourceName).ToLower() != StringResources2.ResolveString(-1873027275))
-								System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027338), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+								System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027338), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
 							else
 							{
 								// The resource is read from the calling assembly and never from
@@ -718,7 +718,7 @@ namespace EvreRex.MessageBox
 						}
 						catch(Exception)
 						{
-							System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027543), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
+							System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027543), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
 						}
 					}
 				}

@@ -1,0 +1,134 @@
+using System;
+using System.Runtime.InteropServices;
+
+// The GDI+ flat API's enums and records under the names this part's callers use; values are
+// GDI+'s own. Members are those the callers name.
+
+/// <summary>GDI+ Status.</summary>
+internal enum GdiPlusStatus
+{
+    Ok = 0,
+    InvalidParameter = 2,
+    NotImplemented = 6,
+    FileNotFound = 10
+}
+
+/// <summary>GDI+ SmoothingMode: anti-aliased on the desktop, fast on the device.</summary>
+internal enum Region2
+{
+    Device = 1,
+    Exclude = 2,
+    Desktop = 4
+}
+
+/// <summary>GDI+ FillMode.</summary>
+internal enum WrapMode
+{
+    Alternate = 0
+}
+
+/// <summary>GDI+ Unit.</summary>
+internal enum TextFormat { }
+
+/// <summary>GDI+ LineCap.</summary>
+internal enum DrawOptions { }
+
+/// <summary>GDI+ DashCap.</summary>
+internal enum PointArray { }
+
+/// <summary>GDI+ DashStyle.</summary>
+internal enum FillModeValue { }
+
+/// <summary>GDI+ LineJoin.</summary>
+internal enum TextureImage { }
+
+/// <summary>GDI+ PenAlignment.</summary>
+internal enum MatrixHandle { }
+
+/// <summary>GDI+ WrapMode.</summary>
+internal enum GdiPlusFlags { }
+
+/// <summary>GDI+ LinearGradientMode.</summary>
+internal enum TransformSource { }
+
+/// <summary>GDI+ ColorAdjustType.</summary>
+internal enum GraphicsObject { }
+
+/// <summary>GDI+ FlushIntention.</summary>
+internal enum PenHandle { }
+
+/// <summary>GDI+ WarpMode.</summary>
+internal enum DrawStyle { }
+
+/// <summary>GDI+ HatchStyle.</summary>
+internal enum ae { }
+
+/// <summary>GDI+ BrushType.</summary>
+internal enum ag { }
+
+/// <summary>GDI+ / imaging PixelFormat id.</summary>
+internal enum PixelFormatCode { }
+
+/// <summary>Imaging BufferDisposalFlag.</summary>
+internal enum ch { }
+
+/// <summary>
+/// Gradient band direction: Horizontal and Vertical as GradientFill's modes; the CAP_ values are
+/// neither, so the gradient runs along neither side.
+/// </summary>
+internal enum Direction
+{
+    Horizontal = 0,
+    Vertical = 1,
+    CAP_FLAT = 2,
+    CAP_ROUND = 3
+}
+
+/// <summary>The rounded corners of a border path.</summary>
+[Flags]
+internal enum BorderSides
+{
+    TopLeft = 1,
+    TopRight = 2,
+    BottomRight = 4,
+    BottomLeft = 8,
+    CRV_NW = TopLeft,
+    CRV_SW = BottomLeft,
+    CRV_WEST = TopLeft | TopRight,
+    All = TopLeft | TopRight | BottomRight | BottomLeft,
+    CRV_ALL = All
+}
+
+/// <summary>The message box panel's off-screen buffers.</summary>
+[Flags]
+internal enum Buffers
+{
+    Background = 1,
+    Foreground = 2
+}
+
+/// <summary>Filled by GdiplusStartup.</summary>
+[StructLayout(LayoutKind.Sequential)]
+internal struct GdiplusStartupOutput
+{
+    public IntPtr NotificationHook;
+    public IntPtr NotificationUnhook;
+}
+
+/// <summary>A native matrix handle; paths take it where they name a brush handle.</summary>
+[StructLayout(LayoutKind.Sequential)]
+internal struct c
+{
+    private IntPtr value;
+
+    public static implicit operator BrushHandle(c matrix)
+    {
+        return (BrushHandle)new NativeHandle2 { Value = matrix.value };
+    }
+}
+
+/// <summary>A native region handle.</summary>
+internal sealed class NativeObject
+{
+    internal IntPtr nativeHandle;
+}
