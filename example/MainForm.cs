@@ -17,5 +17,14 @@ class MainForm : Form
             lines.Items.Add(string.Format("{0}  {1}  {2} to receive{3}{4}{5}", line.StockCode, line.Description, line.QtyOutstanding,
                 line.LotTracked ? "  lot" : "", line.SerialTracked ? "  serial" : "", line.ExpiryDate ? "  expiry" : ""));
         Controls.Add(lines);
+
+        // 004 MessageBox: the button shows the drawn message box; the label shows the index it returns.
+        Label boxResult = new Label { Name = "MessageBoxResult", Bounds = new Rectangle(136, 182, 336, 24) };
+        Button showBox = new Button { Name = "ShowMessageBox", Text = "Message box", Bounds = new Rectangle(8, 176, 120, 30) };
+        showBox.Click += (s, e) => boxResult.Text = "Button " + EvreRex.MessageBox.MessageBoxModal.Show(this,
+            "Leave the receipt with lines still to receive? They stay on the order for the next delivery.",
+            "Receipt", new[] { "Yes", "No", "Later" }, MessageBoxDefaultButton.Button1);
+        Controls.Add(showBox);
+        Controls.Add(boxResult);
     }
 }

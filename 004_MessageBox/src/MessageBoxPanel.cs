@@ -20,7 +20,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
 {
     public MessageBoxPanel()
     {
-        AutoScaleMode = AutoScaleMode.Font;
+        AutoScaleMode = AutoScaleMode.Dpi;
         Visible = false;
         // CurrentAutoScaleDimensions depends on AutoScaleMode, so that line must come before this
         // one. At 192 dpi the factor is 2, which doubles every metric below, e.g. button height
