@@ -21,9 +21,13 @@ class MainForm : Form
         // 004 MessageBox: the button shows the drawn message box; the label shows the index it returns.
         Label boxResult = new Label { Name = "MessageBoxResult", Bounds = new Rectangle(136, 182, 336, 24) };
         Button showBox = new Button { Name = "ShowMessageBox", Text = "Message box", Bounds = new Rectangle(8, 176, 120, 30) };
-        showBox.Click += (s, e) => boxResult.Text = "Button " + EvreRex.MessageBox.MessageBoxModal.Show(this,
-            "Leave the receipt with lines still to receive? They stay on the order for the next delivery.",
-            "Receipt", new[] { "Yes", "No", "Later" }, MessageBoxDefaultButton.Button1);
+        showBox.Click += (s, e) =>
+        {
+            EvreRex.MessageBox.MessageBoxModal.AutoCloseDelay = 10; // picks the selected button after 10 s
+            boxResult.Text = "Button " + EvreRex.MessageBox.MessageBoxModal.Show(this,
+                "Leave the receipt with lines still to receive? They stay on the order for the next delivery.",
+                "Receipt", new[] { "Yes", "No", "Later" }, MessageBoxDefaultButton.Button1);
+        };
         Controls.Add(showBox);
         Controls.Add(boxResult);
     }

@@ -969,6 +969,12 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
     }
 
+    // The arrow keys move the selection below, so the form must hand them on instead of moving focus.
+    protected override bool IsInputKey(Keys keyData)
+    {
+        return keyData == Keys.Left || keyData == Keys.Right || base.IsInputKey(keyData);
+    }
+
     protected override void OnKeyDown(KeyEventArgs e)
     {
         base.OnKeyDown(e);
