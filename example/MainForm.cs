@@ -18,15 +18,19 @@ class MainForm : Form
                 line.LotTracked ? "  lot" : "", line.SerialTracked ? "  serial" : "", line.ExpiryDate ? "  expiry" : ""));
         Controls.Add(lines);
 
-        // 004 MessageBox: the button shows the drawn message box; the label shows the index it returns.
+        // 004 MessageBox: the button shows the drawn message box, by turns through MessageBoxModal.Show and
+        // through a themed MessageBox component; the label shows the button index chosen (10 s auto-close).
         Label boxResult = new Label { Name = "MessageBoxResult", Bounds = new Rectangle(136, 182, 336, 24) };
         Button showBox = new Button { Name = "ShowMessageBox", Text = "Message box", Bounds = new Rectangle(8, 176, 120, 30) };
+        string[] choices = { "Yes", "No", "Later" };
+        string question = "Leave the receipt with lines still to receive? They stay on the order for the next delivery.";
+        var box = new EvreRex.MessageBox.MessageBox { Title = "Receipt", Text = question, Buttons = choices, Theme = EvreRex.MessageBox.Theme.LightBlue, Radius = 14, AutoCloseDelay = 10 };
+        int shows = 0;
         showBox.Click += (s, e) =>
         {
-            EvreRex.MessageBox.MessageBoxModal.AutoCloseDelay = 10; // picks the selected button after 10 s
-            boxResult.Text = "Button " + EvreRex.MessageBox.MessageBoxModal.Show(this,
-                "Leave the receipt with lines still to receive? They stay on the order for the next delivery.",
-                "Receipt", new[] { "Yes", "No", "Later" }, MessageBoxDefaultButton.Button1);
+            if (shows++ % 2 == 1) { box.ShowDialog(this); boxResult.Text = "MessageBox.ClickedButtonIndex " + box.ClickedButtonIndex; return; }
+            EvreRex.MessageBox.MessageBoxModal.AutoCloseDelay = 10;
+            boxResult.Text = "Show returned " + EvreRex.MessageBox.MessageBoxModal.Show(this, question, "Receipt", choices, MessageBoxDefaultButton.Button1);
         };
         Controls.Add(showBox);
         Controls.Add(boxResult);

@@ -1402,6 +1402,8 @@ namespace EvreRex.MessageBox
 			this.MessageView.Text = "messageBox1";
 			this.MessageView.SetTitleText("Title");
 			this.MessageView.SetTitleFont(new System.Drawing.Font("Tahoma", 10F, FontStyle.Bold));
+			// The panel's own copy of its font, since the Font setter disposes the font it replaces.
+			this.MessageView.Font = (Font)this.MessageView.Font.Clone();
 			this.MessageView.AddChosenHandler(new System.EventHandler(this.HandleClick));
 
 			this.AutoScaleDimensions = new SizeF(96F, 96F);
