@@ -502,7 +502,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         if (!IsNotWinCE() && imageFileName != null && imageFileName != string.Empty)
         {
-            string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string directoryName = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             string path = directoryName + StringResources2.ResolveString(-1873027092) + value;
             if (!File.Exists(path))
             {
@@ -923,7 +923,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         if (executableFolder == null || executableFolder.Length == 0)
         {
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            executableFolder = Path.GetDirectoryName(executingAssembly.GetName().CodeBase);
+            executableFolder = Path.GetDirectoryName(new Uri(executingAssembly.GetName().CodeBase).LocalPath);
         }
         return executableFolder;
     }

@@ -619,7 +619,7 @@ namespace EvreRex.MessageBox
 				}
 				else if(!IsDesignMode && ImageFileName != null && ImageFileName != String.Empty)
 				{
-					string  sCodeBase = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+					string  sCodeBase = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 					// The path is made relative to the folder of this library's code base.
 					string  sImageFileIcon = sCodeBase + StringResources2.ResolveString(-1873027092) + value;
 					if(!File.Exists(sImageFileIcon))

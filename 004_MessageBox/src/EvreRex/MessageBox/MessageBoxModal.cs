@@ -153,6 +153,8 @@ namespace EvreRex.MessageBox
                 // The name is stored before it is validated, so ImageFileIcon returns the new
                 // value even when loading fails below.
                 ImageFilePath = value;		    
+                // The panel draws the file by this name when the PNG library is used.
+                _MessageBoxModal.MessageView.imageFileName = value;
 				// Clearing this name disposes the current icon only when the resx name is empty
 				// too. Otherwise an icon loaded from a resource stays.
 				if(((value == null) || (value.Length == 0)) &&
@@ -171,8 +173,8 @@ namespace EvreRex.MessageBox
                     // The file name is resolved against the directory of this assembly's CodeBase,
                     // not the working directory. For example, "icons\\ok.png" becomes "<assembly
                     // dir>\\icons\\ok.png".
-                    String instDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-                    String fname = instDir + "\\" + value;
+                    String instDir = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
+                    String fname = System.IO.Path.Combine(instDir, value);
 					// A missing file shows a system message box and returns. No exception reaches
 					// the caller, and the previous icon stays.
 					if(!File.Exists(fname))

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Concurrent;
+using System.Drawing;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using EvreRex.MessageBox;
+using Xunit;
+using Box = EvreRex.MessageBox.MessageBox;
+
+/// <summary>
+/// Runs the message box tests on one thread of their own, since the shared modal form answers only
+/// the thread that made it; a dialog is driven from a timer inside its modal loop.
+/// </summary>
+public static class MessageBoxUi
+{
+    static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+    static MessageBoxUi()
+    {
+        Thread t = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true };
+        t.SetApartmentState(ApartmentState.STA);
+        t.Start();
+    }
+
+    public static void Run(Action test)
+    {
+        Exception error = null;
+        using (ManualResetEventSlim done = new ManualResetEventSlim())
+        {
+            work.Add(() => { try { test(); } catch (Exception e) { error = e; } finally { done.Set(); } });
+            Assert.True(done.Wait(30000), "the dialog did not close");
+        }
+        if (error != null) throw new Exception(error.Message, error);
+    }
+
+    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+    public static object Get(object o, string field) { return (o as Type ?? o.GetType()).GetField(field, Any).GetValue(o is Type ? null : o); }
+    public static object Call(object o, string method, params object[] args) { return (o as Type ?? o.GetType()).GetMethod(method, Any).Invoke(o is Type ? null : o, args); }
+
+    /// <summary>The shared dialog's panel.</summary>
+    public static Control Panel { get { return (Control)Get(Get(typeof(MessageBoxModal), "_MessageBoxModal"), "MessageView"); } }
+
+    /// <summary>Does <paramref name="step"/> once the dialog is up and painted.</summary>
+    public static void WhenShown(Action<Control> step)
+    {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 };
+        timer.Tick += (s, e) =>
+        {
+            if (!Panel.Visible) return;
+            timer.Dispose();
+            Panel.Refresh();
+            step(Panel);
+        };
+        timer.Start();
+    }
+
+    /// <summary>A finger tap on button <paramref name="index"/>: the pointer goes there and the panel takes the click.</summary>
+    public static void Tap(Control panel, int index)
+    {
+        RectangleF r = ((RectangleF[])Get(panel, "buttonRectangles"))[index];
+        Cursor.Position = panel.PointToScreen(new Point((int)(r.X + r.Width / 2), (int)(r.Y + r.Height / 2)));
+        Call(panel, "OnClick", EventArgs.Empty);
+    }
+
+    public static void Press(Control panel, params Keys[] keys)
+    {
+        foreach (Keys k in keys)
+        {
+            Call(panel, "OnKeyDown", new KeyEventArgs(k));
+            Call(panel, "OnKeyUp", new KeyEventArgs(k));
+        }
+    }
+
+    /// <summary>The panel's last drawn frame.</summary>
+    public static Color Pixel(Control panel, int x, int y) { return ((Bitmap)Get(panel, "bufferSmooth")).GetPixel(x, y); }
+}
+
+public class MessageBoxTests
+{
+    static readonly string[] Choices = { "Yes", "No", "Later" };
+
+    [Fact]
+    public void ShowReturnsTheTappedButtonsIndex()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            using (Form parent = new Form())
+            {
+                MessageBoxUi.WhenShown(p => MessageBoxUi.Tap(p, 1));
+                Assert.Equal(1, MessageBoxModal.Show(parent, "Leave the receipt?", "Receipt", Choices, MessageBoxDefaultButton.Button1));
+                MessageBoxUi.WhenShown(p => MessageBoxUi.Tap(p, 1));
+                Assert.Equal(1, MessageBoxModal.Show(parent, "Retry the upload?", "Upload", System.Windows.Forms.MessageBoxButtons.YesNoCancel));
+                Assert.Equal(new[] { "Yes", "No", "Cancel" }, (string[])MessageBoxUi.Call(MessageBoxUi.Panel, "GetButtonLabels"));
+            }
+        });
+    }
+
+    [Fact]
+    public void ArrowKeysMoveTheSelectionWrappingAndEnterChoosesIt()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            MessageBoxUi.WhenShown(p => MessageBoxUi.Press(p, Keys.Right, Keys.Right, Keys.Left, Keys.Enter));
+            Assert.Equal(2, MessageBoxModal.Show(new Form(), "Leave the receipt?", "Receipt", Choices, MessageBoxDefaultButton.Button2));
+        });
+    }
+
+    [Fact]
+    public void AutoCloseCountsDownOnTheSelectedButtonThenPicksIt()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            int shown = -1;
+            MessageBoxUi.WhenShown(p => shown = (int)MessageBoxUi.Get(p, "timeoutCounter"));
+            DateTime start = DateTime.Now;
+            MessageBoxModal.AutoCloseDelay = 1;
+            Assert.Equal(1, MessageBoxModal.Show(new Form(), "Leave the receipt?", "Receipt", Choices, MessageBoxDefaultButton.Button2));
+            Assert.True(DateTime.Now - start > TimeSpan.FromSeconds(1.5));
+            Assert.Equal(1, shown);
+        });
+    }
+
+    [Fact]
+    public void MessageBoxComponentShowsItsSettingsAndThemeAndKeepsTheChoice()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            Box box = new Box { Text = "Leave the receipt?", Title = "Receipt", Buttons = Choices, Theme = Theme.DarkRed, Radius = 12, Opacity = 80,
+                TitleFont = new Font(FontFamily.GenericSansSerif, 11, FontStyle.Bold), FontButtons = new Font(FontFamily.GenericSansSerif, 9), Font = new Font(FontFamily.GenericSansSerif, 10) };
+            Color body = Color.Empty;
+            MessageBoxUi.WhenShown(p =>
+            {
+                body = MessageBoxUi.Pixel(p, 6, p.Height / 2);
+                MessageBoxUi.Tap(p, 2);
+            });
+            box.ShowDialog(new Form());
+            Assert.Equal(2, box.ClickedButtonIndex);
+            Assert.Equal(Color.FromArgb(86, 12, 5).ToArgb(), body.ToArgb());
+            Assert.Equal(new object[] { "Receipt", 12f, (byte)80, 11f, 9f, 10f },
+                new object[] { MessageBoxModal.Title, MessageBoxModal.Radius, MessageBoxModal.Opacity, MessageBoxModal.TitleFont.Size, MessageBoxModal.FontButtons.Size, MessageBoxModal.Font.Size });
+
+            box.Theme = Theme._Custom;
+            box.ThemeColors.BackColor = Color.FromArgb(0, 128, 0);
+            MessageBoxUi.WhenShown(p =>
+            {
+                body = MessageBoxUi.Pixel(p, 6, p.Height / 2);
+                MessageBoxUi.Press(p, Keys.Enter);
+            });
+            box.ShowDialog(new Form());
+            Assert.Equal(Color.FromArgb(0, 128, 0).ToArgb(), body.ToArgb());
+        });
+    }
+
+    [Fact]
+    public void ThemeSetsTheComponentsColours()
+    {
+        Assert.Equal(Color.FromArgb(77, 77, 77), new Box { Theme = Theme.Gray }.ThemeColors.BackColor);
+        Assert.Equal(Color.FromArgb(47, 108, 151), new Box { Theme = Theme.LightBlue }.ThemeColors.BackColor);
+        Box box = new Box { Theme = Theme.DarkRed };
+        Assert.Equal(new[] { Color.FromArgb(167, 128, 127), Color.FromArgb(122, 56, 51), Color.FromArgb(204, 174, 173) },
+            new[] { box.ThemeColors.GradientFillFromColor, box.ThemeColors.GradientFillToColor, box.ThemeColors.BorderColor });
+        box.Theme = Theme._Default;
+        Assert.Equal(Color.FromArgb(24, 45, 88), box.ThemeColors.BackColor);
+    }
+
+    static Type Internal(string name) { return typeof(Box).Assembly.GetType(name); }
+
+    [Fact]
+    public void TextWrapsAtItsBreakMarksAndHardBreaksWhatIsTooLongToTheWidth()
+    {
+        using (Bitmap b = new Bitmap(1, 1))
+        using (Graphics g = Graphics.FromImage(b))
+        using (Font font = new Font(FontFamily.GenericSansSerif, 10))
+        {
+            int width = (int)g.MeasureString("aa aa ", font).Width + 2;
+            string[] lines = (string[])MessageBoxUi.Call(Internal("TextWrapper"), "WrapText", g, font, "aa |aa |aa |aa", width);
+            Assert.Equal(new[] { "aa aa ", "aa aa" }, lines);
+            lines = (string[])MessageBoxUi.Call(Internal("TextWrapper"), "WrapText", g, font, "abcdefghijklmnopqrstuvwxyz", width);
+            Assert.True(lines.Length > 1);
+            Assert.Equal("abcdefghijklmnopqrstuvwxyz", string.Concat(lines));
+            Assert.All(lines, l => Assert.True(g.MeasureString(l, font).Width <= width));
+            Assert.Equal(new[] { "short" }, (string[])MessageBoxUi.Call(Internal("TextWrapper"), "WrapText", g, font, "short", width));
+        }
+    }
+
+    [Fact]
+    public void ButtonsSitSideBySideAndATapBetweenThemChoosesNone()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            Control panel = (Control)Activator.CreateInstance(Internal("MessageBoxPanel"), true);
+            panel.Size = new Size(240, 150);
+            MessageBoxUi.Call(panel, "SetButtonLabels", new object[] { new[] { "A", "B" } });
+            RectangleF[] r = (RectangleF[])MessageBoxUi.Get(panel, "buttonRectangles");
+            Assert.Equal(new[] { 8f, r[0].Right + 5, r[0].Width }, new[] { r[0].X, r[1].X, r[1].Width });
+            Assert.True(r[1].Right <= 240 - 3);
+            int y = (int)r[0].Y + 1, right0 = (int)Math.Ceiling(r[0].Right);
+            Assert.Equal(new object[] { 0, 0, -1, 1 }, Array.ConvertAll(new[] { (int)r[0].X, right0 - 1, right0, (int)Math.Ceiling(r[1].X) },
+                x => MessageBoxUi.Call(panel, "MouseOverButton", new Point(x, y))));
+            panel.Dispose();
+        });
+    }
+
+    [Fact]
+    public void CountdownPicksTheSelectedButtonOnTheTickAfterZeroAndAKeyStopsIt()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            Control panel = (Control)Activator.CreateInstance(Internal("MessageBoxPanel"), true);
+            int chosen = -1;
+            MessageBoxUi.Call(panel, "AddChosenHandler", new EventHandler((s, e) => chosen = (int)MessageBoxUi.Call(panel, "GetChosenIndex")));
+            MessageBoxUi.Call(panel, "SetSelectedIndex", 1);
+            MessageBoxUi.Call(panel, "SetCountdownSeconds", 2);
+            MessageBoxUi.Call(panel, "TimerTick", null, EventArgs.Empty);
+            MessageBoxUi.Call(panel, "TimerTick", null, EventArgs.Empty);
+            Assert.Equal(new object[] { -1, 0 }, new object[] { chosen, MessageBoxUi.Get(panel, "timeoutCounter") });
+            MessageBoxUi.Call(panel, "TimerTick", null, EventArgs.Empty);
+            Assert.Equal(1, chosen);
+
+            chosen = -1;
+            MessageBoxUi.Call(panel, "SetCountdownSeconds", 2);
+            MessageBoxUi.Call(panel, "StartCountdown");
+            System.Windows.Forms.Timer timer = (System.Windows.Forms.Timer)MessageBoxUi.Get(panel, "timer");
+            Assert.True(timer.Enabled);
+            MessageBoxUi.Call(panel, "OnKeyDown", new KeyEventArgs(Keys.Right));
+            Assert.Equal(new object[] { false, 0 }, new object[] { timer.Enabled, MessageBoxUi.Call(panel, "GetCountdownSeconds") });
+            Assert.Equal(-1, chosen);
+            panel.Dispose();
+        });
+    }
+}
