@@ -1,21 +1,39 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using BarScan50.Mobile.Core.DAL;
 using BarScan50.Mobile.Core.DAL.Dto;
+using EvreRex.TransparentControls;
 
-class MainForm : Form
+class MainForm : TForm
 {
     readonly ReceiptOrder order = new ReceiptOrder { ID = 1, OrderNumber = 5001 };
+    int background;
 
     public MainForm()
     {
         Text = "Receipt order " + order.OrderNumber;
         ClientSize = new Size(480, 640);
+        BackgroundImage = MakeBackground(Color.SteelBlue, Color.LightCyan);
         ListBox lines = new ListBox { Name = "TraceableLines", Bounds = new Rectangle(8, 8, 464, 160) };
         foreach (OrderTraceableLine line in order.POTraceableLines)
             lines.Items.Add(string.Format("{0}  {1}  {2} to receive{3}{4}{5}", line.StockCode, line.Description, line.QtyOutstanding,
                 line.LotTracked ? "  lot" : "", line.SerialTracked ? "  serial" : "", line.ExpiryDate ? "  expiry" : ""));
         Controls.Add(lines);
+
+        Button change = new Button { Name = "ChangeBackground", Text = "Background", Bounds = new Rectangle(8, 600, 100, 32) };
+        change.Click += (s, e) => ChangeBackground(++background % 2 == 0 ? MakeBackground(Color.SteelBlue, Color.LightCyan)
+            : MakeBackground(Color.DarkOliveGreen, Color.Khaki), (AnimationType)(background % 4), 400, true);
+        Controls.Add(change);
+    }
+
+    static Bitmap MakeBackground(Color top, Color bottom)
+    {
+        Bitmap bitmap = new Bitmap(240, 320);
+        using (Graphics g = Graphics.FromImage(bitmap))
+        using (Brush brush = new LinearGradientBrush(new Rectangle(0, 0, 240, 320), top, bottom, LinearGradientMode.Vertical))
+            g.FillRectangle(brush, 0, 0, 240, 320);
+        return bitmap;
     }
 }
