@@ -861,7 +861,7 @@ namespace EvreRex.iWheel
                 BuildPreRenderedBitmap(aSize);
 
                 g.DrawImage(fBackgroundImage, aRect.X, aRect.Y);
-                BmGraphics.DrawAlpha(g, fPreRenderedBitmap, 150, aRect.X, aRect.Y);
+                GdiHelper.DrawAlphaBitmap(g, fPreRenderedBitmap, 150, aRect.X, aRect.Y);
             }
             else
             {
@@ -875,7 +875,7 @@ namespace EvreRex.iWheel
                     using (Graphics preRender = Graphics.FromImage(fBackgroundImage))
                     {
                         BuildPreRenderedBitmap(aSize);
-                        BmGraphics.DrawAlpha(preRender, fPreRenderedBitmap, 150, 0, 0);
+                        GdiHelper.DrawAlphaBitmap(preRender, fPreRenderedBitmap, 150, 0, 0);
                     }
                 }
 
@@ -1117,11 +1117,11 @@ namespace EvreRex.iWheel
                     2 * aSize.Height / 7);
                 // The top band fades from the shadow color to the back color. The bottom band is
                 // the reverse.
-                GradientFill.Fill(preRender, r1,
+                GradientPainter2.DrawGradient(preRender, r1,
                                   fParent.Parent.ShadowColor, BackColor,
-                                  GradientFill.FillDirection.Vertical);
-                GradientFill.Fill(preRender, r2, BackColor, fParent.Parent.ShadowColor,
-                                  GradientFill.FillDirection.Vertical);
+                                  Direction.Vertical);
+                GradientPainter2.DrawGradient(preRender, r2, BackColor, fParent.Parent.ShadowColor,
+                                  Direction.Vertical);
             }
         }
             

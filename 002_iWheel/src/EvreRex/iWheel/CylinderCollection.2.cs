@@ -181,7 +181,7 @@ namespace EvreRex.iWheel
 			Cylinder c = value as Cylinder;
 			if (!(c == null))
 			{
-				c.OnParentChanged(this);
+				c.SetCollection(this);
 				// IndexOf finds the first occurrence, so if the same cylinder already sits earlier
 				// in the list, the reported index differs from the insert position.
 				CylindersChangedEventArgs e = new CylindersChangedEventArgs(CylinderChangeType.CylinderInserted, IndexOf(c));
@@ -196,7 +196,7 @@ namespace EvreRex.iWheel
 			Cylinder c = value as Cylinder;
 			if (!(c == null))
 			{
-				c.OnParentRemoved();
+				c.StopCylinder();
 				// The index is -1 because the cylinder is no longer in the list.
 				CylindersChangedEventArgs e = new CylindersChangedEventArgs(CylinderChangeType.OneCylinderRemoved, -1);
 				this.OnCylindersChanged(e);

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using EvreRex.Common.Drawing;
+using ImageAlignment = System.Drawing.ContentAlignment;
 namespace EvreRex.iWheel
 {
     /// <summary>
