@@ -159,11 +159,14 @@ namespace EvreRex.iWheel
             int step;
             if (fSpinning)
             {
-                fCarry += fSpeed * dt;
+                float v0 = Math.Abs(fSpeed);
+                float brake = (breakingAdditiveTerm + breakingLinearTerm * v0) / 1000f;
+                float v1 = Math.Max(0, v0 - brake * dt);
+                // The distance of this frame; a speed that runs out stops part-way through it.
+                fCarry += Math.Sign(fSpeed) * (v0 + v1) / 2 * ((v1 > 0) ? dt : v0 / brake);
                 step = (int)fCarry;
                 fCarry -= step;
-                float brake = (breakingAdditiveTerm + breakingLinearTerm * Math.Abs(fSpeed)) * dt / 1000f;
-                fSpeed = (Math.Abs(fSpeed) <= brake) ? 0 : fSpeed - Math.Sign(fSpeed) * brake;
+                fSpeed = Math.Sign(fSpeed) * v1;
             }
             else
             {
