@@ -30,5 +30,41 @@ class MainForm : Form
         };
         Controls.Add(showBox);
         Controls.Add(boxResult);
+
+        // 002 iWheel: a wheel of image cylinders (the second wraps around); the label shows the picked item.
+        // "Pick 5" centres item 5 of the first cylinder in code; "Add" / "Remove" add or remove a cylinder.
+        EvreRex.iWheel.iWheel wheel = new EvreRex.iWheel.iWheel { Name = "Wheel", Bounds = new Rectangle(8, 216, 240, 200), BackColor = Color.DimGray };
+        Label picked = new Label { Name = "WheelPicked", Bounds = new Rectangle(256, 216, 216, 40) };
+        EventHandler addCylinder = (s, e) => wheel.Cylinders.Add(WheelCylinder(wheel, picked));
+        addCylinder(null, null);
+        addCylinder(null, null);
+        wheel.CylinderChanged += (s, e) => { if (e.ChangeType != EvreRex.iWheel.CylinderChangeType.ContentChanged) picked.Text = e.ChangeType + " " + e.CylinderIndex; };
+        Controls.Add(wheel);
+        Controls.Add(picked);
+        Action<string, int, EventHandler> button = (text, x, click) => { Button b = new Button { Text = text, Bounds = new Rectangle(x, 264, 68, 26) }; b.Click += click; Controls.Add(b); };
+        button("Pick 5", 256, (s, e) => wheel.Cylinders[0].SelectedIndex = 5);
+        button("Add", 328, addCylinder);
+        button("Remove", 400, (s, e) => wheel.Cylinders.RemoveAt(wheel.Cylinders.Count - 1));
+    }
+
+    // 002 iWheel: a cylinder of ten round images made in code, numbered 0 to 9, starting at item 0.
+    static EvreRex.iWheel.ImageCylinder WheelCylinder(EvreRex.iWheel.iWheel wheel, Label picked)
+    {
+        EvreRex.iWheel.ImageCylinder c = new EvreRex.iWheel.ImageCylinder { Width = 80, ContinuousList = wheel.Cylinders.Count % 2 == 1,
+            ImageList = new ImageList { ImageSize = new Size(32, 32), ColorDepth = ColorDepth.Depth32Bit } };
+        for (int i = 0; i < 10; i++)
+        {
+            Bitmap b = new Bitmap(32, 32);
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                g.FillEllipse(new SolidBrush(Color.FromArgb(230 - 20 * i, 60 + 15 * i, 40 + 20 * i)), 0, 0, 31, 31);
+                g.DrawString(i.ToString(), SystemFonts.DefaultFont, Brushes.White, 11, 9);
+            }
+            c.ImageList.Images.Add(b);
+        }
+        c.ImageIndices = new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
+        c.SelectedIndex = 0;
+        c.SelectedIndexChanged += (s, e) => picked.Text = string.Format("Cylinder {0}: item {1} (was {2})", wheel.Cylinders.IndexOf(c), e.NewIndex, e.OriginalIndex);
+        return c;
     }
 }
