@@ -48,7 +48,7 @@ static class BinaryValueReader {
     /// <summary>
     /// The format is chosen from the type the caller passes, while the writer chooses from the
     /// value's runtime type. Both must be the same exact type or the stream goes out of step. Any
-    /// failure, including an unsupported type, is rethrown as AppException naming the type.
+    /// failure, including an unsupported type, is rethrown as ChainedException naming the type.
     /// </summary>
     private static Object ReadValue(Type type, BinaryReader reader) {
         try {
@@ -80,7 +80,7 @@ static class BinaryValueReader {
             }
             throw new InvalidOperationException(string.Format(@"Unsupported property type {0}", type.FullName));
         } catch (Exception e) {
-            throw new AppException(string.Format("Exception occurred while parsing value for property of type [{0}]", type), e);
+            throw new ChainedException(string.Format("Exception occurred while parsing value for property of type [{0}]", type), e);
         }
     }
     /// <summary>

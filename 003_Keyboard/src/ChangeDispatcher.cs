@@ -53,48 +53,48 @@ internal abstract class ChangeDispatcher : IObjectWriter {
         }
     }
     /// <summary>
-    /// Each match calls qa().dy(true) before its handler. DictionaryNode derives from ComplexValue,
+    /// Each match marks the node's reference processed before its handler. DictionaryNode derives from ComplexValue,
     /// so its check must stay ahead of the ComplexValue one, or dictionaries would go to
     /// OnPropertyChanged.
     /// </summary>
     private bool TryDispatchNode(MemberContext<NodeBase> arg) {
         MultiDimensionalArrayValue arrayValue = (arg.GetMember() as MultiDimensionalArrayValue);
         if (arrayValue != null) {
-            arrayValue.qa().dy(true);
+            arrayValue.GetReference().SetProcessed(true);
             OnRecordChanged(new MemberContext<MultiDimensionalArrayValue>(arrayValue, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         NodeItem nodeItem = (arg.GetMember() as NodeItem);
         if (nodeItem != null) {
-            nodeItem.qa().dy(true);
+            nodeItem.GetReference().SetProcessed(true);
             OnNodeChanged(new MemberContext<NodeItem>(nodeItem, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         DictionaryNode dictionary = (arg.GetMember() as DictionaryNode);
         if (dictionary != null) {
-            dictionary.qa().dy(true);
+            dictionary.GetReference().SetProcessed(true);
             OnDictionaryChanged(new MemberContext<DictionaryNode>(dictionary, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         CollectionValue collection = (arg.GetMember() as CollectionValue);
         if (collection != null) {
-            collection.qa().dy(true);
+            collection.GetReference().SetProcessed(true);
             OnSetChanged(new MemberContext<CollectionValue>(collection, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         ComplexValue complex = (arg.GetMember() as ComplexValue);
         if (complex != null) {
-            complex.qa().dy(true);
+            complex.GetReference().SetProcessed(true);
             OnPropertyChanged(new MemberContext<ComplexValue>(complex, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         return false;
     }
     /// <summary>
-    /// True only when qa().dt() is above 1 and qa().dx() holds.
+    /// True only when the node occurs more than once and has already been written.
     /// </summary>
     private bool TryRemoveShared(NodeBase arg) {
-        if (arg.qa().dt() > 1 && arg.qa().dx()) {
+        if (arg.GetReference().GetCount() > 1 && arg.GetReference().IsProcessed()) {
             OnNodeRemoved(arg);
             return true;
         }

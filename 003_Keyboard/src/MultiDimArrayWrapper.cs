@@ -34,8 +34,8 @@ internal sealed class MultiDimArrayWrapper {
         DimensionList list = new DimensionList();
         for (int dimension = 0; dimension < GetRank(arrayType); dimension++) {
             IndexRange range = new IndexRange();
-            range.SetCount(GetLowerBound(dimension, arrayType));
-            range.SetStart(GetUpperBound(dimension, arrayType));
+            range.SetStart(GetLowerBound(dimension, arrayType));
+            range.SetCount(GetUpperBound(dimension, arrayType) - range.GetStart() + 1);
             list.ff().Add(range);
         }
         return list;

@@ -12,6 +12,7 @@ namespace EvreRex.Keyboard
         /// System.Type for reflection types.
         /// </summary>
         Button,
+        Char = Button,
         CheckBox,
         Modifier
     }
@@ -26,6 +27,7 @@ namespace EvreRex.Keyboard
         /// implicit, so inserting a member renumbers those after it.
         /// </summary>
         None,
+        Unknown = None,
         CapsLock,
         Alt,
         Ctrl,

@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 
 using EvreRex.Common.Drawing;
 using EnvDTE;
+using DrawingHelper = InkPainter;
 
 namespace EvreRex.Keyboard
 {
@@ -80,7 +81,7 @@ namespace EvreRex.Keyboard
       private bool _controlled;
       private bool _alted;
       private bool _capsLocked;
-      private NavigationHandler _navigationHandler;
+      private KeyNavigator _navigationHandler;
       private bool _selectionVisible;
       private NavigationType _navigationTypeVertical;
       private NavigationType _navigationTypeHorizontal;
@@ -189,7 +190,7 @@ namespace EvreRex.Keyboard
                   _navigationHandler = null;
                   if( (this._Keyboard != null) && (_Keyboard.Keys != null) && (_Keyboard.Keys.Count > 0) )
                   {
-                   _navigationHandler = new NavigationHandler( _Keyboard.Keys , _navigationTypeHorizontal, _navigationTypeVertical );
+                   _navigationHandler = new KeyNavigator( _Keyboard.Keys , _navigationTypeHorizontal, _navigationTypeVertical );
                   }
 
                   _HandleCapsLockState();
@@ -335,13 +336,13 @@ namespace EvreRex.Keyboard
             {
                return null;
             }
-            return _navigationHandler.Selection; 
+            return _navigationHandler.GetCurrent(); 
          }
          set
          {
-            if( (_navigationHandler != null) && (_navigationHandler.Selection != value) )
+            if( (_navigationHandler != null) && (_navigationHandler.GetCurrent() != value) )
             {
-               _navigationHandler.Selection = value;
+               _navigationHandler.SetCurrent(value);
             }
          }
       }
@@ -367,7 +368,7 @@ namespace EvreRex.Keyboard
                   _navigationTypeVertical = value;
                   if (_navigationHandler != null)
                   {
-                      _navigationHandler.NavigationTypeVertical = value;
+                      _navigationHandler.SetVerticalNavigation(value);
                   }
               }
           }
@@ -398,7 +399,7 @@ namespace EvreRex.Keyboard
                   _navigationTypeHorizontal = value;
                   if (_navigationHandler != null)
                   {
-                      _navigationHandler.NavigationTypeHorizontal = value;
+                      _navigationHandler.SetHorizontalNavigation(value);
                   }
               }
           }
@@ -2804,7 +2805,7 @@ namespace EvreRex.Keyboard
          });
          
          // Let the handler set the selection
-         bool result = _navigationHandler.SetSelection(aKey);
+         bool result = _navigationHandler.Select(aKey);
          if (result)
          {
             this.Invalidate();
@@ -2832,7 +2833,7 @@ namespace EvreRex.Keyboard
          bool selectionIsMoved = false;
          if (_navigationHandler != null)
          {
-            selectionIsMoved = _navigationHandler.IterateSelection(anArrowKey);
+            selectionIsMoved = _navigationHandler.Move(anArrowKey);
          }
 
          // if the selection could not be moved because we are after the last key in the
@@ -2902,10 +2903,10 @@ namespace EvreRex.Keyboard
          // A transparent selection color hides the selection. The default and reset value is red.
          if ( _selectionVisible && (_navigationHandler != null) && (_selectionColor != Color.Transparent) )
          {
-            Key key = _navigationHandler.Selection;
+            Key key = _navigationHandler.GetCurrent();
             if( key != null )
             {
-               _InitializeDrawingHelper().DrawRoundedRect( aGraphics , key.Bounds , key.Radius , _selectionColor , _selectionWidth );
+               _InitializeDrawingHelper().DrawRectangleBorder( aGraphics , key.GetBounds() , key.Radius , _selectionColor , _selectionWidth );
             }
          }
       }
@@ -3065,7 +3066,7 @@ namespace EvreRex.Keyboard
             {
                // With no navigation handler, which happens when the layout has no keys, this
                // dereference fails.
-               this.PerformClick( _navigationHandler.Selection );
+               this.PerformClick( _navigationHandler.GetCurrent() );
                break;
             }
          }
