@@ -7,6 +7,9 @@ using System.Drawing.Drawing2D;
 
 namespace EvreRex.Keyboard
 {
+	// EvreRex.MessageBox (the namespace) would hide WinForms' MessageBox here.
+	using MessageBox = System.Windows.Forms.MessageBox;
+
 	/// <summary>
 	/// This class represents a clickable key. It is exposured in the visual form of a label.
 	/// </summary>

@@ -15,6 +15,9 @@ using DrawingHelper = InkPainter;
 
 namespace EvreRex.Keyboard
 {
+   // EvreRex.MessageBox (the namespace) would hide WinForms' MessageBox here.
+   using MessageBox = System.Windows.Forms.MessageBox;
+
    public class KeyboardControl : UserControl
    {
       #region Delegate 
@@ -480,7 +483,7 @@ namespace EvreRex.Keyboard
       /// </summary>
       internal string _BasePath
       {
-         get { return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase); }
+         get { return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath); }
       }
       #endregion _BasePath
 
