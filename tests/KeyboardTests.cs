@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using EvreRex.Keyboard;
 using Xunit;
@@ -20,6 +21,58 @@ public class KeyboardProbe : KeyboardControl
         using (Graphics g = Graphics.FromImage(shot)) OnPaint(new PaintEventArgs(g, ClientRectangle));
         return shot;
     }
+
+    public Key KeyOf(string name)
+    {
+        Keyboard keyboard = (Keyboard)typeof(KeyboardControl).GetProperty("_Keyboard", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this, null);
+        return keyboard.Keys.Find(k => k.Name == name);
+    }
+
+    /// <summary>A finger tap on the named key: press and release at its centre.</summary>
+    public void Tap(params string[] names)
+    {
+        foreach (string name in names)
+        {
+            Key key = KeyOf(name);
+            MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, key.Location.X + key.Size.Width / 2, key.Location.Y + key.Size.Height / 2, 0);
+            OnMouseDown(at);
+            OnMouseUp(at);
+        }
+    }
+}
+
+/// <summary>A shown form: a focused multi-line TextBox that the keyboard below it types into.</summary>
+public sealed class TypingForm : IDisposable
+{
+    public readonly Form Form = new Form { ClientSize = new Size(260, 150) };
+    public readonly TextBox Box = new TextBox { Multiline = true, AcceptsReturn = true, Bounds = new Rectangle(0, 0, 240, 50) };
+    public readonly KeyboardProbe Keyboard;
+
+    public TypingForm(string file = "Sample.bkd")
+    {
+        Keyboard = new KeyboardProbe(file) { Top = 55, DestinationControl = Box };
+        Form.Controls.Add(Box);
+        Form.Controls.Add(Keyboard);
+        Form.Show();
+        Pump(() => false, 300);
+        Box.Focus();
+    }
+
+    public static void Pump(Func<bool> done, int ms)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(ms);
+        while (!done() && DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
+    }
+
+    /// <summary>Waits for the injected keys to arrive, then checks the TextBox.</summary>
+    public void Expect(string text)
+    {
+        Pump(() => Box.Text == text, 3000);
+        Pump(() => false, 200);
+        Assert.Equal(text, Box.Text);
+    }
+
+    public void Dispose() { Form.Dispose(); }
 }
 
 /// <summary>A graph holding each node kind GraphWriter writes, and shared objects.</summary>
@@ -46,7 +99,7 @@ public class KeyboardLayoutTests
         return Activator.CreateInstance(Lib.GetType("Serializer"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { options }, null);
     }
 
-    static object RoundTrip(object graph, string file, bool keyboardNames)
+    internal static object RoundTrip(object graph, string file, bool keyboardNames)
     {
         object serializer = Serializer(keyboardNames);
         serializer.GetType().GetMethod("Serialize").Invoke(serializer, new[] { graph, file });
@@ -158,6 +211,149 @@ public class KeyboardLayoutTests
             Assert.Equal(c[1], stream.Length);
             stream.Position = 0;
             Assert.Equal(c[0], read.Invoke(null, new object[] { new BinaryReader(stream) }));
+        }
+    }
+}
+
+public class KeyboardTypingTests
+{
+    static bool IsRed(Color c) { return c.R > 180 && c.G < 100 && c.B < 100; }
+
+    [Fact]
+    public void LetterKeysTypeIntoTheDestination()
+    {
+        using (TypingForm f = new TypingForm()) { f.Keyboard.Tap("Q", "W"); f.Expect("qw"); }
+    }
+
+    [Fact]
+    public void ShiftLatchesForTheNextCharKeyOnly()
+    {
+        using (TypingForm f = new TypingForm())
+        {
+            f.Keyboard.Tap("Shift");
+            Assert.True(f.Keyboard.KeyOf("Shift").IsChecked);
+            f.Keyboard.Tap("E", "A");
+            f.Expect("Ea");
+            Assert.False(f.Keyboard.KeyOf("Shift").IsChecked);
+        }
+    }
+
+    [Fact]
+    public void BackspaceAndEnterAct()
+    {
+        using (TypingForm f = new TypingForm())
+        {
+            f.Keyboard.Tap("Q", "W", "Backspace", "Enter", "E");
+            TypingForm.Pump(() => f.Box.Lines.Length == 2 && f.Box.Lines[1] == "e", 3000);
+            Assert.Equal(new[] { "q", "e" }, f.Box.Lines);
+        }
+    }
+
+    [Fact]
+    public void CustomTextKeyTypesItsText()
+    {
+        using (TypingForm f = new TypingForm()) { f.Keyboard.Tap("Com"); f.Expect(".com"); }
+    }
+
+    [Fact]
+    public void LastPressedKeyNamesTheKey()
+    {
+        using (TypingForm f = new TypingForm())
+        {
+            f.Keyboard.Tap("Q");
+            Assert.Equal("Q", f.Keyboard.LastPressedKey);
+            f.Keyboard.Tap("Backspace");
+            Assert.Equal("Backspace", f.Keyboard.LastPressedKey);
+            f.Keyboard.Tap("Com");
+            Assert.Equal(".com", f.Keyboard.LastPressedKey);
+        }
+    }
+
+    [Fact]
+    public void KeyEventsAreRaisedAndHandledStopsTheKey()
+    {
+        using (TypingForm f = new TypingForm())
+        {
+            List<string> seen = new List<string>();
+            f.Keyboard.KeyDown += (s, e) => seen.Add("down " + e.KeyCode);
+            f.Keyboard.KeyPress += (s, e) => seen.Add("press " + e.KeyChar);
+            f.Keyboard.KeyUp += (s, e) => seen.Add("up " + e.KeyCode);
+            f.Keyboard.Tap("Q");
+            Assert.Equal(new[] { "down Q", "press Q", "up Q" }, seen);
+            f.Keyboard.KeyDown += (s, e) => e.Handled = true;
+            f.Keyboard.Tap("W");
+            f.Expect("q");
+        }
+    }
+
+    [Fact]
+    public void CapsLockAndCheckBoxKeysToggleAndKeepState()
+    {
+        Keyboard layout = new Keyboard { Size = new Size(120, 30) };
+        layout.Keys.Add(new Key { Name = "Caps", Size = new Size(40, 30), Type = EvreRex.Keyboard.Type.CheckBox, SpecialKey = SpecialKey.CapsLock, MappedKey = Keys.CapsLock });
+        layout.Keys.Add(new Key { Name = "Q", Location = new Point(40, 0), Size = new Size(40, 30), MappedKey = Keys.Q });
+        layout.Keys.Add(new Key { Name = "Check", Location = new Point(80, 0), Size = new Size(40, 30), Type = EvreRex.Keyboard.Type.CheckBox, MappedKey = Keys.Scroll });
+        KeyboardLayoutTests.RoundTrip(layout, "caps.bkd", true);
+        using (TypingForm f = new TypingForm("caps.bkd"))
+        {
+            f.Keyboard.Tap("Caps", "Q");
+            f.Expect("Q");
+            Assert.True(f.Keyboard.KeyOf("Caps").IsChecked);
+            using (KeyboardProbe another = new KeyboardProbe("caps.bkd"))
+                Assert.True(another.KeyOf("Caps").IsChecked);
+            f.Keyboard.Tap("Caps", "Q");
+            f.Expect("Qq");
+            Assert.False(f.Keyboard.KeyOf("Caps").IsChecked);
+            f.Keyboard.Tap("Check", "Q");
+            Assert.True(f.Keyboard.KeyOf("Check").IsChecked);
+            f.Keyboard.Tap("Check");
+            Assert.False(f.Keyboard.KeyOf("Check").IsChecked);
+        }
+    }
+
+    [Fact]
+    public void SelectionIsFramedAndMovesCircularOrNot()
+    {
+        using (KeyboardProbe c = new KeyboardProbe("Sample.bkd"))
+        {
+            List<ArrowKey> failed = new List<ArrowKey>();
+            c.MovingSelectionFailed += (s, e) => failed.Add(e.LastPressedArrowKey);
+            c.SelectionVisible = true;
+            Assert.False(c.SelectKeyByName("Nope"));
+            Assert.True(c.SelectKeyByName("Backspace"));
+            Bitmap shot = c.Paint();
+            Assert.True(Enumerable.Range(198, 6).Any(x => IsRed(shot.GetPixel(x, 15))));
+            Assert.False(Enumerable.Range(38, 6).Any(x => IsRed(shot.GetPixel(x, 15))));
+            Assert.True(c.MoveSelection(ArrowKey.Right));
+            Assert.Equal("Q", c.SelectedKey.Name);
+            Assert.True(c.MoveSelection(ArrowKey.Down));
+            Assert.Equal("Shift", c.SelectedKey.Name);
+            c.NavigationTypeHorizontal = NavigationType.NonCircular;
+            Assert.False(c.MoveSelection(ArrowKey.Left));
+            Assert.Equal("Shift", c.SelectedKey.Name);
+            Assert.Equal(ArrowKey.Left, Assert.Single(failed));
+        }
+    }
+
+    [Fact]
+    public void PerformClickTypesTheKey()
+    {
+        using (TypingForm f = new TypingForm())
+        {
+            Assert.True(f.Keyboard.PerformClick(f.Keyboard.KeyOf("W")));
+            f.Expect("w");
+        }
+    }
+
+    [Fact]
+    public void DrawKeyExtensionIsCalledOncePerKey()
+    {
+        using (KeyboardProbe c = new KeyboardProbe("Sample.bkd"))
+        {
+            List<string> drawn = new List<string>();
+            c.DrawKeyExtension = (g, k) => drawn.Add(k.Name);
+            c.Paint();
+            Assert.Equal(new[] { "Q", "W", "E", "R", "T", "Backspace", "Shift", "A", "S", "D", "F", "Enter", "Com" }, drawn);
         }
     }
 }

@@ -779,11 +779,12 @@ namespace EvreRex.Keyboard
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
                KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
 
-               // fire an onkeydown event
+               // fire an onkeydown event (the base raises KeyDown; this control's own override
+               // navigates on arrows and clicks the selection on Enter, which a tap must not do)
                // dont send control keys
                if( (intensifiedKey.Type != Type.CheckBox) && (intensifiedKey.Type != Type.Modifier) )
                {
-                 OnKeyDown(keyArg);
+                 base.OnKeyDown(keyArg);
                }
 
                // if the usercode has handled the keydown , then dont send the char
@@ -852,11 +853,12 @@ namespace EvreRex.Keyboard
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
                KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
 
-               // fire an onkeydown event
+               // fire an onkeydown event (the base raises KeyDown; this control's own override
+               // navigates on arrows and clicks the selection on Enter, which a tap must not do)
                // dont send control keys
                if( (intensifiedKey.Type != Type.CheckBox) && (intensifiedKey.Type != Type.Modifier) )
                {
-                 OnKeyDown(keyArg);
+                 base.OnKeyDown(keyArg);
                }
 
                // if the usercode has handled the keydown , then dont send the char
