@@ -103,7 +103,8 @@ internal class BaseOptions
 }
 
 /// <summary>
-/// Options for a layout kept as a compressed XML package.
+/// Options the control passes for a compressed XML package. Its file check never takes that path
+/// as written, and this serializer reads and writes the binary form only.
 /// </summary>
 internal sealed class CompressedOptions : BaseOptions
 {
