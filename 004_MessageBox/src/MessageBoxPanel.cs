@@ -20,7 +20,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
 {
     public MessageBoxPanel()
     {
-        AutoScaleMode = AutoScaleMode.Font;
+        AutoScaleMode = AutoScaleMode.Dpi;
         Visible = false;
         // CurrentAutoScaleDimensions depends on AutoScaleMode, so that line must come before this
         // one. At 192 dpi the factor is 2, which doubles every metric below, e.g. button height
@@ -967,6 +967,12 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             chosenHandler(this, e);
         }
+    }
+
+    // The arrow keys move the selection below, so the form must hand them on instead of moving focus.
+    protected override bool IsInputKey(Keys keyData)
+    {
+        return keyData == Keys.Left || keyData == Keys.Right || base.IsInputKey(keyData);
     }
 
     protected override void OnKeyDown(KeyEventArgs e)
