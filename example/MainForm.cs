@@ -58,6 +58,11 @@ class MainForm : TForm
         button("Pick 5", 256, (s, e) => wheel.Cylinders[0].SelectedIndex = 5);
         button("Add", 328, addCylinder);
         button("Remove", 400, (s, e) => wheel.Cylinders.RemoveAt(wheel.Cylinders.Count - 1));
+
+        // 003 Keyboard: the sample layout (Sample.bkd) under a TextBox it types into
+        TextBox typed = new TextBox { Name = "KeyboardTarget", Bounds = new Rectangle(8, 424, 240, 24) };
+        Controls.Add(typed);
+        Controls.Add(new EvreRex.Keyboard.KeyboardControl { Name = "Keyboard", Bounds = new Rectangle(8, 452, 240, 90), BKDFile = "Sample.bkd", DestinationControl = typed });
     }
 
     static Bitmap MakeBackground(Color top, Color bottom)

@@ -49,8 +49,9 @@ public static class MessageBoxUi
         timer.Tick += (s, e) =>
         {
             if (!Panel.Visible) return;
-            timer.Dispose();
             Panel.Refresh();
+            if (Get(Panel, "bufferOpaque") == null) return; // not painted yet: the next tick tries again
+            timer.Dispose();
             step(Panel);
         };
         timer.Start();
@@ -73,8 +74,13 @@ public static class MessageBoxUi
         }
     }
 
-    /// <summary>The panel's last drawn frame.</summary>
-    public static Color Pixel(Control panel, int x, int y) { return ((Bitmap)Get(panel, "bufferSmooth")).GetPixel(x, y); }
+    /// <summary>A pixel of the frame the panel draws (a countdown tick may have dropped it since the last paint).</summary>
+    public static Color Pixel(Control panel, int x, int y)
+    {
+        if (Get(panel, "bufferSmooth") == null)
+            Call(panel, "CreateSmoothBuffer");
+        return ((Bitmap)Get(panel, "bufferSmooth")).GetPixel(x, y);
+    }
 }
 
 public class MessageBoxTests

@@ -11,9 +11,13 @@ using System.Xml.Serialization;
 
 using EvreRex.Common.Drawing;
 using EnvDTE;
+using DrawingHelper = InkPainter;
 
 namespace EvreRex.Keyboard
 {
+   // EvreRex.MessageBox (the namespace) would hide WinForms' MessageBox here.
+   using MessageBox = System.Windows.Forms.MessageBox;
+
    public class KeyboardControl : UserControl
    {
       #region Delegate 
@@ -80,7 +84,7 @@ namespace EvreRex.Keyboard
       private bool _controlled;
       private bool _alted;
       private bool _capsLocked;
-      private NavigationHandler _navigationHandler;
+      private KeyNavigator _navigationHandler;
       private bool _selectionVisible;
       private NavigationType _navigationTypeVertical;
       private NavigationType _navigationTypeHorizontal;
@@ -189,7 +193,7 @@ namespace EvreRex.Keyboard
                   _navigationHandler = null;
                   if( (this._Keyboard != null) && (_Keyboard.Keys != null) && (_Keyboard.Keys.Count > 0) )
                   {
-                   _navigationHandler = new NavigationHandler( _Keyboard.Keys , _navigationTypeHorizontal, _navigationTypeVertical );
+                   _navigationHandler = new KeyNavigator( _Keyboard.Keys , _navigationTypeHorizontal, _navigationTypeVertical );
                   }
 
                   _HandleCapsLockState();
@@ -335,13 +339,13 @@ namespace EvreRex.Keyboard
             {
                return null;
             }
-            return _navigationHandler.Selection; 
+            return _navigationHandler.GetCurrent(); 
          }
          set
          {
-            if( (_navigationHandler != null) && (_navigationHandler.Selection != value) )
+            if( (_navigationHandler != null) && (_navigationHandler.GetCurrent() != value) )
             {
-               _navigationHandler.Selection = value;
+               _navigationHandler.SetCurrent(value);
             }
          }
       }
@@ -367,7 +371,7 @@ namespace EvreRex.Keyboard
                   _navigationTypeVertical = value;
                   if (_navigationHandler != null)
                   {
-                      _navigationHandler.NavigationTypeVertical = value;
+                      _navigationHandler.SetVerticalNavigation(value);
                   }
               }
           }
@@ -398,7 +402,7 @@ namespace EvreRex.Keyboard
                   _navigationTypeHorizontal = value;
                   if (_navigationHandler != null)
                   {
-                      _navigationHandler.NavigationTypeHorizontal = value;
+                      _navigationHandler.SetHorizontalNavigation(value);
                   }
               }
           }
@@ -479,7 +483,7 @@ namespace EvreRex.Keyboard
       /// </summary>
       internal string _BasePath
       {
-         get { return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase); }
+         get { return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath); }
       }
       #endregion _BasePath
 
@@ -775,11 +779,12 @@ namespace EvreRex.Keyboard
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
                KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
 
-               // fire an onkeydown event
+               // fire an onkeydown event (the base raises KeyDown; this control's own override
+               // navigates on arrows and clicks the selection on Enter, which a tap must not do)
                // dont send control keys
                if( (intensifiedKey.Type != Type.CheckBox) && (intensifiedKey.Type != Type.Modifier) )
                {
-                 OnKeyDown(keyArg);
+                 base.OnKeyDown(keyArg);
                }
 
                // if the usercode has handled the keydown , then dont send the char
@@ -848,11 +853,12 @@ namespace EvreRex.Keyboard
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
                KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
 
-               // fire an onkeydown event
+               // fire an onkeydown event (the base raises KeyDown; this control's own override
+               // navigates on arrows and clicks the selection on Enter, which a tap must not do)
                // dont send control keys
                if( (intensifiedKey.Type != Type.CheckBox) && (intensifiedKey.Type != Type.Modifier) )
                {
-                 OnKeyDown(keyArg);
+                 base.OnKeyDown(keyArg);
                }
 
                // if the usercode has handled the keydown , then dont send the char
@@ -2804,7 +2810,7 @@ namespace EvreRex.Keyboard
          });
          
          // Let the handler set the selection
-         bool result = _navigationHandler.SetSelection(aKey);
+         bool result = _navigationHandler.Select(aKey);
          if (result)
          {
             this.Invalidate();
@@ -2832,7 +2838,7 @@ namespace EvreRex.Keyboard
          bool selectionIsMoved = false;
          if (_navigationHandler != null)
          {
-            selectionIsMoved = _navigationHandler.IterateSelection(anArrowKey);
+            selectionIsMoved = _navigationHandler.Move(anArrowKey);
          }
 
          // if the selection could not be moved because we are after the last key in the
@@ -2902,10 +2908,10 @@ namespace EvreRex.Keyboard
          // A transparent selection color hides the selection. The default and reset value is red.
          if ( _selectionVisible && (_navigationHandler != null) && (_selectionColor != Color.Transparent) )
          {
-            Key key = _navigationHandler.Selection;
+            Key key = _navigationHandler.GetCurrent();
             if( key != null )
             {
-               _InitializeDrawingHelper().DrawRoundedRect( aGraphics , key.Bounds , key.Radius , _selectionColor , _selectionWidth );
+               _InitializeDrawingHelper().DrawRectangleBorder( aGraphics , key.GetBounds() , key.Radius , _selectionColor , _selectionWidth );
             }
          }
       }
@@ -3065,7 +3071,7 @@ namespace EvreRex.Keyboard
             {
                // With no navigation handler, which happens when the layout has no keys, this
                // dereference fails.
-               this.PerformClick( _navigationHandler.Selection );
+               this.PerformClick( _navigationHandler.GetCurrent() );
                break;
             }
          }
