@@ -99,7 +99,7 @@ namespace EvreRex
             System.DateTime result = DateTime.MaxValue;
             try
             {
-                result = RijndaelSimple.RijndaelDecrypt(encodingDate);
+                result = LicenseCrypto.DecryptDate(encodingDate);
             }
             catch(Exception)            
             {
@@ -111,7 +111,7 @@ namespace EvreRex
 
         internal string EncodingDate(System.DateTime date)
         {
-            return RijndaelSimple.RijndaelEncrypt(date);
+            return LicenseCrypto.EncryptDate(date);
         }
     }
 }

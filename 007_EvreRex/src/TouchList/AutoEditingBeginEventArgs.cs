@@ -4,4 +4,11 @@ namespace EvreRex.TouchList
     /// Handler signature; args carries the details of the automatic edit starting.
     /// </summary>
     public delegate void AutoEditingBeginEventHandler(object sender, AutoEditingBeginEventArgs args);
+
+    /// <summary>
+    /// Parameters of the AutoEditingBegin event; nothing raises it yet.
+    /// </summary>
+    public class AutoEditingBeginEventArgs : System.EventArgs
+    {
+    }
 }

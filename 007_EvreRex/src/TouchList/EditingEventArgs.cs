@@ -10,4 +10,11 @@ namespace EvreRex.TouchList
     }
 
     public delegate void EditingEventHandler(object sender, EditingEventArgs e);
+
+    /// <summary>
+    /// Parameters of the Editing event; nothing raises it yet.
+    /// </summary>
+    public class EditingEventArgs : System.EventArgs
+    {
+    }
 }

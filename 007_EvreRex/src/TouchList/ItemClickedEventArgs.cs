@@ -5,4 +5,10 @@ namespace EvreRex.TouchList
     /// </summary>
     public delegate void ItemClickedEventHandler(object sender, ItemClickedEventArgs args);
 
+    /// <summary>
+    /// Parameters of the ItemClicked event; nothing raises it yet.
+    /// </summary>
+    public class ItemClickedEventArgs : System.EventArgs
+    {
+    }
 }

@@ -3,6 +3,8 @@ using EvreRex.Common.TextRenderer;
 using System.Drawing;
 
 namespace EvreRex.TouchList {
+    using TextWrapper = EvreRex.Common.TextRenderer.TextWrapper;
+
     /// <summary>
     /// Represents a text item style that is able to scroll vertically.
     /// </summary>

@@ -7,6 +7,7 @@ using EvreRex.Common;
 using EvreRex.Common.Layout;
 using System;
 using EvreRex.Common.Drawing;
+using InkColor = EvreRex.MessageBox.InkColor;
 
 namespace EvreRex.TouchList
 {
@@ -673,8 +674,8 @@ namespace EvreRex.TouchList
 			this.m_GatheringMan.Items = this.itemsValues;
 			this.listControl.GatheringManager = this.m_GatheringMan;
 			this.listControl.UseGradientCursor = true;
-			this.listControl.CursorGradientBackground = new EvreRex.Common.Drawing.InkColor();
-			this.listControl.CursorGradientBackground.SetDefaultValues(System.Drawing.Color.FromArgb(74, 77, 74), System.Drawing.Color.Empty, System.Drawing.Color.Empty, System.Drawing.Color.FromArgb(33, 33, 33));
+			this.listControl.CursorGradientBackground = new InkColor();
+			this.listControl.CursorGradientBackground.SetColors(System.Drawing.Color.FromArgb(74, 77, 74), System.Drawing.Color.Empty, System.Drawing.Color.Empty, System.Drawing.Color.FromArgb(33, 33, 33));
 			this.listControl.CursorRadius = 0;
 			this.listControl.ScrollBarMaxOpacity = 128;
 			this.listControl.ScrollbarAnimation = this.ScrollbarAnimation;

@@ -6,6 +6,9 @@ using EvreRex.Common.Drawing;
 using EvreRex.Common.HardwareParameters;
 using System.Drawing;
 using System.Windows.Forms;
+using DrawingHelper = InkPainter;
+using GradientFillDirection = Direction;
+using InkColor = EvreRex.MessageBox.InkColor;
 
 namespace EvreRex.TouchList
 {
@@ -391,7 +394,7 @@ namespace EvreRex.TouchList
                             if (TrackLineVisible)
                                 TrackLineVerPaintMethod(m_GraphicsScrollBar, Point.Empty);
 
-                              m_BmDrawer.FillRoundedRect(m_GraphicsScrollBar, bounds, Radius, fillColor, ScrollBarColor, 1.0F, GradientFillDirection.Vertical);
+                              m_BmDrawer.DrawInkShape(m_GraphicsScrollBar, bounds, Radius, fillColor, ScrollBarColor, 1.0F, GradientFillDirection.Vertical);
 
                             // Blends the whole bitmap, background included, at the current
                             // Opacity. The byte cast relies on Opacity staying within 0..255.
