@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using BarScan50.Mobile.Core.DAL;
 using BarScan50.Mobile.Core.DAL.Dto;
 using EvreRex.TransparentControls;
+using EvreRex.TouchList;
 
 class MainForm : TForm
 {
@@ -16,10 +17,10 @@ class MainForm : TForm
         Text = "Receipt order " + order.OrderNumber;
         ClientSize = new Size(480, 640);
         BackgroundImage = MakeBackground(Color.SteelBlue, Color.LightCyan);
-        ListBox lines = new ListBox { Name = "TraceableLines", Bounds = new Rectangle(8, 8, 464, 160) };
-        foreach (OrderTraceableLine line in order.POTraceableLines)
-            lines.Items.Add(string.Format("{0}  {1}  {2} to receive{3}{4}{5}", line.StockCode, line.Description, line.QtyOutstanding,
-                line.LotTracked ? "  lot" : "", line.SerialTracked ? "  serial" : "", line.ExpiryDate ? "  expiry" : ""));
+        // 007: the traceable lines in a TouchListLite (one row "main text|secondary text" a line), over the form's background.
+        TouchListLite lines = new TouchListLite { Name = "TraceableLines", Bounds = new Rectangle(8, 8, 464, 90), OpacityPercent = 70 };
+        lines.Items = order.POTraceableLines.ConvertAll(line => string.Format("{0}  {1}|{2} to receive{3}{4}{5}", line.StockCode, line.Description,
+            line.QtyOutstanding, line.LotTracked ? "  lot" : "", line.SerialTracked ? "  serial" : "", line.ExpiryDate ? "  expiry" : "")).ToArray();
         Controls.Add(lines);
 
         Button change = new Button { Name = "ChangeBackground", Text = "Background", Bounds = new Rectangle(8, 600, 100, 32) };

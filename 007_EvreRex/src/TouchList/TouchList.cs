@@ -452,19 +452,21 @@ namespace EvreRex.TouchList
         }
 
         /// <summary>
-        /// Item styles follow the list's width by their anchors, from the width they were first
+        /// Item styles follow the list's width by their anchors, from the first width the list is
         /// laid out at.
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
-            if (m_LayoutWidth > 0 && Width != m_LayoutWidth)
+            // A width of 0 or 1 is not a layout yet: a new window has at least 1x1 pixels.
+            if (Width <= 1)
+                return;
+            if (m_LayoutWidth > 1 && Width != m_LayoutWidth)
             {
                 foreach (RowStyle style in m_RowStyles)
                     style.ItemStyles.ResizeItems(Width - m_LayoutWidth, 0);
             }
-            if (Width > 0)
-                m_LayoutWidth = Width;
+            m_LayoutWidth = Width;
             ResetBackground();
             UpdateControl();
         }
@@ -508,7 +510,7 @@ namespace EvreRex.TouchList
                             {
                                 using (Graphics og = Graphics.FromImage(own))
                                     PaintOwnBackground(og);
-                                BmGraphics.DrawAlpha(g, own, (byte)(m_OpacityPercent * 255 / 100), 0, 0);
+                                GdiHelper.DrawAlphaBitmap(g, own, (byte)(m_OpacityPercent * 255 / 100), 0, 0);
                             }
                         }
                     }

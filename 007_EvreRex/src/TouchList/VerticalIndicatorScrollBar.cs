@@ -398,7 +398,7 @@ namespace EvreRex.TouchList
 
                             // Blends the whole bitmap, background included, at the current
                             // Opacity. The byte cast relies on Opacity staying within 0..255.
-                            BmGraphics.DrawAlpha(gr, m_BitmapScrollBar, (byte) Opacity, Parent.VerticalScrollBarArea.X + offset.X, Parent.VerticalScrollBarArea.Y + offset.Y);
+                            GdiHelper.DrawAlphaBitmap(gr, m_BitmapScrollBar, (byte) Opacity, Parent.VerticalScrollBarArea.X + offset.X, Parent.VerticalScrollBarArea.Y + offset.Y);
                         }
 
                     }

@@ -1,0 +1,24 @@
+using System.Drawing;
+
+namespace EvreRex.Common.Drawing
+{
+    /// <summary>
+    /// Fills a rectangle with a two-colour gradient through the message box's GradientPainter2.
+    /// </summary>
+    public static class GradientFill
+    {
+        /// <summary>
+        /// The way the colour runs; the values are GradientPainter2's Direction values.
+        /// </summary>
+        public enum FillDirection
+        {
+            HorizontalFromLeft = 0,
+            Vertical = 1
+        }
+
+        public static void Fill(Graphics gr, Rectangle rect, Color startColor, Color endColor, FillDirection direction)
+        {
+            GradientPainter2.DrawGradient(gr, rect, startColor, endColor, (Direction)direction);
+        }
+    }
+}
