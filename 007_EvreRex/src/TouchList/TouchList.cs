@@ -487,14 +487,15 @@ namespace EvreRex.TouchList
 
         /// <summary>
         /// The list's background, cached: its own background, blended by OpacityPercent over the
-        /// parent's background when the parent serves one.
+        /// parent's background when the parent serves one. It is kept only once drawn: serving
+        /// its background may make the parent raise GraphicsChanged, which drops the cache.
         /// </summary>
         private Bitmap GetBackground()
         {
             if (m_Background == null)
             {
-                m_Background = new Bitmap(Width, Height);
-                using (Graphics g = Graphics.FromImage(m_Background))
+                Bitmap background = new Bitmap(Width, Height);
+                using (Graphics g = Graphics.FromImage(background))
                 {
                     IControlBitmap parent = Parent as IControlBitmap;
                     if (parent == null || m_OpacityPercent >= 100)
@@ -515,6 +516,7 @@ namespace EvreRex.TouchList
                         }
                     }
                 }
+                m_Background = background;
             }
             return m_Background;
         }
