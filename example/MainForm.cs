@@ -22,6 +22,10 @@ class MainForm : TForm
         lines.Items = order.POTraceableLines.ConvertAll(line => string.Format("{0}  {1}|{2} to receive{3}{4}{5}", line.StockCode, line.Description,
             line.QtyOutstanding, line.LotTracked ? "  lot" : "", line.SerialTracked ? "  serial" : "", line.ExpiryDate ? "  expiry" : "")).ToArray();
         Controls.Add(lines);
+        // 003 Keyboard: the sample layout (Sample.bkd) under a TextBox it types into
+        TextBox typed = new TextBox { Name = "KeyboardTarget", Bounds = new Rectangle(8, 176, 240, 24) };
+        Controls.Add(typed);
+        Controls.Add(new EvreRex.Keyboard.KeyboardControl { Name = "Keyboard", Bounds = new Rectangle(8, 204, 240, 90), BKDFile = "Sample.bkd", DestinationControl = typed });
 
         Button change = new Button { Name = "ChangeBackground", Text = "Background", Bounds = new Rectangle(8, 600, 100, 32) };
         change.Click += (s, e) => ChangeBackground(++background % 2 == 0 ? MakeBackground(Color.SteelBlue, Color.LightCyan)
