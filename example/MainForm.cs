@@ -27,6 +27,19 @@ class MainForm : TForm
         Controls.Add(typed);
         Controls.Add(new EvreRex.Keyboard.KeyboardControl { Name = "Keyboard", Bounds = new Rectangle(8, 204, 240, 90), BKDFile = "Sample.bkd", DestinationControl = typed });
 
+        // 004 MessageBox: the button shows the drawn message box; the label shows the index it returns.
+        Label boxResult = new Label { Name = "MessageBoxResult", Bounds = new Rectangle(136, 182, 336, 24) };
+        Button showBox = new Button { Name = "ShowMessageBox", Text = "Message box", Bounds = new Rectangle(8, 176, 120, 30) };
+        showBox.Click += (s, e) =>
+        {
+            EvreRex.MessageBox.MessageBoxModal.AutoCloseDelay = 10; // picks the selected button after 10 s
+            boxResult.Text = "Button " + EvreRex.MessageBox.MessageBoxModal.Show(this,
+                "Leave the receipt with lines still to receive? They stay on the order for the next delivery.",
+                "Receipt", new[] { "Yes", "No", "Later" }, MessageBoxDefaultButton.Button1);
+        };
+        Controls.Add(showBox);
+        Controls.Add(boxResult);
+
         Button change = new Button { Name = "ChangeBackground", Text = "Background", Bounds = new Rectangle(8, 600, 100, 32) };
         change.Click += (s, e) => ChangeBackground(++background % 2 == 0 ? MakeBackground(Color.SteelBlue, Color.LightCyan)
             : MakeBackground(Color.DarkOliveGreen, Color.Khaki), (AnimationType)(background % 4), 400, true);
