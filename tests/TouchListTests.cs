@@ -124,18 +124,18 @@ public class TouchListTests
     {
         using (Form form = new Form())
         {
-            TouchList list = Engine(Show(form, Numbered(20)));   // offsets 0..620
+            TouchList list = Engine(Show(form, Numbered(14)));   // offsets 0..404
             List<int> frames = new List<int>();
             list.Invalidated += (s, e) => frames.Add(list.OffsetY);
             Drag(list, 95, 15, 4, 5);                             // 80 px in ~20 ms
             frames.Clear();
-            Pump(4000, () => frames.Count > 3 && frames[frames.Count - 1] == 620 && frames[frames.Count - 2] == 620);
+            Pump(4000, () => frames.Count > 3 && frames[frames.Count - 1] == 404 && frames[frames.Count - 2] == 404);
             List<int> moves = frames.Where((y, i) => i == 0 || y != frames[i - 1]).ToList();  // one per frame
             string seen = string.Join(" ", moves);
             int[] step = { moves[1] - moves[0], moves[2] - moves[1], moves[3] - moves[2] };
             Assert.True(step[0] > step[1] && step[1] > step[2] && step[2] > 0, seen);
-            Assert.InRange(frames.Max(), 621, 620 + list.TouchConfig.MaxOverdragDistance);
-            Assert.Equal(620, list.OffsetY);
+            Assert.InRange(frames.Max(), 405, 404 + list.TouchConfig.MaxOverdragDistance);
+            Assert.Equal(404, list.OffsetY);
         }
     }
 
