@@ -15,10 +15,11 @@ namespace EvreRex.TouchList
         public void GatheringItem(out RowItem anItem, int aRowIndex, ItemStyle aRowItemStyle, bool anIsSelectedRow)
         {
             anItem = new RowItem();
-            if (Items == null || aRowIndex < 0 || aRowIndex >= Items.Length || Items[aRowIndex] == null)
+            string item = GetItem(aRowIndex);
+            if (item == null)
                 return;
 
-            string[] fields = Items[aRowIndex].Split('|');
+            string[] fields = item.Split('|');
             int field = System.Array.IndexOf(DisplayMembers, aRowItemStyle.DisplayMember);
             if (field < 0 || field >= fields.Length)
                 return;

@@ -597,10 +597,7 @@ namespace EvreRex.TouchList
 
                 bool nextToSelection = i == m_SelectedIndex || i == m_SelectedIndex - 1;
                 if (m_SeparatorEnabled && !(nextToSelection && m_SeparatorVisibility == SeparatorVisibilityOption.NotVisibleAroundSelectedRow))
-                {
-                    using (Pen pen = new Pen(m_SeparatorColor, m_SeparatorWidth))
-                        g.DrawLine(pen, 0, bounds.Bottom - 1, Width, bounds.Bottom - 1);
-                }
+                    g.DrawLine(PenCache.GetPen(m_SeparatorColor, m_SeparatorWidth), 0, bounds.Bottom - 1, Width, bounds.Bottom - 1);
             }
         }
 
