@@ -10,6 +10,8 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using EvreRex.MessageBox;
+// The error boxes below are WinForms' MessageBox.Show, which takes WinForms' buttons.
+using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
 
 /// <summary>
 /// Popup panel drawn over a Form parent. It keeps two bitmaps: bufferOpaque holds the captured
@@ -506,7 +508,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             string path = directoryName + StringResources2.ResolveString(-1873027092) + value;
             if (!File.Exists(path))
             {
-                System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027100), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027100), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 return;
             }
             if (!WinCESettings.UsePngLibrary)
@@ -515,7 +517,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
                 {
                     if (Path.GetExtension(path).ToLower() != StringResources2.ResolveString(-1873027275))
                     {
-                        System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027296), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                        System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027296), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                     }
                     else
                     {
@@ -524,7 +526,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
                 }
                 catch (Exception)
                 {
-                    System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027429), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                    System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027429), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 }
             }
             using (Bitmap bitmap = new Bitmap(path))
@@ -591,7 +593,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             {
                 if (Path.GetExtension(iconFileName).ToLower() != StringResources2.ResolveString(-1873027275))
                 {
-                    System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027338), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                    System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027338), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
                 }
                 else
                 {
@@ -610,7 +612,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             }
             catch (Exception)
             {
-                System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027543), StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                System.Windows.Forms.MessageBox.Show(StringResources2.ResolveString(-1873027543), StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
             }
         }
     }
@@ -654,7 +656,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             }
             catch (Exception)
             {
-                System.Windows.Forms.MessageBox.Show(errorMessage, StringResources2.ResolveString(-1873027271), System.Windows.Forms.MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
+                System.Windows.Forms.MessageBox.Show(errorMessage, StringResources2.ResolveString(-1873027271), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
             }
         }
     }
