@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using EvreRex.Keyboard;
@@ -332,6 +333,44 @@ public class KeyboardTypingTests
             Assert.False(c.MoveSelection(ArrowKey.Left));
             Assert.Equal("Shift", c.SelectedKey.Name);
             Assert.Equal(ArrowKey.Left, Assert.Single(failed));
+        }
+    }
+
+    [DllImport("coredll")]
+    static extern void keybd_event(byte vk, byte scan, int flags, int extra);
+
+    /// <summary>A real key press and release, sent to the window that has the focus.</summary>
+    static void Press(Keys key)
+    {
+        keybd_event((byte)key, 0, 0, 0);
+        keybd_event((byte)key, 0, 2, 0);
+    }
+
+    /// <summary>Runs the form's message loop as the program does (DoEvents skips the dialog-key
+    /// handling), one step a tick, then closes the form.</summary>
+    static void RunSteps(Form form, params Action[] steps)
+    {
+        int next = 0;
+        using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 300 })
+        {
+            timer.Tick += (s, e) => { if (next < steps.Length) steps[next++](); else form.Close(); };
+            timer.Start();
+            Application.Run(form);
+        }
+    }
+
+    [Fact]
+    public void ArrowKeysPressedOnTheFocusedKeyboardMoveTheSelection()
+    {
+        using (TypingForm f = new TypingForm())
+        {
+            string[] seen = new string[3];
+            RunSteps(f.Form,
+                () => { f.Keyboard.SelectKeyByName("Backspace"); f.Keyboard.Focus(); Press(Keys.Right); },
+                () => { seen[0] = f.Keyboard.SelectedKey.Name; Press(Keys.Enter); },
+                () => { seen[1] = f.Box.Text; Press(Keys.Down); },
+                () => seen[2] = f.Keyboard.SelectedKey.Name);
+            Assert.Equal(new[] { "Q", "q", "Shift" }, seen);
         }
     }
 

@@ -3029,6 +3029,15 @@ namespace EvreRex.Keyboard
 
       #region ProcessCmdKey
       /// <summary>
+      /// Lets the navigation keys reach OnKeyDown; Windows Forms takes them as dialog keys.
+      /// </summary>
+      protected override bool IsInputKey(Keys keyData)
+      {
+         return (keyData == Keys.Up) || (keyData == Keys.Down) 
+            || (keyData == Keys.Left) || (keyData == Keys.Right) || base.IsInputKey(keyData);
+      }
+
+      /// <summary>
       /// Handles the navigation keys and the enter key.
       /// </summary>
       protected override void OnKeyDown(KeyEventArgs e)
