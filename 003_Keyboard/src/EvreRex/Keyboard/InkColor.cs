@@ -101,13 +101,13 @@ namespace EvreRex.Keyboard
 			{
 				Color col1 = Color1;
 				// Only the 32-bit ARGB value is written, so a named colour comes back unnamed.
-				// Color.Empty is written as 0 and read back as transparent black, which no longer
-				// equals Color.Empty.
+				// Color.Empty is written as 0, and 0 is read back as Color.Empty (transparent
+				// black draws the same).
 				return Color1.ToArgb();
 			}
 			set
 			{
-				Color1 = Color.FromArgb( value );
+				Color1 = ( value == 0 ) ? Color.Empty : Color.FromArgb( value );
 			}
 		}
 
@@ -139,7 +139,7 @@ namespace EvreRex.Keyboard
 			}
 			set
 			{
-				Color2 = Color.FromArgb( value );
+				Color2 = ( value == 0 ) ? Color.Empty : Color.FromArgb( value );
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace EvreRex.Keyboard
 			}
 			set
 			{
-				Color3 = Color.FromArgb( value );
+				Color3 = ( value == 0 ) ? Color.Empty : Color.FromArgb( value );
 			}
 		}
 
@@ -203,7 +203,7 @@ namespace EvreRex.Keyboard
 			}
 			set
 			{
-				Color4 = Color.FromArgb( value );
+				Color4 = ( value == 0 ) ? Color.Empty : Color.FromArgb( value );
 			}
 		}
 		#endregion

@@ -712,9 +712,12 @@ namespace EvreRex.Keyboard
 			{
 				if( value != null )
 				{
-					// Decoding happens before the old image is disposed. A bad Base64 string
-					// throws FormatException and leaves the current image and stream in place.
+					// Decoding and the new bitmap come before the old image is disposed. A bad
+					// Base64 string or data that is no image throws and leaves the current image
+					// and stream in place.
 					byte[] arr = Convert.FromBase64String( value );
+					MemoryStream memory = new MemoryStream( arr );
+					Bitmap image = new Bitmap( memory );
 					if( this.NormalImage != null )
 					{
 						this.DisposeBitmap( this.NormalImage, this.m_NormalMemory );
@@ -723,11 +726,12 @@ namespace EvreRex.Keyboard
 					// A Bitmap built from a stream needs that stream for its whole lifetime. The
 					// stream is therefore kept here and closed only together with the bitmap in
 					// DisposeBitmap.
-					m_NormalMemory = new MemoryStream( arr );
-					this.NormalImage = new Bitmap( m_NormalMemory );
+					m_NormalMemory = memory;
+					this.NormalImage = image;
 				}
 				else
 				{
+					this.DisposeBitmap( this.NormalImage, this.m_NormalMemory );
 					this.NormalImage = null;
 				}
 			}
@@ -771,15 +775,18 @@ namespace EvreRex.Keyboard
 				{
 					// Same decode-then-dispose order and stream ownership as NormalImageArr.
 					byte[] arr = Convert.FromBase64String( value );
+					MemoryStream memory = new MemoryStream( arr );
+					Bitmap image = new Bitmap( memory );
 					if( this.FocussedImage != null )
 					{
 						this.DisposeBitmap( this.FocussedImage, this.m_FocusedMemory );
 					}
-					this.m_FocusedMemory = new MemoryStream( arr );
-					this.FocussedImage = new Bitmap( m_FocusedMemory );
+					this.m_FocusedMemory = memory;
+					this.FocussedImage = image;
 				}
 				else
 				{
+					this.DisposeBitmap( this.FocussedImage, this.m_FocusedMemory );
 					this.FocussedImage = null;
 				}
 			}
@@ -823,15 +830,18 @@ namespace EvreRex.Keyboard
 				{
 					// Same decode-then-dispose order and stream ownership as NormalImageArr.
 					byte[] arr = Convert.FromBase64String( value );
+					MemoryStream memory = new MemoryStream( arr );
+					Bitmap image = new Bitmap( memory );
 					if( this.PressedImage != null )
 					{
 						this.DisposeBitmap( this.PressedImage, this.m_PressedMemory );
 					}
-					this.m_PressedMemory = new MemoryStream( arr );
-					this.PressedImage = new Bitmap( m_PressedMemory );
+					this.m_PressedMemory = memory;
+					this.PressedImage = image;
 				}
 				else
 				{
+					this.DisposeBitmap( this.PressedImage, this.m_PressedMemory );
 					this.PressedImage = null;
 				}
 			}
@@ -847,8 +857,9 @@ namespace EvreRex.Keyboard
 		/// <returns>	Clone of this object.	</returns>
 		public Key Clone()
 		{
-			// Backgrounds and bitmaps are cloned rather than shared, so disposing the clone does
-			// not dispose this key's images. The clone holds no memory streams. Row, column,
+			// Backgrounds are cloned and bitmaps copied rather than shared, so disposing the clone
+			// does not dispose this key's images. The clone holds no memory streams, and its
+			// bitmaps do not read from this key's streams (a GDI+ clone still would). Row, column,
 			// layer, focus, IsChecked and the three plain image strings are not copied.
 			Key key = new Key();
 
@@ -887,15 +898,15 @@ namespace EvreRex.Keyboard
 			}
 			if( this.NormalImage != null )
 			{
-				key.NormalImage = (Bitmap)this.NormalImage.Clone();
+				key.NormalImage = new Bitmap( this.NormalImage );
 			}
 			if( this.FocussedImage != null )
 			{
-				key.FocussedImage = (Bitmap)this.FocussedImage.Clone();
+				key.FocussedImage = new Bitmap( this.FocussedImage );
 			}
 			if( this.PressedImage != null )
 			{
-				key.PressedImage = (Bitmap)this.PressedImage.Clone();
+				key.PressedImage = new Bitmap( this.PressedImage );
 			}
 			key.Radius = this.Radius;
 			key.Size = new Size( this.Size.Width, this.Size.Height );

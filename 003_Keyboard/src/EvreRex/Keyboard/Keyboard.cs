@@ -147,7 +147,7 @@ namespace EvreRex.Keyboard
 				}
 				else
 				{
-					this.KeyboardBackground = null;
+					this.DisposeBitmap();
 				}
 			}
 		}
@@ -236,13 +236,9 @@ namespace EvreRex.Keyboard
 		/// </summary>
 		public void Dispose()
 		{
-			// Each key disposes its own images. Then the list is emptied, so the disposed keys are
-			// no longer reachable through this keyboard.
-			if( this.m_KeyboardBackground != null )
-			{
-				this.m_KeyboardBackground.Dispose();
-				this.m_KeyboardBackground = null;
-			}
+			// The background goes with its stream. Each key disposes its own images. Then the list
+			// is emptied, so the disposed keys are no longer reachable through this keyboard.
+			this.DisposeBitmap();
 			if( this.m_Keys != null )
 			{
 				foreach( Key entry in this.m_Keys )
