@@ -35,11 +35,19 @@ public class KeyboardProbe : KeyboardControl
         foreach (string name in names)
         {
             Key key = KeyOf(name);
-            MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, key.Location.X + key.Size.Width / 2, key.Location.Y + key.Size.Height / 2, 0);
-            OnMouseDown(at);
-            OnMouseUp(at);
+            TapAt(key.Location.X + key.Size.Width / 2, key.Location.Y + key.Size.Height / 2);
         }
     }
+
+    public void TapAt(int x, int y)
+    {
+        MouseEventArgs at = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        OnMouseDown(at);
+        OnMouseUp(at);
+    }
+
+    /// <summary>A key that reaches the focused control.</summary>
+    public void Press(Keys key) { OnKeyDown(new KeyEventArgs(key)); }
 }
 
 /// <summary>A shown form: a focused multi-line TextBox that the keyboard below it types into.</summary>
@@ -169,7 +177,24 @@ public class KeyboardLayoutTests
                 for (int x = 0; x < shot.Width; x++)
                     text |= shot.GetPixel(x, 45).GetBrightness() < 0.3f;
                 Assert.True(text);
+                control.Press(Keys.Enter);
+                control.TapAt(20, 20);
             }
+        }
+    }
+
+    [Fact]
+    public void XmlLayoutFileLoads()
+    {
+        Keyboard layout = new Keyboard { Size = new Size(80, 30) };
+        layout.Keys.Add(new Key { Name = "Z", Location = new Point(40, 0), Size = new Size(40, 30), MappedKey = Keys.Z });
+        using (StreamWriter writer = new StreamWriter("layout.xml"))
+            new System.Xml.Serialization.XmlSerializer(typeof(Keyboard)).Serialize(writer, layout);
+        using (KeyboardProbe control = new KeyboardProbe("layout.xml"))
+        {
+            Key z = Select(control, "Z");
+            Assert.Equal(Keys.Z, z.MappedKey);
+            Assert.Equal(new Point(40, 0), z.Location);
         }
     }
 
@@ -279,11 +304,11 @@ public class KeyboardTypingTests
             f.Keyboard.KeyDown += (s, e) => seen.Add("down " + e.KeyCode);
             f.Keyboard.KeyPress += (s, e) => seen.Add("press " + e.KeyChar);
             f.Keyboard.KeyUp += (s, e) => seen.Add("up " + e.KeyCode);
-            f.Keyboard.Tap("Q");
-            Assert.Equal(new[] { "down Q", "press Q", "up Q" }, seen);
+            f.Keyboard.Tap("Q", "Com");
+            Assert.Equal(new[] { "down Q", "press Q", "up Q", "down NoName", "press \0", "up NoName" }, seen);
             f.Keyboard.KeyDown += (s, e) => e.Handled = true;
             f.Keyboard.Tap("W");
-            f.Expect("q");
+            f.Expect("q.com");
         }
     }
 
@@ -336,8 +361,53 @@ public class KeyboardTypingTests
         }
     }
 
+    [Fact]
+    public void TallKeySelectedDirectlyMovesSidewaysInItsOwnBands()
+    {
+        Keyboard layout = new Keyboard { Size = new Size(120, 90) };
+        foreach (string name in new[] { "A", "B", "C", "D", "E", "F" })
+        {
+            int i = name[0] - 'A';
+            layout.Keys.Add(new Key { Name = name, Location = new Point(i % 2 * 40, i / 2 * 30), Size = new Size(40, 30) });
+        }
+        layout.Keys.Add(new Key { Name = "Tall", Location = new Point(80, 30), Size = new Size(40, 60) });
+        KeyboardLayoutTests.RoundTrip(layout, "bands.bkd", true);
+        using (KeyboardProbe c = new KeyboardProbe("bands.bkd"))
+        {
+            Assert.True(c.SelectKeyByName("Tall"));
+            Assert.True(c.MoveSelection(ArrowKey.Left));
+            Assert.Equal("D", c.SelectedKey.Name);
+            Assert.True(c.MoveSelection(ArrowKey.Up));
+            Assert.Equal("B", c.SelectedKey.Name);
+            c.SelectedKey = c.KeyOf("Tall");
+            Assert.True(c.MoveSelection(ArrowKey.Right));
+            Assert.Equal("C", c.SelectedKey.Name);
+        }
+    }
+
     [DllImport("coredll")]
     static extern void keybd_event(byte vk, byte scan, int flags, int extra);
+
+    [Fact]
+    public void LettersStillTypeAfterTheDownArrowKey()
+    {
+        Keyboard layout = new Keyboard { Size = new Size(80, 30) };
+        layout.Keys.Add(new Key { Name = "Down", Size = new Size(40, 30), MappedKey = Keys.Down });
+        layout.Keys.Add(new Key { Name = "Q", Location = new Point(40, 0), Size = new Size(40, 30), MappedKey = Keys.Q });
+        KeyboardLayoutTests.RoundTrip(layout, "down.bkd", true);
+        using (TypingForm f = new TypingForm("down.bkd"))
+        {
+            try
+            {
+                f.Keyboard.Tap("Down", "Q");
+                f.Expect("q");
+            }
+            finally
+            {
+                keybd_event((byte)Keys.Menu, 0, 2, 0);
+            }
+        }
+    }
 
     /// <summary>A real key press and release, sent to the window that has the focus.</summary>
     static void Press(Keys key)

@@ -17,8 +17,8 @@ internal sealed partial class KeyNavigator
     private int m_FirstRow = Int32.MaxValue;
     private int m_LastRow = Int32.MinValue;
     /// <summary>
-    /// Band used for left and right moves on keys spanning several bands. It changes only on
-    /// vertical moves.
+    /// Band used for left and right moves on keys spanning several bands. It changes on vertical
+    /// moves, and a key selected directly starts at its top band.
     /// </summary>
     private int m_CurrentRow = Int32.MaxValue;
 
@@ -148,6 +148,7 @@ internal sealed partial class KeyNavigator
             this.GetCurrent().SetFocussed(false);
             this.m_Current = temp;
             this.GetCurrent().SetFocussed(true);
+            this.m_CurrentRow = value.GetColumn();
         }
 
         return true;
@@ -566,6 +567,7 @@ internal sealed partial class KeyNavigator
         if (this.m_Keys != null && this.m_Current != this.m_Keys.IndexOf(value))
         {
             this.m_Current = this.m_Keys.IndexOf(value);
+            this.m_CurrentRow = value.GetColumn();
         }
     }
 

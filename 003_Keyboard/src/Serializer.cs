@@ -103,8 +103,8 @@ internal class BaseOptions
 }
 
 /// <summary>
-/// Options the control passes for a compressed XML package. Its file check never takes that path
-/// as written, and this serializer reads and writes the binary form only.
+/// Options the control passes for a compressed XML package (a file that begins with the Keyboard
+/// element). This serializer reads and writes the binary form only, so such a file gives null.
 /// </summary>
 internal sealed class CompressedOptions : BaseOptions
 {

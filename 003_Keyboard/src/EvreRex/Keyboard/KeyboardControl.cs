@@ -731,7 +731,8 @@ namespace EvreRex.Keyboard
          base.OnMouseDown(e);
          bool change = false;
 
-         if (e.Button != MouseButtons.Left)
+         // Without a keyboard (a layout file that could not be read) there is no key to hit.
+         if ((e.Button != MouseButtons.Left) || (this._Keyboard == null))
          {
             return;
          }
@@ -1023,7 +1024,7 @@ namespace EvreRex.Keyboard
          /// <summary>
          /// Maps a key whose enum name contains a number word to the digit key. For example, a name
          /// containing "seven" becomes Keys.D7. The checks run in order and the first match wins. A
-         /// key with no match is returned unchanged.
+         /// key with no match, and Keys.None (whose name holds "one"), is returned unchanged.
          /// </summary>
          private Keys _GetCorrectedKey(Keys aKey)
          {
@@ -1037,7 +1038,7 @@ namespace EvreRex.Keyboard
                return Keys.D0;
             }
 
-            if( aComparedSubject.Contains("one" ) )
+            if( aComparedSubject.Contains("one" ) && (aKey != Keys.None) )
             {
                return Keys.D1;
             }
@@ -1150,7 +1151,7 @@ namespace EvreRex.Keyboard
             upDownPoint.Y = _downPoint.Y;
          }
 
-         if (e.Button != MouseButtons.Left)
+         if ((e.Button != MouseButtons.Left) || (this._Keyboard == null))
          {
             return;
          }
@@ -1436,7 +1437,7 @@ namespace EvreRex.Keyboard
          //***********************************************
          // on , if we have an alt, ctrl or shift key
          //***********************************************
-         if( (key.Contains("down") || (key.Length >= 5) && (key.Substring(key.Length - 5, 5) == "_down")) )
+         if( (key.Contains("alt") || (key.Length >= 5) && (key.Substring(key.Length - 5, 5) == "_down")) )
          {
             // then press the alt key down
             this._SendKeyDown((Keys)Keys.Menu , 0 , 0 , _currentModifierState);
@@ -2241,12 +2242,12 @@ namespace EvreRex.Keyboard
             _KeyUpSpecialOn(SpecialKey.Ctrl, false);
          }
 
-         // Caps lock is toggled by a press, not held, so it is struck twice and the member flag is
-         // cleared by hand.
+         // Caps lock is toggled by a press, not held, so one stroke (press and release) turns it
+         // off, and the member flag is cleared by hand.
          if (_capsLocked)
          {
             _KeyDownSpecial(SpecialKey.CapsLock, false);
-            _KeyDownSpecial(SpecialKey.CapsLock, false);
+            _KeyUpSpecialOn(SpecialKey.CapsLock, false);
             _capsLocked = false;
          }
           // Runs last so the flags set by the _KeyDownSpecial calls above are cleared too.
@@ -2397,8 +2398,11 @@ namespace EvreRex.Keyboard
             FileInfo file = new FileInfo(projectItem.Properties.Item("FullPath").Value.ToString());
             if( Directory.Exists( file.FullName ) )
             {
-               // Only the result of the last subfolder searched is kept.
                aReturn = _FindTheAppropriateFileDownFromParentFolder( projectItem , bkdPath );
+               if (aReturn != null)
+               {
+                  return aReturn;
+               }
             }
          }
 
@@ -2473,15 +2477,15 @@ namespace EvreRex.Keyboard
          reader.ReadBlock(characterArray , 0 , 8);
 
          // if we have an xml file
-         // translate the characterarray into a string
-         if (characterArray.ToString() == "<Keyboard")
+         // translate the characterarray into a string ( its 8 characters begin "<Keyboard" )
+         if ("<Keyboard".StartsWith( new String( characterArray ) , StringComparison.Ordinal ))
          {
             // set the bool uncompressed
             keyboardIsCompressed = false;
          }
          else
          {
-            if( ( characterArray == null ) || ( new String( characterArray ) != "<?xml v" ) )
+            if( ( characterArray == null ) || ( new String( characterArray , 0 , 7 ) != "<?xml v" ) )
             {
                keyboardIsDynamicallyLoaded = false;
                keyboardIsCompressed        = false;
@@ -2533,7 +2537,12 @@ namespace EvreRex.Keyboard
          {
             reader.BaseStream.Position = 0;
             reader.DiscardBufferedData();
+            Keyboard previousKeyboard = _Keyboard;
             _Keyboard = (Keyboard)soapSerializer.Deserialize( reader );
+            if (previousKeyboard != null)
+            {
+               previousKeyboard.Dispose();
+            }
          }
 
          xmlReader.Close();
@@ -2567,9 +2576,14 @@ namespace EvreRex.Keyboard
             serializer = new Serializer(progressOptions);
          }
 
-         // Replaces the keyboard with whatever the serializer returns. The previous keyboard is
-         // not disposed here.
+         // Replaces the keyboard with whatever the serializer returns, and disposes the previous
+         // keyboard with its images.
+         Keyboard previousKeyboard = _Keyboard;
          _Keyboard = (Keyboard)serializer.Deserialize(aFileName);
+         if (previousKeyboard != null)
+         {
+            previousKeyboard.Dispose();
+         }
       } //_LoadKeyboardFromPackage
       #endregion _LoadKeyboardFromPackage
 
@@ -3078,9 +3092,12 @@ namespace EvreRex.Keyboard
             }
          case Keys.Enter:
             {
-               // With no navigation handler, which happens when the layout has no keys, this
-               // dereference fails.
-               this.PerformClick( _navigationHandler.GetCurrent() );
+               // With no navigation handler, which happens when the layout has no keys, there
+               // is no key to click.
+               if (_navigationHandler != null)
+               {
+                  this.PerformClick( _navigationHandler.GetCurrent() );
+               }
                break;
             }
          }
