@@ -237,3 +237,104 @@ public class MessageBoxTests
         });
     }
 }
+
+/// <summary>
+/// The message box's GDI+ drawing helpers, drawn into a bitmap through their own native calls.
+/// </summary>
+public class MessageBoxDrawingTests
+{
+    static readonly Assembly Lib = typeof(Box).Assembly;
+    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+
+    static object New(string type, params object[] args) { return Activator.CreateInstance(Lib.GetType(type), Any, null, args, null); }
+
+    static object Handle(string type, IntPtr value) { return Lib.GetType(type).GetMethod("op_Implicit", new[] { typeof(IntPtr) }).Invoke(null, new object[] { value }); }
+
+    /// <summary>Starts GDI+ for the canvases, as the message box's own painter does; never disposed.</summary>
+    readonly object painter = New("InkPainter");
+
+    /// <summary>Draws on a white bitmap through a Canvas made from its device context.</summary>
+    static Bitmap Draw(int width, int height, Action<object> draw)
+    {
+        Bitmap bitmap = new Bitmap(width, height);
+        using (Graphics g = Graphics.FromImage(bitmap))
+        {
+            g.Clear(Color.White);
+            IntPtr hdc = g.GetHdc();
+            object canvas = MessageBoxUi.Call(Lib.GetType("Canvas"), "CreateCanvas", Handle("GenericHandle", hdc));
+            try { draw(canvas); }
+            finally { ((IDisposable)canvas).Dispose(); g.ReleaseHdc(hdc); }
+        }
+        return bitmap;
+    }
+
+    static object Stops(string direction, params object[] positionsAndColours)
+    {
+        object stops = New("ItemCollection");
+        stops.GetType().GetField("Owner").SetValue(stops, Enum.Parse(Lib.GetType("Direction"), direction));
+        for (int i = 0; i < positionsAndColours.Length; i += 2)
+            MessageBoxUi.Call(stops, "Add", New("GradientStop", positionsAndColours[i], positionsAndColours[i + 1]));
+        return stops;
+    }
+
+    [Fact]
+    public void SegmentedFillsDrawALeadingBandBeforeAFirstStopAboveZeroAndAHardEdgeWhereTwoStopsMeet()
+    {
+        RectangleF all = new RectangleF(0, 0, 100, 100);
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
+            Assert.Equal(Color.Red.ToArgb(), b.GetPixel(50, 10).ToArgb());
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Horizontal", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
+            Assert.Equal(Color.Red.ToArgb(), b.GetPixel(10, 50).ToArgb());
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 0, Color.Red, 50, Color.Red, 50, Color.Blue, 100, Color.Blue), all, 0f)))
+            Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, new[] { b.GetPixel(50, 25).ToArgb(), b.GetPixel(50, 75).ToArgb() });
+    }
+
+    [Fact]
+    public void TopAndBottomRoundedOutlinesStayInsideARectangleBelowTheTop()
+    {
+        object pen = New("NativeBrush", Color.Black, 1f);
+        // Rows 50 to 90; the narrow ones are as wide as the corners' diameter, so one arc rounds their end.
+        using (Bitmap b = Draw(200, 120, c =>
+        {
+            MessageBoxUi.Call(c, "FillRoundedRect", pen, 10f, 50f, 60f, 40f, 10f);
+            MessageBoxUi.Call(c, "FillRoundedRect", pen, 80f, 50f, 20f, 40f, 10f);
+            MessageBoxUi.Call(c, "FillRoundedRectOpposite", pen, 110f, 50f, 60f, 40f, 10f);
+            MessageBoxUi.Call(c, "FillRoundedRectOpposite", pen, 175f, 50f, 20f, 40f, 10f);
+        }))
+        {
+            int outside = 0;
+            for (int y = 0; y < b.Height; y++)
+                for (int x = 0; x < b.Width; x++)
+                    if ((y < 50 || y > 90) && b.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) outside++;
+            // The left side of the first is drawn, and no line crosses the inside of the last.
+            Assert.Equal(new[] { 0, Color.Black.ToArgb(), Color.White.ToArgb() }, new[] { outside, b.GetPixel(10, 70).ToArgb(), b.GetPixel(185, 75).ToArgb() });
+        }
+        ((IDisposable)pen).Dispose();
+    }
+
+    [Fact]
+    public void ImageWidthAndHeightAreTheImagesOwn()
+    {
+        using (Bitmap bitmap = new Bitmap(40, 20))
+        {
+            // The bitmap keeps its native image: the wrapper is not disposed.
+            object image = New("NativeImage", Handle("ObjectHandle2", (IntPtr)typeof(Image).GetField("nativeObject", Any).GetValue(bitmap)), Enum.ToObject(Lib.GetType("GdiPlusStatus"), 0));
+            Assert.Equal(new[] { 40u, 20u }, new[] { (uint)MessageBoxUi.Call(image, "GetWidth"), (uint)MessageBoxUi.Call(image, "GetHeight") });
+        }
+    }
+
+    [Fact]
+    public void DisposingOnePainterLeavesGdiPlusStartedForTheOthers()
+    {
+        ((IDisposable)New("InkPainter")).Dispose();
+        using (Bitmap b = new Bitmap(40, 40))
+        {
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                g.Clear(Color.White);
+                MessageBoxUi.Call(painter, "DrawRectangleBorder", g, new Rectangle(5, 5, 30, 30), 0f, Color.Black, 1f);
+            }
+            Assert.Equal(Color.Black.ToArgb(), b.GetPixel(5, 20).ToArgb());
+        }
+    }
+}

@@ -932,32 +932,30 @@ internal sealed class Canvas : IDisposable
         if (diameter >= rect.Width)
         {
             path = new InkCanvas();
-            // The side lines go to y = radius, which is measured as an absolute coordinate rather
-            // than from rect.Y.
-            if (rect.Bottom() > radius)
+            if (rect.Bottom() > rect.Y + radius)
             {
-                path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, radius);
+                path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
             }
             path.DrawRectangleF(rect, 180f, 180f);
-            if (rect.Bottom() > radius)
+            if (rect.Bottom() > rect.Y + radius)
             {
-                path.DrawFloatLine(rect.Right(), radius, rect.Right(), rect.Bottom());
+                path.DrawFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
             }
             path.End();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
         path = new InkCanvas();
-        if (rect.Bottom() > radius)
+        if (rect.Bottom() > rect.Y + radius)
         {
-            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, radius);
+            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
         }
         path.DrawRectangleF(arcRect, 180f, 90f);
         arcRect.X = rect.Right() - diameter;
         path.DrawRectangleF(arcRect, 270f, 90f);
-        if (rect.Bottom() > radius)
+        if (rect.Bottom() > rect.Y + radius)
         {
-            path.DrawFloatLine(rect.Right(), radius, rect.Right(), rect.Bottom());
+            path.DrawFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
         }
         path.End();
         return path;
@@ -983,28 +981,28 @@ internal sealed class Canvas : IDisposable
             path = new InkCanvas();
             if (rect.Height - radius > 0f)
             {
-                path.DrawFloatLine(rect.X, rect.Y, rect.X, rect.Height - radius);
+                path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
             }
             path.DrawRectangleF(rect, 0f, 180f);
             if (rect.Height - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right(), rect.Height - radius, rect.Right(), rect.Y);
+                path.DrawFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
             }
             path.End();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Bottom() - diameter, diameter, diameter);
         path = new InkCanvas();
-        if (rect.Bottom() > radius)
+        if (rect.Height > radius)
         {
-            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Height - radius);
+            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
         }
         path.DrawRectangleF(arcRect, 0f, 90f);
         arcRect.X = rect.Left();
         path.DrawRectangleF(arcRect, 90f, 90f);
-        if (rect.Bottom() > radius)
+        if (rect.Height > radius)
         {
-            path.DrawFloatLine(rect.X, rect.Height - radius, rect.X, rect.Y);
+            path.DrawFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
         }
         path.End();
         return path;
@@ -1192,13 +1190,12 @@ internal sealed class Canvas : IDisposable
             DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
-        // stopIndex is at least 1 here whenever this loop body runs, so looking back at stopIndex
-        // - 1 stays in range. When two stops share a position, the gap between them has zero size
-        // and no band is drawn. When the next stop reaches 100, the loop stops so the last band
-        // can be drawn with the rounded bottom corners.
+        // Each pass draws the gap from stopIndex to the next stop. When two stops share a
+        // position, the gap between them has zero size and no band is drawn. When the next stop
+        // reaches 100, the loop stops so the last band can be drawn with the rounded bottom corners.
         while (stopIndex < stops.Count - 1)
         {
-            if (stops.GetItem(stopIndex - 1).Position != stops.GetItem(stopIndex).Position)
+            if (stops.GetItem(stopIndex).Position != stops.GetItem(stopIndex + 1).Position)
             {
                 if (stops.GetItem(stopIndex + 1).Position >= 100)
                 {
@@ -1270,7 +1267,7 @@ internal sealed class Canvas : IDisposable
         brush.Dispose();
         while (stopIndex < stops.Count - 1)
         {
-            if (stops.GetItem(stopIndex - 1).Position != stops.GetItem(stopIndex).Position)
+            if (stops.GetItem(stopIndex).Position != stops.GetItem(stopIndex + 1).Position)
             {
                 if (stops.GetItem(stopIndex + 1).Position >= 100)
                 {

@@ -212,7 +212,7 @@ internal sealed class NativeImage : System.IDisposable
     public uint GetWidth()
     {
         GetImageInfo(out var bounds, out var _);
-        return (uint)bounds.Height;
+        return (uint)bounds.Width;
     }
 
     public GdiPlusStatus GetLastStatus()
@@ -242,7 +242,7 @@ internal sealed class NativeImage : System.IDisposable
     public uint GetHeight()
     {
         GetImageInfo(out var bounds, out var _);
-        return (uint)bounds.Width;
+        return (uint)bounds.Height;
     }
 
     internal void SetHandle(ObjectHandle2 nativeHandle)

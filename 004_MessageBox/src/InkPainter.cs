@@ -22,10 +22,12 @@ internal sealed class InkPainter: IDisposable
 	private Region2 clipRegion;
 
 	/// <summary>
-	/// The startup token is shared by all instances; only the first constructor starts GDI+ and any
-	/// instance may shut it down.
+	/// The startup token is shared by all instances; only the first constructor starts GDI+ and the
+	/// last painter disposed shuts it down.
 	/// </summary>
 	static private IntPtr token = IntPtr.Zero;
+
+	static private int painterCount = 0;
 
 
 	private bool disposed = false;
@@ -35,6 +37,7 @@ internal sealed class InkPainter: IDisposable
 
 	public InkPainter()
 	{
+		painterCount++;
 		if(ManagedMode)
 			return;
 
@@ -832,11 +835,12 @@ internal sealed class InkPainter: IDisposable
 	}
 
 	/// <summary>
-	/// Shuts down GDI+ at most once per instance, and only if the shared token is still live.
+	/// Shuts down GDI+ when the last undisposed painter is disposed, and only if the shared token is
+	/// still live.
 	/// </summary>
 	protected void Dispose(bool disposing)
 	{
-		if (!disposed && !ManagedMode && token != IntPtr.Zero)
+		if (!disposed && --painterCount == 0 && !ManagedMode && token != IntPtr.Zero)
 		{
 			GdiplusInterop.ShutdownSafe(token);
 			token = IntPtr.Zero;
