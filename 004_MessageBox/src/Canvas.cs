@@ -1019,7 +1019,7 @@ internal sealed class Canvas : IDisposable
         InkCanvas outline;
         if (radius <= 0f)
         {
-            outline = new InkCanvas();
+            outline = path;
             outline.DrawRectangleOutline(rect);
             outline.End();
             return outline;
@@ -1065,7 +1065,7 @@ internal sealed class Canvas : IDisposable
         InkCanvas outline;
         if (radius <= 0f)
         {
-            outline = new InkCanvas();
+            outline = path;
             outline.DrawRectangleOutline(rect);
             outline.End();
             return outline;

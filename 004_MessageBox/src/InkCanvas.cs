@@ -417,14 +417,10 @@ internal sealed class InkCanvas: IDisposable
         return this.ContainsFloatPoint(point.X, point.Y, canvas);
     }
 
-    /// <summary>
-    /// Unlike the float overload, this status is not recorded, so a failure here never reaches
-    /// TakeResult.
-    /// </summary>
     public bool ContainsIntPoint(int x, int y, Canvas canvas)
     {
         bool inside;
-        GdiPlusNative.ShapeInkHitNoZone(this.Handle, x, y, canvas.handle, out inside);
+        this.RecordStatus(GdiPlusNative.ShapeInkHitNoZone(this.Handle, x, y, canvas.handle, out inside));
         return inside;
     }
 

@@ -104,15 +104,15 @@ internal static partial class RoundedRectRenderer{
             using (Graphics g = Graphics.FromImage(bitmap))
             {
                 // The radius is clamped so two arcs fit on each side. The width check runs second,
-                // so it wins when both sides are too small. For example, radius 30 on an 80x40
-                // rectangle becomes 20.
+                // on the radius the height check left, so the shorter side wins when both are too
+                // small. For example, radius 30 on an 80x40 rectangle becomes 20.
                 int d = (2 * cornerRadius);
                 int radius = cornerRadius;
                 if (d > rectangle.Height)
                 {
                     radius = rectangle.Height / 2;
                 }
-                if (d > rectangle.Width)
+                if (2 * radius > rectangle.Width)
                 {
                     radius = rectangle.Width / 2;
                 }
