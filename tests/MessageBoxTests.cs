@@ -160,6 +160,24 @@ public class MessageBoxTests
     }
 
     [Fact]
+    public void TheSharedDialogLetsGoOfAReleasedIconAndReplacesADisposedPanel()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            MessageBoxUi.Call(typeof(MessageBoxModal), "SetCurrentIcon", Activator.CreateInstance(Internal("ImageWrapper"), true));
+            MessageBoxModal.DeInit();
+            Assert.Null(MessageBoxUi.Call(MessageBoxUi.Panel, "GetPngImage"));
+
+            MessageBoxUi.Panel.Dispose();
+            Box box = new Box { Text = "Leave the receipt?", Title = "Receipt", Buttons = Choices, Font = new Font(FontFamily.GenericSerif, 12) };
+            MessageBoxUi.WhenShown(p => MessageBoxUi.Tap(p, 2));
+            box.ShowDialog(new Form());
+            Assert.Equal(2, box.ClickedButtonIndex);
+            Assert.True(Control.DefaultFont.GetHeight() > 0);
+        });
+    }
+
+    [Fact]
     public void ThemeSetsTheComponentsColours()
     {
         Assert.Equal(Color.FromArgb(77, 77, 77), new Box { Theme = Theme.Gray }.ThemeColors.BackColor);

@@ -722,8 +722,8 @@ namespace EvreRex.MessageBox
 		{
 		}
 		/// <summary>
-		/// Releases the shared icon and sound stream. The form stays alive, and SoundData and the
-		/// image names are kept.
+		/// Releases the shared icon and sound stream; the panel lets go of the icon too. The form
+		/// stays alive, and SoundData and the image names are kept.
 		/// </summary>
 		public static void DeInit()
 		{
@@ -731,6 +731,7 @@ namespace EvreRex.MessageBox
 			{
 				CurrentIcon.Dispose();
 				CurrentIcon = null;
+				_MessageBoxModal.MessageView.AssignPngImage(null);
 			}  
 			if(SoundStream != null)
 			{
@@ -741,8 +742,9 @@ namespace EvreRex.MessageBox
 		#endregion
         /// <summary>
         /// Replaces the shared form if it has been disposed. If only the panel was disposed, it
-        /// makes a new one. Neither the handlers nor the settings from InitializeComponent are
-        /// applied again, so a replaced panel starts with MessageBoxPanel's own defaults.
+        /// makes a new one, puts it on the form with its own copy of its font and routes its chosen
+        /// event to HandleClick. The other settings from InitializeComponent are not applied again,
+        /// so a replaced panel starts with MessageBoxPanel's own defaults.
         /// </summary>
         internal static void EnsureInstance()
 		{
@@ -753,6 +755,9 @@ namespace EvreRex.MessageBox
             else if (_MessageBoxModal.MessageView.IsDisposed)
 			{
                 _MessageBoxModal.MessageView = new MessageBoxPanel();
+                _MessageBoxModal.MessageView.Font = (Font)_MessageBoxModal.MessageView.Font.Clone();
+                _MessageBoxModal.MessageView.AddChosenHandler(new System.EventHandler(_MessageBoxModal.HandleClick));
+                _MessageBoxModal.Controls.Add(_MessageBoxModal.MessageView);
 			}
 		}
 
@@ -838,8 +843,8 @@ namespace EvreRex.MessageBox
             _MessageBoxModal.MessageView.SetRoundness(aRadius);
             _MessageBoxModal.MessageView.SetAlphaPercent(anOpacity);		  
 
-            // Fonts are replaced only when they are not equal. The clone is handed to the panel
-            // without disposing the font it replaces. aTitleFont and aFontButtons must not be
+            // Fonts are replaced only when they are not equal. The clone is handed to the panel,
+            // whose setter disposes the font it replaces. aTitleFont and aFontButtons must not be
             // null.
             if (!_MessageBoxModal.MessageView.GetTitleFont().Equals(aTitleFont))
 			{
