@@ -83,6 +83,12 @@ internal static class GdiHelper
     private static extern bool DeleteObject(IntPtr p_hObject);
 
     /// <summary>
+    ///  API déclaration pour GDI+ (CE)
+    /// </summary>
+    [DllImport("coredll.dll", EntryPoint = "DeleteObject")]
+    private static extern bool DeleteObjectCE(IntPtr p_hObject);
+
+    /// <summary>
     ///  API déclaration pour GDI+ (bibliothèque native)
     /// </summary>
     [DllImport("EvreRex.Common.dll", EntryPoint = "BeeAlphaBlend", SetLastError = true)]
@@ -191,16 +197,20 @@ internal static class GdiHelper
 
     /// <summary>
     /// The native call takes a transparency value, the inverse of alpha. For example, alpha 200 is
-    /// passed as 55 and alpha 255 as 0.
+    /// passed as 55 and alpha 255 as 0. It takes the bitmap's size and no position, so p_X and p_Y
+    /// are not passed on.
     /// </summary>
     static private void LegacyAlphaBlend(Graphics p_Graphics, Bitmap p_Bmp, byte p_Alpha, int p_X, int p_Y)
     {
         IntPtr destHdc = p_Graphics.GetHdc();
+        IntPtr hBitmap = p_Bmp.GetHbitmap();
 
         // On failure the DC is released first, then the message is shown and a
         // MissingMethodException is thrown. A caller in DrawAlphaBitmap's catch would see that
-        // exception propagate.
-        if (!BeeAlphaBlend3(destHdc, p_Bmp.GetHbitmap(), p_X, p_Y, (byte)(255 - p_Alpha)))
+        // exception propagate. The GDI bitmap made for the call is deleted either way.
+        bool blended = BeeAlphaBlend3(destHdc, hBitmap, p_Bmp.Width, p_Bmp.Height, (byte)(255 - p_Alpha));
+        DeleteObjectCE(hBitmap);
+        if (!blended)
         {
             p_Graphics.ReleaseHdc(destHdc);
             string strMsg = StringResources2.ResolveString(-1873028991);
