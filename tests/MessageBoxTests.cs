@@ -210,6 +210,27 @@ public class MessageBoxTests
     }
 
     [Fact]
+    public void TheManagedGradientRunsTheWayItsDirectionSays()
+    {
+        try
+        {
+            WinCESettings.UseManagedGradient = true;
+            using (Bitmap b = new Bitmap(20, 20))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                EvreRex.Common.Drawing.GradientFill.Fill(g, new Rectangle(0, 0, 20, 20), Color.Black, Color.White, EvreRex.Common.Drawing.GradientFill.FillDirection.Vertical);
+                Assert.Equal(new[] { true, true }, new[] { b.GetPixel(2, 2).R == b.GetPixel(17, 2).R, b.GetPixel(2, 2).R + 100 < b.GetPixel(2, 17).R });
+                EvreRex.Common.Drawing.GradientFill.Fill(g, new Rectangle(0, 0, 20, 20), Color.Black, Color.White, EvreRex.Common.Drawing.GradientFill.FillDirection.HorizontalFromLeft);
+                Assert.Equal(new[] { true, true }, new[] { b.GetPixel(2, 2).R == b.GetPixel(2, 17).R, b.GetPixel(2, 2).R + 100 < b.GetPixel(17, 2).R });
+            }
+        }
+        finally
+        {
+            WinCESettings.UseManagedGradient = false;
+        }
+    }
+
+    [Fact]
     public void ButtonsSitSideBySideAndATapBetweenThemChoosesNone()
     {
         MessageBoxUi.Run(() =>

@@ -18,14 +18,17 @@ internal sealed class GradientPainter2
         GradientPainter.GradientRect[] gRect = new GradientPainter.GradientRect[1];
         gRect[0] = new GradientPainter.GradientRect(0, 1);
 
-        // The device context must be released after the fill; if TryGradientFill throws,
-        // ReleaseHdc is not reached.
+        // The device context is released after the fill, also when TryGradientFill throws, so
+        // the caller's fallback can draw on g.
         IntPtr hdc = g.GetHdc();
-
-        bool result = GradientPainter.TryGradientFill(hdc, vert, (uint)vert.Length, gRect, 1, (uint)fillStyle);
-
-        g.ReleaseHdc(hdc);
-        return result;
+        try
+        {
+            return GradientPainter.TryGradientFill(hdc, vert, (uint)vert.Length, gRect, 1, (uint)fillStyle);
+        }
+        finally
+        {
+            g.ReleaseHdc(hdc);
+        }
 
     }
 
@@ -42,7 +45,9 @@ internal sealed class GradientPainter2
         {
             try
             {
-                DrawGdiGradient(g, rect, startColor, endColor, fillStyle);
+                // A fill the native call reports as failed is drawn by the managed path.
+                if (!DrawGdiGradient(g, rect, startColor, endColor, fillStyle))
+                    DrawManagedGradient(g, rect, startColor, endColor, fillStyle);
             }
             catch (Exception)
             {
@@ -72,7 +77,9 @@ internal sealed class GradientPainter2
 
         double d1 = fillHeight;
         double d2 = fillWidth;
-        if (fillStyle == Direction.Horizontal)
+        // Vertical runs the colour from top to bottom, one line per row; Horizontal from left to
+        // right, one line per column, as the native fill does.
+        if (fillStyle == Direction.Vertical)
         {
             // Runs through count == fillHeight inclusive, so Height + 1 lines are drawn and the
             // last one sits at rect.Bottom.
