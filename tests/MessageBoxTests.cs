@@ -231,6 +231,24 @@ public class MessageBoxTests
     }
 
     [Fact]
+    public void ASoundPlayedFromMemoryKeepsItsBufferWhileItPlays()
+    {
+        WeakReference playing = PlayFromMemory();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        GC.Collect();
+        Assert.True(playing.IsAlive);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    static WeakReference PlayFromMemory()
+    {
+        object player = Activator.CreateInstance(Internal("SoundPlayer"), new object[] { new System.IO.MemoryStream(new byte[4096]) });
+        MessageBoxUi.Call(player, "Play");
+        return new WeakReference(MessageBoxUi.Get(player, "soundData"));
+    }
+
+    [Fact]
     public void ButtonsSitSideBySideAndATapBetweenThemChoosesNone()
     {
         MessageBoxUi.Run(() =>

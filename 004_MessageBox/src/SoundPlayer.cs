@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 internal sealed class SoundPlayer {
     private byte[] soundData;
     private string fileName;
+    private static GCHandle playingData;
     [DllImport("CoreDll.DLL", EntryPoint = "PlaySound", SetLastError = true)]
     private static extern int PlaySoundFile(string sound, IntPtr module, int flags);
     [DllImport("CoreDll.DLL", EntryPoint = "PlaySound", SetLastError = true)]
@@ -31,8 +32,14 @@ internal sealed class SoundPlayer {
             }
             else {
                 // The byte array must stay unchanged while it plays, since the native call reads
-                // this managed buffer.
+                // this managed buffer after it returns (asynchronous). So it stays pinned until
+                // the next sound starts, which stops this one.
+                GCHandle previous = playingData;
+                playingData = GCHandle.Alloc(soundData, GCHandleType.Pinned);
                 PlaySoundBytes(soundData, IntPtr.Zero, 5);
+                if (previous.IsAllocated) {
+                    previous.Free();
+                }
             }
         }
         catch (MissingMethodException) {
