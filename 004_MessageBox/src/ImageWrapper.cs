@@ -62,6 +62,8 @@ internal sealed class ImageWrapper : IDisposable {
             if (name.Equals(resourceName)) {
                 return resourceName;
             }
+        }
+        foreach (string name in assembly.GetManifestResourceNames()) {
             if (name.IndexOf(resourceName) > -1) {
                 return name;
             }
@@ -155,12 +157,12 @@ internal sealed class ImageWrapper : IDisposable {
         if (image == null) {
             return;
         }
-        // Compares the position with the size, not with an edge. Skipped rectangles draw nothing.
+        // bounds holds the native RECT (Width is the right edge, Height the bottom; see
+        // MessageBoxPanel.GetImageDisplayRectangle), so only an inverted rectangle is skipped.
         if (bounds.X > bounds.Width || bounds.Y > bounds.Height) {
             return;
         }
-        // The HDC is only released on success. On error it stays held while the wrapped exception
-        // propagates.
+        // The HDC is released on success and on error, before the wrapped exception propagates.
         IntPtr hdc = graphics.GetHdc();
         try {
             image.Draw(hdc, ref bounds, IntPtr.Zero);
@@ -168,7 +170,9 @@ internal sealed class ImageWrapper : IDisposable {
         catch (Exception ex) {
             throw new ArgumentException(StringResources2.ResolveString(-1873027740) + ex.Message + StringResources2.ResolveString(-1873027965));
         }
-        graphics.ReleaseHdc(hdc);
+        finally {
+            graphics.ReleaseHdc(hdc);
+        }
     }
     public Size GetSize() {
         return size;

@@ -1152,6 +1152,9 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             {
                 return manifestPath;
             }
+        }
+        foreach (string text in manifestResourceNames)
+        {
             if (text.IndexOf(manifestPath) > -1)
             {
                 return text;
