@@ -41,14 +41,16 @@ internal sealed class ScreenCapture
                     IntPtr srchdc = graphicReference.GetHdc();
 
                     BitBlt(dsthdc, 0, 0, sourceRect.Width, sourceRect.Height, srchdc, sourceRect.Left, sourceRect.Top, SRCCOPY);
-                    bmp.Save(filename, ImageFormat.Bmp);
 
                     g.ReleaseHdc(dsthdc);
                     graphicReference.ReleaseHdc(srchdc);
                 };
             }
+            // Saved once the copied pixels are committed and every DC is released, so a failed
+            // save holds none of them.
+            ReleaseDC(IntPtr.Zero, desktopHdc);
+            bmp.Save(filename, ImageFormat.Bmp);
         }
-        ReleaseDC(IntPtr.Zero, desktopHdc);
     }
     public static Bitmap CaptureScreen(Rectangle sourceRect)
     {
