@@ -160,6 +160,24 @@ public class MessageBoxTests
     }
 
     [Fact]
+    public void TheSharedDialogLetsGoOfAReleasedIconAndReplacesADisposedPanel()
+    {
+        MessageBoxUi.Run(() =>
+        {
+            MessageBoxUi.Call(typeof(MessageBoxModal), "SetCurrentIcon", Activator.CreateInstance(Internal("ImageWrapper"), true));
+            MessageBoxModal.DeInit();
+            Assert.Null(MessageBoxUi.Call(MessageBoxUi.Panel, "GetPngImage"));
+
+            MessageBoxUi.Panel.Dispose();
+            Box box = new Box { Text = "Leave the receipt?", Title = "Receipt", Buttons = Choices, Font = new Font(FontFamily.GenericSerif, 12) };
+            MessageBoxUi.WhenShown(p => MessageBoxUi.Tap(p, 2));
+            box.ShowDialog(new Form());
+            Assert.Equal(2, box.ClickedButtonIndex);
+            Assert.True(Control.DefaultFont.GetHeight() > 0);
+        });
+    }
+
+    [Fact]
     public void ThemeSetsTheComponentsColours()
     {
         Assert.Equal(Color.FromArgb(77, 77, 77), new Box { Theme = Theme.Gray }.ThemeColors.BackColor);
@@ -189,6 +207,45 @@ public class MessageBoxTests
             Assert.All(lines, l => Assert.True(g.MeasureString(l, font).Width <= width));
             Assert.Equal(new[] { "short" }, (string[])MessageBoxUi.Call(Internal("TextWrapper"), "WrapText", g, font, "short", width));
         }
+    }
+
+    [Fact]
+    public void TheManagedGradientRunsTheWayItsDirectionSays()
+    {
+        try
+        {
+            WinCESettings.UseManagedGradient = true;
+            using (Bitmap b = new Bitmap(20, 20))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                EvreRex.Common.Drawing.GradientFill.Fill(g, new Rectangle(0, 0, 20, 20), Color.Black, Color.White, EvreRex.Common.Drawing.GradientFill.FillDirection.Vertical);
+                Assert.Equal(new[] { true, true }, new[] { b.GetPixel(2, 2).R == b.GetPixel(17, 2).R, b.GetPixel(2, 2).R + 100 < b.GetPixel(2, 17).R });
+                EvreRex.Common.Drawing.GradientFill.Fill(g, new Rectangle(0, 0, 20, 20), Color.Black, Color.White, EvreRex.Common.Drawing.GradientFill.FillDirection.HorizontalFromLeft);
+                Assert.Equal(new[] { true, true }, new[] { b.GetPixel(2, 2).R == b.GetPixel(2, 17).R, b.GetPixel(2, 2).R + 100 < b.GetPixel(17, 2).R });
+            }
+        }
+        finally
+        {
+            WinCESettings.UseManagedGradient = false;
+        }
+    }
+
+    [Fact]
+    public void ASoundPlayedFromMemoryKeepsItsBufferWhileItPlays()
+    {
+        WeakReference playing = PlayFromMemory();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        GC.Collect();
+        Assert.True(playing.IsAlive);
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    static WeakReference PlayFromMemory()
+    {
+        object player = Activator.CreateInstance(Internal("SoundPlayer"), new object[] { new System.IO.MemoryStream(new byte[4096]) });
+        MessageBoxUi.Call(player, "Play");
+        return new WeakReference(MessageBoxUi.Get(player, "soundData"));
     }
 
     [Fact]
