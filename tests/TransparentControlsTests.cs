@@ -34,6 +34,8 @@ public class TransparentControlsTests
     [Fact]
     public void TFormStretchesItsBackgroundOrFallsBackToTheStaticOne()
     {
+        using (TForm unsized = new TForm { BackgroundImage = Quads() })
+            Assert.True(Near(Color.Yellow, Under(unsized, unsized.Width - 10, unsized.Height - 10)));
         using (TForm form = new TForm { Size = new Size(200, 200), BackColor = Color.White })
         {
             form.BackgroundImage = Quads();
@@ -47,6 +49,10 @@ public class TransparentControlsTests
             {
                 Assert.Same(TForm.StaticBackgroundImage, form.BackgroundImage);
                 Assert.True(Near(Color.Blue, Under(form, 5, 190)));
+                form.StretchBackground = false;
+                Assert.Equal(Color.White.ToArgb(), Under(form, 190, 190).ToArgb());
+                form.BackColor = Color.Black;
+                Assert.Equal(Color.Black.ToArgb(), Under(form, 190, 190).ToArgb());
             }
             finally { TForm.StaticBackgroundImage = null; }
         }
@@ -68,6 +74,23 @@ public class TransparentControlsTests
                 Assert.Equal(colour.ToArgb(), form.OffscreenImage.GetPixel(60, 60).ToArgb());
             }
         }
+    }
+
+    [Fact]
+    public void ChangeBackgroundSlidesOntoABareFormAndClearsWithNull()
+    {
+        foreach (bool moveOld in new[] { true, false })
+            using (TForm form = new TForm { Size = new Size(120, 120), BackColor = Color.White })
+            {
+                form.Show();
+                Bitmap next = new Bitmap(4, 4);
+                using (Graphics g = Graphics.FromImage(next)) g.Clear(Color.Red);
+                form.ChangeBackground(next, AnimationType.MoveFromLeftToRight, 60, moveOld);
+                Assert.Equal(Color.Red.ToArgb(), form.OffscreenImage.GetPixel(60, 60).ToArgb());
+                form.ChangeBackground(null, AnimationType.MoveFromBottomToTop, 60, moveOld);
+                Assert.Null(form.BackgroundImage);
+                Assert.Equal(Color.White.ToArgb(), Under(form, 60, 60).ToArgb());
+            }
     }
 
     [Fact]

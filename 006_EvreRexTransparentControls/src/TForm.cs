@@ -88,6 +88,7 @@ namespace EvreRex.TransparentControls
         public TForm()
         {
             InitializeComponent();
+            _backgroundDestinationRectangle = new Rectangle(0, 0, this.Width, this.Height);
         }
 
         /// <summary>
@@ -324,8 +325,8 @@ namespace EvreRex.TransparentControls
             {
                 /* Releases resource for some objects (if there are any) */
                 DisposeOffScreenGraphics();
-                base.Dispose(true);
             }
+            base.Dispose(disposing);
             _wasDisposed = true;
         }
         #endregion
@@ -342,25 +343,31 @@ namespace EvreRex.TransparentControls
             // Draws straight to the screen, bypassing the off-screen buffer, so frames appear
             // immediately.
             Graphics g = this.CreateGraphics();
-            switch (anAnimationType)
+            try
             {
-                case AnimationType.MoveFromLeftToRight:
-                    LeftToRightAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
-                    break;
-                case AnimationType.MoveFromRightToLeft:
-                    RightToLeftAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
-                    break;
-                case AnimationType.MoveFromTopToBottom:
-                    TopToBottomAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
-                    break;
-                case AnimationType.MoveFromBottomToTop:
-                    BottomToTopAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
-                    break;
+                switch (anAnimationType)
+                {
+                    case AnimationType.MoveFromLeftToRight:
+                        LeftToRightAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
+                        break;
+                    case AnimationType.MoveFromRightToLeft:
+                        RightToLeftAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
+                        break;
+                    case AnimationType.MoveFromTopToBottom:
+                        TopToBottomAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
+                        break;
+                    case AnimationType.MoveFromBottomToTop:
+                        BottomToTopAnimation(g, aDuration, aBitmap, aMoveOldBitmap);
+                        break;
+                }
             }
-            if (g != null)
+            finally
             {
-                g.Dispose();
-                g = null;
+                if (g != null)
+                {
+                    g.Dispose();
+                    g = null;
+                }
             }
             this.BackgroundImage = aBitmap;
         }
@@ -591,33 +598,32 @@ namespace EvreRex.TransparentControls
             }
 
 
-            // Sized to the current buffer and stretched to fill it, so the new picture covers the
-            // form whatever its own size.
-            destinationComposedBitmap = new Bitmap(this.OffscreenImage.Width, this.OffscreenImage.Height);
+            // Sized to the form, as the buffer is, and stretched to fill it, so the new picture
+            // covers the form whatever its own size.
+            destinationComposedBitmap = new Bitmap(this.Width, this.Height);
 
             using (Graphics g = Graphics.FromImage(destinationComposedBitmap))
             {
-                g.DrawImage(newBitmap,
-                    new Rectangle(0,
-                        0,
-                        destinationComposedBitmap.Width,
-                        destinationComposedBitmap.Height),
-                    new Rectangle(0,
-                        0,
-                        newBitmap.Width,
-                        newBitmap.Height),
-                        GraphicsUnit.Pixel);
+                // A null bitmap clears the background, so the back colour slides in.
+                if (newBitmap == null)
+                    g.Clear(this.BackColor);
+                else
+                    g.DrawImage(newBitmap,
+                        new Rectangle(0,
+                            0,
+                            destinationComposedBitmap.Width,
+                            destinationComposedBitmap.Height),
+                        new Rectangle(0,
+                            0,
+                            newBitmap.Width,
+                            newBitmap.Height),
+                            GraphicsUnit.Pixel);
             }
         }
 
         private void CreateDoubledComposedBitmap(ref Bitmap destinationComposedBitmap,
             Bitmap newBitmap, bool aXMovement, bool aNegativeMovement)
         {
-            // With no new bitmap the caller's variable stays null; the slide then draws the
-            // composed bitmap, which is also null.
-            if (newBitmap == null)
-                return;
-
             if (destinationComposedBitmap != null)
             {
                 destinationComposedBitmap.Dispose();
@@ -625,35 +631,40 @@ namespace EvreRex.TransparentControls
             }
 
 
-            // Two buffers wide for horizontal slides, two high for vertical ones.
-            destinationComposedBitmap = new Bitmap(this.OffscreenImage.Width * (aXMovement ? 2 : 1),
-                this.OffscreenImage.Height * (aXMovement ? 1 : 2));
+            // Two form-sized buffers wide for horizontal slides, two high for vertical ones.
+            destinationComposedBitmap = new Bitmap(this.Width * (aXMovement ? 2 : 1),
+                this.Height * (aXMovement ? 1 : 2));
 
             using (Graphics g = Graphics.FromImage(destinationComposedBitmap))
             {
+                // A form with no background at all, or a null new bitmap that clears it, leaves
+                // its half in the back colour.
+                g.Clear(this.BackColor);
                 // The old picture goes in the half the slide leaves: first for leftward or upward
                 // slides, second for rightward or downward ones.
-                g.DrawImage(this.OffscreenImage, 
-                    new Rectangle(aNegativeMovement ? 0 : aXMovement ? OffscreenImage.Width : 0,
-                        aXMovement ? 0 : aNegativeMovement ? 0 : OffscreenImage.Height,
-                        OffscreenImage.Width,
-                        OffscreenImage.Height),
-                    new Rectangle(0,
-                        0,
-                        OffscreenImage.Width,
-                        OffscreenImage.Height),
-                        GraphicsUnit.Pixel);
-                // The new picture takes the other half, stretched to buffer size.
-                g.DrawImage(newBitmap,
-                    new Rectangle(aXMovement ? (aNegativeMovement ? OffscreenImage.Width : 0) : 0,
-                        aXMovement ? 0 : (aNegativeMovement ? OffscreenImage.Height : 0),
-                        OffscreenImage.Width,
-                        OffscreenImage.Height),
-                    new Rectangle(0,
-                        0,
-                        newBitmap.Width,
-                        newBitmap.Height),
-                        GraphicsUnit.Pixel);
+                if (this.OffscreenImage != null)
+                    g.DrawImage(this.OffscreenImage, 
+                        new Rectangle(aNegativeMovement ? 0 : aXMovement ? OffscreenImage.Width : 0,
+                            aXMovement ? 0 : aNegativeMovement ? 0 : OffscreenImage.Height,
+                            OffscreenImage.Width,
+                            OffscreenImage.Height),
+                        new Rectangle(0,
+                            0,
+                            OffscreenImage.Width,
+                            OffscreenImage.Height),
+                            GraphicsUnit.Pixel);
+                // The new picture takes the other half, stretched to form size.
+                if (newBitmap != null)
+                    g.DrawImage(newBitmap,
+                        new Rectangle(aXMovement ? (aNegativeMovement ? this.Width : 0) : 0,
+                            aXMovement ? 0 : (aNegativeMovement ? this.Height : 0),
+                            this.Width,
+                            this.Height),
+                        new Rectangle(0,
+                            0,
+                            newBitmap.Width,
+                            newBitmap.Height),
+                            GraphicsUnit.Pixel);
             }
         }
 
@@ -736,7 +747,7 @@ namespace EvreRex.TransparentControls
             {
                 _staticOffscreenImage = new Bitmap(this.Width, this.Height);
                 // The form's graphics object now points at the shared bitmap;
-                // DisposeOffScreenGraphics frees it but leaves the shared bitmap alive.
+                // DisposeOffScreenGraphics frees it and drops the shared bitmap.
                 if (_offscreenGraphics != null)
                 {
                     _offscreenGraphics.Dispose();
@@ -755,8 +766,7 @@ namespace EvreRex.TransparentControls
             aGraphics.Clear(this.BackColor);
             if (_backgroundImage != null && aGraphics != null)
             {
-                // Stretch draws into the form-sized rectangle set in OnResize; before the first
-                // resize that rectangle is empty.
+                // Stretch draws into the form-sized rectangle set at construction and in OnResize.
                 if (StretchBackground)
                     aGraphics.DrawImage(_backgroundImage, _backgroundDestinationRectangle, 
                         _backgroundSourceRectangle, GraphicsUnit.Pixel);
@@ -801,6 +811,9 @@ namespace EvreRex.TransparentControls
                 _offscreenGraphics.Dispose();
                 _offscreenGraphics = null;
             }
+            // A form without its own image paints the shared buffer, so that is dropped too.
+            if (_backgroundImage == null)
+                InitStaticBackground();
         }
         #endregion
 
