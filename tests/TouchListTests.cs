@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using EvreRex.TouchList;
 using EvreRex.TransparentControls;
+using RowStyle = EvreRex.TouchList.RowStyle;
 using Xunit;
 
 public class TouchListTests
@@ -248,6 +249,74 @@ public class TouchListTests
             Assert.Equal(3, list.AllRowsCount);
             Assert.Equal("Gamma", list.Rows[2].Items[1].Data);
             Assert.Null(list.Rows[2].Items[2].Data);              // no secondary text
+        }
+    }
+
+    [Fact]
+    public void ImagesAddedOrReplacedAtRunTimeAreDrawn()
+    {
+        using (Form form = new Form())
+        {
+            TouchListLite lite = Show(form, "Main|Second|0|1", "Other||2");
+            TouchList list = Engine(lite);
+            Render(list);                                         // rows gathered while the default list is empty
+            lite.ImageList.Images = new Image[] { Solid(Color.Red, 16), Solid(Color.Blue, 16) };
+            Bitmap shot = Render(list);
+            Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(10, 18).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), shot.GetPixel(195 - 8, 18).ToArgb());
+            lite.ImageList = new PngImageList { Images = new Image[] { Solid(Color.Red, 16), Solid(Color.Blue, 16), Solid(Color.Lime, 16) } };
+            Assert.Equal(Color.Lime.ToArgb(), Render(list).GetPixel(10, 36 + 18).ToArgb());   // index 2, missing from the list before
+        }
+    }
+
+    [Fact]
+    public void RowHeightMovesNoItemsWhenRepositioningIsOff()
+    {
+        using (Form form = new Form())
+        {
+            TouchListLite lite = Show(form, "A|a");
+            Engine(lite).RowStyles[0].RepositionItemStylesOnHeightChange = false;
+            lite.RowHeight = 48;
+            Assert.Equal(18, lite.Text2Bounds.Y);                 // centred vertically: would move by 6 if repositioned
+        }
+    }
+
+    [Fact]
+    public void Text2FontLeavesTheCallersFontUsable()
+    {
+        using (Form form = new Form())
+        using (Font font = new Font("Tahoma", 10F))
+        using (Label label = new Label { Font = font, Text = "Lot" })
+        {
+            TouchListLite lite = Show(form, "A|a");
+            lite.Text2Font = label.Font;
+            using (Graphics g = label.CreateGraphics())
+                Assert.True(g.MeasureString(label.Text, label.Font).Width > 0);
+        }
+    }
+
+    [Fact]
+    public void ReplacedAndClearedRowStylesReachTheListOnlyWhileInIt()
+    {
+        using (Form form = new Form())
+        {
+            TouchList list = Engine(Show(form, Numbered(10)));   // rows of 36: 360 high
+            RowStyle old = list.RowStyles[0], selected = list.RowStyles[1];
+            RowStyle taller = new RowStyle { RowHeight = 50 };
+            list.RowStyles[0] = taller;
+            Assert.Equal(500, list.VerticalDocumentDimension);
+            taller.RowHeight = 40;
+            Assert.Equal(400, list.VerticalDocumentDimension);
+            int refreshed = 0;
+            list.Invalidated += (s, e) => refreshed++;
+            old.RowHeight = 20;                                   // no longer in the list
+            Assert.Equal(0, refreshed);
+
+            list.RowStyles.Clear();
+            Assert.Equal(0, selected.ItemStyles.Count);
+            refreshed = 0;
+            selected.RowHeight = 20;
+            Assert.Equal(0, refreshed);
         }
     }
 }

@@ -76,10 +76,12 @@ namespace EvreRex.TouchList {
         public RowStyle(RowStyle original)
             : this() {
 
+            Name = original.Name;
             ShowCursorInDesigner = original.ShowCursorInDesigner;
             // A fresh instance has RepositionItemStylesOnHeightChange false, so copying the height
             // here never resizes items. The cloned items keep their own positions.
             RowHeight = original.RowHeight;
+            RepositionItemStylesOnHeightChange = original.RepositionItemStylesOnHeightChange;
 
             if (original.ItemStyles != null && original.ItemStyles.Count > 0) {
                 foreach (ItemStyle I in original.ItemStyles) {
@@ -114,7 +116,7 @@ namespace EvreRex.TouchList {
         [DefaultValue(true)]
         public bool RepositionItemStylesOnHeightChange {
             get { return mRepositionItemStyles; }
-            set { mRepositionItemStyles = true;}
+            set { mRepositionItemStyles = value;}
         }
         /// <summary>
         /// Determines whether <see cref="RepositionItemStylesOnHeightChange"/> should be serialized.

@@ -128,10 +128,10 @@ namespace EvreRex.TouchList {
 
         #region Extension of CollectionBase
         /// <summary>
-        /// Called after the collection is cleared. Unregisters events and fires the <see cref="Changed"/> event.
+        /// Called before the collection is cleared, while it still holds its row styles. Unregisters events.
         /// </summary>
-        protected override void OnClearComplete() {
-            base.OnClearComplete();
+        protected override void OnClear() {
+            base.OnClear();
 
             foreach (object style in List) {
                 RowStyle rowStyle = style as RowStyle;
@@ -140,6 +140,13 @@ namespace EvreRex.TouchList {
                     rowStyle.Clear();
                 }
             }
+        }
+
+        /// <summary>
+        /// Called after the collection is cleared. Fires the <see cref="Changed"/> event.
+        /// </summary>
+        protected override void OnClearComplete() {
+            base.OnClearComplete();
 
             // Raised once per clear with this collection as sender, even when the collection was
             // already empty.
@@ -186,6 +193,29 @@ namespace EvreRex.TouchList {
             }
             Item_Changed(this, new ItemChangedEventArgs(ItemChangeType.OneRowItemRemoved));
 
+        }
+
+        /// <summary>
+        /// Called after a row style item is replaced through the indexer.
+        /// Moves the event registration to the new item and fires the <see cref="Changed"/> event.
+        /// </summary>
+        /// <param name="index">Index of the replaced element.</param>
+        /// <param name="oldValue">Instance of the replaced item.</param>
+        /// <param name="newValue">Instance of the new item.</param>
+        protected override void OnSetComplete(int index, object oldValue, object newValue) {
+            base.OnSetComplete(index, oldValue, newValue);
+
+            RowStyle item = oldValue as RowStyle;
+
+            if (item != null) {
+                item.Changed -= new RowItemChangedEventHandler(Item_Changed);
+            }
+            item = newValue as RowStyle;
+
+            if (item != null) {
+                item.Changed += new RowItemChangedEventHandler(Item_Changed);
+            }
+            Item_Changed(this, new ItemChangedEventArgs(ItemChangeType.ContentChanged));
         }
         #endregion Extension of CollectionBase
 

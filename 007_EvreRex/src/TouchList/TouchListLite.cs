@@ -53,6 +53,9 @@ namespace EvreRex.TouchList
 			ResetText1ForeColorSelected();
 			ResetText2ForeColor();
 			ResetText2ForeColorSelected();
+			// The default image list goes through the setter too, so the image styles and the
+			// gathering manager get it and its changes are handled.
+			ImageList = imageList;
 			// The inner TouchList fills the whole control and does all of the drawing, so OnPaint
 			// here is empty.
 			base.Controls.Add(this.listControl);
@@ -546,7 +549,7 @@ namespace EvreRex.TouchList
 				{
 					imageList.PropertyChanged += ImageList_PropertyChanged;
 				}
-				this.Invalidate();
+				ResetDesign();
 			}
 		}
 		protected virtual bool ShouldSerializeImageList()
@@ -559,7 +562,7 @@ namespace EvreRex.TouchList
 		}
 		void ImageList_PropertyChanged(object sender, PropertyChangedEventArgs e)
 		{
-			listControl.Invalidate();
+			ResetDesign();
 		}
 
 		#endregion Public Properties
@@ -579,7 +582,7 @@ namespace EvreRex.TouchList
 		event EventHandler selectedItemChangedEvent;
 		event EventHandler selectedItemPressedEvent;
 
-		event SelectedItemChangingHandler SelectedItemChangingEvent
+		public event SelectedItemChangingHandler SelectedItemChangingEvent
 		{
 			add
 			{
@@ -870,9 +873,6 @@ namespace EvreRex.TouchList
 			{
 				this.GetText2Style().Font = (Font)value.Clone();
 				this.GetText2SelectedStyle().Font = (Font)value.Clone();
-				// The font passed in is disposed after it has been cloned, so the caller must not
-				// use it again. Text1Font does not dispose its argument.
-				value.Dispose();
 				this.ResetDesign();
 			}
 		}
@@ -1240,6 +1240,7 @@ namespace EvreRex.TouchList
 
 		protected override void OnParentChanged(EventArgs e)
 		{
+			base.OnParentChanged(e);
 			// The handler is moved from the previous parent to the new one, so at most one
 			// parent's GraphicsChanged is relayed at a time.
 			if ((this.parentBitmap != null) && (this.parentBitmap is IControlBitmap))
