@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using EvreRex.iWheel;
@@ -14,6 +15,13 @@ public class TestWheel : iWheel
 
     public ImageCylinder AddCylinder(int items, bool continuous)
     {
+        ImageCylinder c = NewCylinder(items, continuous);
+        Cylinders.Add(c);
+        return c;
+    }
+
+    public static ImageCylinder NewCylinder(int items, bool continuous)
+    {
         ImageCylinder c = new ImageCylinder { Width = 80, ContinuousList = continuous, ImageList = new ImageList { ImageSize = new Size(40, 40), ColorDepth = ColorDepth.Depth32Bit } };
         int[] indices = new int[items];
         for (int i = 0; i < items; i++)
@@ -25,7 +33,6 @@ public class TestWheel : iWheel
             indices[i] = i;
         }
         c.ImageIndices = indices;
-        Cylinders.Add(c);
         return c;
     }
 
@@ -130,9 +137,68 @@ public class WheelTests
         Assert.True(w.Centred(1, 2)); // a moved right
         a.Width = 60;
         w.Cylinders.Remove(b);
+        ImageCylinder d = TestWheel.NewCylinder(10, false);
+        d.SelectedIndex = 5;
+        w.Cylinders[0] = d;           // replaces a
+        Assert.True(w.Centred(0, 5));
+        d.BreakingFunctionAdditiveTerm = 1000;
+        w.Drag(0, -60, 5, 0);         // a flick braked to settle within the wait, cleared while it spins
         w.Cylinders.Clear();
-        Assert.Equal(new[] { "CylinderInserted 0", "CylinderInserted 0", "DimensionsChanged 1", "OneCylinderRemoved -1", "AllCylindersRemoved -1" },
+        Stopwatch sw = Stopwatch.StartNew();
+        while (sw.ElapsedMilliseconds < 500) { Application.DoEvents(); Thread.Sleep(2); }
+        Assert.Equal(new[] { "CylinderInserted 0", "CylinderInserted 0", "DimensionsChanged 1", "OneCylinderRemoved 0",
+                "OneCylinderRemoved 0", "CylinderInserted 0", "AllCylindersRemoved -1" },
             changes.FindAll(x => !x.StartsWith("ContentChanged")));
+    }
+
+    [Fact]
+    public void LargeImagesAreCroppedToTheirRowAndNegativeIndicesLeftEmpty()
+    {
+        // 100x60 images in 70x40 rows, centred: each row shows the image's middle 70x40 (blue),
+        // none of its red border, and nothing past the row.
+        TestWheel w = new TestWheel();
+        ImageCylinder c = new ImageCylinder { Width = 80, ImageList = new ImageList { ImageSize = new Size(100, 60), ColorDepth = ColorDepth.Depth32Bit } };
+        Bitmap image = new Bitmap(100, 60);
+        using (Graphics g = Graphics.FromImage(image))
+        {
+            g.Clear(Color.Red);
+            g.FillRectangle(Brushes.Blue, 15, 10, 70, 40);
+        }
+        image.SetPixel(0, 0, Color.Magenta);
+        c.ImageList.Images.Add(image);
+        c.ImageIndices = new[] { 0, -1, 0 };  // bounded: the last item centred, empty rows below it
+        w.Cylinders.Add(c);
+        using (Bitmap b = w.Shot())
+        {
+            Assert.Equal(Color.Blue.ToArgb(), b.GetPixel(6, 80).ToArgb());
+            Assert.Equal(Color.Blue.ToArgb(), b.GetPixel(74, 119).ToArgb());
+            Assert.Equal(Color.White.ToArgb(), b.GetPixel(77, 100).ToArgb()); // right margin
+            Assert.Equal(Color.White.ToArgb(), b.GetPixel(40, 125).ToArgb()); // empty row below
+            Assert.Equal(Color.White.ToArgb(), b.GetPixel(40, 60).ToArgb());  // the -1 row
+        }
+    }
+
+    [StructLayout(LayoutKind.Sequential)]
+    struct MallInfo { public int arena, ordblks, smblks, hblks, hblkhd, usmblks, fsmblks, uordblks, fordblks, keepcost; }
+
+    [DllImport("libc")]
+    static extern MallInfo mallinfo();
+
+    [Fact]
+    public void PaintsReleaseTheImagesTheyDraw()
+    {
+        TestWheel w = new TestWheel();
+        w.AddCylinder(10, false).SelectedIndex = 5;
+        w.Shot().Dispose();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        int before = mallinfo().uordblks;
+        // 50 paints of 6 items: the two 40x40 copies (6.4 kB each) read per item, if kept, hold about 4 MB.
+        for (int i = 0; i < 50; i++)
+        {
+            w.Shot().Dispose();
+        }
+        Assert.InRange(mallinfo().uordblks - before, -(1 << 20), 1 << 19);
     }
 
     [Fact]
@@ -187,5 +253,10 @@ public class WheelTests
         w.Drag(0, -60, 10, 200);
         TestWheel.Settle(bounded);
         Assert.True(w.Centred(0, 9));
+        ImageCylinder empty = TestWheel.NewCylinder(0, true);
+        w.Cylinders[1] = empty;
+        w.Drag(1, -60, 10, 200);      // past half an item, with no items
+        TestWheel.Settle(empty);
+        Assert.Equal(-1, empty.SelectedIndex);
     }
 }

@@ -253,10 +253,10 @@ namespace EvreRex.iWheel
                         bPastZero = true;
                     }
 
-                    if (ContinuousList)
+                    if (ContinuousList && (nItems > 0))
                     {
                         // % keeps the sign of the left operand, so a negative result is folded
-                        // back. With 5 items, -1 becomes 4.
+                        // back. With 5 items, -1 becomes 4. Without items the clamps below apply.
                         fIndex = fIndex % nItems;
                         if (fIndex < 0)
                         {
@@ -468,7 +468,7 @@ namespace EvreRex.iWheel
                         bPastZero = true;
                     }
 
-                    if (ContinuousList)
+                    if (ContinuousList && (nItems > 0))
                     {
                         newSelectedIndex = newSelectedIndex % nItems;
                         if (newSelectedIndex < 0)
@@ -596,14 +596,16 @@ namespace EvreRex.iWheel
         /// </summary>
         public int Width
         {
-            // Reads are scaled by the shared fScaleFactor, but writes store the unscaled width.
-            // With factor 1.5 and 50 stored, Width reads 75.
+            // Reads are scaled by the shared fScaleFactor, and writes are unscaled by it before
+            // they are stored. With factor 1.5 and 50 stored, Width reads 75, and writing 75
+            // stores 50.
             get { return (int)(fCylinderWidth * fScaleFactor.Width); }
             set
             {
-                if (fCylinderWidth != value)
+                int nWidth = (int)Math.Round(value / fScaleFactor.Width);
+                if (fCylinderWidth != nWidth)
                 {
-                    fCylinderWidth = value;
+                    fCylinderWidth = nWidth;
                     // DimensionsChanged also discards the cached background; see OnChanged.
                     OnChanged(CylinderChangeType.DimensionsChanged);
                 }
@@ -663,12 +665,18 @@ namespace EvreRex.iWheel
         /// </summary>
         private void ResetBackgroundImage()
         {
-            // Only the cached background is dropped. BuildBackground recreates it at the next
-            // draw.
+            // The cached background is dropped, and with it the pre-rendered bitmap, so that the
+            // Windows CE path blends the shadow into the rebuilt background. BuildBackground
+            // recreates it at the next draw.
             if (fBackgroundImage != null)
             {
                 fBackgroundImage.Dispose();
                 fBackgroundImage = null;
+            }
+            if (fPreRenderedBitmap != null)
+            {
+                fPreRenderedBitmap.Dispose();
+                fPreRenderedBitmap = null;
             }
         }
 
@@ -871,7 +879,7 @@ namespace EvreRex.iWheel
                 if (fPreRenderedBitmap == null)
                 {
                     // The shadow is drawn into fBackgroundImage itself. The cached image keeps it
-                    // until BuildBackground recreates both bitmaps on a size change.
+                    // until both bitmaps are dropped on a size, width or back color change.
                     using (Graphics preRender = Graphics.FromImage(fBackgroundImage))
                     {
                         BuildPreRenderedBitmap(aSize);

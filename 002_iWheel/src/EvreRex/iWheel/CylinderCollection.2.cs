@@ -83,8 +83,8 @@ namespace EvreRex.iWheel
 			}
 			set
 			{
-				// Setting goes through OnSet rather than insert or remove, so it raises no
-				// CylindersChanged event and changes no parent link.
+				// Setting goes through OnSetComplete, which unlinks the replaced cylinder and
+				// links the new one as a removal and an insert would.
 				this.List[index] = value;
 			}
 		}
@@ -159,15 +159,16 @@ namespace EvreRex.iWheel
 		{
 			// CollectionBase calls this before the list is emptied, so the loop still sees every
 			// cylinder and AllCylindersRemoved handlers run while the items are still present.
-			// Cleared cylinders are unlinked but not disposed, unlike a single removal.
+			// Cleared cylinders are unlinked and stopped but not disposed, unlike a single removal.
 			base.OnClear();
 
 			foreach (Cylinder c in this.List)
 			{
-				if (!(c == null))
+				// A cylinder listed twice is stopped once; one since added to another wheel is left to it.
+				if (!(c == null) && (c.Parent == this))
 				{
-					// remove parent -> cylinder wont update changes in control
-					c.Parent = null;
+					// remove parent -> cylinder wont update changes in control (nor spin on without one)
+					c.StopCylinder();
 				}
 			}
 
@@ -182,9 +183,8 @@ namespace EvreRex.iWheel
 			if (!(c == null))
 			{
 				c.SetCollection(this);
-				// IndexOf finds the first occurrence, so if the same cylinder already sits earlier
-				// in the list, the reported index differs from the insert position.
-				CylindersChangedEventArgs e = new CylindersChangedEventArgs(CylinderChangeType.CylinderInserted, IndexOf(c));
+				// The insert position is reported, even if the same cylinder sits earlier in the list.
+				CylindersChangedEventArgs e = new CylindersChangedEventArgs(CylinderChangeType.CylinderInserted, index);
 				this.OnCylindersChanged(e);
 			}
 		}
@@ -197,11 +197,22 @@ namespace EvreRex.iWheel
 			if (!(c == null))
 			{
 				c.StopCylinder();
-				// The index is -1 because the cylinder is no longer in the list.
-				CylindersChangedEventArgs e = new CylindersChangedEventArgs(CylinderChangeType.OneCylinderRemoved, -1);
+				// The index is the position the cylinder was removed from.
+				CylindersChangedEventArgs e = new CylindersChangedEventArgs(CylinderChangeType.OneCylinderRemoved, index);
 				this.OnCylindersChanged(e);
 				// Disposal comes after the event so handlers can still read the removed cylinder.
 				c.Dispose();
+			}
+		}
+
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			base.OnSetComplete(index, oldValue, newValue);
+
+			if (oldValue != newValue)
+			{
+				this.OnRemoveComplete(index, oldValue);
+				this.OnInsertComplete(index, newValue);
 			}
 		}
 

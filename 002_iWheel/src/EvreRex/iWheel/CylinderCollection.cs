@@ -59,7 +59,8 @@ namespace EvreRex.iWheel
         /// <param name="aCylindexIndex">The index of the cylinder.</param>
         public CylindersChangedEventArgs(CylinderChangeType aType, int aCylindexIndex)
         {
-            // aCylindexIndex is the cylinder's position in its collection, as given by IndexOf.
+            // aCylindexIndex is the cylinder's position in its collection (for a removal, the
+            // position it was removed from).
             // The single-argument constructor passes -1 instead.
             this.fChangeType = aType;
             this.fCylinderIndex = aCylindexIndex;

@@ -123,15 +123,17 @@ namespace EvreRex.iWheel
             // Only paint in bounds...
             if ((fImages == null) ||
                 anIndex >= m_Data.Length ||
+                (int)m_Data[anIndex] < 0 ||
                 (int)m_Data[anIndex] >= fImages.Images.Count)
             {
                 return;
             }
 
-            // Images that are not a Bitmap are skipped.
-            if (fImages.Images[(int)m_Data[anIndex]] is Bitmap)
+            // Images that are not a Bitmap are skipped. Each read of Images[] gives a new copy,
+            // so the image is read once and disposed after drawing.
+            Bitmap bmp = fImages.Images[(int)m_Data[anIndex]] as Bitmap;
+            if (bmp != null)
             {
-                Bitmap bmp = fImages.Images[(int)m_Data[anIndex]] as Bitmap;
                 Rectangle srcRect = new Rectangle(0, 0, bmp.Width, bmp.Height);
                 Rectangle destRect = Rectangle.Round(aRectF);
 
@@ -156,6 +158,7 @@ namespace EvreRex.iWheel
                     att.Dispose();
                     att = null;
                 }
+                bmp.Dispose();
             }
         }
 
@@ -230,7 +233,10 @@ namespace EvreRex.iWheel
                     destRect.X += destRect.Width - srcRect.Width;
                 }
             }
-            // The destination always takes the source size, so images are never scaled.
+            // The destination always takes the source size, so images are never scaled. A source
+            // larger than the destination is cropped to it, from the offset set above.
+            srcRect.Width = Math.Min(srcRect.Width, destRect.Width);
+            srcRect.Height = Math.Min(srcRect.Height, destRect.Height);
             destRect.Size = srcRect.Size;
         }
 
