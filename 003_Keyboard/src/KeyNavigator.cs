@@ -567,7 +567,10 @@ internal sealed partial class KeyNavigator
         if (this.m_Keys != null && this.m_Current != this.m_Keys.IndexOf(value))
         {
             this.m_Current = this.m_Keys.IndexOf(value);
-            this.m_CurrentRow = value.GetColumn();
+            if (value != null)
+            {
+                this.m_CurrentRow = value.GetColumn();
+            }
         }
     }
 

@@ -1195,7 +1195,7 @@ internal sealed class Canvas : IDisposable
         // reaches 100, the loop stops so the last band can be drawn with the rounded bottom corners.
         while (stopIndex < stops.Count - 1)
         {
-            if (stops.GetItem(stopIndex).Position != stops.GetItem(stopIndex + 1).Position)
+            if (stops.GetItem(stopIndex).Position != stops.GetItem(stopIndex + 1).Position || stops.GetItem(stopIndex + 1).Position >= 100)
             {
                 if (stops.GetItem(stopIndex + 1).Position >= 100)
                 {
@@ -1267,7 +1267,7 @@ internal sealed class Canvas : IDisposable
         brush.Dispose();
         while (stopIndex < stops.Count - 1)
         {
-            if (stops.GetItem(stopIndex).Position != stops.GetItem(stopIndex + 1).Position)
+            if (stops.GetItem(stopIndex).Position != stops.GetItem(stopIndex + 1).Position || stops.GetItem(stopIndex + 1).Position >= 100)
             {
                 if (stops.GetItem(stopIndex + 1).Position >= 100)
                 {
