@@ -35,7 +35,9 @@ namespace BarScan50.Mobile.Core.DAL
             // Only stock identity, description, location and quantity fields are copied;
             // SOPItemID, SOPOrderID and QuantityPicked stay null until the line is tied to a sales
             // order.
-            NewOrderLine item = new NewOrderLine()
+            // A null Stock argument throws a NullReferenceException here rather than yielding
+            // null.
+            return new NewOrderLine()
             {
                 StockID = obj.StockID,
                 StockCode = obj.StockCode,
@@ -44,9 +46,6 @@ namespace BarScan50.Mobile.Core.DAL
                 QtyInStock = obj.QtyInStock,
                 QtyOnOrder = obj.QtyOnOrder
             };
-            // A null Stock argument throws a NullReferenceException here rather than yielding
-            // null.
-            return item;
         }
 
     }
