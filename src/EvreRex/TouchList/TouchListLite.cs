@@ -465,8 +465,8 @@ namespace EvreRex.TouchList
 			{
 				// Both row styles always get the same height, so the normal and selected rows line
 				// up.
-				listControl.RowStyles[0].RowHeight = value;
-				listControl.RowStyles[1].RowHeight = value;
+				listControl.RowStyles[NORMAL_ROW_STYLE].RowHeight = value;
+				listControl.RowStyles[SELECTED_ROW_STYLE].RowHeight = value;
 				ResetDesign();
 			}
 		}

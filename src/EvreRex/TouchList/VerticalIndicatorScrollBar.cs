@@ -40,8 +40,8 @@ namespace EvreRex.TouchList
             m_BmDrawer = new DrawingHelper();
 
             // The timer is created stopped (due time Infinite). FadeIn and FadeOut start it, and
-            // TimerInvokation stops it with Change(-1, -1) once the target opacity is reached. The
-            // callback runs on a pool thread, not the UI thread.
+            // TimerInvokation stops it with Change(Timeout.Infinite, Timeout.Infinite) once the
+            // target opacity is reached. The callback runs on a pool thread, not the UI thread.
             fadeInOutTimer = new System.Threading.Timer(new TimerCallback(TimerCallback), this, Timeout.Infinite, FadeTimerInterval);
 
             /// Define invokation
@@ -275,7 +275,7 @@ namespace EvreRex.TouchList
 
                 if (Opacity >= MaxOpacity)
 
-                    fadeInOutTimer.Change(-1, -1);
+                    fadeInOutTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
 
             }
@@ -290,7 +290,7 @@ namespace EvreRex.TouchList
 
                 if (Opacity <= 0)
                 {
-                    fadeInOutTimer.Change(-1, -1);
+                    fadeInOutTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
 
                 }
