@@ -37,10 +37,10 @@ namespace EvreRex.TouchList {
 
             // This overload always reports ContentChanged with this row style as sender. The row
             // style's own setters use it.
-            ItemChangedEventArgs App = new ItemChangedEventArgs(ItemChangeType.ContentChanged);
+            ItemChangedEventArgs args = new ItemChangedEventArgs(ItemChangeType.ContentChanged);
 
             if (Changed != null)
-                Changed(this, App);
+                Changed(this, args);
         }
         #region Fields
 
@@ -84,10 +84,10 @@ namespace EvreRex.TouchList {
             RepositionItemStylesOnHeightChange = original.RepositionItemStylesOnHeightChange;
 
             if (original.ItemStyles != null && original.ItemStyles.Count > 0) {
-                foreach (ItemStyle I in original.ItemStyles) {
+                foreach (ItemStyle itemStyle in original.ItemStyles) {
                     // Each item style is cloned, so the copy and the original share no ItemStyle
                     // instances.
-                    this.ItemStyles.Add((ItemStyle)I.Clone());
+                    this.ItemStyles.Add((ItemStyle)itemStyle.Clone());
                 }
             }
         }

@@ -50,9 +50,7 @@ namespace EvreRex.TouchList {
         /// <returns>Returns the <see cref="Size"/> of the document view.</returns>
         public Size GetViewDimensions(Graphics gr) {
 
-            Rectangle bounds = this.Bounds;
-
-            return new Size(bounds.Width, Bounds.Height);
+            return new Size(Bounds.Width, Bounds.Height);
         }
         #endregion IScrollableItemStyle Members
 

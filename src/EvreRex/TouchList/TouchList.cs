@@ -509,8 +509,8 @@ namespace EvreRex.TouchList
                         {
                             using (Bitmap own = new Bitmap(Width, Height))
                             {
-                                using (Graphics og = Graphics.FromImage(own))
-                                    PaintOwnBackground(og);
+                                using (Graphics ownGraphics = Graphics.FromImage(own))
+                                    PaintOwnBackground(ownGraphics);
                                 GdiHelper.DrawAlphaBitmap(g, own, (byte)(m_OpacityPercent * 255 / 100), 0, 0);
                             }
                         }

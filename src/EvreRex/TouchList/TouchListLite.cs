@@ -1430,7 +1430,7 @@ namespace EvreRex.TouchList
 		/// </summary>
 		public void GetMyBackground(System.Drawing.Graphics gfx, System.Drawing.Rectangle anArea)
 		{
-			if ((this.Parent == null) || (this.Parent == null)) return;
+			if (this.Parent == null) return;
 			if (this.Parent is IControlBitmap)
 			{
 				(this.Parent as IControlBitmap).GetMyBackground(gfx, new System.Drawing.Rectangle(this.Bounds.X + anArea.X, this.Bounds.Y + anArea.Y, anArea.Width, anArea.Height));

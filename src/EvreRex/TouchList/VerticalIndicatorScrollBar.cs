@@ -52,10 +52,10 @@ namespace EvreRex.TouchList
                                                 {
                                                     if (InvokingControl is TouchList)
                                                     {
-                                                        var tl = InvokingControl as TouchList;
+                                                        var touchList = InvokingControl as TouchList;
 
-                                                        tl.InvalidRegion.Union(tl.VerticalScrollBarArea);
-                                                        tl.RefreshForeground();
+                                                        touchList.InvalidRegion.Union(touchList.VerticalScrollBarArea);
+                                                        touchList.RefreshForeground();
 
 
                                                         return;
