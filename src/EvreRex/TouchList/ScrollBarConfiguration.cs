@@ -11,7 +11,7 @@ namespace EvreRex.TouchList {
     public class ScrollBarConfiguration : INotifyPropertyChanged {
 
         private bool mTrackLineVisible;
-        private Color mTrackLinepColor;
+        private Color mTrackLineColor;
         private float mTrackLineWidth;
         private Color mScrollBarColor;
         private int mRadius;
@@ -34,7 +34,7 @@ namespace EvreRex.TouchList {
         /// </summary>
         public ScrollBarConfiguration() {
             // The fields are set directly, so construction raises no PropertyChanged.
-            mTrackLinepColor = mDefaultTrackLineColor;
+            mTrackLineColor = mDefaultTrackLineColor;
             mTrackLineVisible = mDefaultTrackLineVisible;
             mTrackLineWidth = mDefaultTrackLineWidth;
             mScrollBarColor = mDefaultScrollBarColor;
@@ -77,11 +77,11 @@ namespace EvreRex.TouchList {
         /// </summary>
         [Description("Gets or sets the color that will be used to show the track line, or color of the area that will be used to draw the track line on.")]
         public Color TrackLineColor {
-            get { return mTrackLinepColor; }
+            get { return mTrackLineColor; }
             set {
 
                 // No equality check, so every assignment raises PropertyChanged.
-                mTrackLinepColor = value;
+                mTrackLineColor = value;
 
                 OnPropertyChanged(this, new PropertyChangedEventArgs("TrackLineColor"));
 
