@@ -465,8 +465,8 @@ namespace EvreRex.TouchList
 			{
 				// Both row styles always get the same height, so the normal and selected rows line
 				// up.
-				listControl.RowStyles[0].RowHeight = value;
-				listControl.RowStyles[1].RowHeight = value;
+				listControl.RowStyles[NORMAL_ROW_STYLE].RowHeight = value;
+				listControl.RowStyles[SELECTED_ROW_STYLE].RowHeight = value;
 				ResetDesign();
 			}
 		}
@@ -1430,7 +1430,7 @@ namespace EvreRex.TouchList
 		/// </summary>
 		public void GetMyBackground(System.Drawing.Graphics gfx, System.Drawing.Rectangle anArea)
 		{
-			if ((this.Parent == null) || (this.Parent == null)) return;
+			if (this.Parent == null) return;
 			if (this.Parent is IControlBitmap)
 			{
 				(this.Parent as IControlBitmap).GetMyBackground(gfx, new System.Drawing.Rectangle(this.Bounds.X + anArea.X, this.Bounds.Y + anArea.Y, anArea.Width, anArea.Height));
