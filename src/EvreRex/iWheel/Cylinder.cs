@@ -225,7 +225,7 @@ namespace EvreRex.iWheel
             // Without a parent there is no item height, so nothing moves.
             if (fParent != null)
             {
-                int nFull = (int)FullTickSize;
+                int nFull = FullTickSize;
                 bool bPastZero = false;
                 // Goes through the Y property so that a change raises ContentChanged. The
                 // corrections below write fY directly and raise nothing more.
@@ -448,7 +448,7 @@ namespace EvreRex.iWheel
                 // arithmetic matches SkipItems; see the worked numbers there.
                 int nOriginalSelectedIndex = this.SelectedIndex;
                 //Spin the dang thing:
-                int nFull = (int)FullTickSize;
+                int nFull = FullTickSize;
                 int oldY = Y;
                 int newSelectedIndex = nOriginalSelectedIndex;
                 bool bPastZero = false;
@@ -1017,8 +1017,8 @@ namespace EvreRex.iWheel
 
             // Example with 5 visible items and SelectedIndex 7: indices 5 through 10, six entries,
             // with the selected item third.
-            int nLoopStart = SelectedIndex - ((int)fParent.Parent.VisibleItems / 2);
-            int nLoopEnd = nLoopStart + ((int)fParent.Parent.VisibleItems) + 1;
+            int nLoopStart = SelectedIndex - (fParent.Parent.VisibleItems / 2);
+            int nLoopEnd = nLoopStart + fParent.Parent.VisibleItems + 1;
 
             for (int i = nLoopStart; i < nLoopEnd; i++)
             {

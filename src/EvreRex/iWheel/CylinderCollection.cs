@@ -141,7 +141,7 @@ namespace EvreRex.iWheel
 		/// <param name="c"></param>
 		public virtual void Insert(int index, Cylinder c)
 		{
-			this.List.Insert(index, (object)c);
+			this.List.Insert(index, c);
 		}
 
 		/// <summary>
