@@ -24,7 +24,7 @@ namespace EvreRex.iWheel
         #region private assets
 
         // The default width of a cylinder.
-        private int fWidth = 50;
+        private int fDefaultWidth = 50;
 
         // The scale of the cylinder. Basically this is a factor used in relation
         // to the standard cylinder size match.
@@ -136,7 +136,7 @@ namespace EvreRex.iWheel
             // fPhysics stays null until SetCollection attaches the cylinder to a collection.
             fIndex = -1;
             fBackColor = fDefaultBackColor;
-            fCylinderWidth = fWidth;
+            fCylinderWidth = fDefaultWidth;
             fName = string.Empty;
             fContinuousList = false;
             m_Data = new object[0];
@@ -187,16 +187,16 @@ namespace EvreRex.iWheel
         /// <summary>
         /// Sets the selected index directly and resets the spin offset.
         /// </summary>
-        /// <param name="itemSkip">The index to select.</param>
-        internal void SetSelectedIndex(int itemSkip)
+        /// <param name="aIndex">The index to select.</param>
+        internal void SetSelectedIndex(int aIndex)
         {
             // Unlike SelectedIndex, this throws on an out-of-range index. It raises neither
             // SelectedIndexChanged nor ContentChanged.
-            if ((itemSkip < 0) || (itemSkip >= m_Data.Length))
+            if ((aIndex < 0) || (aIndex >= m_Data.Length))
             {
                 throw new ArgumentException();
             }
-            fIndex = itemSkip;
+            fIndex = aIndex;
             fY = 0;
         }
 
@@ -449,22 +449,22 @@ namespace EvreRex.iWheel
                 int nOriginalSelectedIndex = this.SelectedIndex;
                 //Spin the dang thing:
                 int nFull = FullTickSize;
-                int oldY = Y;
+                int newY = Y;
                 int newSelectedIndex = nOriginalSelectedIndex;
                 bool bPastZero = false;
-                oldY = oldY + nOffset;
-                if ((oldY >= nFull / 2) || (oldY < -1 * (nFull / 2)))
+                newY = newY + nOffset;
+                if ((newY >= nFull / 2) || (newY < -1 * (nFull / 2)))
                 {
-                    newSelectedIndex = nOriginalSelectedIndex + ((oldY - (nFull / 2)) / nFull);
-                    if (oldY > 0)
+                    newSelectedIndex = nOriginalSelectedIndex + ((newY - (nFull / 2)) / nFull);
+                    if (newY > 0)
                     {
                         newSelectedIndex += 1;
-                        oldY = (oldY - (nFull / 2)) % nFull - (nFull / 2);
+                        newY = (newY - (nFull / 2)) % nFull - (nFull / 2);
                     }
-                    else if (oldY < 0)
+                    else if (newY < 0)
                     {
-                        oldY += nFull;
-                        oldY %= nFull;
+                        newY += nFull;
+                        newY %= nFull;
                         bPastZero = true;
                     }
 
@@ -479,24 +479,24 @@ namespace EvreRex.iWheel
                     else if (newSelectedIndex < 0)
                     {
                         newSelectedIndex = 0;
-                        oldY = (bPastZero) ? 0 : oldY;
+                        newY = (bPastZero) ? 0 : newY;
                     }
                     else if (newSelectedIndex >= nItems)
                     {
                         newSelectedIndex = nItems - 1;
-                        oldY = (bPastZero) ? oldY : 0;
+                        newY = (bPastZero) ? newY : 0;
                     }
                 }
                 // When both the index and the offset change, fY is written silently because
                 // SelectedIndexInternal raises ContentChanged for the index change. Otherwise the
                 // Y setter raises it only if the offset moved.
-                if (SelectedIndex != newSelectedIndex && Y != oldY)
+                if (SelectedIndex != newSelectedIndex && Y != newY)
                 {
-                    fY = oldY;
+                    fY = newY;
                 }
                 else
                 {
-                    Y = oldY;
+                    Y = newY;
                 }
                 // resetY is false so that the offset computed above survives the index change.
                 SelectedIndexInternal(newSelectedIndex, false);
@@ -934,7 +934,7 @@ namespace EvreRex.iWheel
         }
         protected virtual bool ShouldSerializeWidth()
         {
-            return (Width != fWidth);
+            return (Width != fDefaultWidth);
         }
         protected virtual bool ShouldSerializeName()
         {
