@@ -56,14 +56,14 @@ namespace EvreRex.iWheel
         /// </summary>
         /// <param name="aType">The reason why these event arguments are being
         /// created.</param>
-        /// <param name="aCylindexIndex">The index of the cylinder.</param>
-        public CylindersChangedEventArgs(CylinderChangeType aType, int aCylindexIndex)
+        /// <param name="aCylinderIndex">The index of the cylinder.</param>
+        public CylindersChangedEventArgs(CylinderChangeType aType, int aCylinderIndex)
         {
-            // aCylindexIndex is the cylinder's position in its collection (for a removal, the
+            // aCylinderIndex is the cylinder's position in its collection (for a removal, the
             // position it was removed from).
             // The single-argument constructor passes -1 instead.
             this.fChangeType = aType;
-            this.fCylinderIndex = aCylindexIndex;
+            this.fCylinderIndex = aCylinderIndex;
         }
 
         /// <summary>
