@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 using EvreRex.Common.Drawing;
-using ImageAlignment = System.Drawing.ContentAlignment;
 namespace EvreRex.iWheel
 {
     /// <summary>
@@ -19,7 +18,7 @@ namespace EvreRex.iWheel
         private ImageList fImages;
 
         // The alignment of the image
-        private ImageAlignment fAlignment = ImageAlignment.MiddleCenter;
+        private ContentAlignment fAlignment = ContentAlignment.MiddleCenter;
 
         // Have we been disposed?
         private bool _isDisposed;
@@ -35,7 +34,7 @@ namespace EvreRex.iWheel
             : base()
         {
             this.m_Data = new object[] { };
-            fAlignment = ImageAlignment.MiddleCenter;
+            fAlignment = ContentAlignment.MiddleCenter;
             _isDisposed = false;
         }
 
@@ -46,7 +45,7 @@ namespace EvreRex.iWheel
         /// <summary>
         /// Specifies how the cylinder positions the image.
         /// </summary>
-        public ImageAlignment Alignment
+        public ContentAlignment Alignment
         {
             get { return fAlignment; }
             set
@@ -169,7 +168,7 @@ namespace EvreRex.iWheel
         /// <returns></returns>
         protected virtual bool ShouldSerializeAlignment()
         {
-            return (Alignment != ImageAlignment.MiddleCenter);
+            return (Alignment != ContentAlignment.MiddleCenter);
         }
 
 
