@@ -45,7 +45,7 @@ class MainForm : TForm
             : MakeBackground(Color.DarkOliveGreen, Color.Khaki), (AnimationType)(background % 4), 400, true);
         Controls.Add(change);
 
-        // 002 iWheel: a wheel of image cylinders (the second wraps around); the label shows the picked item.
+        // iWheel: a wheel of image cylinders (the second wraps around); the label shows the picked item.
         // "Pick 5" centres item 5 of the first cylinder in code; "Add" / "Remove" add or remove a cylinder.
         EvreRex.iWheel.iWheel wheel = new EvreRex.iWheel.iWheel { Name = "Wheel", Bounds = new Rectangle(8, 216, 240, 200), BackColor = Color.DimGray };
         Label picked = new Label { Name = "WheelPicked", Bounds = new Rectangle(256, 216, 216, 40) };
@@ -75,7 +75,7 @@ class MainForm : TForm
         return bitmap;
     }
 
-    // 002 iWheel: a cylinder of ten round images made in code, numbered 0 to 9, starting at item 0.
+    // iWheel: a cylinder of ten round images made in code, numbered 0 to 9, starting at item 0.
     static EvreRex.iWheel.ImageCylinder WheelCylinder(EvreRex.iWheel.iWheel wheel, Label picked)
     {
         EvreRex.iWheel.ImageCylinder c = new EvreRex.iWheel.ImageCylinder { Width = 80, ContinuousList = wheel.Cylinders.Count % 2 == 1,
