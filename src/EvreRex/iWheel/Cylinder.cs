@@ -587,7 +587,7 @@ namespace EvreRex.iWheel
         }
 
         /// <summary>
-        /// Provides a Boolean if the Cylinder is spinning or not
+        /// True when the Cylinder is not spinning (neither spun on nor being centred)
         /// </summary>
         public bool IsSpun { get { return fPhysics.Finished(); } }
 
