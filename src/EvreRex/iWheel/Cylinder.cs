@@ -24,7 +24,7 @@ namespace EvreRex.iWheel
         #region private assets
 
         // The default width of a cylinder.
-        private int fWidth = 50;
+        private int fDefaultWidth = 50;
 
         // The scale of the cylinder. Basically this is a factor used in relation
         // to the standard cylinder size match.
@@ -136,7 +136,7 @@ namespace EvreRex.iWheel
             // fPhysics stays null until SetCollection attaches the cylinder to a collection.
             fIndex = -1;
             fBackColor = fDefaultBackColor;
-            fCylinderWidth = fWidth;
+            fCylinderWidth = fDefaultWidth;
             fName = string.Empty;
             fContinuousList = false;
             m_Data = new object[0];
@@ -187,16 +187,16 @@ namespace EvreRex.iWheel
         /// <summary>
         /// Sets the selected index directly and resets the spin offset.
         /// </summary>
-        /// <param name="itemSkip">The index to select.</param>
-        internal void SetSelectedIndex(int itemSkip)
+        /// <param name="aIndex">The index to select.</param>
+        internal void SetSelectedIndex(int aIndex)
         {
             // Unlike SelectedIndex, this throws on an out-of-range index. It raises neither
             // SelectedIndexChanged nor ContentChanged.
-            if ((itemSkip < 0) || (itemSkip >= m_Data.Length))
+            if ((aIndex < 0) || (aIndex >= m_Data.Length))
             {
                 throw new ArgumentException();
             }
-            fIndex = itemSkip;
+            fIndex = aIndex;
             fY = 0;
         }
 
@@ -225,7 +225,7 @@ namespace EvreRex.iWheel
             // Without a parent there is no item height, so nothing moves.
             if (fParent != null)
             {
-                int nFull = (int)FullTickSize;
+                int nFull = FullTickSize;
                 bool bPastZero = false;
                 // Goes through the Y property so that a change raises ContentChanged. The
                 // corrections below write fY directly and raise nothing more.
@@ -448,23 +448,23 @@ namespace EvreRex.iWheel
                 // arithmetic matches SkipItems; see the worked numbers there.
                 int nOriginalSelectedIndex = this.SelectedIndex;
                 //Spin the dang thing:
-                int nFull = (int)FullTickSize;
-                int oldY = Y;
+                int nFull = FullTickSize;
+                int newY = Y;
                 int newSelectedIndex = nOriginalSelectedIndex;
                 bool bPastZero = false;
-                oldY = oldY + nOffset;
-                if ((oldY >= nFull / 2) || (oldY < -1 * (nFull / 2)))
+                newY = newY + nOffset;
+                if ((newY >= nFull / 2) || (newY < -1 * (nFull / 2)))
                 {
-                    newSelectedIndex = nOriginalSelectedIndex + ((oldY - (nFull / 2)) / nFull);
-                    if (oldY > 0)
+                    newSelectedIndex = nOriginalSelectedIndex + ((newY - (nFull / 2)) / nFull);
+                    if (newY > 0)
                     {
                         newSelectedIndex += 1;
-                        oldY = (oldY - (nFull / 2)) % nFull - (nFull / 2);
+                        newY = (newY - (nFull / 2)) % nFull - (nFull / 2);
                     }
-                    else if (oldY < 0)
+                    else if (newY < 0)
                     {
-                        oldY += nFull;
-                        oldY %= nFull;
+                        newY += nFull;
+                        newY %= nFull;
                         bPastZero = true;
                     }
 
@@ -479,24 +479,24 @@ namespace EvreRex.iWheel
                     else if (newSelectedIndex < 0)
                     {
                         newSelectedIndex = 0;
-                        oldY = (bPastZero) ? 0 : oldY;
+                        newY = (bPastZero) ? 0 : newY;
                     }
                     else if (newSelectedIndex >= nItems)
                     {
                         newSelectedIndex = nItems - 1;
-                        oldY = (bPastZero) ? oldY : 0;
+                        newY = (bPastZero) ? newY : 0;
                     }
                 }
                 // When both the index and the offset change, fY is written silently because
                 // SelectedIndexInternal raises ContentChanged for the index change. Otherwise the
                 // Y setter raises it only if the offset moved.
-                if (SelectedIndex != newSelectedIndex && Y != oldY)
+                if (SelectedIndex != newSelectedIndex && Y != newY)
                 {
-                    fY = oldY;
+                    fY = newY;
                 }
                 else
                 {
-                    Y = oldY;
+                    Y = newY;
                 }
                 // resetY is false so that the offset computed above survives the index change.
                 SelectedIndexInternal(newSelectedIndex, false);
@@ -587,7 +587,7 @@ namespace EvreRex.iWheel
         }
 
         /// <summary>
-        /// Provides a Boolean if the Cylinder is spinning or not
+        /// True when the Cylinder is not spinning (neither spun on nor being centred)
         /// </summary>
         public bool IsSpun { get { return fPhysics.Finished(); } }
 
@@ -934,7 +934,7 @@ namespace EvreRex.iWheel
         }
         protected virtual bool ShouldSerializeWidth()
         {
-            return (Width != fWidth);
+            return (Width != fDefaultWidth);
         }
         protected virtual bool ShouldSerializeName()
         {
@@ -1017,8 +1017,8 @@ namespace EvreRex.iWheel
 
             // Example with 5 visible items and SelectedIndex 7: indices 5 through 10, six entries,
             // with the selected item third.
-            int nLoopStart = SelectedIndex - ((int)fParent.Parent.VisibleItems / 2);
-            int nLoopEnd = nLoopStart + ((int)fParent.Parent.VisibleItems) + 1;
+            int nLoopStart = SelectedIndex - (fParent.Parent.VisibleItems / 2);
+            int nLoopEnd = nLoopStart + fParent.Parent.VisibleItems + 1;
 
             for (int i = nLoopStart; i < nLoopEnd; i++)
             {
