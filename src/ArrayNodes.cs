@@ -4,13 +4,13 @@ using System.Collections.Generic;
 /// <summary>
 /// A single-dimensional array: element type, lower bound and items.
 /// </summary>
-internal sealed class NodeItem : NodeBase
+internal sealed class SingleDimensionalArrayValue : NodeBase
 {
     private Type m_ElementType;
     private int m_LowerBound;
     private OwnedItemCollection m_Items;
 
-    public NodeItem(String name, Type type) : base(name, type)
+    public SingleDimensionalArrayValue(String name, Type type) : base(name, type)
     {
     }
 
@@ -122,7 +122,7 @@ internal sealed class DimensionList
 {
     private readonly List<IndexRange> m_Ranges = new List<IndexRange>();
 
-    public IList<IndexRange> ff()
+    public IList<IndexRange> GetRanges()
     {
         return this.m_Ranges;
     }

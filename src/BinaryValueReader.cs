@@ -102,13 +102,11 @@ static class BinaryValueReader {
     }
     private static object ReadEnum(Type enumType, BinaryReader reader) {
         int number = reader.ReadInt32();
-        object value = Enum.ToObject(enumType, number);
-        return value;
+        return Enum.ToObject(enumType, number);
     }
     private static byte[] ReadBytes(BinaryReader reader) {
         int length = ReadCompactInt(reader);
         if (length == 0) return null;
-        byte[] bytes = reader.ReadBytes(length);
-        return bytes;
+        return reader.ReadBytes(length);
     }
 }

@@ -47,10 +47,10 @@ internal sealed class GraphReader : IObjectReaderSource
         switch (tag)
         {
             case 5:
-                return new FieldItem(name);
+                return new NullValue(name);
 
             case 6:
-                ObjectItem item = new ObjectItem(name, type);
+                SimpleValue item = new SimpleValue(name, type);
                 item.SetValue(this.m_Formatter.ReadValue(type));
                 return item;
 
@@ -123,7 +123,7 @@ internal sealed class GraphReader : IObjectReaderSource
             return;
         }
 
-        NodeItem vector = node as NodeItem;
+        SingleDimensionalArrayValue vector = node as SingleDimensionalArrayValue;
         if (vector != null)
         {
             vector.SetElementType(this.m_Formatter.ReadType());

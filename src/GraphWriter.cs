@@ -7,7 +7,7 @@ using System.Reflection;
 /// Writes the node graph through an IValueWriter. Each node starts with a tag byte, its name and
 /// its declared type. The byte order here must match what the reader expects.
 /// </summary>
-internal sealed class GraphWriter : ChangeDispatcher
+internal sealed class GraphWriter : GraphWriterBase
 {
     private readonly IValueWriter m_Formatter;
 
@@ -34,10 +34,10 @@ internal sealed class GraphWriter : ChangeDispatcher
         this.m_Formatter.Flush();
     }
 
-    private void WriteHeader(byte num, string path, Type type)
+    private void WriteHeader(byte tag, string name, Type type)
     {
-        this.m_Formatter.WriteByte(num);
-        this.m_Formatter.WriteString(path);
+        this.m_Formatter.WriteByte(tag);
+        this.m_Formatter.WriteString(name);
         this.m_Formatter.WriteType(type);
     }
 
@@ -45,14 +45,14 @@ internal sealed class GraphWriter : ChangeDispatcher
     /// Only nodes referenced at least twice get the reference tag followed by their id. With fewer
     /// references nothing is written, and the caller writes the plain tag instead.
     /// </summary>
-    private bool WriteReferenceHeader(byte num, ReferenceInfo reference, string path, Type type)
+    private bool WriteReferenceHeader(byte tag, ReferenceInfo reference, string name, Type type)
     {
         if (reference.GetCount() < 2)
         {
             return false;
         }
 
-        this.WriteHeader(num, path, type);
+        this.WriteHeader(tag, name, type);
         this.m_Formatter.WriteInt32(reference.GetId());
         return true;
     }
@@ -60,18 +60,18 @@ internal sealed class GraphWriter : ChangeDispatcher
     /// <summary>
     /// Tag 5 is a header only, with no payload.
     /// </summary>
-    protected override void OnFieldChanged(MemberContext<FieldItem> value)
+    protected override void WriteNullNode(MemberContext<NullValue> value)
     {
         this.WriteHeader(5, value.GetName(), value.GetDeclaredType());
     }
 
-    protected override void OnItemChanged(MemberContext<ObjectItem> value)
+    protected override void WriteSimpleNode(MemberContext<SimpleValue> value)
     {
         this.WriteHeader(6, value.GetName(), value.GetDeclaredType());
         this.m_Formatter.WriteValue(value.GetMember().GetValue());
     }
 
-    protected override void OnRecordChanged(MemberContext<MultiDimensionalArrayValue> value)
+    protected override void WriteMultiDimensionalArray(MemberContext<MultiDimensionalArrayValue> value)
     {
         // Multi-dimensional array: tag 13 when shared, else 4. Then come the element type, the
         // ranges and the elements.
@@ -97,10 +97,10 @@ internal sealed class GraphWriter : ChangeDispatcher
     /// <summary>
     /// Each element is written as its index vector followed by its value.
     /// </summary>
-    private void WriteElement(ElementInfo ent, Type valueType)
+    private void WriteElement(ElementInfo element, Type valueType)
     {
-        this.m_Formatter.WriteInt32Array(ent.GetIndexes());
-        this.Dispatch(new MemberContext<ObjectNode>(ent.GetValue(), valueType));
+        this.m_Formatter.WriteInt32Array(element.GetIndexes());
+        this.Dispatch(new MemberContext<ObjectNode>(element.GetValue(), valueType));
     }
 
     private void WriteRanges(IList<IndexRange> list)
@@ -115,13 +115,13 @@ internal sealed class GraphWriter : ChangeDispatcher
     /// <summary>
     /// Each dimension is written as its length first, then its lower bound.
     /// </summary>
-    private void WriteRange(IndexRange ent)
+    private void WriteRange(IndexRange range)
     {
-        this.m_Formatter.WriteInt32(ent.GetCount());
-        this.m_Formatter.WriteInt32(ent.GetStart());
+        this.m_Formatter.WriteInt32(range.GetCount());
+        this.m_Formatter.WriteInt32(range.GetStart());
     }
 
-    protected override void OnNodeChanged(MemberContext<NodeItem> value)
+    protected override void WriteSingleDimensionalArray(MemberContext<SingleDimensionalArrayValue> value)
     {
         // Single-dimensional array: tag 12 when shared, else 7. Then come the element type, the
         // lower bound and the items.
@@ -144,7 +144,7 @@ internal sealed class GraphWriter : ChangeDispatcher
         }
     }
 
-    protected override void OnDictionaryChanged(MemberContext<DictionaryNode> value)
+    protected override void WriteDictionary(MemberContext<DictionaryNode> value)
     {
         // Dictionary: tag 11 when shared, else 3. Its properties are written before its pairs.
         if (!this.WriteReferenceHeader(11, value.GetMember().GetReference(), value.GetName(), value.GetDeclaredType()))
@@ -176,7 +176,7 @@ internal sealed class GraphWriter : ChangeDispatcher
         this.Dispatch(new MemberContext<ObjectNode>(item.GetSecond(), valueType));
     }
 
-    protected override void OnSetChanged(MemberContext<CollectionValue> value)
+    protected override void WriteCollection(MemberContext<CollectionValue> value)
     {
         // Set: tag 10 when shared, else 1.
         if (!this.WriteReferenceHeader(10, value.GetMember().GetReference(), value.GetName(), value.GetDeclaredType()))
@@ -189,7 +189,7 @@ internal sealed class GraphWriter : ChangeDispatcher
         this.WriteItems(value.GetMember().GetItems(), value.GetMember().GetElementType());
     }
 
-    protected override void OnPropertyChanged(MemberContext<ComplexValue> value)
+    protected override void WriteComplex(MemberContext<ComplexValue> value)
     {
         // Complex object: tag 8 when shared, else 2, followed only by its properties.
         if (!this.WriteReferenceHeader(8, value.GetMember().GetReference(), value.GetName(), value.GetDeclaredType()))
@@ -203,13 +203,13 @@ internal sealed class GraphWriter : ChangeDispatcher
     /// <summary>
     /// Tag 9 carries no type. The reference id points the reader back to the node already written.
     /// </summary>
-    protected override void OnNodeRemoved(NodeBase value)
+    protected override void WriteReference(NodeBase value)
     {
         this.WriteHeader(9, value.GetName(), null);
         this.m_Formatter.WriteInt32(value.GetReference().GetId());
     }
 
-    private void WriteProperties(OwnedItemCollection list, Type keyType)
+    private void WriteProperties(OwnedItemCollection list, Type ownerType)
     {
         // The count must fit in Int16, so larger counts throw OverflowException, even though it is
         // written as Int32.
@@ -218,9 +218,9 @@ internal sealed class GraphWriter : ChangeDispatcher
         PropertyInfo hostingProperty;
         foreach (ObjectNode property in list)
         {
-            // Each property's type comes from the public property of the same name on keyType. A
+            // Each property's type comes from the public property of the same name on ownerType. A
             // name with no such property gives null, and the next line then throws.
-            hostingProperty = keyType.GetProperty(property.GetName());
+            hostingProperty = ownerType.GetProperty(property.GetName());
             this.Dispatch(new MemberContext<ObjectNode>(property, hostingProperty.PropertyType));
         }
     }

@@ -23,7 +23,7 @@ interface IKeyedDataReader
     /// </summary>
     /// <param name="name">Object name.</param>
     /// <returns>String value.</returns>
-    string ResolveName(string name);
+    string GetStringOf(string name);
     
     /// <summary>
     /// Gets a type serialized value.

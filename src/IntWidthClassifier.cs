@@ -8,7 +8,7 @@ static class IntWidthClassifier {
     public static byte GetIntWidth(Int32 value) {
         if (value == 0) return 0;
         if (value > short.MaxValue || value < short.MinValue) return 4;
-        if ((value < (sbyte)(0)) || value > byte.MaxValue) return 2;
+        if ((value < 0) || value > byte.MaxValue) return 2;
         return 1;
     }
 }

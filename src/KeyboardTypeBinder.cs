@@ -11,13 +11,12 @@ internal sealed class KeyboardTypeBinder : ITypeNameMapper
 
     public string FormatTypeName(Type type)
     {
-        Type a = type;
-        if (a == typeof(EvreRex.Keyboard.Keyboard))
+        if (type == typeof(EvreRex.Keyboard.Keyboard))
         {
             return Resources.GetString(1576923141);
         }
 
-        if (a == typeof(EvreRex.Keyboard.Key))
+        if (type == typeof(EvreRex.Keyboard.Key))
         {
             return Resources.GetString(1576923195);
         }

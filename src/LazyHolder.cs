@@ -2,8 +2,8 @@
 /// The new() constraint lets GetInstance create an instance on first use. After SetInstance(null),
 /// the next call creates a fresh one. All three flags start true.
 /// </summary>
-internal abstract class LazyHolder<T0> where T0 : ContextBase, new() {
-    private T0 instance;
+internal abstract class LazyHolder<TContext> where TContext : ContextBase, new() {
+    private TContext instance;
     private bool cached;
     private bool valid;
     private bool ready;
@@ -12,11 +12,11 @@ internal abstract class LazyHolder<T0> where T0 : ContextBase, new() {
         SetValid(true);
         SetReady(true);
     }
-    public T0 GetInstance() {
-        if (instance == null) instance = new T0();
+    public TContext GetInstance() {
+        if (instance == null) instance = new TContext();
         return instance;
     }
-    public void SetInstance(T0 value) {
+    public void SetInstance(TContext value) {
         this.instance = value;
     }
     public bool IsCached() {

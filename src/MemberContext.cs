@@ -4,33 +4,33 @@ using System;
 /// Pairs a node with the type it is handled as (member type) and the type written in its header
 /// (declared type).
 /// </summary>
-internal sealed class MemberContext<T0> where T0 : ObjectNode
+internal sealed class MemberContext<TNode> where TNode : ObjectNode
 {
     private Type m_MemberType;
     private Type m_DeclaredType;
     private String m_Name;
-    private T0 m_Member;
+    private TNode m_Member;
 
     /// <summary>
-    /// The declared type defaults to the node's own member type. proxy must not be null.
+    /// The declared type defaults to the node's own member type. node must not be null.
     /// </summary>
-    public MemberContext(T0 proxy, Type outType)
+    public MemberContext(TNode node, Type memberType)
     {
-        this.SetMember(proxy);
-        this.SetMemberType(outType);
-        this.SetDeclaredType(proxy.GetMemberType());
-        this.SetName(proxy.GetName());
+        this.SetMember(node);
+        this.SetMemberType(memberType);
+        this.SetDeclaredType(node.GetMemberType());
+        this.SetName(node.GetName());
     }
 
     /// <summary>
     /// Lets the caller give a declared type that differs from the node's member type.
     /// </summary>
-    public MemberContext(T0 proxy, Type outType, Type inType)
+    public MemberContext(TNode node, Type memberType, Type declaredType)
     {
-        this.SetMember(proxy);
-        this.SetMemberType(outType);
-        this.SetDeclaredType(inType);
-        this.SetName(proxy.GetName());
+        this.SetMember(node);
+        this.SetMemberType(memberType);
+        this.SetDeclaredType(declaredType);
+        this.SetName(node.GetName());
     }
 
     public Type GetMemberType()
@@ -63,12 +63,12 @@ internal sealed class MemberContext<T0> where T0 : ObjectNode
         this.m_Name = value;
     }
 
-    public T0 GetMember()
+    public TNode GetMember()
     {
         return this.m_Member;
     }
 
-    public void SetMember(T0 value)
+    public void SetMember(TNode value)
     {
         this.m_Member = value;
     }

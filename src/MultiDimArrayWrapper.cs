@@ -20,15 +20,13 @@ internal sealed class MultiDimArrayWrapper {
         return arrayType.GetArrayRank();
     }
     private int GetLowerBound(int dimension, Type arrayType) {
-        int result = (int)arrayType.GetMethod("GetLowerBound").Invoke(array, new object[] { dimension });
-        return result;
+        return (int)arrayType.GetMethod("GetLowerBound").Invoke(array, new object[] { dimension });
     }
     private int GetUpperBound(int dimension, Type arrayType) {
         return InvokeArrayMethod("GetUpperBound", dimension, arrayType);
     }
     private int InvokeArrayMethod(string methodName, int dimension, Type arrayType) {
-        int result = (int)arrayType.GetMethod(methodName).Invoke(array, new object[] { dimension });
-        return result;
+        return (int)arrayType.GetMethod(methodName).Invoke(array, new object[] { dimension });
     }
     private DimensionList BuildDimensions(Type arrayType) {
         DimensionList list = new DimensionList();
@@ -36,7 +34,7 @@ internal sealed class MultiDimArrayWrapper {
             IndexRange range = new IndexRange();
             range.SetStart(GetLowerBound(dimension, arrayType));
             range.SetCount(GetUpperBound(dimension, arrayType) - range.GetStart() + 1);
-            list.ff().Add(range);
+            list.GetRanges().Add(range);
         }
         return list;
     }
@@ -68,15 +66,15 @@ internal sealed class MultiDimArrayWrapper {
     /// dimension yields nothing.
     /// </summary>
     public void ForEachIndex(Action<int[]> action) {
-        IndexRange first = dimensions.ff()[0];
+        IndexRange first = dimensions.GetRanges()[0];
         for (int i = first.GetStart(); i < first.GetStart() + first.GetCount(); i++) {
             List<int> index = new List<int>();
             index.Add(i);
-            if (dimensions.ff().Count < 2) {
+            if (dimensions.GetRanges().Count < 2) {
                 action.Invoke(index.ToArray());
                 continue;
             }
-            ForEachIndex(dimensions.ff(), 1, index, action);
+            ForEachIndex(dimensions.GetRanges(), 1, index, action);
         }
     }
     /// <summary>
@@ -88,11 +86,11 @@ internal sealed class MultiDimArrayWrapper {
         for (int i = range.GetStart(); i < range.GetStart() + range.GetCount(); i++) {
             List<int> index = new List<int>(prefix);
             index.Add(i);
-            if (dimension == dimensions.ff().Count - 1) {
+            if (dimension == dimensions.GetRanges().Count - 1) {
                 action.Invoke(index.ToArray());
                 continue;
             }
-            ForEachIndex(dimensions.ff(), dimension + 1, index, action);
+            ForEachIndex(dimensions.GetRanges(), dimension + 1, index, action);
         }
     }
 }

@@ -76,9 +76,9 @@ internal sealed class ReferenceInfo
 /// <summary>
 /// A null value: the name only.
 /// </summary>
-internal sealed class FieldItem : ObjectNode
+internal sealed class NullValue : ObjectNode
 {
-    public FieldItem(String name) : base(name, null)
+    public NullValue(String name) : base(name, null)
     {
     }
 

@@ -60,33 +60,33 @@ internal abstract class ObjectNode
     /// Builds an empty node of the given kind. Reference returns null, so callers must handle that
     /// case. A Null node keeps only the name. Unknown kinds throw InvalidOperationException.
     /// </summary>
-    public static ObjectNode Create(NodeKind kind, String name, Type outType)
+    public static ObjectNode Create(NodeKind kind, String name, Type type)
     {
         switch (kind)
         {
             case NodeKind.Collection:
-                return new CollectionValue(name, outType);
+                return new CollectionValue(name, type);
 
             case NodeKind.Complex:
-                return new ComplexValue(name, outType);
+                return new ComplexValue(name, type);
 
             case NodeKind.Dictionary:
-                return new DictionaryNode(name, outType);
+                return new DictionaryNode(name, type);
 
             case NodeKind.MultiDimensionalArray:
-                return new MultiDimensionalArrayValue(name, outType);
+                return new MultiDimensionalArrayValue(name, type);
 
             case NodeKind.Null:
-                return new FieldItem(name);
+                return new NullValue(name);
 
             case NodeKind.Reference:
                 return null;
 
             case NodeKind.Simple:
-                return new ObjectItem(name, outType);
+                return new SimpleValue(name, type);
 
             case NodeKind.SingleDimensionalArray:
-                return new NodeItem(name, outType);
+                return new SingleDimensionalArrayValue(name, type);
 
             default:
                 throw new InvalidOperationException(String.Format(Resources.GetString(1576923427), kind));
@@ -98,8 +98,8 @@ internal abstract class ObjectNode
         // The same resource text stands in for a missing name, type or parent.
         String name = this.GetName() ?? Resources.GetString(1576924877);
         String type = (this.GetMemberType() == null) ? Resources.GetString(1576924877) : this.GetMemberType().Name;
-        String referenceKind = (this.GetParent() == null) ? Resources.GetString(1576924877) : this.GetParent().GetType().Name;
+        String parentType = (this.GetParent() == null) ? Resources.GetString(1576924877) : this.GetParent().GetType().Name;
 
-        return String.Format(Resources.GetString(1576924890), this.GetType().Name, name, type, referenceKind);
+        return String.Format(Resources.GetString(1576924890), this.GetType().Name, name, type, parentType);
     }
 }

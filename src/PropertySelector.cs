@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 
 internal sealed class PropertySelector {
-    private TypeMemberRegistry options;
+    private TypeMemberRegistry excludedMembers;
     private System.Collections.Generic.IList<System.Type> ignoredTypes;
     /// <summary>
     /// Static, so one cache serves every selector instance.
@@ -11,12 +11,12 @@ internal sealed class PropertySelector {
     private static PropertyCache cache;
     public PropertySelector() {
     }
-    internal TypeMemberRegistry GetOptions() {
-		if (options == null) options = new TypeMemberRegistry();
-		return options;
+    internal TypeMemberRegistry GetExcludedMembers() {
+		if (excludedMembers == null) excludedMembers = new TypeMemberRegistry();
+		return excludedMembers;
 	}
-	internal void SetOptions(TypeMemberRegistry value) {
-		this.options = value;
+	internal void SetExcludedMembers(TypeMemberRegistry value) {
+		this.excludedMembers = value;
 	}
 	public System.Collections.Generic.IList<System.Type> GetIgnoredTypes() {
 		if (ignoredTypes == null) ignoredTypes = new List<Type>();
@@ -27,7 +27,7 @@ internal sealed class PropertySelector {
 	}
 	/// <summary>
 	/// Results are cached by underlying type only. Whichever selector first handles a type decides
-	/// its list for all later callers, regardless of their own options or ignored types.
+	/// its list for all later callers, regardless of their own excluded members or ignored types.
 	/// </summary>
 	public System.Collections.Generic.IList<PropertyInfo> GetProperties(TypeDescriptor descriptor) {
 		IList<PropertyInfo> cached = GetCache().Find(descriptor.GetUnderlyingType());
@@ -46,7 +46,7 @@ internal sealed class PropertySelector {
 	/// lacking a getter or setter, or taking index parameters.
 	/// </summary>
 	protected bool ShouldSkip(TypeDescriptor descriptor, PropertyInfo property) {
-		if (GetOptions().HasMember(descriptor.GetUnderlyingType(), property.Name)) return true;
+		if (GetExcludedMembers().HasMember(descriptor.GetUnderlyingType(), property.Name)) return true;
 		if (HasIgnoredAttribute(property)) return true;
 		if (!property.CanRead || !property.CanWrite) return true;
 		ParameterInfo[] indexParameters = property.GetIndexParameters();

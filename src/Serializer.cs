@@ -147,14 +147,14 @@ internal sealed class NodeBuilder
     {
         if (value == null)
         {
-            return new FieldItem(name);
+            return new NullValue(name);
         }
 
         Type type = value.GetType();
         TypeDescriptor descriptor = TypeDescriptor.GetDescriptor(type);
         if (descriptor.IsPrimitive())
         {
-            ObjectItem item = new ObjectItem(name, type);
+            SimpleValue item = new SimpleValue(name, type);
             item.SetValue(value);
             return item;
         }
@@ -211,7 +211,7 @@ internal sealed class NodeBuilder
 
     private void AddElements(NodeBase node, Array array, Type elementType)
     {
-        NodeItem vector = node as NodeItem;
+        SingleDimensionalArrayValue vector = node as SingleDimensionalArrayValue;
         if (vector != null)
         {
             vector.SetElementType(elementType);
@@ -227,7 +227,7 @@ internal sealed class NodeBuilder
         MultiDimensionalArrayValue multi = (MultiDimensionalArrayValue)node;
         MultiDimArrayWrapper wrapper = new MultiDimArrayWrapper(array);
         multi.SetElementType(elementType);
-        foreach (IndexRange range in wrapper.GetDimensions().ff())
+        foreach (IndexRange range in wrapper.GetDimensions().GetRanges())
         {
             multi.GetDimensions().Add(range);
         }
@@ -278,7 +278,7 @@ internal sealed class ObjectBuilder
 
     public object Build(ObjectNode node, object target)
     {
-        ObjectItem item = node as ObjectItem;
+        SimpleValue item = node as SimpleValue;
         if (item != null)
         {
             return item.GetValue();
@@ -296,7 +296,7 @@ internal sealed class ObjectBuilder
             return value;
         }
 
-        NodeItem vector = node as NodeItem;
+        SingleDimensionalArrayValue vector = node as SingleDimensionalArrayValue;
         if (vector != null)
         {
             Array array = Array.CreateInstance(vector.GetElementType(), new int[] { vector.GetItems().Count }, new int[] { vector.GetLowerBound() });

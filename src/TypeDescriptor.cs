@@ -136,53 +136,51 @@ internal sealed class TypeDescriptor
             throw new ArgumentNullException(Resources.GetString(1576925990));
         }
 
-        Type type = value.GetType();
-
-        return GetDescriptor(type);
+        return GetDescriptor(value.GetType());
     }
 
     public static TypeDescriptor GetDescriptor(Type type)
     {
         // Each descriptor is built once per type and then reused from the cache.
-        TypeDescriptor info1 = GetCache().Find(type);
-        if (info1 == null)
+        TypeDescriptor descriptor = GetCache().Find(type);
+        if (descriptor == null)
         {
-            info1 = new TypeDescriptor();
-            info1.SetUnderlyingType(type);
-            info1.SetIsPrimitive(TypeReflector.IsPrimitive(type));
+            descriptor = new TypeDescriptor();
+            descriptor.SetUnderlyingType(type);
+            descriptor.SetIsPrimitive(TypeReflector.IsPrimitive(type));
 
             // byte[] always gets byte as its element type. This holds even when TypeReflector
             // reports it as primitive and the array checks below are skipped.
             if (type == typeof(byte[]))
             {
-                info1.SetElementType(typeof(byte));
+                descriptor.SetElementType(typeof(byte));
             }
 
             // Primitive types stop here, with no array or collection details.
-            if (!info1.IsPrimitive())
+            if (!descriptor.IsPrimitive())
             {
-                info1.SetIsArray(TypeReflector.IsArray(type));
-                if (info1.IsArray())
+                descriptor.SetIsArray(TypeReflector.IsArray(type));
+                if (descriptor.IsArray())
                 {
                     // Rank is always set for arrays; the element type is set only when the type
                     // reports one.
                     if (type.HasElementType)
                     {
-                        info1.SetElementType(type.GetElementType());
+                        descriptor.SetElementType(type.GetElementType());
                     }
 
-                    info1.SetArrayRank(type.GetArrayRank());
+                    descriptor.SetArrayRank(type.GetArrayRank());
 
                 }
                 else
                 {
-                    info1.SetIsCollection(TypeReflector.IsCollection(type));
-                    if (info1.IsCollection())
+                    descriptor.SetIsCollection(TypeReflector.IsCollection(type));
+                    if (descriptor.IsCollection())
                     {
-                        info1.SetIsGenericDictionary(TypeReflector.IsGenericDictionary(type));
-                        if (info1.IsGenericDictionary())
+                        descriptor.SetIsGenericDictionary(TypeReflector.IsGenericDictionary(type));
+                        if (descriptor.IsGenericDictionary())
                         {
-                            info1.SetIsKeyValueCollection(TypeReflector.IsKeyValueCollection(type));
+                            descriptor.SetIsKeyValueCollection(TypeReflector.IsKeyValueCollection(type));
 
                             // Walks up the base types until one is generic, since a class deriving
                             // from a generic dictionary may not be generic itself. The walk stops
@@ -191,7 +189,7 @@ internal sealed class TypeDescriptor
                             Type baseType = type;
                             do
                             {
-                                flag = ResolveGenericArguments(info1, baseType);
+                                flag = ResolveGenericArguments(descriptor, baseType);
                                 baseType = baseType.BaseType;
                             }
                             while (!flag && baseType != null && baseType != typeof(object));
@@ -199,29 +197,29 @@ internal sealed class TypeDescriptor
                     }
                 }
             }
-            GetCache().Add(info1);
+            GetCache().Add(descriptor);
         }
 
-        return info1;
+        return descriptor;
     }
 
     /// <summary>
     /// For a key-value collection the first generic argument is the key and the second the element;
     /// otherwise the first is the element. Returns true once any argument is found.
     /// </summary>
-    private static Boolean ResolveGenericArguments(TypeDescriptor info1, Type baseType)
+    private static Boolean ResolveGenericArguments(TypeDescriptor descriptor, Type baseType)
     {
         if (baseType.IsGenericType)
         {
             Type[] types = baseType.GetGenericArguments();
-            if (info1.IsKeyValueCollection())
+            if (descriptor.IsKeyValueCollection())
             {
-                info1.SetKeyType(types[0]);
-                info1.SetElementType(types[1]);
+                descriptor.SetKeyType(types[0]);
+                descriptor.SetElementType(types[1]);
             }
             else
             {
-                info1.SetElementType(types[0]);
+                descriptor.SetElementType(types[0]);
             }
 
             return types.Length > 0;

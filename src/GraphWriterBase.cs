@@ -5,18 +5,18 @@ using System.IO;
 /// Routes each node to the abstract handler for its concrete kind. Subclasses implement the
 /// handlers and the stream output.
 /// </summary>
-internal abstract class ChangeDispatcher : IObjectWriter {
+internal abstract class GraphWriterBase : IObjectWriter {
     public abstract void Save(Stream stream);
     public abstract void Flush();
-    protected abstract void OnFieldChanged(MemberContext<FieldItem> arg);
-    protected abstract void OnItemChanged(MemberContext<ObjectItem> arg);
-    protected abstract void OnRecordChanged(MemberContext<MultiDimensionalArrayValue> arg);
-    protected abstract void OnNodeChanged(MemberContext<NodeItem> arg);
-    protected abstract void OnDictionaryChanged(MemberContext<DictionaryNode> arg);
-    protected abstract void OnSetChanged(MemberContext<CollectionValue> arg);
-    protected abstract void OnPropertyChanged(MemberContext<ComplexValue> arg);
-    protected abstract void OnNodeRemoved(NodeBase arg);
-    protected ChangeDispatcher() {
+    protected abstract void WriteNullNode(MemberContext<NullValue> arg);
+    protected abstract void WriteSimpleNode(MemberContext<SimpleValue> arg);
+    protected abstract void WriteMultiDimensionalArray(MemberContext<MultiDimensionalArrayValue> arg);
+    protected abstract void WriteSingleDimensionalArray(MemberContext<SingleDimensionalArrayValue> arg);
+    protected abstract void WriteDictionary(MemberContext<DictionaryNode> arg);
+    protected abstract void WriteCollection(MemberContext<CollectionValue> arg);
+    protected abstract void WriteComplex(MemberContext<ComplexValue> arg);
+    protected abstract void WriteReference(NodeBase arg);
+    protected GraphWriterBase() {
     }
     /// <summary>
     /// Entry point for a root node; the context is built with a null second argument.
@@ -26,25 +26,25 @@ internal abstract class ChangeDispatcher : IObjectWriter {
     }
     protected void Dispatch(MemberContext<ObjectNode> arg) {
         if (arg == null) throw new ArgumentNullException(@"valueClone");
-        // Field items keep their declared type even when it equals the member type.
-        FieldItem field = (arg.GetMember() as FieldItem);
-        if (field != null) {
-            OnFieldChanged(new MemberContext<FieldItem>(field, arg.GetMemberType(), arg.GetDeclaredType()));
+        // Null values keep their declared type even when it equals the member type.
+        NullValue nullValue = (arg.GetMember() as NullValue);
+        if (nullValue != null) {
+            WriteNullNode(new MemberContext<NullValue>(nullValue, arg.GetMemberType(), arg.GetDeclaredType()));
         } else {
             // For other members, a declared type equal to the member type is cleared, so handlers
             // receive null there.
             if (arg.GetMemberType() != null && arg.GetMemberType() == arg.GetDeclaredType()) {
                 arg.SetDeclaredType(null);
             }
-            ObjectItem item = (arg.GetMember() as ObjectItem);
+            SimpleValue item = (arg.GetMember() as SimpleValue);
             if (item != null) {
-                OnItemChanged(new MemberContext<ObjectItem>(item, arg.GetMemberType(), arg.GetDeclaredType()));
+                WriteSimpleNode(new MemberContext<SimpleValue>(item, arg.GetMemberType(), arg.GetDeclaredType()));
             } else {
                 NodeBase node = (arg.GetMember() as NodeBase);
                 if (node != null) {
-                    // A node that passes TryRemoveShared gets only OnNodeRemoved and none of the
+                    // A node that passes TryWriteReference gets only WriteReference and none of the
                     // kind-specific handlers.
-                    if (TryRemoveShared(node)) return;
+                    if (TryWriteReference(node)) return;
                     if (TryDispatchNode(new MemberContext<NodeBase>(node, arg.GetMemberType(), arg.GetDeclaredType()))) return;
                 }
                 // Reached for members that are none of the handled kinds.
@@ -55,37 +55,37 @@ internal abstract class ChangeDispatcher : IObjectWriter {
     /// <summary>
     /// Each match marks the node's reference processed before its handler. DictionaryNode derives from ComplexValue,
     /// so its check must stay ahead of the ComplexValue one, or dictionaries would go to
-    /// OnPropertyChanged.
+    /// WriteComplex.
     /// </summary>
     private bool TryDispatchNode(MemberContext<NodeBase> arg) {
         MultiDimensionalArrayValue arrayValue = (arg.GetMember() as MultiDimensionalArrayValue);
         if (arrayValue != null) {
             arrayValue.GetReference().SetProcessed(true);
-            OnRecordChanged(new MemberContext<MultiDimensionalArrayValue>(arrayValue, arg.GetMemberType(), arg.GetDeclaredType()));
+            WriteMultiDimensionalArray(new MemberContext<MultiDimensionalArrayValue>(arrayValue, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
-        NodeItem nodeItem = (arg.GetMember() as NodeItem);
-        if (nodeItem != null) {
-            nodeItem.GetReference().SetProcessed(true);
-            OnNodeChanged(new MemberContext<NodeItem>(nodeItem, arg.GetMemberType(), arg.GetDeclaredType()));
+        SingleDimensionalArrayValue vector = (arg.GetMember() as SingleDimensionalArrayValue);
+        if (vector != null) {
+            vector.GetReference().SetProcessed(true);
+            WriteSingleDimensionalArray(new MemberContext<SingleDimensionalArrayValue>(vector, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         DictionaryNode dictionary = (arg.GetMember() as DictionaryNode);
         if (dictionary != null) {
             dictionary.GetReference().SetProcessed(true);
-            OnDictionaryChanged(new MemberContext<DictionaryNode>(dictionary, arg.GetMemberType(), arg.GetDeclaredType()));
+            WriteDictionary(new MemberContext<DictionaryNode>(dictionary, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         CollectionValue collection = (arg.GetMember() as CollectionValue);
         if (collection != null) {
             collection.GetReference().SetProcessed(true);
-            OnSetChanged(new MemberContext<CollectionValue>(collection, arg.GetMemberType(), arg.GetDeclaredType()));
+            WriteCollection(new MemberContext<CollectionValue>(collection, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         ComplexValue complex = (arg.GetMember() as ComplexValue);
         if (complex != null) {
             complex.GetReference().SetProcessed(true);
-            OnPropertyChanged(new MemberContext<ComplexValue>(complex, arg.GetMemberType(), arg.GetDeclaredType()));
+            WriteComplex(new MemberContext<ComplexValue>(complex, arg.GetMemberType(), arg.GetDeclaredType()));
             return true;
         }
         return false;
@@ -93,9 +93,9 @@ internal abstract class ChangeDispatcher : IObjectWriter {
     /// <summary>
     /// True only when the node occurs more than once and has already been written.
     /// </summary>
-    private bool TryRemoveShared(NodeBase arg) {
+    private bool TryWriteReference(NodeBase arg) {
         if (arg.GetReference().GetCount() > 1 && arg.GetReference().IsProcessed()) {
-            OnNodeRemoved(arg);
+            WriteReference(arg);
             return true;
         }
         return false;

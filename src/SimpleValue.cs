@@ -1,8 +1,8 @@
 using System;
 
-internal sealed class ObjectItem : ObjectNode {
+internal sealed class SimpleValue : ObjectNode {
     private object value;
-    public ObjectItem(string name, Type type) : base(name, type) {
+    public SimpleValue(string name, Type type) : base(name, type) {
     }
     public object GetValue() {
         return this.value;
