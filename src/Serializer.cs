@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 /// <summary>
 /// Writes an object graph to a file and reads it back, in the binary form: the object becomes a
 /// node tree (see NodeBuilder), GraphWriter writes it, GraphReader reads it and ObjectBuilder makes
-/// the objects again. Type names go through the options' KeySortOptions customization when there
+/// the objects again. Type names go through the options' KeyboardTypeNameOptions customization when there
 /// is one.
 /// </summary>
 internal sealed class Serializer
@@ -63,7 +63,7 @@ internal sealed class Serializer
     {
         foreach (object customization in this.m_Options.Customizations)
         {
-            if (customization is KeySortOptions)
+            if (customization is KeyboardTypeNameOptions)
             {
                 return new KeyboardTypeBinder();
             }
@@ -113,7 +113,7 @@ internal sealed class CompressedOptions : BaseOptions
 /// <summary>
 /// The keyboard customization: names the Keyboard and Key types through KeyboardTypeBinder.
 /// </summary>
-internal sealed class KeySortOptions
+internal sealed class KeyboardTypeNameOptions
 {
 }
 

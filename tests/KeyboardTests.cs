@@ -104,7 +104,7 @@ public class KeyboardLayoutTests
     {
         object options = Activator.CreateInstance(Lib.GetType("BaseOptions"), true);
         if (keyboardNames)
-            ((IList)options.GetType().GetProperty("Customizations").GetValue(options, null)).Add(Activator.CreateInstance(Lib.GetType("KeySortOptions"), true));
+            ((IList)options.GetType().GetProperty("Customizations").GetValue(options, null)).Add(Activator.CreateInstance(Lib.GetType("KeyboardTypeNameOptions"), true));
         return Activator.CreateInstance(Lib.GetType("Serializer"), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { options }, null);
     }
 

@@ -2563,7 +2563,7 @@ namespace EvreRex.Keyboard
          if (isCompleteCompressedXml)
          {
             CompressedOptions options = new CompressedOptions();
-            options.Customizations.Add(new KeySortOptions());
+            options.Customizations.Add(new KeyboardTypeNameOptions());
             serializer = new Serializer(options);
          }
          else
@@ -2572,7 +2572,7 @@ namespace EvreRex.Keyboard
 
             // we have no markupflavor
             progressOptions.Flavor = MarkupFlavor.None;
-            progressOptions.Customizations.Add(new KeySortOptions());
+            progressOptions.Customizations.Add(new KeyboardTypeNameOptions());
             serializer = new Serializer(progressOptions);
          }
 
