@@ -56,72 +56,72 @@ internal sealed partial class KeyNavigator
 
         foreach (Key key in this.m_Keys)
         {
-            // SetRow stores the key's index in m_Keys; the band lists and m_Current hold these
+            // SetIndex stores the key's index in m_Keys; the band lists and m_Current hold these
             // indexes.
-            key.SetRow(this.m_Keys.IndexOf(key));
+            key.SetIndex(this.m_Keys.IndexOf(key));
 
-            int yC = key.Location.Y;
+            int y = key.Location.Y;
 
             // The top band rounds to the nearest band. The bottom band rounds back when the key
             // ends in the lower half of a band. Example with band 20, Y 30 and height 40: top is 1
             // (remainder 10 is not over 10). Bottom is 2 (70 / 20 = 3, remainder 10, minus 1). The
             // key covers bands 1 and 2.
-            int yTopC = yC / this.m_MinHeight;
-            if (yC % this.m_MinHeight > this.m_MinHeight / 2)
+            int topRow = y / this.m_MinHeight;
+            if (y % this.m_MinHeight > this.m_MinHeight / 2)
             {
-                yTopC = yTopC + 1;
+                topRow = topRow + 1;
             }
 
-            yC = yC + key.Size.Height;
+            y = y + key.Size.Height;
 
-            int yBottomC = yC / this.m_MinHeight;
+            int bottomRow = y / this.m_MinHeight;
 
-            if (yC % this.m_MinHeight <= this.m_MinHeight / 2)
+            if (y % this.m_MinHeight <= this.m_MinHeight / 2)
             {
-                yBottomC = yBottomC - 1;
+                bottomRow = bottomRow - 1;
             }
 
-            // SetColumn stores the top band and SetLayer the bottom band.
-            key.SetColumn(yTopC);
-            key.SetLayer(yBottomC);
+            // SetTopRow stores the top band and SetBottomRow the bottom band.
+            key.SetTopRow(topRow);
+            key.SetBottomRow(bottomRow);
 
-            for (int j = yTopC; j <= yBottomC; j++)
+            for (int j = topRow; j <= bottomRow; j++)
             {
-                List<int> rk = 
+                List<int> rowKeys = 
                     this.m_Rows.ContainsKey(j) ? this.m_Rows[j] : null;
-                if (rk == null)
+                if (rowKeys == null)
                 {
-                    rk = new List<int>();
-                    this.m_Rows.Add(j, rk);
+                    rowKeys = new List<int>();
+                    this.m_Rows.Add(j, rowKeys);
                 }
 
-                rk.Add(key.GetRow());
+                rowKeys.Add(key.GetIndex());
             }
         }
 
         this.SortRows();
         // m_CurrentRow starts at the current key's top band.
-        this.m_CurrentRow = this.GetCurrent().GetColumn();
+        this.m_CurrentRow = this.GetCurrent().GetTopRow();
     }
 
     private void SortRows()
     {
         KeyOrderComparer comparer = new KeyOrderComparer(this.m_Keys);
-        foreach (List<int> rk in this.m_Rows.Values)
+        foreach (List<int> rowKeys in this.m_Rows.Values)
         {
             // GetNeighbour treats the order this comparer leaves as left to right.
-            rk.Sort(comparer);
+            rowKeys.Sort(comparer);
         }
 
-        foreach (int key in this.m_Rows.Keys)
+        foreach (int row in this.m_Rows.Keys)
         {
-            if (key < this.m_FirstRow)
+            if (row < this.m_FirstRow)
             {
-                this.m_FirstRow = key;
+                this.m_FirstRow = row;
             }
-            if (key > this.m_LastRow)
+            if (row > this.m_LastRow)
             {
-                this.m_LastRow = key;
+                this.m_LastRow = row;
             }
         }
     }
@@ -137,18 +137,18 @@ internal sealed partial class KeyNavigator
             return false;
         }
 
-        int temp = this.m_Keys.IndexOf(value);
-        if (temp < 0)
+        int index = this.m_Keys.IndexOf(value);
+        if (index < 0)
         {
             return false;
         }
 
-        if (this.m_Current != temp)
+        if (this.m_Current != index)
         {
             this.GetCurrent().SetFocussed(false);
-            this.m_Current = temp;
+            this.m_Current = index;
             this.GetCurrent().SetFocussed(true);
-            this.m_CurrentRow = value.GetColumn();
+            this.m_CurrentRow = value.GetTopRow();
         }
 
         return true;
@@ -165,7 +165,7 @@ internal sealed partial class KeyNavigator
             return false;
         }
 
-        int temp = this.m_Current;
+        int previous = this.m_Current;
 
         switch(value)
         {
@@ -189,14 +189,14 @@ internal sealed partial class KeyNavigator
                 return false;
         }
 
-        if (this.m_Current == temp)
+        if (this.m_Current == previous)
         {
             return false; // key selection is not changed
         }
         
         if (this.m_Keys != null)
         {
-            this.m_Keys[temp].SetFocussed(false);
+            this.m_Keys[previous].SetFocussed(false);
             this.m_Keys[this.m_Current].SetFocussed(true);
         }
         else
@@ -209,21 +209,21 @@ internal sealed partial class KeyNavigator
 
     private void MoveLeft()
     {
-        Key e = this.GetCurrent();
+        Key currentKey = this.GetCurrent();
 
-        int temp = int.MinValue;
+        int neighbour = int.MinValue;
 
-        int yTop = e.GetColumn();
-        int yBottom = e.GetLayer();
+        int topRow = currentKey.GetTopRow();
+        int bottomRow = currentKey.GetBottomRow();
 
         // A key in one band moves within that band. At the end of a non-circular band it stays
         // put.
-        if (yTop == yBottom)
+        if (topRow == bottomRow)
         {
-            temp = this.GetNeighbour(yTop, Direction.Left);
-            if (temp >= 0)
+            neighbour = this.GetNeighbour(topRow, Direction.Left);
+            if (neighbour >= 0)
             {
-                this.m_Current = temp;
+                this.m_Current = neighbour;
                 return;
             }
         }
@@ -231,24 +231,24 @@ internal sealed partial class KeyNavigator
         {
             // A tall key first tries the band last entered vertically. Failing that, it takes the
             // nearest left neighbour across all its bands.
-            temp = this.GetNeighbour(this.m_CurrentRow, Direction.Left);
-            if (temp >= 0)
+            neighbour = this.GetNeighbour(this.m_CurrentRow, Direction.Left);
+            if (neighbour >= 0)
             {
-                this.m_Current = temp;
+                this.m_Current = neighbour;
                 return;
             }
 
-            List<int> res = new List<int>();
-            for (int i = yTop; i <= yBottom; i++)
+            List<int> candidates = new List<int>();
+            for (int i = topRow; i <= bottomRow; i++)
             {
-                temp = this.GetNeighbour(i, Direction.Left);
-                if (temp >= 0)
+                neighbour = this.GetNeighbour(i, Direction.Left);
+                if (neighbour >= 0)
                 {
-                    res.Add(temp);
+                    candidates.Add(neighbour);
                 }
             }
 
-            this.m_Current = this.FindClosest(res, Direction.Left);
+            this.m_Current = this.FindClosest(candidates, Direction.Left);
         }
     }
 
@@ -257,42 +257,42 @@ internal sealed partial class KeyNavigator
     /// </summary>
     private void MoveRight()
     {
-        Key e = this.GetCurrent();
+        Key currentKey = this.GetCurrent();
 
-        int temp = int.MinValue;
+        int neighbour = int.MinValue;
 
-        int yTop = e.GetColumn();
-        int yBottom = e.GetLayer();
+        int topRow = currentKey.GetTopRow();
+        int bottomRow = currentKey.GetBottomRow();
 
-        if (yTop == yBottom)
+        if (topRow == bottomRow)
         {
-            temp = this.GetNeighbour(yTop, Direction.Right);
-            if (temp >= 0)
+            neighbour = this.GetNeighbour(topRow, Direction.Right);
+            if (neighbour >= 0)
             {
-                this.m_Current = temp;
+                this.m_Current = neighbour;
                 return;
             }
         }
         else
         {
-            temp = this.GetNeighbour(this.m_CurrentRow, Direction.Right);
-            if (temp >= 0)
+            neighbour = this.GetNeighbour(this.m_CurrentRow, Direction.Right);
+            if (neighbour >= 0)
             {
-                this.m_Current = temp;
+                this.m_Current = neighbour;
                 return;
             }
 
-            List<int> res = new List<int>();
-            for (int i = yTop; i <= yBottom; i++)
+            List<int> candidates = new List<int>();
+            for (int i = topRow; i <= bottomRow; i++)
             {
-                temp = this.GetNeighbour(i, Direction.Right);
-                if (temp >= 0)
+                neighbour = this.GetNeighbour(i, Direction.Right);
+                if (neighbour >= 0)
                 {
-                    res.Add(temp);
+                    candidates.Add(neighbour);
                 }
             }
 
-            this.m_Current = this.FindClosest(res, Direction.Right);
+            this.m_Current = this.FindClosest(candidates, Direction.Right);
         }
     }
 
@@ -301,32 +301,32 @@ internal sealed partial class KeyNavigator
     /// circular, or -1 at an edge otherwise. A band holding only the current key wraps back to that
     /// key.
     /// </summary>
-    private int GetNeighbour(int yKey, Direction flag)
+    private int GetNeighbour(int row, Direction direction)
     {
-        List<int> ys = this.m_Rows[yKey];
-        int tempList = ys.IndexOf(this.m_Current);
+        List<int> rowKeys = this.m_Rows[row];
+        int position = rowKeys.IndexOf(this.m_Current);
 
-        switch (flag)
+        switch (direction)
         {
             case Direction.Left:
-                if (tempList > 0)
+                if (position > 0)
                 {
-                    return ys[tempList - 1];
+                    return rowKeys[position - 1];
                 }
                 else if (this.m_Horizontal == NavigationType.Circular)
                 {
-                    return ys[ys.Count - 1];
+                    return rowKeys[rowKeys.Count - 1];
                 }
                 return -1;
 
             case Direction.Right:
-                if (tempList < ys.Count - 1)
+                if (position < rowKeys.Count - 1)
                 {
-                    return ys[tempList + 1];
+                    return rowKeys[position + 1];
                 }
                 else if (this.m_Horizontal == NavigationType.Circular)
                 {
-                    return ys[0];
+                    return rowKeys[0];
                 }
                 return -1;
 
@@ -337,22 +337,22 @@ internal sealed partial class KeyNavigator
 
     private void MoveUp()
     {
-        Key e = this.GetCurrent();
+        Key currentKey = this.GetCurrent();
 
-        List<int> temp = null;
+        List<int> rowKeys = null;
 
-        int yTop = e.GetColumn();
-        int neighbour;
-        int tempIndex;
+        int topRow = currentKey.GetTopRow();
+        int row;
+        int closest;
         // Searches upward for the nearest populated band. m_FirstRow always has keys, so the loop
         // stops there at the latest. At the top, circular navigation wraps to the last band;
         // otherwise nothing happens.
-        if (yTop > this.m_FirstRow)
+        if (topRow > this.m_FirstRow)
         {
-            neighbour = yTop - 1;
-            for (; neighbour >= this.m_FirstRow; neighbour--)
+            row = topRow - 1;
+            for (; row >= this.m_FirstRow; row--)
             {
-                if (this.m_Rows.ContainsKey(neighbour))
+                if (this.m_Rows.ContainsKey(row))
                 {
                     break;
                 }
@@ -360,55 +360,55 @@ internal sealed partial class KeyNavigator
         }
         else if (this.m_Vertical == NavigationType.Circular)
         {
-            neighbour = this.m_LastRow;
+            row = this.m_LastRow;
         }
         else
         {
             return;
         }
 
-        temp = this.m_Rows[neighbour];
+        rowKeys = this.m_Rows[row];
 
-        List<int> current = this.m_Rows[yTop];
+        List<int> current = this.m_Rows[topRow];
 
         // Keys that also cover the current band, including the current key, are skipped.
-        List<int> res = new List<int>();
-        foreach (int i in temp)
+        List<int> candidates = new List<int>();
+        foreach (int i in rowKeys)
         {
             if (!current.Contains(i))
             {
-                res.Add(i);
+                candidates.Add(i);
             }
         }
 
-        tempIndex = this.FindClosest(res, Direction.Up);
+        closest = this.FindClosest(candidates, Direction.Up);
 
         // The remembered band changes only when focus actually moved.
-        if (tempIndex != this.m_Current)
+        if (closest != this.m_Current)
         {
-            this.m_Current = tempIndex;
-            this.m_CurrentRow = neighbour;
+            this.m_Current = closest;
+            this.m_CurrentRow = row;
         }
     }
 
     private void MoveDown()
     {
-        Key e = this.GetCurrent();
+        Key currentKey = this.GetCurrent();
 
-        List<int> temp = null;
+        List<int> rowKeys = null;
 
-        int yBottom = e.GetLayer();
+        int bottomRow = currentKey.GetBottomRow();
 
-        int neighbour;
-        int tempIndex;
+        int row;
+        int closest;
 
         // Same search as MoveUp, but downward from the bottom band, wrapping to the first band.
-        if (yBottom < this.m_LastRow)
+        if (bottomRow < this.m_LastRow)
         {
-            neighbour = yBottom + 1;
-            for (; neighbour <= this.m_LastRow; neighbour++)
+            row = bottomRow + 1;
+            for (; row <= this.m_LastRow; row++)
             {
-                if (this.m_Rows.ContainsKey(neighbour))
+                if (this.m_Rows.ContainsKey(row))
                 {
                     break;
                 }
@@ -416,32 +416,32 @@ internal sealed partial class KeyNavigator
         }
         else if (this.m_Vertical == NavigationType.Circular)
         {
-            neighbour = this.m_FirstRow;
+            row = this.m_FirstRow;
         }
         else
         {
             return;
         }
 
-        temp = this.m_Rows[neighbour];
+        rowKeys = this.m_Rows[row];
 
-        List<int> current = this.m_Rows[yBottom];
+        List<int> current = this.m_Rows[bottomRow];
 
-        List<int> res = new List<int>();
-        foreach (int i in temp)
+        List<int> candidates = new List<int>();
+        foreach (int i in rowKeys)
         {
             if (!current.Contains(i))
             {
-                res.Add(i);
+                candidates.Add(i);
             }
         }
 
-        tempIndex = this.FindClosest(res, Direction.Down);
+        closest = this.FindClosest(candidates, Direction.Down);
 
-        if (tempIndex != this.m_Current)
+        if (closest != this.m_Current)
         {
-            this.m_Current = tempIndex;
-            this.m_CurrentRow = neighbour;
+            this.m_Current = closest;
+            this.m_CurrentRow = row;
         }
     }
 
@@ -450,100 +450,100 @@ internal sealed partial class KeyNavigator
     /// overlaps the current key horizontally. After that, only overlapping candidates that are
     /// closer still can replace it.
     /// </summary>
-    private int FindClosest(List<int> row, Direction direction)
+    private int FindClosest(List<int> candidates, Direction direction)
     {
-        if (row == null)
+        if (candidates == null)
         {
             return this.m_Current;
         }
 
-        int minPath = Int32.MaxValue;
-        int res = this.m_Current;
-        bool verticalPreFlag = false;
+        int minDistance = Int32.MaxValue;
+        int closest = this.m_Current;
+        bool overlapFound = false;
 
-        foreach (int i in row)
+        foreach (int i in candidates)
         {
-            bool validFlag = false;
+            bool overlaps = false;
 
-            int tempPath = this.GetDistance(i, direction, out validFlag);
+            int distance = this.GetDistance(i, direction, out overlaps);
 
-            if (verticalPreFlag)
+            if (overlapFound)
             {
-                if (validFlag && tempPath < minPath)
+                if (overlaps && distance < minDistance)
                 {
-                    minPath = tempPath;
-                    res = i;
+                    minDistance = distance;
+                    closest = i;
                 }
             }
             else
             {
-                if (tempPath < minPath)
+                if (distance < minDistance)
                 {
-                    minPath = tempPath;
-                    res = i;
+                    minDistance = distance;
+                    closest = i;
 
-                    if (validFlag)
+                    if (overlaps)
                     {
-                        verticalPreFlag = true;
+                        overlapFound = true;
                     }
                 }
             }
         }
 
-        return res;
+        return closest;
     }
 
     
     /// <summary>
     /// Distance between the facing edge midpoints, truncated to int; for example, offsets 3 and 4
-    /// give 5. isVertical is set only for up and down moves, when the candidate's midpoint X lies
+    /// give 5. overlaps is set only for up and down moves, when the candidate's midpoint X lies
     /// strictly inside the current key's left and right edges.
     /// </summary>
-    private int GetDistance(int nodeKey, Direction flag, out bool isVertical)
+    private int GetDistance(int candidate, Direction direction, out bool overlaps)
     {
         Key cur = this.GetCurrent();
 
         System.Drawing.Point curPoint;
-        System.Drawing.Point nodePoint;
+        System.Drawing.Point candidatePoint;
 
-        switch (flag)
+        switch (direction)
         { 
             case Direction.Up:
                 curPoint = cur.GetTopCenter();
-                nodePoint = this.m_Keys[nodeKey].GetBottomCenter();
+                candidatePoint = this.m_Keys[candidate].GetBottomCenter();
                 break;
 
             case Direction.Down:
                 curPoint = cur.GetBottomCenter();
-                nodePoint = this.m_Keys[nodeKey].GetTopCenter();
+                candidatePoint = this.m_Keys[candidate].GetTopCenter();
                 break;
 
             case Direction.Left:
                 curPoint = cur.GetLeftCenter();
-                nodePoint = this.m_Keys[nodeKey].GetRightCenter();
+                candidatePoint = this.m_Keys[candidate].GetRightCenter();
                 break;
 
             case Direction.Right:
                 curPoint = cur.GetRightCenter();
-                nodePoint = this.m_Keys[nodeKey].GetLeftCenter();
+                candidatePoint = this.m_Keys[candidate].GetLeftCenter();
                 break;
 
             default:
-                isVertical = false;
+                overlaps = false;
                 return Int32.MaxValue;
         }
 
-        isVertical = false;
-        if (flag == Direction.Up || flag == Direction.Down)
+        overlaps = false;
+        if (direction == Direction.Up || direction == Direction.Down)
         {
-            if (cur.GetLeft() < nodePoint.X && nodePoint.X < cur.GetRight())
+            if (cur.GetLeft() < candidatePoint.X && candidatePoint.X < cur.GetRight())
             {
-                isVertical = true;
+                overlaps = true;
             }
         }
 
-        double dX = curPoint.X - nodePoint.X;
-        double dY = curPoint.Y - nodePoint.Y;
+        double dX = curPoint.X - candidatePoint.X;
+        double dY = curPoint.Y - candidatePoint.Y;
 
         return (int)Math.Sqrt(dX * dX + dY * dY);
     }
@@ -569,7 +569,7 @@ internal sealed partial class KeyNavigator
             this.m_Current = this.m_Keys.IndexOf(value);
             if (value != null)
             {
-                this.m_CurrentRow = value.GetColumn();
+                this.m_CurrentRow = value.GetTopRow();
             }
         }
     }

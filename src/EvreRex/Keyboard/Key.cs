@@ -49,9 +49,9 @@ namespace EvreRex.Keyboard
 		private MemoryStream m_FocusedMemory;
 		private MemoryStream m_PressedMemory;
 
-		private int m_Column;
-		private int m_Layer;
-		private int m_Row;
+		private int m_TopRow;
+		private int m_BottomRow;
+		private int m_Index;
 		private bool m_Focussed;
 
 		#endregion
@@ -97,7 +97,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col = this.ForeColor;
 				return this.ForeColor.ToArgb();
 			}
 			set
@@ -320,7 +319,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col = this.BorderColor;
 				return this.BorderColor.ToArgb();
 			}
 			set
@@ -377,7 +375,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col = this.ForeColorFocussed;
 				return this.ForeColorFocussed.ToArgb();
 			}
 			set
@@ -414,7 +411,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col = this.ForeColorPressed;
 				return this.ForeColorPressed.ToArgb();
 			}
 			set
@@ -536,7 +532,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col = this.BorderColorFocussed;
 				return this.BorderColorFocussed.ToArgb();
 			}
 			set
@@ -573,7 +568,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col = this.BorderColorPressed;
 				return this.BorderColorPressed.ToArgb();
 			}
 			set
@@ -703,8 +697,7 @@ namespace EvreRex.Keyboard
 				if( this.NormalImage != null )
 				{
 					byte[] arr = this.ConvertBitmap( this.NormalImage );
-					string sArr = Convert.ToBase64String( arr );
-					return sArr;
+					return Convert.ToBase64String( arr );
 				}
 				return null;
 			}
@@ -764,8 +757,7 @@ namespace EvreRex.Keyboard
 				if( this.FocussedImage != null )
 				{
 					byte[] arr = this.ConvertBitmap( this.FocussedImage );
-					string sArr = Convert.ToBase64String( arr );
-					return sArr;
+					return Convert.ToBase64String( arr );
 				}
 				return null;
 			}
@@ -819,8 +811,7 @@ namespace EvreRex.Keyboard
 				if( this.PressedImage != null )
 				{
 					byte[] arr = this.ConvertBitmap( this.PressedImage );
-					string sArr = Convert.ToBase64String( arr );
-					return sArr;
+					return Convert.ToBase64String( arr );
 				}
 				return null;
 			}
@@ -859,8 +850,8 @@ namespace EvreRex.Keyboard
 		{
 			// Backgrounds are cloned and bitmaps copied rather than shared, so disposing the clone
 			// does not dispose this key's images. The clone holds no memory streams, and its
-			// bitmaps do not read from this key's streams (a GDI+ clone still would). Row, column,
-			// layer, focus, IsChecked and the three plain image strings are not copied.
+			// bitmaps do not read from this key's streams (a GDI+ clone still would). Index, top and
+			// bottom row, focus, IsChecked and the three plain image strings are not copied.
 			Key key = new Key();
 
 			if( this.Background != null )
@@ -965,8 +956,7 @@ namespace EvreRex.Keyboard
 			MemoryStream stream = new MemoryStream();
 			// PNG encoding is lossless and keeps the alpha channel.
 			aBmp.Save( stream, System.Drawing.Imaging.ImageFormat.Png );
-			byte[] arrBmp = new Byte[stream.Length];
-			arrBmp = stream.ToArray();
+			byte[] arrBmp = stream.ToArray();
 
 			stream.Close();
 			stream.Dispose();
@@ -993,67 +983,67 @@ namespace EvreRex.Keyboard
 		#region internal methods
 
 		/// <summary>
-		/// Gets the row index of this key.
+		/// Gets the index of this key in the navigator's key list.
 		/// </summary>
-		/// <returns>	Row index.		</returns>
-		internal int GetRow()
+		/// <returns>	Key list index.		</returns>
+		internal int GetIndex()
 		{
-			// Row, column and layer live only in fields with internal accessors. They are never
-			// written to XML and never copied by Clone.
-			return this.m_Row;
+			// Index, top row and bottom row live only in fields with internal accessors. They are
+			// never written to XML and never copied by Clone.
+			return this.m_Index;
 		}
 
 		/// <summary>
-		/// Sets the row index of this key.
+		/// Sets the index of this key in the navigator's key list.
 		/// </summary>
-		/// <param name="aRow">	Row index.	</param>
-		internal void SetRow( int aRow )
+		/// <param name="anIndex">	Key list index.	</param>
+		internal void SetIndex( int anIndex )
 		{
-			if( m_Row != aRow )
+			if( m_Index != anIndex )
 			{
-				m_Row = aRow;				
+				m_Index = anIndex;				
 			}
 		}
 
 		/// <summary>
-		/// Gets the column index of this key.
+		/// Gets the first navigation row (band) this key covers.
 		/// </summary>
-		/// <returns>	Column index.		</returns>
-		internal int GetColumn()
+		/// <returns>	Top row.		</returns>
+		internal int GetTopRow()
 		{
-			return this.m_Column;
+			return this.m_TopRow;
 		}
 
 		/// <summary>
-		/// Sets the column index of this key.
+		/// Sets the first navigation row (band) this key covers.
 		/// </summary>
-		/// <param name="aColumn">	Column index.	</param>
-		internal void SetColumn( int aColumn )
+		/// <param name="aTopRow">	Top row.	</param>
+		internal void SetTopRow( int aTopRow )
 		{
-			if( m_Column != aColumn )
+			if( m_TopRow != aTopRow )
 			{
-				m_Column = aColumn;				
+				m_TopRow = aTopRow;				
 			}
 		}
 
 		/// <summary>
-		/// Gets the layer index of this key.
+		/// Gets the last navigation row (band) this key covers.
 		/// </summary>
-		/// <returns>	Layer index.		</returns>
-		internal int GetLayer()
+		/// <returns>	Bottom row.		</returns>
+		internal int GetBottomRow()
 		{
-			return this.m_Layer;
+			return this.m_BottomRow;
 		}
 
 		/// <summary>
-		/// Sets the layer index of this key.
+		/// Sets the last navigation row (band) this key covers.
 		/// </summary>
-		/// <param name="aLayer">	Layer index.	</param>
-		internal void SetLayer( int aLayer )
+		/// <param name="aBottomRow">	Bottom row.	</param>
+		internal void SetBottomRow( int aBottomRow )
 		{
-			if( m_Layer != aLayer )
+			if( m_BottomRow != aBottomRow )
 			{
-				m_Layer = aLayer;				
+				m_BottomRow = aBottomRow;				
 			}
 		}
 
