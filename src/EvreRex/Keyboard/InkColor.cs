@@ -99,7 +99,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col1 = Color1;
 				// Only the 32-bit ARGB value is written, so a named colour comes back unnamed.
 				// Color.Empty is written as 0, and 0 is read back as Color.Empty (transparent
 				// black draws the same).
@@ -134,7 +133,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col2 = Color2;
 				return Color2.ToArgb();
 			}
 			set
@@ -166,7 +164,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col3 = Color3;
 				return Color3.ToArgb();
 			}
 			set
@@ -198,7 +195,6 @@ namespace EvreRex.Keyboard
 		{
 			get
 			{
-				Color col4 = Color4;
 				return Color4.ToArgb();
 			}
 			set

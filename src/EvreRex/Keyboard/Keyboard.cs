@@ -123,8 +123,7 @@ namespace EvreRex.Keyboard
 				if( this.KeyboardBackground != null )
 				{
 					byte[] arr = this.ConvertBitmap( this.KeyboardBackground );
-					string sArr = Convert.ToBase64String( arr );
-					return sArr;
+					return Convert.ToBase64String( arr );
 				}
 				// Returns null when there is no image, so XmlSerializer leaves the element out.
 				return null;
@@ -222,9 +221,7 @@ namespace EvreRex.Keyboard
 		{
 			MemoryStream stream = new MemoryStream();
 			aBmp.Save( stream, System.Drawing.Imaging.ImageFormat.Png );
-			byte[] arrBmp = new Byte[stream.Length];
-			arrBmp = stream.ToArray();
-			return arrBmp;
+			return stream.ToArray();
 		}
 
 		#endregion
