@@ -41,8 +41,8 @@ namespace EvreRex.Keyboard
       /// lock handlers set it to 0 for exactly one call and then restore 4 right after sending.
       /// </summary>
       private int _currentModifierState = 4;
-      private Timer _clickValidationTimer = new Timer();
-      private IContainer _containerCache;
+      private Timer _designTimeLoadTimer = new Timer();
+      private IContainer _components;
       private Color _selectionColor = Color.Red;
       private int _selectionWidth = 3;
       private int _clickTimeout = 100;
@@ -88,7 +88,7 @@ namespace EvreRex.Keyboard
       private bool _selectionVisible;
       private NavigationType _navigationTypeVertical;
       private NavigationType _navigationTypeHorizontal;
-      private Color _colorTransparent = Color.Red;
+      private Color _defaultSelectionColor = Color.Red;
       private Control _destinationControl;      
       private Control _formerFocussed;
       private bool _disposed;
@@ -109,7 +109,7 @@ namespace EvreRex.Keyboard
       #region InitializeComponent
       private void InitializeComponent()
       {
-         _containerCache = new System.ComponentModel.Container();
+         _components = new System.ComponentModel.Container();
          this.AutoScaleMode = AutoScaleMode.Dpi;
       }
       #endregion InitializeComponent
@@ -296,16 +296,16 @@ namespace EvreRex.Keyboard
 
       protected virtual void ResetSelectionColor()
       {
-         _selectionColor = _colorTransparent;
+         _selectionColor = _defaultSelectionColor;
       }
       
       /// <summary>
-      /// The reset value for SelectionColor is _colorTransparent, which is red, so only a non-red
-      /// color is serialized.
+      /// The reset value for SelectionColor is _defaultSelectionColor, which is red, so only a
+      /// non-red color is serialized.
       /// </summary>
       protected virtual Boolean ShouldSerializeSelectionColor()
       {
-         return (_selectionColor != _colorTransparent);
+         return (_selectionColor != _defaultSelectionColor);
       }
       #endregion SelectionColor
 
@@ -496,12 +496,12 @@ namespace EvreRex.Keyboard
       {
          // Design-time support: the timer retries loading the BKD file through the project every
          // 500 ms, because the project may not be available when the control is first created.
-         if (_clickValidationTimer != null)
+         if (_designTimeLoadTimer != null)
          {
             _timerTickCount = 5;
-            _clickValidationTimer.Interval = 500;
-            _clickValidationTimer.Tick += new EventHandler(this.OnTimerTick);
-            _clickValidationTimer.Enabled = true;
+            _designTimeLoadTimer.Interval = 500;
+            _designTimeLoadTimer.Tick += new EventHandler(this.OnTimerTick);
+            _designTimeLoadTimer.Enabled = true;
          }
      } //_InitializeTimer
 
@@ -517,7 +517,7 @@ namespace EvreRex.Keyboard
        // roughly three seconds. The counter is static, so every instance shares it.
        if (_timerTickCount <= 0)
        {
-        _clickValidationTimer.Enabled = false;
+        _designTimeLoadTimer.Enabled = false;
        }
 
        _timerTickCount--;
@@ -566,9 +566,9 @@ namespace EvreRex.Keyboard
                _DerivedDispose();
             }
 
-            if (disposing && (_containerCache != null))
+            if (disposing && (_components != null))
             {
-               _containerCache.Dispose();
+               _components.Dispose();
             }
 
             base.Dispose(disposing);
@@ -746,10 +746,10 @@ namespace EvreRex.Keyboard
          {
             // calculate the rectangle
             System.Drawing.Point keyPoint = aKey.Location;
-            Rectangle context = new Rectangle( keyPoint.X , aKey.Location.Y , aKey.Size.Width  , aKey.Size.Height  );
+            Rectangle keyBounds = new Rectangle( keyPoint.X , aKey.Location.Y , aKey.Size.Width  , aKey.Size.Height  );
 
             // identify the key that was hit
-            if( context.Contains(new Point( e.X , e.Y )) )
+            if( keyBounds.Contains(new Point( e.X , e.Y )) )
             {
                // if we have an image for that state
                if( aKey.PressedImage != null )
@@ -765,25 +765,25 @@ namespace EvreRex.Keyboard
                // The key is cloned only when its mapping changes, so the corrected mapping never
                // overwrites the loaded layout. When no correction applies, the original Key object
                // is used and may be toggled in place.
-               Key intensifiedKey = aKey;
+               Key correctedKey = aKey;
                if (aMappedKey != aKey.MappedKey)
                {
-                  intensifiedKey = aKey.Clone();
-                  intensifiedKey.MappedKey = aMappedKey;
+                  correctedKey = aKey.Clone();
+                  correctedKey.MappedKey = aMappedKey;
                }
 
 
-               // A mapped key of 0 is replaced by 0xFC before the modifiers are added, so the
-               // KeyEventArgs never carries an empty key code.
-               Keys aToTranslateKey = intensifiedKey.MappedKey == (Keys)0 ? (Keys)0xFC : intensifiedKey.MappedKey;
-               _lastPressedKey = _GetAdaptedKeyName( intensifiedKey );
+               // A mapped key of Keys.None is replaced by Keys.NoName before the modifiers are added,
+               // so the KeyEventArgs never carries an empty key code.
+               Keys aToTranslateKey = correctedKey.MappedKey == Keys.None ? Keys.NoName : correctedKey.MappedKey;
+               _lastPressedKey = _GetAdaptedKeyName( correctedKey );
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
                KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
 
                // fire an onkeydown event (the base raises KeyDown; this control's own override
                // navigates on arrows and clicks the selection on Enter, which a tap must not do)
                // dont send control keys
-               if( (intensifiedKey.Type != Type.CheckBox) && (intensifiedKey.Type != Type.Modifier) )
+               if( (correctedKey.Type != Type.CheckBox) && (correctedKey.Type != Type.Modifier) )
                {
                  base.OnKeyDown(keyArg);
                }
@@ -799,7 +799,7 @@ namespace EvreRex.Keyboard
                _DetachFocussed();
 
                // send the keystrokes
-               _SendKeyDown(intensifiedKey);
+               _SendKeyDown(correctedKey);
 
                _ReAttachFocussed();
 
@@ -841,23 +841,23 @@ namespace EvreRex.Keyboard
                // get the keystroke
                Keys aMappedKey = _GetCorrectedKey(aKey.MappedKey);
 
-               Key intensifiedKey = aKey;
+               Key correctedKey = aKey;
                if (aMappedKey != aKey.MappedKey)
                {
-                  intensifiedKey = aKey.Clone();
-                  intensifiedKey.MappedKey = aMappedKey;
+                  correctedKey = aKey.Clone();
+                  correctedKey.MappedKey = aMappedKey;
                }
 
 
-               Keys aToTranslateKey = intensifiedKey.MappedKey == (Keys)0 ? (Keys)0xFC : intensifiedKey.MappedKey;
-               _lastPressedKey = _GetAdaptedKeyName(intensifiedKey);
+               Keys aToTranslateKey = correctedKey.MappedKey == Keys.None ? Keys.NoName : correctedKey.MappedKey;
+               _lastPressedKey = _GetAdaptedKeyName(correctedKey);
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
                KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
 
                // fire an onkeydown event (the base raises KeyDown; this control's own override
                // navigates on arrows and clicks the selection on Enter, which a tap must not do)
                // dont send control keys
-               if( (intensifiedKey.Type != Type.CheckBox) && (intensifiedKey.Type != Type.Modifier) )
+               if( (correctedKey.Type != Type.CheckBox) && (correctedKey.Type != Type.Modifier) )
                {
                  base.OnKeyDown(keyArg);
                }
@@ -866,12 +866,12 @@ namespace EvreRex.Keyboard
                if (keyArg.Handled == false)
                {
                   // send the keystrokes
-                  _SendKeyDown(intensifiedKey);
+                  _SendKeyDown(correctedKey);
 
                }
 
 
-               ToggleState(intensifiedKey);
+               ToggleState(correctedKey);
             }
 
          }
@@ -908,26 +908,26 @@ namespace EvreRex.Keyboard
                // get the keystroke
                Keys aMappedKey = _GetCorrectedKey(aKey.MappedKey);
 
-               Key intensifiedKey = aKey;
+               Key correctedKey = aKey;
                if (aMappedKey != aKey.MappedKey)
                {
-                  intensifiedKey = aKey.Clone();
-                  intensifiedKey.MappedKey = aMappedKey;
+                  correctedKey = aKey.Clone();
+                  correctedKey.MappedKey = aMappedKey;
                }
 
 
                // if not Toggle, more a button , send the keystroke
-               if( intensifiedKey.Type == Type.Char )
+               if( correctedKey.Type == Type.Char )
                {
-                  Keys aToTranslateKey = intensifiedKey.MappedKey == (Keys)0 ? (Keys)0xFC : intensifiedKey.MappedKey;
+                  Keys aToTranslateKey = correctedKey.MappedKey == Keys.None ? Keys.NoName : correctedKey.MappedKey;
                   aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
 
-                  KeyPressEventArgs keyPress = new KeyPressEventArgs( (Char)intensifiedKey.MappedKey );
+                  KeyPressEventArgs keyPress = new KeyPressEventArgs( (Char)correctedKey.MappedKey );
                   this.OnKeyPress( keyPress );
                   if (keyPress.Handled == false)
                   {
                      // send the keystrokes
-                     _SendKeyPressed(intensifiedKey);
+                     _SendKeyPressed(correctedKey);
                   }
 
                   KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
@@ -936,26 +936,26 @@ namespace EvreRex.Keyboard
                   // send the keystrokes
                   if (keyArg.Handled == false)
                   {
-                     _SendModifiersState(intensifiedKey);
+                     _SendModifiersState(correctedKey);
                   }
                   _ResetModifierState();  
                }
                else
                {
                   // if not pressed with finger , free the modifier states
-                  if ((intensifiedKey.Type == Type.Modifier) && (!intensifiedKey.IsChecked) 
-                     || (intensifiedKey.Type == Type.CheckBox) )
+                  if ((correctedKey.Type == Type.Modifier) && (!correctedKey.IsChecked) 
+                     || (correctedKey.Type == Type.CheckBox) )
                   {
-                     _SendModifiersState(intensifiedKey);
-                     if (intensifiedKey.NormalImage != null)
+                     _SendModifiersState(correctedKey);
+                     if (correctedKey.NormalImage != null)
                      {
-                        if( (intensifiedKey.Type != Type.CheckBox) || ( (intensifiedKey.Type == Type.CheckBox) && (!intensifiedKey.IsChecked)) )
+                        if( (correctedKey.Type != Type.CheckBox) || ( (correctedKey.Type == Type.CheckBox) && (!correctedKey.IsChecked)) )
                         {
                            using (Graphics graphics = this.CreateGraphics())
                            {
                               // This draws straight to the screen and bypasses the cached bitmap.
                               // The next OnPaint rebuilds that bitmap from the key states.
-                              graphics.DrawImage(intensifiedKey.NormalImage , new Point((int)intensifiedKey.Location.X , intensifiedKey.Location.Y) );
+                              graphics.DrawImage(correctedKey.NormalImage , new Point(correctedKey.Location.X , correctedKey.Location.Y) );
                            }
                         }
                      }
@@ -983,7 +983,7 @@ namespace EvreRex.Keyboard
                }
                else
                {
-                  if (aKey.MappedKey != (Keys)0)
+                  if (aKey.MappedKey != Keys.None)
                   {
                      return aKey.MappedKey.ToString();
                   }
@@ -1110,14 +1110,14 @@ namespace EvreRex.Keyboard
          }
          #endregion _CheckString
 
-         #region _CheckStringEx
-         private Boolean _CheckStringEx(String aCompared)
+         #region _ContainsDot
+         private Boolean _ContainsDot(String aCompared)
          {
             Byte[] bytes = System.Text.Encoding.ASCII.GetBytes( aCompared );
             string toTestString = System.Text.Encoding.ASCII.GetString( bytes, 0, aCompared.Length);
             return toTestString.Contains( "dot" );
          }
-         #endregion _CheckStringEx
+         #endregion _ContainsDot
 
       #endregion
 
@@ -1142,13 +1142,13 @@ namespace EvreRex.Keyboard
          //
          // capture a possibly indicated downmove
          //
-         Point upDownPoint = new Point(e.X , e.Y);
+         Point pressPoint = new Point(e.X , e.Y);
          // The key is looked up at the press point. Point.Empty means no press was recorded, and
          // then the release point is used instead.
          if (_downPoint != Point.Empty)
          {
-            upDownPoint.X = _downPoint.X;
-            upDownPoint.Y = _downPoint.Y;
+            pressPoint.X = _downPoint.X;
+            pressPoint.Y = _downPoint.Y;
          }
 
          if ((e.Button != MouseButtons.Left) || (this._Keyboard == null))
@@ -1161,10 +1161,10 @@ namespace EvreRex.Keyboard
          {
             // calculate the rectangle
             System.Drawing.Point keyPoint = aKey.Location;
-            Rectangle context = new Rectangle(keyPoint.X , aKey.Location.Y , aKey.Size.Width  , aKey.Size.Height  );
+            Rectangle keyBounds = new Rectangle(keyPoint.X , aKey.Location.Y , aKey.Size.Width  , aKey.Size.Height  );
 
             // identify the key that was hit
-            if( context.Contains( upDownPoint ))
+            if( keyBounds.Contains( pressPoint ))
             {
                //if the normal image bigger thean zero
                if( aKey.NormalImage != null && aKey.Type == Type.Char )
@@ -1179,10 +1179,10 @@ namespace EvreRex.Keyboard
                }
 
                // if key not contained , do nothing in the check box
-               Point validationPoint = new Point(e.X, e.Y);
+               Point releasePoint = new Point(e.X, e.Y);
                // Releasing outside the key that was pressed cancels the stroke. The key is drawn
                // normal again, but nothing is toggled or sent.
-               if (context.Contains(validationPoint) == false)
+               if (keyBounds.Contains(releasePoint) == false)
                {
                   break;
                }
@@ -1191,34 +1191,34 @@ namespace EvreRex.Keyboard
                // get the mapped key
                Keys aMappedKey = _GetCorrectedKey(aKey.MappedKey);
 
-               Key intensifiedKey = aKey;
+               Key correctedKey = aKey;
                if (aMappedKey != aKey.MappedKey)
                {
-                  intensifiedKey = aKey.Clone();
-                  intensifiedKey.MappedKey = aMappedKey;
+                  correctedKey = aKey.Clone();
+                  correctedKey.MappedKey = aMappedKey;
                }
 
 
                // calculate the key state
-               Keys aToTranslateKey = intensifiedKey.MappedKey == (Keys)0 ? (Keys)0xFC : intensifiedKey.MappedKey;
-               _lastPressedKey = _GetAdaptedKeyName(intensifiedKey);
+               Keys aToTranslateKey = correctedKey.MappedKey == Keys.None ? Keys.NoName : correctedKey.MappedKey;
+               _lastPressedKey = _GetAdaptedKeyName(correctedKey);
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
                KeyEventArgs keyArg = new KeyEventArgs(aToTranslateKey);
                // The toggle happens before the branches below, so the checks on IsChecked see the
                // new state. For example, a modifier pressed once becomes checked and stays held
                // down. A second press unchecks it and sends its release.
-               ToggleState( intensifiedKey );
+               ToggleState( correctedKey );
 
                bool change = false;
                // if not Toggle, more a button , send the keystroke
-               if( intensifiedKey.Type == Type.Char )
+               if( correctedKey.Type == Type.Char )
                {        
-                  KeyPressEventArgs keyPress = new KeyPressEventArgs( (Char)intensifiedKey.MappedKey );
+                  KeyPressEventArgs keyPress = new KeyPressEventArgs( (Char)correctedKey.MappedKey );
                   this.OnKeyPress( keyPress );
                   if (keyPress.Handled == false)
                   {
                      // send the keystrokes
-                     _SendKeyPressed(intensifiedKey);
+                     _SendKeyPressed(correctedKey);
                   }
 
                   this.OnKeyUp( keyArg );
@@ -1227,7 +1227,7 @@ namespace EvreRex.Keyboard
                   if (keyArg.Handled == false)
                   {
                      _DetachFocussed();
-                     _SendModifiersState(intensifiedKey);                     
+                     _SendModifiersState(correctedKey);                     
                      _ReAttachFocussed();
                   }
                   // Modifiers act for a single character. After each character key, every modifier
@@ -1236,14 +1236,14 @@ namespace EvreRex.Keyboard
                   change = true;
                }
                else // if not pressed with finger , free the modifier states
-               if( (intensifiedKey.Type == Type.Modifier) && (!intensifiedKey.IsChecked) || (intensifiedKey.Type == Type.CheckBox) )
+               if( (correctedKey.Type == Type.Modifier) && (!correctedKey.IsChecked) || (correctedKey.Type == Type.CheckBox) )
                {
-                  _SendModifiersState(intensifiedKey);
-                  if (intensifiedKey.NormalImage != null)
+                  _SendModifiersState(correctedKey);
+                  if (correctedKey.NormalImage != null)
                   {
-                     if( (intensifiedKey.Type != Type.CheckBox) || ( (intensifiedKey.Type == Type.CheckBox) && (!intensifiedKey.IsChecked)) )
+                     if( (correctedKey.Type != Type.CheckBox) || ( (correctedKey.Type == Type.CheckBox) && (!correctedKey.IsChecked)) )
                      {
-                        _GetContext().DrawImage(intensifiedKey.NormalImage, intensifiedKey.Location.X, intensifiedKey.Location.Y);
+                        _GetContext().DrawImage(correctedKey.NormalImage, correctedKey.Location.X, correctedKey.Location.Y);
                         change = true;
                      }
                   }
@@ -1321,9 +1321,9 @@ namespace EvreRex.Keyboard
          }
 
          // if it has a mapped key then send it as such
-         if (aKey.MappedKey != (Keys)0)
+         if (aKey.MappedKey != Keys.None)
          {
-            _KeyDownCore((Keys)aKey.MappedKey);
+            _KeyDownCore(aKey.MappedKey);
             return; 
          }
       }
@@ -1341,7 +1341,7 @@ namespace EvreRex.Keyboard
             return;
 
          // if it has a mapped key then send it as such
-         if (aKey.MappedKey != (Keys)0)
+         if (aKey.MappedKey != Keys.None)
          {
             _KeyUpCore( aKey.MappedKey);
             return; 
@@ -1371,7 +1371,7 @@ namespace EvreRex.Keyboard
          }
 
          // if it has a mapped key then send it as such
-         if (aKey.MappedKey != (Keys)0)
+         if (aKey.MappedKey != Keys.None)
          {
             _KeyUpCoreOn( aKey.MappedKey);
             return; 
@@ -1386,9 +1386,9 @@ namespace EvreRex.Keyboard
       /// </summary>
       private void _KeyDownCore( Keys key)
       {
-         String keyString = Convert.ToString((Keys)key).ToLower();
+         String keyString = Convert.ToString(key).ToLower();
 
-         if (_CheckStringEx(keyString))
+         if (_ContainsDot(keyString))
          {
             if( (_shifted == true) || (_capsLocked == true))
             {
@@ -1403,13 +1403,13 @@ namespace EvreRex.Keyboard
 
          // Every substring check in the helper is tested independently, so one name can trigger
          // several presses.
-         _keyButtonHelper(keyString);
+         _PressNamedKeys(keyString);
 
          byte byKey = (byte)key;
          // for alfanumeric keys
          if (byKey >= 65 && byKey <= 90 || byKey >= 48 && byKey <= 57 || byKey == 32)
          {
-            _SendKeyDownS(Convert.ToByte(Char.ToUpper((Char)key)), 0 , 0 , _currentModifierState);
+            _SendVirtualKeyEvent(Convert.ToByte(Char.ToUpper((Char)key)), 0 , 0 , _currentModifierState);
          }
       }
       #endregion _KeyOnCore (Non Upcase)
@@ -1426,13 +1426,13 @@ namespace EvreRex.Keyboard
       }
       #endregion _IsRequiredState
 
-      #region _keyButtonHelper
+      #region _PressNamedKeys
       /// <summary>
       /// Presses the virtual keys named by substrings of the lower-case key name. The checks are
       /// substring matches, so a longer name also matches its shorter parts. For example, "f10"
       /// also contains "f1", and both F1 and F10 are pressed.
       /// </summary>
-      private void _keyButtonHelper( String key)
+      private void _PressNamedKeys( String key)
       {
          //***********************************************
          // on , if we have an alt, ctrl or shift key
@@ -1440,17 +1440,17 @@ namespace EvreRex.Keyboard
          if( (key.Contains("alt") || (key.Length >= 5) && (key.Substring(key.Length - 5, 5) == "_down")) )
          {
             // then press the alt key down
-            this._SendKeyDown((Keys)Keys.Menu , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Menu , 0 , 0 , _currentModifierState);
          }
 
         if( (key.Contains("ctrl")) || (key.Length >= 5) && (key.Substring(key.Length - 5, 5) == "_right") )
         {
-            _SendKeyDown((Keys)Keys.ControlKey , 0 , 0 , _currentModifierState);
+            _SendKeyEvent(Keys.ControlKey , 0 , 0 , _currentModifierState);
         }
 
         if( (key.Contains("shift")) || (key.Length >= 5) && (key.Substring(key.Length - 5, 5) == "shift") )
         {
-           _SendKeyDown((Keys)Keys.ShiftKey , 0 , 0 , _currentModifierState);
+           _SendKeyEvent(Keys.ShiftKey , 0 , 0 , _currentModifierState);
         }
 
          //***********************************************
@@ -1459,121 +1459,121 @@ namespace EvreRex.Keyboard
          if( key.Contains( "f1" ) )
          {
             // then press the f1 key
-            this._SendKeyDown((Keys)Keys.F1, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F1, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f2" ) )
          {
-            this._SendKeyDown((Keys)Keys.F2, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F2, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f3" ) )
          {
-            this._SendKeyDown((Keys)Keys.F3, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F3, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f4" ) )
          {
-            this._SendKeyDown((Keys)Keys.F4, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F4, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f5" ) )
          {
-            this._SendKeyDown((Keys)Keys.F5, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F5, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f6" ) )
          {
-            this._SendKeyDown((Keys)Keys.F6, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F6, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f7" ) )
          {
-            this._SendKeyDown((Keys)Keys.F7, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F7, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f8" ) )
          {
-            this._SendKeyDown((Keys)Keys.F8, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F8, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f9" ) )
          {
-            this._SendKeyDown((Keys)Keys.F9, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F9, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f10" ) )
          {
-            this._SendKeyDown((Keys)Keys.F10, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F10, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f11" ) )
          {
-            this._SendKeyDown((Keys)Keys.F11, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F11, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "f12" ) )
          {
-            this._SendKeyDown((Keys)Keys.F12, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.F12, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "ins" ) )
          {
-            this._SendKeyDown((Keys)Keys.Insert, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Insert, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "del" ) )
          {
-            this._SendKeyDown((Keys)Keys.Delete, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Delete, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "home" ) )
          {
-            this._SendKeyDown((Keys)Keys.Home, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Home, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "end" ) )
          {
-            this._SendKeyDown((Keys)Keys.End, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.End, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "left" ) )
          {
-            this._SendKeyDown((Keys)Keys.Left, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Left, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "up" ) )
          {
-            this._SendKeyDown((Keys)Keys.Up, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Up, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "right" ) )
          {
-            this._SendKeyDown((Keys)Keys.Right, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Right, 0 , 0 , _currentModifierState);
          }
 
          //***********************
          if( key.Contains( "down" ) )
          {
-            this._SendKeyDown((Keys)Keys.Down, 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Down, 0 , 0 , _currentModifierState);
          }
 
          //***********************
@@ -1583,84 +1583,84 @@ namespace EvreRex.Keyboard
          {
             // This key is sent with Shift held. The matching release helper lets go of the key
             // first and Shift second.
-            this._SendKeyDown((Keys)Keys.ShiftKey , 0 , 0 , _currentModifierState);
-            this._SendKeyDown((Keys)(191) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.ShiftKey , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemQuestion , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 190)                        // '.'
          {
-            this._SendKeyDown((Keys)190 , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemPeriod , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 188)                        // ','
          {
-            this._SendKeyDown((Keys)(188) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Oemcomma , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 220)
          {
-            this._SendKeyDown((Keys)(0xDC) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemPipe , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 186)
          {
-            this._SendKeyDown((Keys)(186) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemSemicolon , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 222)
          {
-            this._SendKeyDown((Keys)0xDE , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemQuotes , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 219)
          {
-            this._SendKeyDown((Keys)(0xDB) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemOpenBrackets , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 221)
          {
-            this._SendKeyDown((Keys)(0xDD) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemCloseBrackets , 0 , 0 , _currentModifierState);
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 187)
          {
-            _SendKeyDown((Keys)(187) , 0 , 0 , _currentModifierState);
+            _SendKeyEvent(Keys.Oemplus , 0 , 0 , _currentModifierState);
          }
 
          if( key == "dead_circumflex" )
          {
-            this._SendKeyDown((Keys)(192) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Oemtilde , 0 , 0 , _currentModifierState);
          }
 
          if( key == "dead_grave_shifted" )
          {
-            this._SendKeyDown((Keys)Keys.ShiftKey , 0 , 0 , _currentModifierState);
-            this._SendKeyDown((Keys)(192) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.ShiftKey , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Oemtilde , 0 , 0 , _currentModifierState);
          }
 
-         // 107 is the numeric-pad add key. It is sent as Shift plus 187 rather than as itself.
-         if( (Keys)Enum.Parse(typeof(Keys), key, true) == (Keys)(107))                             // '+'
+         // The numeric-pad Add key is sent as Shift plus Oemplus rather than as itself.
+         if( (Keys)Enum.Parse(typeof(Keys), key, true) == Keys.Add)                             // '+'
          {
-            this._SendKeyDown((Keys)Keys.ShiftKey , 0 , 0 , _currentModifierState);
-            this._SendKeyDown((Keys)(187) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.ShiftKey , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Oemplus , 0 , 0 , _currentModifierState);
          }
 
-         // Both 109 and 189 end up as virtual key 189.
+         // Both 109 (Subtract) and 189 end up as virtual key 189 (OemMinus).
          if( ((byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 109) || ((byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 189))
          {
-            this._SendKeyDown((Keys)(189) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.OemMinus , 0 , 0 , _currentModifierState);
          }
 
-         if( (Keys)Enum.Parse(typeof(Keys), key, true) == (Keys)(106))
+         if( (Keys)Enum.Parse(typeof(Keys), key, true) == Keys.Multiply)
          {
-            this._SendKeyDown((Keys)(106) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Multiply , 0 , 0 , _currentModifierState);
          }
-         if( (Keys)Enum.Parse(typeof(Keys), key, true) == (Keys)(111))
+         if( (Keys)Enum.Parse(typeof(Keys), key, true) == Keys.Divide)
          {
-            this._SendKeyDown((Keys)(111) , 0 , 0 , _currentModifierState);
+            this._SendKeyEvent(Keys.Divide , 0 , 0 , _currentModifierState);
          }
       }
-      #endregion _keyButtonHelper
+      #endregion _PressNamedKeys
 
       #region _KeyOnCore (Upcase)
 
@@ -1669,8 +1669,8 @@ namespace EvreRex.Keyboard
       /// </summary>
       private void _KeyUpCore( Keys key)
       {
-         String keyString = Convert.ToString((Keys)key).ToLower();
-         if (_CheckStringEx(keyString))
+         String keyString = Convert.ToString(key).ToLower();
+         if (_ContainsDot(keyString))
          {
             return;
          }
@@ -1680,7 +1680,7 @@ namespace EvreRex.Keyboard
          // for alfanumeric keys
          if (byKey >= 65 && byKey <= 90 || byKey >= 48 && byKey <= 57 || byKey == 32)
          {
-            _SendKeyDownS(Convert.ToByte(Char.ToUpper((Char)key)), 0 , 3 , _currentModifierState );
+            _SendVirtualKeyEvent(Convert.ToByte(Char.ToUpper((Char)key)), 0 , 3 , _currentModifierState );
          }
       }
       #endregion _KeyOnCore (Upcase)
@@ -1692,30 +1692,30 @@ namespace EvreRex.Keyboard
       /// </summary>
       private void _KeyUpCoreOn( Keys key)
       {
-         String keyString = Convert.ToString((Keys)key).ToLower();
-         if (_CheckStringEx(keyString))
+         String keyString = Convert.ToString(key).ToLower();
+         if (_ContainsDot(keyString))
          {
             return;
          }
 
-         _keyButtonHelperUp(keyString);
+         _ReleaseNamedKeys(keyString);
 
          byte byKey = (byte)key;
 
          // for alfanumeric keys
          if (byKey >= 65 && byKey <= 90 || byKey >= 48 && byKey <= 57 || byKey == 32)
          {
-            _SendKeyDownS(Convert.ToByte(Char.ToUpper((Char)key)), 0 , 2 , _currentModifierState );
+            _SendVirtualKeyEvent(Convert.ToByte(Char.ToUpper((Char)key)), 0 , 2 , _currentModifierState );
          }
       }
       #endregion _KeyUpCoreOn
 
-      #region _keyButtonHelperUp
+      #region _ReleaseNamedKeys
       /// <summary>
-      /// Mirrors _keyButtonHelper with flag 2, the key release. For keys that were pressed together
+      /// Mirrors _PressNamedKeys with flag 2, the key release. For keys that were pressed together
       /// with Shift, the key goes up before Shift.
       /// </summary>
-      private void _keyButtonHelperUp( string key)
+      private void _ReleaseNamedKeys( string key)
       {
         //***********************************************
         // on , if we have a function keys
@@ -1723,121 +1723,121 @@ namespace EvreRex.Keyboard
          if( key.Contains( "f1" ) )
          {
             // then release the f1 key
-            this._SendKeyDown((Keys)Keys.F1, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F1, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f2" ) )
          {
-            this._SendKeyDown((Keys)Keys.F2, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F2, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f3" ) )
          {
-            this._SendKeyDown((Keys)Keys.F3, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F3, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f4" ) )
          {
-            this._SendKeyDown((Keys)Keys.F4, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F4, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f5" ) )
          {
-            this._SendKeyDown((Keys)Keys.F5, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F5, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f6" ) )
          {
-            this._SendKeyDown((Keys)Keys.F6, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F6, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f7" ) )
          {
-            this._SendKeyDown((Keys)Keys.F7, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F7, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f8" ) )
          {
-            this._SendKeyDown((Keys)Keys.F8, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F8, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f9" ) )
          {
-            this._SendKeyDown((Keys)Keys.F9, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F9, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f10" ) )
          {
-            this._SendKeyDown((Keys)Keys.F10, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F10, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f11" ) )
          {
-            this._SendKeyDown((Keys)Keys.F11, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F11, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "f12" ) )
          {
-            this._SendKeyDown((Keys)Keys.F12, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.F12, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "ins" ) )
          {
-            this._SendKeyDown((Keys)Keys.Insert, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Insert, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "del" ) )
          {
-            this._SendKeyDown((Keys)Keys.Delete, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Delete, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "home" ) )
          {
-            this._SendKeyDown((Keys)Keys.Home, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Home, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "end" ) )
          {
-            this._SendKeyDown((Keys)Keys.End, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.End, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "left" ) )
          {
-            this._SendKeyDown((Keys)Keys.Left, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Left, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "up" ) )
          {
-            this._SendKeyDown((Keys)Keys.Up, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Up, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "right" ) )
          {
-            this._SendKeyDown((Keys)Keys.Right, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Right, 0 , 2 , _currentModifierState );
          }
 
          //***********************
          if( key.Contains( "down" ) )
          {
-            this._SendKeyDown((Keys)Keys.Down, 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Down, 0 , 2 , _currentModifierState );
          }
 
          //***********************
@@ -1845,79 +1845,79 @@ namespace EvreRex.Keyboard
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 191)                        // '/'
          {
-            this._SendKeyDown((Keys)191 , 0 , 2 , _currentModifierState );
-            this._SendKeyDown((Keys)Keys.ShiftKey , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.OemQuestion , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.ShiftKey , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 190)                        // '.'
          {
-            this._SendKeyDown((Keys)190 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.OemPeriod , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 188)                        // ','
          {
-            this._SendKeyDown((Keys)188 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Oemcomma , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 220)
          {
-            this._SendKeyDown((Keys)220 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.OemPipe , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 186)
          {
-            this._SendKeyDown((Keys)186 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.OemSemicolon , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 222)
          {
-            this._SendKeyDown((Keys)222 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.OemQuotes , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 219)
          {
-            this._SendKeyDown((Keys)219 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.OemOpenBrackets , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 221)
          {
-            this._SendKeyDown((Keys)221 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.OemCloseBrackets , 0 , 2 , _currentModifierState );
          }
 
          if( (byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 187)
          {
-            this._SendKeyDown((Keys)187 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Oemplus , 0 , 2 , _currentModifierState );
          }
 
          if( key == "dead_circumflex" )
          {
-            this._SendKeyDown((Keys)192 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Oemtilde , 0 , 2 , _currentModifierState );
          }
 
          if( key == "dead_grave_shifted" )
          {
-            this._SendKeyDown((Keys)192 , 0 , 2 , _currentModifierState );
-            this._SendKeyDown((Keys)Keys.ShiftKey , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Oemtilde , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.ShiftKey , 0 , 2 , _currentModifierState );
          }
 
-         if( (Keys)Enum.Parse(typeof(Keys), key, true) == (Keys)(107))                             // '+'
+         if( (Keys)Enum.Parse(typeof(Keys), key, true) == Keys.Add)                             // '+'
          {
-            this._SendKeyDown((Keys)187 , 0 , 2 , _currentModifierState );
-            this._SendKeyDown((Keys)Keys.ShiftKey , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Oemplus , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.ShiftKey , 0 , 2 , _currentModifierState );
          }
 
          if( ((byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 109) || ((byte)(Keys)Enum.Parse(typeof(Keys), key, true) == 189))
          {
-            this._SendKeyDown( (Keys)189 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent( Keys.OemMinus , 0 , 2 , _currentModifierState );
          }
 
-         if( (Keys)Enum.Parse(typeof(Keys), key, true) == (Keys)(106))
+         if( (Keys)Enum.Parse(typeof(Keys), key, true) == Keys.Multiply)
          {
-            this._SendKeyDown( (Keys)106 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent( Keys.Multiply , 0 , 2 , _currentModifierState );
          }
-         if( (Keys)Enum.Parse(typeof(Keys), key, true) == (Keys)(111))
+         if( (Keys)Enum.Parse(typeof(Keys), key, true) == Keys.Divide)
          {
-            this._SendKeyDown( (Keys)111 , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent( Keys.Divide , 0 , 2 , _currentModifierState );
          }
 
          //***********************************************
@@ -1926,7 +1926,7 @@ namespace EvreRex.Keyboard
          if( key.Contains( "alt" ) )
          {
             // then release the alt key
-            this._SendKeyDown((Keys)Keys.Menu , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.Menu , 0 , 2 , _currentModifierState );
          }
 
          //***********************************************
@@ -1935,7 +1935,7 @@ namespace EvreRex.Keyboard
          if( key.Contains( "ctrl" ) || key.Contains( "_right" ) )
          {
             // then release the ctrl key
-            this._SendKeyDown((Keys)Keys.ControlKey , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.ControlKey , 0 , 2 , _currentModifierState );
          }
 
          //***********************************************
@@ -1944,10 +1944,10 @@ namespace EvreRex.Keyboard
          if( ( key.Contains( "shift" ) ) || ((key.Length >= 5) && (key.Substring( key.Length - 5 , 5 ) == "shift") ) )
          {
             // then release the shift key
-            this._SendKeyDown((Keys)Keys.ShiftKey , 0 , 2 , _currentModifierState );
+            this._SendKeyEvent(Keys.ShiftKey , 0 , 2 , _currentModifierState );
          }
       }
-      #endregion _keyButtonHelperUp
+      #endregion _ReleaseNamedKeys
 
       #region _KeyDownText
       /// <summary>
@@ -1958,7 +1958,7 @@ namespace EvreRex.Keyboard
          for (int i = 0; i < aKeyText.Length; i++)
          {
             char ch = aKeyText[i];
-            _KeyDownSpecial(0 , (uint)ch);
+            _SendCharacter(0 , (uint)ch);
          }
       }
       /// <summary>
@@ -1967,21 +1967,21 @@ namespace EvreRex.Keyboard
       /// key up, shift up. An lParam of 1 means a repeat count of one. 0x80000001 also sets bit 31,
       /// the transition bit that marks a key release.
       /// </summary>
-      private void _KeyDownSpecial( uint anExtendedCode , uint aBaseCode)
+      private void _SendCharacter( uint anExtendedCode , uint aBaseCode)
       {
          IntPtr handle = GetFocus();
 
          // 0x10 is the Shift virtual key. Shift is pressed before the character so the receiver
          // sees shifted input around the WM_CHAR.
          SendMessage( handle , WM_KEYDOWN , 0x10 , 1U);
-         SendMessage( handle , WM_KEYDOWN , (0x10 | (uint)aBaseCode) , 1U );
+         SendMessage( handle , WM_KEYDOWN , (0x10 | aBaseCode) , 1U );
 
          // The character itself travels in WM_CHAR. The surrounding key-down and key-up messages
          // only frame it, so a receiver that reads only WM_CHAR still gets the text.
          SendMessage( handle , WM_CHAR , aBaseCode , 1U);
 
          // Releases are sent in reverse order of the presses, so Shift is the last key to go up.
-         SendMessage( handle , WM_KEYUP , (0x10 | (uint)aBaseCode) , 0x80000001U );
+         SendMessage( handle , WM_KEYUP , (0x10 | aBaseCode) , 0x80000001U );
          SendMessage( handle , WM_KEYUP , (0x10) , 0x80000001U );
       }
       #endregion _KeyDownText
@@ -1996,8 +1996,8 @@ namespace EvreRex.Keyboard
       private void _KeyDownSpecial( SpecialKey aKey , bool isChecked )
       {
          byte virtualKey = 0;
-         byte isNotDownModifier = 0;
-         byte dialogKeyState = 0;
+         byte eventFlags = 0;
+         byte scanCode = 0;
 
          switch( aKey )
          {
@@ -2007,14 +2007,14 @@ namespace EvreRex.Keyboard
                // 0x14 is the Caps Lock virtual key. It is sent with flag 1, the extended-key
                // press.
                virtualKey = 0x14;
-               isNotDownModifier = 1;
-               dialogKeyState = 0;
+               eventFlags = 1;
+               scanCode = 0;
 
-               // dialogKeyState goes out as the scan-code byte. It is 1 when the key is not
+               // scanCode goes out as the scan-code byte. It is 1 when the key is not
                // checked and 0 when it is checked. The release path uses the opposite rule.
                if (!isChecked)
                {
-                  dialogKeyState = 1;
+                  scanCode = 1;
                }
 
                // on capslockstate , there are no lockstates
@@ -2075,7 +2075,7 @@ namespace EvreRex.Keyboard
          }
 
 
-         _SendKeyDownS(virtualKey , dialogKeyState , isNotDownModifier , _currentModifierState);
+         _SendVirtualKeyEvent(virtualKey , scanCode , eventFlags , _currentModifierState);
          // Restores the resting extra-info value so that only this one call carried the caps lock
          // value 0.
          _currentModifierState = 4;
@@ -2102,8 +2102,8 @@ namespace EvreRex.Keyboard
       private void _KeyUpSpecialOn( SpecialKey aKey  , bool isChecked )
       {
          byte virtualKey = 0;
-         byte isNotDownModifier = 2;
-         byte dialogKeyState = 0;
+         byte eventFlags = 2;
+         byte scanCode = 0;
 
          switch( aKey )
          {
@@ -2111,11 +2111,11 @@ namespace EvreRex.Keyboard
             case SpecialKey.CapsLock:
             {
                virtualKey = 0x14;
-               isNotDownModifier = 3;
-               dialogKeyState = 0;
+               eventFlags = 3;
+               scanCode = 0;
                if (isChecked)
                {
-                  dialogKeyState = 1;
+                  scanCode = 1;
                }
 
                // on capslockstate , there are no lockstates
@@ -2178,7 +2178,7 @@ namespace EvreRex.Keyboard
          }
 
 
-         _SendKeyDownS(virtualKey , dialogKeyState , isNotDownModifier , _currentModifierState);
+         _SendVirtualKeyEvent(virtualKey , scanCode , eventFlags , _currentModifierState);
          _currentModifierState = 4;
       }
       #endregion _KeyUpSpecial
@@ -2294,7 +2294,7 @@ namespace EvreRex.Keyboard
                if( (project != null) && (project.FullName != null) && ( project.FullName != String.Empty) )
                {
                   // Once a project is known, the design-time reload timer is no longer needed.
-                  _clickValidationTimer.Enabled = false;
+                  _designTimeLoadTimer.Enabled = false;
 
                   // get the projectname
                   string projectDirectory = Path.GetDirectoryName(project.FullName );
@@ -2528,17 +2528,17 @@ namespace EvreRex.Keyboard
       #region _LoadKeyboardFromXml
       private void _LoadKeyboardFromXml(String aFileName)
       {
-         XmlSerializer soapSerializer = new XmlSerializer( typeof(Keyboard) );
+         XmlSerializer xmlSerializer = new XmlSerializer( typeof(Keyboard) );
          StreamReader reader = new StreamReader(aFileName);
          System.Xml.XmlReader xmlReader = System.Xml.XmlReader.Create( reader );
          // CanDeserialize reads from the stream, so the stream is rewound and the reader's buffer
          // discarded before the real deserialization.
-         if (soapSerializer.CanDeserialize( xmlReader ))
+         if (xmlSerializer.CanDeserialize( xmlReader ))
          {
             reader.BaseStream.Position = 0;
             reader.DiscardBufferedData();
             Keyboard previousKeyboard = _Keyboard;
-            _Keyboard = (Keyboard)soapSerializer.Deserialize( reader );
+            _Keyboard = (Keyboard)xmlSerializer.Deserialize( reader );
             if (previousKeyboard != null)
             {
                previousKeyboard.Dispose();
@@ -2568,12 +2568,12 @@ namespace EvreRex.Keyboard
          }
          else
          {
-            BaseOptions progressOptions = new BaseOptions();
+            BaseOptions options = new BaseOptions();
 
             // we have no markupflavor
-            progressOptions.Flavor = MarkupFlavor.None;
-            progressOptions.Customizations.Add(new KeyboardTypeNameOptions());
-            serializer = new Serializer(progressOptions);
+            options.Flavor = MarkupFlavor.None;
+            options.Customizations.Add(new KeyboardTypeNameOptions());
+            serializer = new Serializer(options);
          }
 
          // Replaces the keyboard with whatever the serializer returns, and disposes the previous
@@ -2614,7 +2614,7 @@ namespace EvreRex.Keyboard
             stringFormat.Alignment = StringAlignment.Center;
             stringFormat.LineAlignment = StringAlignment.Center;
             stringFormat.FormatFlags = StringFormatFlags.NoWrap;
-            aGraphics.DrawString(@"Bad or missing BKD file", this.Font, brush, (RectangleF)this.ClientRectangle , stringFormat);
+            aGraphics.DrawString(@"Bad or missing BKD file", this.Font, brush, this.ClientRectangle , stringFormat);
             stringFormat.Dispose();
             stringFormat = null;
          }
@@ -2740,15 +2740,15 @@ namespace EvreRex.Keyboard
       /// <summary>
       /// Simulates a key stroke of the given key.
       /// </summary>
-      private void _SendKeyDown(Keys aKey , byte bScan , byte dwFlags , int modifier)
+      private void _SendKeyEvent(Keys aKey , byte bScan , byte dwFlags , int modifier)
       {
-         _SendKeyDownS((byte)aKey , bScan , dwFlags , modifier);
+         _SendVirtualKeyEvent((byte)aKey , bScan , dwFlags , modifier);
       }
 
       /// <summary>
       /// Simulates a key stroke, the modifier state is passed as extra info.
       /// </summary>
-      void _SendKeyDownS(byte bVk , byte bScan , byte dwFlags , int modifier)
+      void _SendVirtualKeyEvent(byte bVk , byte bScan , byte dwFlags , int modifier)
       {
          keybd_event(bVk , bScan , dwFlags , modifier);
       }
