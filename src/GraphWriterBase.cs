@@ -21,8 +21,8 @@ internal abstract class GraphWriterBase : IObjectWriter {
     /// <summary>
     /// Entry point for a root node; the context is built with a null second argument.
     /// </summary>
-    public void WriteNode(ObjectNode e) {
-        Dispatch(new MemberContext<ObjectNode>(e, null));
+    public void WriteNode(ObjectNode node) {
+        Dispatch(new MemberContext<ObjectNode>(node, null));
     }
     protected void Dispatch(MemberContext<ObjectNode> arg) {
         if (arg == null) throw new ArgumentNullException(@"valueClone");

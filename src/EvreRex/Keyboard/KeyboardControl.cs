@@ -174,7 +174,7 @@ namespace EvreRex.Keyboard
                         }
                         else
                         {
-                           string bkdFile = _GetChangedBKDFile(value);
+                           string bkdFile = _FindBKDFile(value);
                            // A file that cannot be found leaves the current keyboard in place, but
                            // the new name is still stored.
                            if( bkdFile != String.Empty )
@@ -936,7 +936,7 @@ namespace EvreRex.Keyboard
                   // send the keystrokes
                   if (keyArg.Handled == false)
                   {
-                     _SendModifiersState(correctedKey);
+                     _SendKeyUp(correctedKey);
                   }
                   _ResetModifierState();  
                }
@@ -946,7 +946,7 @@ namespace EvreRex.Keyboard
                   if ((correctedKey.Type == Type.Modifier) && (!correctedKey.IsChecked) 
                      || (correctedKey.Type == Type.CheckBox) )
                   {
-                     _SendModifiersState(correctedKey);
+                     _SendKeyUp(correctedKey);
                      if (correctedKey.NormalImage != null)
                      {
                         if( (correctedKey.Type != Type.CheckBox) || ( (correctedKey.Type == Type.CheckBox) && (!correctedKey.IsChecked)) )
@@ -1227,7 +1227,7 @@ namespace EvreRex.Keyboard
                   if (keyArg.Handled == false)
                   {
                      _DetachFocussed();
-                     _SendModifiersState(correctedKey);                     
+                     _SendKeyUp(correctedKey);                     
                      _ReAttachFocussed();
                   }
                   // Modifiers act for a single character. After each character key, every modifier
@@ -1238,7 +1238,7 @@ namespace EvreRex.Keyboard
                else // if not pressed with finger , free the modifier states
                if( (correctedKey.Type == Type.Modifier) && (!correctedKey.IsChecked) || (correctedKey.Type == Type.CheckBox) )
                {
-                  _SendModifiersState(correctedKey);
+                  _SendKeyUp(correctedKey);
                   if (correctedKey.NormalImage != null)
                   {
                      if( (correctedKey.Type != Type.CheckBox) || ( (correctedKey.Type == Type.CheckBox) && (!correctedKey.IsChecked)) )
@@ -1283,7 +1283,7 @@ namespace EvreRex.Keyboard
             // if we have found a control key
             if( aKey.Type == Type.Modifier )
             {
-               _SendModifiersState(aKey);
+               _SendKeyUp(aKey);
 
                aKey.IsChecked = false;
 
@@ -1354,7 +1354,7 @@ namespace EvreRex.Keyboard
       /// <summary>
       /// Sends the release of the key.
       /// </summary>
-      private void _SendModifiersState(Key aKey)
+      private void _SendKeyUp(Key aKey)
       {
          // if its a special key as ctrl, shift ...
          // then send it as special key
@@ -2255,11 +2255,11 @@ namespace EvreRex.Keyboard
       } //_HandleLeavingState
       #endregion _HandleLeavingState
 
-      #region _GetChangedBKDFile
+      #region _FindBKDFile
       /// <summary>
-      /// Sets a bkdFile found by probing some path methods.
+      /// Returns the bkd file found by probing some path methods.
       /// </summary>
-      private string _GetChangedBKDFile( string aBKDFile)
+      private string _FindBKDFile( string aBKDFile)
       {
          if( (System.IO.File.Exists( aBKDFile ) == true))
          {
@@ -2272,8 +2272,8 @@ namespace EvreRex.Keyboard
          }
 
          return string.Empty;
-      } // _GetCorrectedBKDFile
-      #endregion _GetChangedBKDFile
+      } // _FindBKDFile
+      #endregion _FindBKDFile
 
       #region _FormatPathForProject
       /// <summary>
