@@ -8,8 +8,8 @@ using System.Runtime.CompilerServices;
 /// <summary>
 /// Writes an object graph to a file and reads it back, in the binary form: the object becomes a
 /// node tree (see NodeBuilder), GraphWriter writes it, GraphReader reads it and ObjectBuilder makes
-/// the objects again. Type names go through the options' KeyboardTypeNameOptions customization when there
-/// is one.
+/// the objects again. Type names go through the options' KeyboardTypeNameOptions customization
+/// when there is one.
 /// </summary>
 internal sealed class Serializer
 {

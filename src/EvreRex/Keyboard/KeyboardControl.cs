@@ -773,8 +773,8 @@ namespace EvreRex.Keyboard
                }
 
 
-               // A mapped key of Keys.None is replaced by Keys.NoName before the modifiers are added,
-               // so the KeyEventArgs never carries an empty key code.
+               // A mapped key of None is replaced by NoName before the modifiers are added, so the
+               // KeyEventArgs never carries an empty key code.
                Keys aToTranslateKey = correctedKey.MappedKey == Keys.None ? Keys.NoName : correctedKey.MappedKey;
                _lastPressedKey = _GetAdaptedKeyName( correctedKey );
                aToTranslateKey = _AddCurrentModifierstate(aToTranslateKey);
