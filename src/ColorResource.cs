@@ -9,7 +9,7 @@ internal sealed class ColorResource : NativeResource {
     }
     public ColorResource(Color color) {
         PenHandle2 fill;
-        status = GdiPlusNative.afb(color.ToArgb(), out fill);
+        status = GdiPlusNative.GdipCreateSolidFill(color.ToArgb(), out fill);
         SetHandle((NativeHandle2)fill);
         this.color = color;
     }
@@ -19,7 +19,7 @@ internal sealed class ColorResource : NativeResource {
     /// </summary>
     private GdiPlusStatus GetColor(out Color result) {
         int argb;
-        UpdateStatus(GdiPlusNative.aki((PenHandle2)handle, out argb));
+        UpdateStatus(GdiPlusNative.GdipGetSolidFillColor((PenHandle2)handle, out argb));
         result = Color.FromArgb(argb);
         color = result;
         return status;
@@ -31,6 +31,6 @@ internal sealed class ColorResource : NativeResource {
         return color.GetHashCode();
     }
     private GdiPlusStatus SetColor(Color value) {
-        return UpdateStatus(GdiPlusNative.amx((PenHandle2)handle, value.ToArgb()));
+        return UpdateStatus(GdiPlusNative.GdipSetSolidFillColor((PenHandle2)handle, value.ToArgb()));
     }
 }

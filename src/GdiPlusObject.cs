@@ -20,7 +20,7 @@ internal sealed class GdiPlusObject
     {
         NativeHandle = default(GdiPlusHandle);
         // The native call fills NativeHandle, and its status becomes the initial last status.
-        lastStatus = GdiPlusNative.aef(out NativeHandle);
+        lastStatus = GdiPlusNative.GdipCreateImageAttributes(out NativeHandle);
     }
 
     /// <summary>
@@ -38,17 +38,17 @@ internal sealed class GdiPlusObject
     /// </summary>
     private GdiPlusStatus Reset(GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.alh(this.NativeHandle, order, false, 0, 0));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, order, false, 0, 0));
     }
 
     private GdiPlusStatus Translate(GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.ali(this.NativeHandle, order, false, 0));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, order, false, 0));
     }
 
     private GdiPlusStatus Scale(GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.alj(this.NativeHandle, order, false));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, order, false));
     }
 
     /// <summary>
@@ -57,14 +57,14 @@ internal sealed class GdiPlusObject
     private GdiPlusObject Clone()
     {
         GdiPlusHandle cloneMatrix;
-        CheckStatus(GdiPlusNative.adp(this.NativeHandle, out cloneMatrix));
+        CheckStatus(GdiPlusNative.GdipCloneImageAttributes(this.NativeHandle, out cloneMatrix));
         // The clone receives this object's pending status as well as the new handle.
         return new GdiPlusObject(cloneMatrix, this.lastStatus);
     }
 
     private void ReleaseNative()
     {
-        GdiPlusNative.afp(this.NativeHandle);
+        GdiPlusNative.GdipDisposeImageAttributes(this.NativeHandle);
     }
 
     ///<summary>
@@ -80,17 +80,17 @@ internal sealed class GdiPlusObject
 
     private GdiPlusStatus Apply(GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.ala(this.NativeHandle, order));
+        return CheckStatus(GdiPlusNative.GdipResetImageAttributes(this.NativeHandle, order));
     }
 
     private GdiPlusStatus ResetWithColors(Color c0, Color c1, GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.alh(this.NativeHandle, order, true, c0.ToArgb(), c1.ToArgb()));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, order, true, c0.ToArgb(), c1.ToArgb()));
     }
 
     private GdiPlusStatus TranslateBy(float angle, GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.ali(this.NativeHandle, order, true, angle));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, order, true, angle));
     }
 
     internal void Attach(GdiPlusHandle p_nativeObject)
@@ -100,7 +100,7 @@ internal sealed class GdiPlusObject
 
     private GdiPlusStatus ScaleBy(GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.alj(this.NativeHandle, order, true));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, order, true));
     }
 
     /// <summary>
@@ -118,6 +118,6 @@ internal sealed class GdiPlusObject
 
     private GdiPlusStatus Multiply(GraphicsObject order)
     {
-        return CheckStatus(GdiPlusNative.alk(this.NativeHandle, order));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesToIdentity(this.NativeHandle, order));
     }
 }

@@ -8,26 +8,26 @@ internal sealed class GradientBrush : NativeResource {
     public GradientBrush(ae style, Color foreColor, Color backColor) {
         ContextHandle brush;
         brush = default(ContextHandle);
-        status = GdiPlusNative.aee(style, foreColor.ToArgb(), backColor.ToArgb(), out brush);
+        status = GdiPlusNative.GdipCreateHatchBrush(style, foreColor.ToArgb(), backColor.ToArgb(), out brush);
         SetHandle((NativeHandle2)brush);
     }
     private GdiPlusStatus GetForegroundColor(out Color color) {
         int argb;
         // If the call fails, argb keeps whatever the native side left in it, so check the returned
         // status first.
-        GdiPlusStatus result = UpdateStatus(GdiPlusNative.ahx((ContextHandle)handle, out argb));
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetHatchBackgroundColor((ContextHandle)handle, out argb));
         color = Color.FromArgb(argb);
         return result;
     }
     private GdiPlusStatus GetBackgroundColor(out Color color) {
         int argb;
-        GdiPlusStatus result = UpdateStatus(GdiPlusNative.ahy((ContextHandle)handle, out argb));
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetHatchForegroundColor((ContextHandle)handle, out argb));
         color = Color.FromArgb(argb);
         return result;
     }
     private ae GetStyle() {
         ae style;
-        UpdateStatus(GdiPlusNative.ahz((ContextHandle)handle, out style));
+        UpdateStatus(GdiPlusNative.GdipGetHatchStyle((ContextHandle)handle, out style));
         return style;
     }
 }

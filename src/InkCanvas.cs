@@ -24,7 +24,7 @@ internal sealed class InkCanvas: IDisposable
         this.Handle = null;
         // The handle is set only through the out parameter, so a failed create leaves it at
         // whatever the native call wrote.
-        this.LastResult = GdiPlusNative.ShapeInkCreate(mode, out this.Handle);
+        this.LastResult = GdiPlusNative.GdipCreatePath(mode, out this.Handle);
     }
 
     /// <summary>
@@ -44,7 +44,7 @@ internal sealed class InkCanvas: IDisposable
     public InkCanvas(InkCanvas source)
     {
         OptionalHandle clone = null;
-        this.RecordStatus(GdiPlusNative.ShapeInkClone(source.Handle, out clone));
+        this.RecordStatus(GdiPlusNative.GdipClonePath(source.Handle, out clone));
         this.SetHandle(clone);
     }
 
@@ -60,12 +60,12 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus DrawIntRectangle(int x, int y, int width, int height, float first, float second)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkExtentsCreate(this.Handle, x, y, width, height, first, second));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathArcI(this.Handle, x, y, width, height, first, second));
     }
 
     public GdiPlusStatus DrawFloatRectangle(float x, float y, float width, float height, float first, float second)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkExtentsCreateF(this.Handle, x, y, width, height, first, second));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathArc(this.Handle, x, y, width, height, first, second));
     }
 
     public GdiPlusStatus DrawQuad(Offset p1, Offset p2, Offset p3, Offset p4)
@@ -80,17 +80,17 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus DrawIntQuad(int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkBezierCreate(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathBezierI(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
     public GdiPlusStatus DrawFloatQuad(float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkBezierCreateF(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathBezier(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
     public GdiPlusStatus DrawIntPoints(Offset[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkCleanPolysCreate(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathBeziersI(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus DrawBezier(FloatPoint2[] points)
@@ -106,57 +106,57 @@ internal sealed class InkCanvas: IDisposable
         // Trims trailing points that do not complete a segment: a segment needs 4 points, then 3
         // more each. For 9 points, (9-4)%3 = 2, so 7 are passed.
         len -= (len - 4) % 3;
-        return this.RecordStatus(GdiPlusNative.ShapeInkCleanPolysCreateF(this.Handle, points, len));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathBeziers(this.Handle, points, len));
     }
 
     public GdiPlusStatus DrawPoints(Offset[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolygonCreate(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurveI(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus DrawPointsF(FloatPoint2[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolygonCreateF(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus DrawPointsWidth(Offset[] points, float width)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolyCreate(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2I(this.Handle, points, points.Length, width));
     }
 
     public GdiPlusStatus DrawPointsFWidth(FloatPoint2[] points, float width)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolyCreateF(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2(this.Handle, points, points.Length, width));
     }
 
     public GdiPlusStatus FillPoints(Offset[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolyTCreate(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurveI(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus FillPointsF(FloatPoint2[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolyTCreateF(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus FillPointsWidth(Offset[] points, float width)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolyT2Create(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2I(this.Handle, points, points.Length, width));
     }
 
     public GdiPlusStatus FillPointsFWidth(FloatPoint2[] points, float width)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPolyT2CreateF(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2(this.Handle, points, points.Length, width));
     }
 
     public GdiPlusStatus DrawPointsShaded(Offset[] points, int index, int count, float factor)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkDashedPolyCreate(this.Handle, points, points.Length, index, count, factor));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3I(this.Handle, points, points.Length, index, count, factor));
     }
 
     public GdiPlusStatus DrawPointsFShaded(FloatPoint2[] points, int index, int count, float factor)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkDashedPolyCreateF(this.Handle, points, points.Length, index, count, factor));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3(this.Handle, points, points.Length, index, count, factor));
     }
 
     public GdiPlusStatus FillRectangle(IntRect rect)
@@ -171,12 +171,12 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus FillIntRectangle(int x, int y, int width, int height)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkRectCreate(this.Handle, x, y, width, height));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathEllipseI(this.Handle, x, y, width, height));
     }
 
     public GdiPlusStatus FillFloatRectangle(float x, float y, float width, float height)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkRectCreateF(this.Handle, x, y, width, height));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathEllipse(this.Handle, x, y, width, height));
     }
 
     public GdiPlusStatus DrawLine(Offset start, Offset end)
@@ -191,22 +191,22 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus DrawIntLine(int x1, int y1, int x2, int y2)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkLineCreate(this.Handle, x1, y1, x2, y2));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathLineI(this.Handle, x1, y1, x2, y2));
     }
 
     public GdiPlusStatus DrawFloatLine(float x1, float y1, float x2, float y2)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkLineCreateF(this.Handle, x1, y1, x2, y2));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathLine(this.Handle, x1, y1, x2, y2));
     }
 
     public GdiPlusStatus DrawIntSegments(Offset[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPointsCreate(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathLine2I(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus DrawSegmentsF(FloatPoint2[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkPointsCreateF(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathLine2(this.Handle, points, points.Length));
     }
 
     /// <summary>
@@ -220,7 +220,7 @@ internal sealed class InkCanvas: IDisposable
             otherHandle = other.Handle;
         }
 
-        return this.RecordStatus(GdiPlusNative.ShapeInkCliet(this.Handle, otherHandle, connect));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathPath(this.Handle, otherHandle, connect));
     }
 
     public GdiPlusStatus DrawRoundRectangle(IntRect rect, float first, float second)
@@ -235,22 +235,22 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus DrawIntRoundRectangle(int x, int y, int width, int height, float first, float second)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkMinClipCreate(this.Handle, x, y, width, height, first, second));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathPieI(this.Handle, x, y, width, height, first, second));
     }
 
     public GdiPlusStatus DrawFloatRoundRectangle(float x, float y, float width, float height, float first, float second)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkMinClipCreateF(this.Handle, x, y, width, height, first, second));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathPie(this.Handle, x, y, width, height, first, second));
     }
 
     public GdiPlusStatus DrawIntCurve(Offset[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkViewPolyCreate(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathPolygonI(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus DrawCurve(FloatPoint2[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkViewPolyCreateF(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathPolygon(this.Handle, points, points.Length));
     }
 
     /// <summary>
@@ -265,17 +265,17 @@ internal sealed class InkCanvas: IDisposable
         poly[2] = new FloatPoint2(rect.X + rect.Width, rect.Y + rect.Height);
         poly[3] = new FloatPoint2(rect.X + rect.Width, rect.Y);
         FloatPoint2[] pts = poly;
-        return this.RecordStatus(GdiPlusNative.ShapeInkViewPolyCreateF(this.Handle, pts, 4));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathPolygon(this.Handle, pts, 4));
     }
 
     public GdiPlusStatus DrawRectangles(IntRect[] rects)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkViewRectsCreate(this.Handle, rects, rects.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathRectanglesI(this.Handle, rects, rects.Length));
     }
 
     public GdiPlusStatus DrawRectanglesF(FloatRect[] rects)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkViewRectsCreateF(this.Handle, rects, rects.Length));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathRectangles(this.Handle, rects, rects.Length));
     }
 
     /// <summary>
@@ -284,13 +284,13 @@ internal sealed class InkCanvas: IDisposable
     /// </summary>
     public void Reset()
     {
-        GdiPlusNative.ShapeInkDestroy(this.Handle);
-        GdiPlusNative.ShapeInkCreate(default(WrapMode), out this.Handle);
+        GdiPlusNative.GdipDeletePath(this.Handle);
+        GdiPlusNative.GdipCreatePath(default(WrapMode), out this.Handle);
     }
 
     public GdiPlusStatus Present()
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkHit(this.Handle));
+        return this.RecordStatus(GdiPlusNative.GdipClearPathMarkers(this.Handle));
     }
 
     /// <summary>
@@ -299,18 +299,18 @@ internal sealed class InkCanvas: IDisposable
     public InkCanvas Clone()
     {
         OptionalHandle clone = null;
-        this.RecordStatus(GdiPlusNative.ShapeInkClone(this.Handle, out clone));
+        this.RecordStatus(GdiPlusNative.GdipClonePath(this.Handle, out clone));
         return new InkCanvas(clone);
     }
 
     public GdiPlusStatus Begin()
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkCutAt(this.Handle));
+        return this.RecordStatus(GdiPlusNative.GdipClosePathFigures(this.Handle));
     }
 
     public GdiPlusStatus End()
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkReduce(this.Handle));
+        return this.RecordStatus(GdiPlusNative.GdipClosePathFigure(this.Handle));
     }
 
     public void Dispose()
@@ -326,7 +326,7 @@ internal sealed class InkCanvas: IDisposable
     {
         if (this.Handle != IntPtr.Zero)
         {
-            GdiPlusNative.ShapeInkDestroy(this.Handle);
+            GdiPlusNative.GdipDeletePath(this.Handle);
             this.Handle = default(OptionalHandle);
         }
     }
@@ -340,19 +340,19 @@ internal sealed class InkCanvas: IDisposable
             brushHandle = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.ShapeInkDrawLine(this.Handle, brushHandle, width));
+        return this.RecordStatus(GdiPlusNative.GdipFlattenPath(this.Handle, brushHandle, width));
     }
 
     public WrapMode GetMode()
     {
         WrapMode mode = 0;
-        this.RecordStatus(GdiPlusNative.ShapeInkGetHandle(this.Handle, out mode));
+        this.RecordStatus(GdiPlusNative.GdipGetPathFillMode(this.Handle, out mode));
         return mode;
     }
 
     public GdiPlusStatus GetPosition(out FloatPoint2 position)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkGetPoints(this.Handle, out position));
+        return this.RecordStatus(GdiPlusNative.GdipGetPathLastPoint(this.Handle, out position));
     }
 
     /// <summary>
@@ -367,12 +367,12 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus SetClipPoints(Offset[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkSetPointsXY(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipGetPathPointsI(this.Handle, points, points.Length));
     }
 
     public GdiPlusStatus SetClipPointsF(FloatPoint2[] points)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkSetPoints(this.Handle, points, points.Length));
+        return this.RecordStatus(GdiPlusNative.GdipGetPathPoints(this.Handle, points, points.Length));
     }
 
     /// <summary>
@@ -380,13 +380,13 @@ internal sealed class InkCanvas: IDisposable
     /// </summary>
     public GdiPlusStatus LoadBytes(byte[] data)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkSetTimes(this.Handle, data, data.Length));
+        return this.RecordStatus(GdiPlusNative.GdipGetPathTypes(this.Handle, data, data.Length));
     }
 
     public int GetCount()
     {
         int count = 0;
-        this.RecordStatus(GdiPlusNative.ShapeInkGetTime(this.Handle, out count));
+        this.RecordStatus(GdiPlusNative.GdipGetPointCount(this.Handle, out count));
         return count;
     }
 
@@ -403,7 +403,7 @@ internal sealed class InkCanvas: IDisposable
     public bool HitTest(float x, float y, NativeBrush brush, Canvas canvas)
     {
         bool hit;
-        this.RecordStatus(GdiPlusNative.ShapeInkHitZoneF(this.Handle, x, y, brush.handle, canvas.handle, out hit));
+        this.RecordStatus(GdiPlusNative.GdipIsOutlineVisiblePathPoint(this.Handle, x, y, brush.handle, canvas.handle, out hit));
         return hit;
     }
 
@@ -420,14 +420,14 @@ internal sealed class InkCanvas: IDisposable
     public bool ContainsIntPoint(int x, int y, Canvas canvas)
     {
         bool inside;
-        this.RecordStatus(GdiPlusNative.ShapeInkHitNoZone(this.Handle, x, y, canvas.handle, out inside));
+        this.RecordStatus(GdiPlusNative.GdipIsVisiblePathPoint(this.Handle, x, y, canvas.handle, out inside));
         return inside;
     }
 
     public bool ContainsFloatPoint(float x, float y, Canvas canvas)
     {
         bool inside;
-        this.RecordStatus(GdiPlusNative.ShapeInkHitNoZone(this.Handle, x, y, canvas.handle, out inside));
+        this.RecordStatus(GdiPlusNative.GdipIsVisiblePathPoint(this.Handle, x, y, canvas.handle, out inside));
         return inside;
     }
 
@@ -439,27 +439,27 @@ internal sealed class InkCanvas: IDisposable
             brushHandle = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.ShapeInkLineDeviation(this.Handle, brushHandle, width));
+        return this.RecordStatus(GdiPlusNative.GdipWindingModeOutline(this.Handle, brushHandle, width));
     }
 
     public GdiPlusStatus Lock()
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkInterpolate(this.Handle));
+        return this.RecordStatus(GdiPlusNative.GdipResetPath(this.Handle));
     }
 
     public GdiPlusStatus Unlock()
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkClean(this.Handle));
+        return this.RecordStatus(GdiPlusNative.GdipReversePath(this.Handle));
     }
 
     public GdiPlusStatus SetMode(WrapMode mode)
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkJoinToShapes(this.Handle, mode));
+        return this.RecordStatus(GdiPlusNative.GdipSetPathFillMode(this.Handle, mode));
     }
 
     public GdiPlusStatus Commit()
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkSmooth(this.Handle));
+        return this.RecordStatus(GdiPlusNative.GdipSetPathMarker(this.Handle));
     }
 
     private void SetHandle(OptionalHandle handle)
@@ -482,7 +482,7 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus Save()
     {
-        return this.RecordStatus(GdiPlusNative.ShapeInkSmoothCurvesAggressive(this.Handle));
+        return this.RecordStatus(GdiPlusNative.GdipStartPathFigure(this.Handle));
     }
 
     public GdiPlusStatus DrawBrushedPolygon(FloatPoint2[] points, FloatRect rect, NativeWrapper wrapper, DrawStyle style, float value)
@@ -493,7 +493,7 @@ internal sealed class InkCanvas: IDisposable
             brushHandle = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.ShapeInkCleanPolysCreateFExt(this.Handle, brushHandle, points, points.Length, rect.X, rect.Y, rect.Width, rect.Height, style, value));
+        return this.RecordStatus(GdiPlusNative.GdipWarpPath(this.Handle, brushHandle, points, points.Length, rect.X, rect.Y, rect.Width, rect.Height, style, value));
     }
 
     public GdiPlusStatus StrokeWithPen(NativeBrush brush, NativeWrapper wrapper, float width)
@@ -504,6 +504,6 @@ internal sealed class InkCanvas: IDisposable
             brushHandle = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.ShapeInkShapesCreate(this.Handle, brush.handle, brushHandle, width));
+        return this.RecordStatus(GdiPlusNative.GdipWidenPath(this.Handle, brush.handle, brushHandle, width));
     }
 }

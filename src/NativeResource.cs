@@ -20,7 +20,7 @@ internal class NativeResource : IDisposable {
     internal virtual NativeResource Clone() {
         NativeHandle2 clonedHandle;
         clonedHandle = default(NativeHandle2);
-        UpdateStatus(GdiPlusNative.adn(handle, out clonedHandle));
+        UpdateStatus(GdiPlusNative.GdipCloneBrush(handle, out clonedHandle));
         // The clone receives this object's current status, including any earlier error that was
         // never taken.
         NativeResource clone = new NativeResource(clonedHandle, status);
@@ -34,7 +34,7 @@ internal class NativeResource : IDisposable {
         // Clearing the handle makes a second Dispose do nothing. The type has no finalizer, so an
         // undisposed handle is never freed.
         if (handle.Value != IntPtr.Zero) {
-            GdiPlusNative.afg(handle);
+            GdiPlusNative.GdipDeleteBrush(handle);
             handle = default(NativeHandle2);
         }
     }
@@ -48,7 +48,7 @@ internal class NativeResource : IDisposable {
     }
     private ag GetResourceType() {
         ag type;
-        UpdateStatus(GdiPlusNative.ahv(handle, out type));
+        UpdateStatus(GdiPlusNative.GdipGetBrushType(handle, out type));
         return type;
     }
     public void SetHandle(NativeHandle2 nativeHandle) {

@@ -7,7 +7,7 @@ internal sealed class NativeWrapper {
     internal c nativeHandle;
     private NativeWrapper() {
         c handle;
-        lastStatus = GdiPlusNative.aem(out handle);
+        lastStatus = GdiPlusNative.GdipCreateMatrix(out handle);
         SetNativeHandle(handle);
     }
     protected NativeWrapper(c handle) {
@@ -24,12 +24,12 @@ internal sealed class NativeWrapper {
     }
     private NativeWrapper(FloatRect rect, FloatPoint2[] points) {
         c handle;
-        lastStatus = GdiPlusNative.aeo(ref rect, points, out handle);
+        lastStatus = GdiPlusNative.GdipCreateMatrix3(ref rect, points, out handle);
         SetNativeHandle(handle);
     }
     private NativeWrapper(float m11, float m12, float m21, float m22, float dx, float dy) {
         c handle;
-        lastStatus = GdiPlusNative.aen(m11, m12, m21, m22, dx, dy, out handle);
+        lastStatus = GdiPlusNative.GdipCreateMatrix2(m11, m12, m21, m22, dx, dy, out handle);
         SetNativeHandle(handle);
     }
     private bool EqualsMatrix(NativeWrapper other) {
@@ -45,10 +45,10 @@ internal sealed class NativeWrapper {
         return true;
     }
     private void Delete() {
-        GdiPlusNative.afk(nativeHandle);
+        GdiPlusNative.GdipDeleteMatrix(nativeHandle);
     }
     private GdiPlusStatus GetElements(float[] elements) {
-        return UpdateStatus(GdiPlusNative.aio(nativeHandle, elements));
+        return UpdateStatus(GdiPlusNative.GdipGetMatrixElements(nativeHandle, elements));
     }
     /// <summary>
     /// Returns the stored error and resets it to Ok, so each error is reported once.
@@ -79,10 +79,10 @@ internal sealed class NativeWrapper {
     /// Loads the identity matrix with elements 1, 0, 0, 1, 0 and 0.
     /// </summary>
     private GdiPlusStatus Reset() {
-        return UpdateStatus(GdiPlusNative.alt(nativeHandle, 1f, 0f, 0f, 1f, 0f, 0f));
+        return UpdateStatus(GdiPlusNative.GdipSetMatrixElements(nativeHandle, 1f, 0f, 0f, 1f, 0f, 0f));
     }
     private GdiPlusStatus SetElements(float m11, float m12, float m21, float m22, float dx, float dy) {
-        return UpdateStatus(GdiPlusNative.alt(nativeHandle, m11, m12, m21, m22, dx, dy));
+        return UpdateStatus(GdiPlusNative.GdipSetMatrixElements(nativeHandle, m11, m12, m21, m22, dx, dy));
     }
     private void SetNativeHandle(c handle) {
         nativeHandle = handle;

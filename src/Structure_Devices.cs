@@ -166,12 +166,12 @@ internal sealed class StatusTracker
             out_marshaled = outer.Handle;
         if (edge != null)
             edge_marshaled = edge.Handle;
-        this.Status = GdiPlusNative.Dia_CreateAppearanceAdjustment(out_marshaled, edge_marshaled, options, screen_factor, out this.ResultHandle);
+        this.Status = GdiPlusNative.GdipCreateCustomLineCap(out_marshaled, edge_marshaled, options, screen_factor, out this.ResultHandle);
     }
 
     private void FdFinalizeNative()
     {
-        GdiPlusNative.Dia_DisposeAppearanceAdjustment(this.ResultHandle);
+        GdiPlusNative.GdipDeleteCustomLineCap(this.ResultHandle);
     }
 
     private void Finit(ObjectHandle h)
@@ -193,6 +193,6 @@ internal sealed class StatusTracker
 
     public GdiPlusStatus Execute(ImageHandle first, ImageHandle second)
     {
-        return FtSetFigureStatus(GdiPlusNative.Dia_GetAppearance(this.ResultHandle, first, second));
+        return FtSetFigureStatus(GdiPlusNative.GdipGetCustomLineCapStrokeCaps(this.ResultHandle, first, second));
     }
 }

@@ -172,7 +172,7 @@ internal sealed class NativeImage : System.IDisposable
 
     private NativeImage(NativeImage source)
     {
-        GdiPlusNative.CloneImage(source.handle, out handle);
+        GdiPlusNative.GdipCloneImage(source.handle, out handle);
     }
 
     internal NativeImage(ObjectHandle2 nativeHandle, GdiPlusStatus status)
@@ -182,7 +182,7 @@ internal sealed class NativeImage : System.IDisposable
 
     public NativeImage(System.Runtime.InteropServices.ComTypes.IStream stream, bool useEmbeddedColorManagement)
     {
-        GdiPlusNative.LoadImageFromStream(stream, out handle);
+        GdiPlusNative.GdipLoadImageFromStream(stream, out handle);
     }
 
     public NativeImage(string fileName, bool useEmbeddedColorManagement)
@@ -193,7 +193,7 @@ internal sealed class NativeImage : System.IDisposable
     {
         if (handle != System.IntPtr.Zero)
         {
-            GdiPlusNative.DisposeImage(handle);
+            GdiPlusNative.GdipDisposeImage(handle);
             // Clearing the handle makes a second Dispose call skip the native release.
             handle = null;
         }
@@ -206,7 +206,7 @@ internal sealed class NativeImage : System.IDisposable
 
     public GdiPlusStatus GetImageInfo(out FloatRect bounds, out TextFormat format)
     {
-        return RecordStatus(GdiPlusNative.GetImageInfo(handle, out bounds, out format));
+        return RecordStatus(GdiPlusNative.GdipGetImageBounds(handle, out bounds, out format));
     }
 
     public uint GetWidth()
@@ -222,7 +222,7 @@ internal sealed class NativeImage : System.IDisposable
 
     public GdiPlusStatus GetSize(out FloatPoint size)
     {
-        GdiPlusStatus status = RecordStatus(GdiPlusNative.GetImageDimension(handle, out var width, out var height));
+        GdiPlusStatus status = RecordStatus(GdiPlusNative.GdipGetImageDimension(handle, out var width, out var height));
         size.X = width;
         size.Y = height;
         return status;
@@ -230,13 +230,13 @@ internal sealed class NativeImage : System.IDisposable
 
     public System.Drawing.Imaging.PixelFormat GetPixelFormat()
     {
-        RecordStatus(GdiPlusNative.GetImagePixelFormat(handle, out var format));
+        RecordStatus(GdiPlusNative.GdipGetImagePixelFormat(handle, out var format));
         return format;
     }
 
     public GdiPlusStatus GetDimensionId(out System.Guid dimensionId)
     {
-        return RecordStatus(GdiPlusNative.GetImageDimensionId(handle, out dimensionId));
+        return RecordStatus(GdiPlusNative.GdipGetImageRawFormat(handle, out dimensionId));
     }
 
     public uint GetHeight()
