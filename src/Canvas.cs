@@ -266,7 +266,7 @@ internal sealed class Canvas : IDisposable
     public GdiPlusStatus DrawRectFOn(NativeImage image, FloatRect rect)
     {
         FloatRect bounds;
-        TextFormat unit;
+        Unit unit;
         image.GetImageInfo(out bounds, out unit);
         return DrawTextRectFloats(image, rect, 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
@@ -274,7 +274,7 @@ internal sealed class Canvas : IDisposable
     public GdiPlusStatus DrawRectAt(NativeImage image, int x, int y)
     {
         FloatRect bounds;
-        TextFormat unit;
+        Unit unit;
         image.GetImageInfo(out bounds, out unit);
         // Places the image at its natural size with its top-left corner at x, y.
         bounds.Offset(x, y);
@@ -294,40 +294,40 @@ internal sealed class Canvas : IDisposable
     public GdiPlusStatus DrawRectFloatsOn(NativeImage image, float x, float y, float width, float height)
     {
         FloatRect bounds;
-        TextFormat unit;
+        Unit unit;
         image.GetImageInfo(out bounds, out unit);
         return DrawTextRectFloats(image, new FloatRect(x, y, width, height), 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
-    public GdiPlusStatus DrawTextInts(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit)
+    public GdiPlusStatus DrawTextInts(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ObjectHandle2), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
     }
 
-    public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint2[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint2[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit)
+    public GdiPlusStatus DrawTextRectF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit)
     {
         FloatRect bounds;
-        TextFormat imageUnit;
+        Unit imageUnit;
         image.GetImageInfo(out bounds, out imageUnit);
         return DrawTextRectFloats(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
     }
@@ -477,12 +477,12 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBorderPointsMode(NativeResource brush, Offset[] points, WrapMode fillMode, float tension)
+    public GdiPlusStatus DrawBorderPointsMode(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2I(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFMode(NativeResource brush, FloatPoint2[] points, WrapMode fillMode, float tension)
+    public GdiPlusStatus DrawBorderPointsFMode(NativeResource brush, FloatPoint2[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2(handle, brush.handle, points, points.Length, tension, fillMode));
     }
@@ -540,20 +540,20 @@ internal sealed class Canvas : IDisposable
 
     public GdiPlusStatus DrawBorderPointsDefault(NativeResource brush, Offset[] points)
     {
-        return DrawBorderPointsWrapMode(brush, points, WrapMode.Alternate);
+        return DrawBorderPointsWrapMode(brush, points, GdiPlusFillMode.Alternate);
     }
 
     public GdiPlusStatus DrawBorderPointsFDefault(NativeResource brush, FloatPoint2[] points)
     {
-        return DrawBorderPointsFWrapMode(brush, points, points.Length, WrapMode.Alternate);
+        return DrawBorderPointsFWrapMode(brush, points, points.Length, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus DrawBorderPointsWrapMode(NativeResource brush, Offset[] points, WrapMode fillMode)
+    public GdiPlusStatus DrawBorderPointsWrapMode(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygonI(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFWrapMode(NativeResource brush, FloatPoint2[] points, int count, WrapMode fillMode)
+    public GdiPlusStatus DrawBorderPointsFWrapMode(NativeResource brush, FloatPoint2[] points, int count, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygon(handle, brush.handle, points, points.Length, fillMode));
     }
@@ -728,7 +728,7 @@ internal sealed class Canvas : IDisposable
         path.Dispose();
     }
 
-    public void SetPen(PenHandle intention)
+    public void SetPen(GdiPlusFlushIntention intention)
     {
         GdiPlusNative.GdipFlush(handle, intention);
     }
@@ -1119,9 +1119,9 @@ internal sealed class Canvas : IDisposable
         return BuildBottomRoundedPath(rect, radius);
     }
 
-    public Region2 GetRegion()
+    public GdiPlusSmoothingMode GetSmoothingMode()
     {
-        Region2 mode;
+        GdiPlusSmoothingMode mode;
         RecordStatus(GdiPlusNative.GdipGetSmoothingMode(handle, out mode));
         return mode;
     }
@@ -1141,7 +1141,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipSetRenderingOrigin(handle, x, y));
     }
 
-    public GdiPlusStatus SetRegion(Region2 mode)
+    public GdiPlusStatus SetSmoothingMode(GdiPlusSmoothingMode mode)
     {
         return RecordStatus(GdiPlusNative.GdipSetSmoothingMode(handle, mode));
     }

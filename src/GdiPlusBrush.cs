@@ -14,38 +14,38 @@ internal sealed class GdiPlusBrush : NativeResource
     {
         BrushHandle brush;
         // Start and end colours are passed as packed ARGB ints. Default flags are used.
-        status = GdiPlusNative.GdipCreateLineBrushI(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusFlags), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushI(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
     public GdiPlusBrush(FloatPoint2 p_rect, FloatPoint2 p_angle, Color p_startColor, Color p_endColor)
     {
         BrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrush(ref p_rect, ref p_angle, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusFlags), out brush);
+        status = GdiPlusNative.GdipCreateLineBrush(ref p_rect, ref p_angle, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
 
-    private GdiPlusBrush(IntRect p_points, Color p_boundaryColor, Color p_innerColor, TransformSource p_wrapMode)
+    private GdiPlusBrush(IntRect p_points, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_wrapMode)
     {
         BrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrushFromRectI(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusFlags), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRectI(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    public GdiPlusBrush(FloatRect p_points, Color p_boundaryColor, Color p_innerColor, TransformSource p_wrapMode)
+    public GdiPlusBrush(FloatRect p_points, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_wrapMode)
     {
         BrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrushFromRect(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusFlags), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRect(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
     private GdiPlusBrush(IntRect p_path, Color p_c1, Color p_c2, float p_angle, bool p_isAngleScalable)
     {
         BrushHandle brush = default(BrushHandle);
-        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngleI(ref p_path, p_c1.ToArgb(), p_c2.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusFlags), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngleI(ref p_path, p_c1.ToArgb(), p_c2.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
     private GdiPlusBrush(FloatRect p_path, Color p_centerColor, Color p_surroundColor, float p_angle, bool p_isAngleScalable)
     {
         BrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngle(ref p_path, p_centerColor.ToArgb(), p_surroundColor.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusFlags), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngle(ref p_path, p_centerColor.ToArgb(), p_surroundColor.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
 
@@ -127,9 +127,9 @@ internal sealed class GdiPlusBrush : NativeResource
         return UpdateStatus(GdiPlusNative.GdipGetLineRect((BrushHandle)handle, out p_path));
     }
 
-    GdiPlusFlags GetFlags()
+    GdiPlusWrapMode GetFlags()
     {
-        GdiPlusFlags foo;
+        GdiPlusWrapMode foo;
         UpdateStatus(GdiPlusNative.GdipGetLineWrapMode((BrushHandle)handle, out foo));
         return foo;
     }
@@ -183,7 +183,7 @@ internal sealed class GdiPlusBrush : NativeResource
         return UpdateStatus(GdiPlusNative.GdipSetLineColors((BrushHandle)handle, p_surroundColor.ToArgb(), p_centerColor.ToArgb()));
     }
 
-    GdiPlusStatus SetFlags(GdiPlusFlags p_fillMode)
+    GdiPlusStatus SetFlags(GdiPlusWrapMode p_fillMode)
     {
         return UpdateStatus(GdiPlusNative.GdipSetLineWrapMode((BrushHandle)handle, p_fillMode));
     }

@@ -36,17 +36,17 @@ internal sealed class GdiPlusObject
     /// The boolean argument selects between this plain variant and ResetWithColors, which passes
     /// colours.
     /// </summary>
-    private GdiPlusStatus Reset(GraphicsObject order)
+    private GdiPlusStatus Reset(GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, order, false, 0, 0));
     }
 
-    private GdiPlusStatus Translate(GraphicsObject order)
+    private GdiPlusStatus Translate(GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, order, false, 0));
     }
 
-    private GdiPlusStatus Scale(GraphicsObject order)
+    private GdiPlusStatus Scale(GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, order, false));
     }
@@ -78,17 +78,17 @@ internal sealed class GdiPlusObject
         return status;
     }
 
-    private GdiPlusStatus Apply(GraphicsObject order)
+    private GdiPlusStatus Apply(GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipResetImageAttributes(this.NativeHandle, order));
     }
 
-    private GdiPlusStatus ResetWithColors(Color c0, Color c1, GraphicsObject order)
+    private GdiPlusStatus ResetWithColors(Color c0, Color c1, GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, order, true, c0.ToArgb(), c1.ToArgb()));
     }
 
-    private GdiPlusStatus TranslateBy(float angle, GraphicsObject order)
+    private GdiPlusStatus TranslateBy(float angle, GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, order, true, angle));
     }
@@ -98,7 +98,7 @@ internal sealed class GdiPlusObject
         this.NativeHandle = p_nativeObject;
     }
 
-    private GdiPlusStatus ScaleBy(GraphicsObject order)
+    private GdiPlusStatus ScaleBy(GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, order, true));
     }
@@ -116,7 +116,7 @@ internal sealed class GdiPlusObject
         return p_status;
     }
 
-    private GdiPlusStatus Multiply(GraphicsObject order)
+    private GdiPlusStatus Multiply(GdiPlusColorAdjustType order)
     {
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesToIdentity(this.NativeHandle, order));
     }

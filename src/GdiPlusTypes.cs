@@ -1,8 +1,8 @@
 using System;
 using System.Runtime.InteropServices;
 
-// The GDI+ flat API's enums and records under the names this part's callers use; values are
-// GDI+'s own. Members are those the callers name.
+// The GDI+ flat API's enums and records; values are GDI+'s own. Members are those the callers
+// name.
 
 /// <summary>GDI+ Status.</summary>
 internal enum GdiPlusStatus
@@ -14,7 +14,7 @@ internal enum GdiPlusStatus
 }
 
 /// <summary>GDI+ SmoothingMode: anti-aliased on the desktop, fast on the device.</summary>
-internal enum Region2
+internal enum GdiPlusSmoothingMode
 {
     Device = 1,
     Exclude = 2,
@@ -22,55 +22,55 @@ internal enum Region2
 }
 
 /// <summary>GDI+ FillMode.</summary>
-internal enum WrapMode
+internal enum GdiPlusFillMode
 {
     Alternate = 0
 }
 
 /// <summary>GDI+ Unit.</summary>
-internal enum TextFormat { }
+internal enum Unit { }
 
 /// <summary>GDI+ LineCap.</summary>
-internal enum DrawOptions { }
+internal enum GdiPlusLineCap { }
 
 /// <summary>GDI+ DashCap.</summary>
-internal enum PointArray { }
+internal enum GdiPlusDashCap { }
 
 /// <summary>GDI+ DashStyle.</summary>
-internal enum FillModeValue { }
+internal enum GdiPlusDashStyle { }
 
 /// <summary>GDI+ LineJoin.</summary>
-internal enum TextureImage { }
+internal enum GdiPlusLineJoin { }
 
 /// <summary>GDI+ PenAlignment.</summary>
-internal enum MatrixHandle { }
+internal enum GdiPlusPenAlignment { }
 
 /// <summary>GDI+ WrapMode.</summary>
-internal enum GdiPlusFlags { }
+internal enum GdiPlusWrapMode { }
 
 /// <summary>GDI+ LinearGradientMode.</summary>
-internal enum TransformSource { }
+internal enum GdiPlusLinearGradientMode { }
 
 /// <summary>GDI+ ColorAdjustType.</summary>
-internal enum GraphicsObject { }
+internal enum GdiPlusColorAdjustType { }
 
 /// <summary>GDI+ FlushIntention.</summary>
-internal enum PenHandle { }
+internal enum GdiPlusFlushIntention { }
 
 /// <summary>GDI+ WarpMode.</summary>
-internal enum DrawStyle { }
+internal enum GdiPlusWarpMode { }
 
 /// <summary>GDI+ HatchStyle.</summary>
-internal enum ae { }
+internal enum GdiPlusHatchStyle { }
 
 /// <summary>GDI+ BrushType.</summary>
-internal enum ag { }
+internal enum BrushType { }
 
 /// <summary>GDI+ / imaging PixelFormat id.</summary>
 internal enum PixelFormatCode { }
 
 /// <summary>Imaging BufferDisposalFlag.</summary>
-internal enum ch { }
+internal enum BufferDisposalFlag { }
 
 /// <summary>
 /// Gradient band direction: Horizontal and Vertical as GradientFill's modes; the CAP_ values are
@@ -117,11 +117,11 @@ internal struct GdiplusStartupOutput
 
 /// <summary>A native matrix handle; paths take it where they name a brush handle.</summary>
 [StructLayout(LayoutKind.Sequential)]
-internal struct c
+internal struct MatrixHandle
 {
     private IntPtr value;
 
-    public static implicit operator BrushHandle(c matrix)
+    public static implicit operator BrushHandle(MatrixHandle matrix)
     {
         return (BrushHandle)new NativeHandle2 { Value = matrix.value };
     }

@@ -5,7 +5,7 @@ using System.Drawing;
 /// stored even on failure.
 /// </summary>
 internal sealed class GradientBrush : NativeResource {
-    public GradientBrush(ae style, Color foreColor, Color backColor) {
+    public GradientBrush(GdiPlusHatchStyle style, Color foreColor, Color backColor) {
         ContextHandle brush;
         brush = default(ContextHandle);
         status = GdiPlusNative.GdipCreateHatchBrush(style, foreColor.ToArgb(), backColor.ToArgb(), out brush);
@@ -25,8 +25,8 @@ internal sealed class GradientBrush : NativeResource {
         color = Color.FromArgb(argb);
         return result;
     }
-    private ae GetStyle() {
-        ae style;
+    private GdiPlusHatchStyle GetStyle() {
+        GdiPlusHatchStyle style;
         UpdateStatus(GdiPlusNative.GdipGetHatchStyle((ContextHandle)handle, out style));
         return style;
     }

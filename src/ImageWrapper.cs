@@ -111,7 +111,7 @@ internal sealed class ImageWrapper : IDisposable {
         MemoryStream stream = (MemoryStream)assembly.GetManifestResourceStream(resourceName);
         // GetBuffer may be longer than the data, so stream.Length passes the real byte count.
         byte[] buffer = stream.GetBuffer();
-        factory.CreateImageFromBuffer(buffer, (uint)stream.Length, default(ch), out result);
+        factory.CreateImageFromBuffer(buffer, (uint)stream.Length, default(BufferDisposalFlag), out result);
         return result;
     }
     private static EvreRex.MessageBox.IImage LoadFromStream(MemoryStream source) {
@@ -119,13 +119,13 @@ internal sealed class ImageWrapper : IDisposable {
         EvreRex.MessageBox.IImage result;
         MemoryStream stream = source;
         byte[] buffer = stream.GetBuffer();
-        factory.CreateImageFromBuffer(buffer, (uint)stream.Length, default(ch), out result);
+        factory.CreateImageFromBuffer(buffer, (uint)stream.Length, default(BufferDisposalFlag), out result);
         return result;
     }
     private static EvreRex.MessageBox.IImage LoadFromBytes(byte[] data) {
         EvreRex.MessageBox.IImagingFactory factory = CreateImagingFactory();
         EvreRex.MessageBox.IImage result;
-        factory.CreateImageFromBuffer(data, (uint)data.Length, default(ch), out result);
+        factory.CreateImageFromBuffer(data, (uint)data.Length, default(BufferDisposalFlag), out result);
         return result;
     }
     private static EvreRex.MessageBox.IImage LoadFromBitmap(Bitmap bitmap) {
@@ -135,7 +135,7 @@ internal sealed class ImageWrapper : IDisposable {
         // Re-encodes the bitmap as BMP so the factory can decode it from memory.
         bitmap.Save(stream, ImageFormat.Bmp);
         byte[] buffer = stream.GetBuffer();
-        factory.CreateImageFromBuffer(buffer, (uint)stream.Length, default(ch), out result);
+        factory.CreateImageFromBuffer(buffer, (uint)stream.Length, default(BufferDisposalFlag), out result);
         return result;
     }
     private static EvreRex.MessageBox.IImage LoadFromBitmapPixels(Bitmap bitmap) {
@@ -148,7 +148,7 @@ internal sealed class ImageWrapper : IDisposable {
         int length = bitmap.Width * bitmap.Height * 3;
         byte[] pixels = new byte[length];
         Marshal.Copy(scan0, pixels, 0, length);
-        factory.CreateImageFromBuffer(pixels, (uint)pixels.Length, default(ch), out result);
+        factory.CreateImageFromBuffer(pixels, (uint)pixels.Length, default(BufferDisposalFlag), out result);
         // Unlocks only after the factory has read the copied bytes.
         bitmap.UnlockBits(data);
         return result;

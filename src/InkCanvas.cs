@@ -15,11 +15,11 @@ internal sealed class InkCanvas: IDisposable
     internal OptionalHandle Handle;
 
     public InkCanvas()
-        : this(default(WrapMode))
+        : this(default(GdiPlusFillMode))
     {
     }
 
-    public InkCanvas(WrapMode mode)
+    public InkCanvas(GdiPlusFillMode mode)
     {
         this.Handle = null;
         // The handle is set only through the out parameter, so a failed create leaves it at
@@ -285,7 +285,7 @@ internal sealed class InkCanvas: IDisposable
     public void Reset()
     {
         GdiPlusNative.GdipDeletePath(this.Handle);
-        GdiPlusNative.GdipCreatePath(default(WrapMode), out this.Handle);
+        GdiPlusNative.GdipCreatePath(default(GdiPlusFillMode), out this.Handle);
     }
 
     public GdiPlusStatus Present()
@@ -343,9 +343,9 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipFlattenPath(this.Handle, brushHandle, width));
     }
 
-    public WrapMode GetMode()
+    public GdiPlusFillMode GetMode()
     {
-        WrapMode mode = 0;
+        GdiPlusFillMode mode = 0;
         this.RecordStatus(GdiPlusNative.GdipGetPathFillMode(this.Handle, out mode));
         return mode;
     }
@@ -452,7 +452,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipReversePath(this.Handle));
     }
 
-    public GdiPlusStatus SetMode(WrapMode mode)
+    public GdiPlusStatus SetMode(GdiPlusFillMode mode)
     {
         return this.RecordStatus(GdiPlusNative.GdipSetPathFillMode(this.Handle, mode));
     }
@@ -485,7 +485,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipStartPathFigure(this.Handle));
     }
 
-    public GdiPlusStatus DrawBrushedPolygon(FloatPoint2[] points, FloatRect rect, NativeWrapper wrapper, DrawStyle style, float value)
+    public GdiPlusStatus DrawBrushedPolygon(FloatPoint2[] points, FloatRect rect, NativeWrapper wrapper, GdiPlusWarpMode style, float value)
     {
         BrushHandle brushHandle = default(BrushHandle);
         if (wrapper != null)

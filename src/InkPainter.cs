@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using EvreRex.MessageBox;
-using StartupOutput = GdiplusStartupOutput;
 
 /// <summary>
 /// Paints shapes through native GDI+ when it is started, and through System.Drawing otherwise;
@@ -17,9 +16,9 @@ internal sealed class InkPainter: IDisposable
 	/// </summary>
 	internal static bool ManagedMode = false;
 
-	static private StartupOutput startupOutput;
+	static private GdiplusStartupOutput startupOutput;
 
-	private Region2 clipRegion;
+	private GdiPlusSmoothingMode smoothingMode;
 
 	/// <summary>
 	/// The startup token is shared by all instances; only the first constructor starts GDI+ and the
@@ -222,8 +221,8 @@ internal sealed class InkPainter: IDisposable
 					(float)points[i].Y);
 			}
 
-			// Applies the region set by ApplySettings; it stays null until that is called.
-			canvas.SetRegion(clipRegion);
+			// Applies the smoothing mode set by SetSmoothingMode; it stays at its default until that is called.
+			canvas.SetSmoothingMode(smoothingMode);
 
 			using(ColorResource brush = new ColorResource(colour))
 			{
@@ -343,16 +342,16 @@ internal sealed class InkPainter: IDisposable
 	}
 
 	/// <summary>
-	/// Ignored when GDI+ is unavailable, so the region stays as it was.
+	/// Ignored when GDI+ is unavailable, so the smoothing mode stays as it was.
 	/// </summary>
-	public void ApplySettings(Region2 region)
+	public void SetSmoothingMode(GdiPlusSmoothingMode mode)
 	{
 		if(GdiplusInterop.gdiplusUnavailable)
 		{
 			return;
 		}
 
-		clipRegion = region;
+		smoothingMode = mode;
 	}
 	#endregion
 
@@ -400,7 +399,7 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			using (NativeBrush pen = new NativeBrush(colour, penSize))
 			{
@@ -465,7 +464,7 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			ItemCollection gradient = CreateGradient(inkColor, direction);
 
@@ -519,7 +518,7 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			// The gradient always uses CAP_FLAT here, ignoring the direction parameter.
 			ItemCollection gradient = CreateGradient(inkColor, Direction.CAP_FLAT);
@@ -571,7 +570,7 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			ItemCollection gradient = CreateGradient(inkColor, direction);
 
@@ -616,7 +615,7 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			ItemCollection gradient = CreateGradient(inkColor, direction);
 
@@ -669,7 +668,7 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			ItemCollection gradient = CreateGradient(inkColor, direction);
 
@@ -711,7 +710,7 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			using (NativeBrush pen = new NativeBrush(colour, penSize))
 			{
@@ -769,8 +768,8 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			// Uses Region2.Exclude instead of the region set through ApplySettings.
-			canvas.SetRegion(Region2.Exclude);
+			// Uses GdiPlusSmoothingMode.Exclude instead of the mode set through SetSmoothingMode.
+			canvas.SetSmoothingMode(GdiPlusSmoothingMode.Exclude);
 
 			using (NativeBrush pen = new NativeBrush(colour, penSize))
 			{

@@ -1405,11 +1405,11 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         if (Environment.OSVersion.Platform != PlatformID.WinCE)
         {
-            painter.ApplySettings(Region2.Desktop);
+            painter.SetSmoothingMode(GdiPlusSmoothingMode.Desktop);
         }
         else
         {
-            painter.ApplySettings(Region2.Device);
+            painter.SetSmoothingMode(GdiPlusSmoothingMode.Device);
         }
         // Half the border width offsets the border rectangle, so the pen stroke stays inside the
         // control bounds.

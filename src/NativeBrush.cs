@@ -13,7 +13,7 @@ internal sealed class NativeBrush: IDisposable
 
 	public NativeBrush(NativeResource brush, float width)
 	{
-		TextFormat unit = default(TextFormat);
+		Unit unit = default(Unit);
 		handle = default(NullableHandle);
 		lastStatus = GdiPlusNative.GdipCreatePen2(brush.handle, width, unit, out handle);
 	}
@@ -30,7 +30,7 @@ internal sealed class NativeBrush: IDisposable
 
 	public NativeBrush(System.Drawing.Color color, float width)
 	{
-		TextFormat unit = default(TextFormat);
+		Unit unit = default(Unit);
 		handle = default(NullableHandle);
 		lastStatus = GdiPlusNative.GdipCreatePen1(color.ToArgb(), width, unit, out handle);
 	}
@@ -62,9 +62,9 @@ internal sealed class NativeBrush: IDisposable
 		}
 	}
 
-	public MatrixHandle GetKind()
+	public GdiPlusPenAlignment GetKind()
 	{
-		MatrixHandle mode;
+		GdiPlusPenAlignment mode;
 		CheckStatus(GdiPlusNative.GdipGetPenMode(handle, out mode));
 		return mode;
 	}
@@ -96,9 +96,9 @@ internal sealed class NativeBrush: IDisposable
 		return CheckStatus(GdiPlusNative.GdipGetPenCustomStartCap(handle, out cap.ResultHandle));
 	}
 
-	public PointArray GetWrapMode()
+	public GdiPlusDashCap GetWrapMode()
 	{
-		PointArray dashCap;
+		GdiPlusDashCap dashCap;
 		CheckStatus(GdiPlusNative.GdipGetPenDashCap197819(handle, out dashCap));
 		return dashCap;
 	}
@@ -128,16 +128,16 @@ internal sealed class NativeBrush: IDisposable
 		return count;
 	}
 
-	public FillModeValue GetDashStyle()
+	public GdiPlusDashStyle GetDashStyle()
 	{
-		FillModeValue style;
+		GdiPlusDashStyle style;
 		CheckStatus(GdiPlusNative.GdipGetPenDashStyle(handle, out style));
 		return style;
 	}
 
-	public DrawOptions GetCapType()
+	public GdiPlusLineCap GetCapType()
 	{
-		DrawOptions cap;
+		GdiPlusLineCap cap;
 		CheckStatus(GdiPlusNative.GdipGetPenEndCap(handle, out cap));
 		return cap;
 	}
@@ -152,9 +152,9 @@ internal sealed class NativeBrush: IDisposable
 		return status;
 	}
 
-	public TextureImage GetTransform()
+	public GdiPlusLineJoin GetTransform()
 	{
-		TextureImage lineJoin;
+		GdiPlusLineJoin lineJoin;
 		CheckStatus(GdiPlusNative.GdipGetPenLineJoin(handle, out lineJoin));
 		return lineJoin;
 	}
@@ -166,9 +166,9 @@ internal sealed class NativeBrush: IDisposable
 		return miterLimit;
 	}
 
-	public DrawOptions GetMiterLimit()
+	public GdiPlusLineCap GetMiterLimit()
 	{
-		DrawOptions cap;
+		GdiPlusLineCap cap;
 		CheckStatus(GdiPlusNative.GdipGetPenStartCap(handle, out cap));
 		return cap;
 	}
@@ -180,7 +180,7 @@ internal sealed class NativeBrush: IDisposable
 		return width;
 	}
 
-	public GdiPlusStatus SetKind(MatrixHandle mode)
+	public GdiPlusStatus SetKind(GdiPlusPenAlignment mode)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenMode(handle, mode));
 	}
@@ -225,22 +225,22 @@ internal sealed class NativeBrush: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenDashArray(handle, dashArray, dashArray.Length));
 	}
 
-	public GdiPlusStatus SetDashStyle(FillModeValue style)
+	public GdiPlusStatus SetDashStyle(GdiPlusDashStyle style)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenDashStyle(handle, style));
 	}
 
-	public GdiPlusStatus SetStartCap(DrawOptions cap)
+	public GdiPlusStatus SetStartCap(GdiPlusLineCap cap)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenEndCap(handle, cap));
 	}
 
-	public GdiPlusStatus SetLineCaps(DrawOptions startCap, DrawOptions endCap, PointArray dashCap)
+	public GdiPlusStatus SetLineCaps(GdiPlusLineCap startCap, GdiPlusLineCap endCap, GdiPlusDashCap dashCap)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenLineCap197819(handle, startCap, endCap, dashCap));
 	}
 
-	public GdiPlusStatus SetTransform(TextureImage lineJoin)
+	public GdiPlusStatus SetTransform(GdiPlusLineJoin lineJoin)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenLineJoin(handle, lineJoin));
 	}
@@ -255,7 +255,7 @@ internal sealed class NativeBrush: IDisposable
 		handle = hExisting;
 	}
 
-	public GdiPlusStatus SetEndCap(DrawOptions cap)
+	public GdiPlusStatus SetEndCap(GdiPlusLineCap cap)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenStartCap(handle, cap));
 	}

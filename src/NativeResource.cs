@@ -46,8 +46,8 @@ internal class NativeResource : IDisposable {
         status = GdiPlusStatus.Ok;
         return lastStatus;
     }
-    private ag GetResourceType() {
-        ag type;
+    private BrushType GetResourceType() {
+        BrushType type;
         UpdateStatus(GdiPlusNative.GdipGetBrushType(handle, out type));
         return type;
     }

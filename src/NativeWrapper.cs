@@ -4,13 +4,13 @@
 /// </summary>
 internal sealed class NativeWrapper {
     protected GdiPlusStatus lastStatus;
-    internal c nativeHandle;
+    internal MatrixHandle nativeHandle;
     private NativeWrapper() {
-        c handle;
+        MatrixHandle handle;
         lastStatus = GdiPlusNative.GdipCreateMatrix(out handle);
         SetNativeHandle(handle);
     }
-    protected NativeWrapper(c handle) {
+    protected NativeWrapper(MatrixHandle handle) {
         lastStatus = GdiPlusStatus.Ok;
         SetNativeHandle(handle);
     }
@@ -23,12 +23,12 @@ internal sealed class NativeWrapper {
         SetElements(elements[0], elements[1], elements[2], elements[3], elements[4], elements[5]);
     }
     private NativeWrapper(FloatRect rect, FloatPoint2[] points) {
-        c handle;
+        MatrixHandle handle;
         lastStatus = GdiPlusNative.GdipCreateMatrix3(ref rect, points, out handle);
         SetNativeHandle(handle);
     }
     private NativeWrapper(float m11, float m12, float m21, float m22, float dx, float dy) {
-        c handle;
+        MatrixHandle handle;
         lastStatus = GdiPlusNative.GdipCreateMatrix2(m11, m12, m21, m22, dx, dy, out handle);
         SetNativeHandle(handle);
     }
@@ -84,7 +84,7 @@ internal sealed class NativeWrapper {
     private GdiPlusStatus SetElements(float m11, float m12, float m21, float m22, float dx, float dy) {
         return UpdateStatus(GdiPlusNative.GdipSetMatrixElements(nativeHandle, m11, m12, m21, m22, dx, dy));
     }
-    private void SetNativeHandle(c handle) {
+    private void SetNativeHandle(MatrixHandle handle) {
         nativeHandle = handle;
     }
     /// <summary>

@@ -157,7 +157,7 @@ internal sealed class StatusTracker
         Finit(handle);
     }
 
-    public StatusTracker(InkCanvas outer, InkCanvas edge, DrawOptions options, float screen_factor)
+    public StatusTracker(InkCanvas outer, InkCanvas edge, GdiPlusLineCap options, float screen_factor)
     {
         this.ResultHandle = default(ObjectHandle);
         OptionalHandle out_marshaled = (string)null;

@@ -204,7 +204,7 @@ internal sealed class NativeImage : System.IDisposable
         return new NativeImage(stream, useEmbeddedColorManagement);
     }
 
-    public GdiPlusStatus GetImageInfo(out FloatRect bounds, out TextFormat format)
+    public GdiPlusStatus GetImageInfo(out FloatRect bounds, out Unit format)
     {
         return RecordStatus(GdiPlusNative.GdipGetImageBounds(handle, out bounds, out format));
     }

@@ -14,6 +14,6 @@ namespace EvreRex.MessageBox {
         //HRESULT CreateImageFromFile(const WCHAR* filename, IImage** image);
         uint CreateImageFromFile([MarshalAs(UnmanagedType.LPWStr)] string filename, out IImage image);
         //HRESULT CreateImageFromBuffer(const VOID* buffer, UINT size, BufferDisposalFlag disposalFlag, IImage** image);
-        uint CreateImageFromBuffer([MarshalAs(UnmanagedType.LPArray)] byte[] buffer, uint size, ch disposalFlag, out IImage image);
+        uint CreateImageFromBuffer([MarshalAs(UnmanagedType.LPArray)] byte[] buffer, uint size, BufferDisposalFlag disposalFlag, out IImage image);
     }
 }
