@@ -1,21 +1,11 @@
+using System;
+
 /// <summary>
-/// A typed handle that converts implicitly to NativeHandle2 and back only explicitly. This keeps
-/// one handle kind from being passed as another by accident.
+/// A raw native pointer that converts implicitly to IntPtr for interop calls.
 /// </summary>
-internal struct BrushHandle
-{
-    private nint value;
-
-    public static implicit operator NativeHandle2(BrushHandle p_handler)
-    {
-        return new NativeHandle2 { Value = p_handler.value };
+internal struct BrushHandle {
+    internal IntPtr Value;
+    public static implicit operator IntPtr(BrushHandle nativeHandle) {
+        return nativeHandle.Value;
     }
-
-    public static explicit operator BrushHandle(NativeHandle2 p_handler)
-    {
-        BrushHandle handler;
-        handler = new BrushHandle();
-        handler.value = p_handler.Value;
-        return handler;
-    }
-};
+}

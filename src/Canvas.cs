@@ -8,20 +8,20 @@ internal sealed class Canvas : IDisposable
 {
     protected GdiPlusStatus lastStatus;
 
-    internal ResourceHandle handle;
+    internal GraphicsHandle handle;
 
     private ResourceManager my_ResourceManager;
 
-    protected Canvas(ResourceHandle handle)
+    protected Canvas(GraphicsHandle handle)
     {
         lastStatus = GdiPlusStatus.Ok;
         SetHandle(handle);
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public Canvas(GenericHandle deviceContext)
+    public Canvas(DeviceContextHandle deviceContext)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         lastStatus = GdiPlusNative.GdipCreateFromHDC(deviceContext, out nativeHandle);
         SetHandle(nativeHandle);
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
@@ -29,7 +29,7 @@ internal sealed class Canvas : IDisposable
 
     public Canvas(NativeImage image)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         // With a null image no native call is made, and the canvas keeps a default handle.
         if (image != null)
         {
@@ -39,17 +39,17 @@ internal sealed class Canvas : IDisposable
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public Canvas(GenericHandle deviceContext, HandleValue device)
+    public Canvas(DeviceContextHandle deviceContext, DeviceHandle device)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         lastStatus = GdiPlusNative.GdipCreateFromHDC2(deviceContext, (IntPtr)device, out nativeHandle);
         SetHandle(nativeHandle);
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public Canvas(NativeHandle3 window, bool useIcm)
+    public Canvas(WindowHandle window, bool useIcm)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         if (useIcm)
         {
             lastStatus = GdiPlusNative.GdipCreateFromHWNDICM(window, out nativeHandle);
@@ -82,7 +82,7 @@ internal sealed class Canvas : IDisposable
         if ((IntPtr)handle != IntPtr.Zero)
         {
             GdiPlusNative.GdipDeleteGraphics(handle);
-            handle = default(ResourceHandle);
+            handle = default(GraphicsHandle);
         }
     }
 
@@ -232,7 +232,7 @@ internal sealed class Canvas : IDisposable
         {
             return RecordStatus(GdiPlusStatus.InvalidParameter);
         }
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointsI(handle, image != null ? image.handle : default(ObjectHandle2), points, count));
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsI(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
     public GdiPlusStatus DrawBezierPointsF(NativeImage image, FloatPoint2[] points)
@@ -242,7 +242,7 @@ internal sealed class Canvas : IDisposable
         {
             return RecordStatus(GdiPlusStatus.InvalidParameter);
         }
-        return RecordStatus(GdiPlusNative.GdipDrawImagePoints(handle, image != null ? image.handle : default(ObjectHandle2), points, count));
+        return RecordStatus(GdiPlusNative.GdipDrawImagePoints(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
     public GdiPlusStatus DrawPointF(NativeImage image, FloatPoint2 point)
@@ -283,7 +283,7 @@ internal sealed class Canvas : IDisposable
 
     public GdiPlusStatus DrawPointXY(NativeImage image, float x, float y)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawImage(handle, image != null ? image.handle : default(ObjectHandle2), x, y));
+        return RecordStatus(GdiPlusNative.GdipDrawImage(handle, image != null ? image.handle : default(ImageHandle), x, y));
     }
 
     public GdiPlusStatus DrawRectIntsOn(NativeImage image, int x, int y, int width, int height)
@@ -301,27 +301,27 @@ internal sealed class Canvas : IDisposable
 
     public GdiPlusStatus DrawTextInts(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ObjectHandle2), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ImageHandle), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
     }
 
     public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
     public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+        return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
     public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint2[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
     public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
+        return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
     public GdiPlusStatus DrawTextRectF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit)
@@ -364,7 +364,7 @@ internal sealed class Canvas : IDisposable
 
     public GdiPlusStatus DrawPath(NativeBrush pen, InkCanvas path)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawPath(handle, pen != null ? pen.handle : default(NullableHandle), path != null ? path.Handle : default(OptionalHandle)));
+        return RecordStatus(GdiPlusNative.GdipDrawPath(handle, pen != null ? pen.handle : default(PenHandle), path != null ? path.Handle : default(PathHandle)));
     }
 
     public GdiPlusStatus DrawEllipseRect(NativeBrush pen, IntRect rect, float startAngle, float sweepAngle)
@@ -588,7 +588,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipFillRectangles(handle, brush.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus DrawBorderTransform(NativeResource brush, NativeObject region)
+    public GdiPlusStatus DrawBorderTransform(NativeResource brush, NativeRegion region)
     {
         return RecordStatus(GdiPlusNative.GdipFillRegion(handle, brush.handle, region.nativeHandle));
     }
@@ -733,17 +733,17 @@ internal sealed class Canvas : IDisposable
         GdiPlusNative.GdipFlush(handle, intention);
     }
 
-    public static Canvas CreateCanvas(GenericHandle deviceContext)
+    public static Canvas CreateCanvas(DeviceContextHandle deviceContext)
     {
         return new Canvas(deviceContext);
     }
 
-    public static Canvas CreateCanvasWithFlags(GenericHandle deviceContext, HandleValue device)
+    public static Canvas CreateCanvasWithFlags(DeviceContextHandle deviceContext, DeviceHandle device)
     {
         return new Canvas(deviceContext, device);
     }
 
-    public static Canvas CreateCanvasFromFile(NativeHandle3 window, bool useIcm)
+    public static Canvas CreateCanvasFromFile(WindowHandle window, bool useIcm)
     {
         return new Canvas(window, useIcm);
     }
@@ -804,19 +804,19 @@ internal sealed class Canvas : IDisposable
     /// <summary>
     /// The returned device context is to be given back through SetSource.
     /// </summary>
-    public GenericHandle GetImageSource()
+    public DeviceContextHandle GetImageSource()
     {
-        GenericHandle deviceContext;
+        DeviceContextHandle deviceContext;
         RecordStatus(GdiPlusNative.GdipGetDC(handle, out deviceContext));
         return deviceContext;
     }
 
-    internal ResourceHandle GetHandle()
+    internal GraphicsHandle GetHandle()
     {
         return handle;
     }
 
-    internal NullableHandle GetNativeBrush(NativeBrush pen)
+    internal PenHandle GetNativeBrush(NativeBrush pen)
     {
         return pen.handle;
     }
@@ -1126,12 +1126,12 @@ internal sealed class Canvas : IDisposable
         return mode;
     }
 
-    public void SetSource(GenericHandle deviceContext)
+    public void SetSource(DeviceContextHandle deviceContext)
     {
         RecordStatus(GdiPlusNative.GdipReleaseDC(handle, deviceContext));
     }
 
-    protected void SetHandle(ResourceHandle handle)
+    protected void SetHandle(GraphicsHandle handle)
     {
         this.handle = handle;
     }

@@ -8,9 +8,9 @@ internal sealed class ColorResource : NativeResource {
     public ColorResource() {
     }
     public ColorResource(Color color) {
-        PenHandle2 fill;
+        SolidBrushHandle fill;
         status = GdiPlusNative.GdipCreateSolidFill(color.ToArgb(), out fill);
-        SetHandle((NativeHandle2)fill);
+        SetHandle((BrushHandle)fill);
         this.color = color;
     }
     /// <summary>
@@ -19,7 +19,7 @@ internal sealed class ColorResource : NativeResource {
     /// </summary>
     private GdiPlusStatus GetColor(out Color result) {
         int argb;
-        UpdateStatus(GdiPlusNative.GdipGetSolidFillColor((PenHandle2)handle, out argb));
+        UpdateStatus(GdiPlusNative.GdipGetSolidFillColor((SolidBrushHandle)handle, out argb));
         result = Color.FromArgb(argb);
         color = result;
         return status;
@@ -31,6 +31,6 @@ internal sealed class ColorResource : NativeResource {
         return color.GetHashCode();
     }
     private GdiPlusStatus SetColor(Color value) {
-        return UpdateStatus(GdiPlusNative.GdipSetSolidFillColor((PenHandle2)handle, value.ToArgb()));
+        return UpdateStatus(GdiPlusNative.GdipSetSolidFillColor((SolidBrushHandle)handle, value.ToArgb()));
     }
 }

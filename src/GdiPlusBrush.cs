@@ -12,39 +12,39 @@ internal sealed class GdiPlusBrush : NativeResource
 
     private GdiPlusBrush(Offset p_startPoint, Offset p_endPoint, Color p_startColor, Color p_endColor)
     {
-        BrushHandle brush;
+        LineBrushHandle brush;
         // Start and end colours are passed as packed ARGB ints. Default flags are used.
         status = GdiPlusNative.GdipCreateLineBrushI(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
     public GdiPlusBrush(FloatPoint2 p_rect, FloatPoint2 p_angle, Color p_startColor, Color p_endColor)
     {
-        BrushHandle brush;
+        LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrush(ref p_rect, ref p_angle, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
 
     private GdiPlusBrush(IntRect p_points, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_wrapMode)
     {
-        BrushHandle brush;
+        LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrushFromRectI(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
     public GdiPlusBrush(FloatRect p_points, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_wrapMode)
     {
-        BrushHandle brush;
+        LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrushFromRect(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
     private GdiPlusBrush(IntRect p_path, Color p_c1, Color p_c2, float p_angle, bool p_isAngleScalable)
     {
-        BrushHandle brush = default(BrushHandle);
+        LineBrushHandle brush = default(LineBrushHandle);
         status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngleI(ref p_path, p_c1.ToArgb(), p_c2.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
     private GdiPlusBrush(FloatRect p_path, Color p_centerColor, Color p_surroundColor, float p_angle, bool p_isAngleScalable)
     {
-        BrushHandle brush;
+        LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngle(ref p_path, p_centerColor.ToArgb(), p_surroundColor.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
@@ -57,28 +57,28 @@ internal sealed class GdiPlusBrush : NativeResource
     {
         return UpdateStatus
         (GdiPlusNative.GdipGetLineBlend
-        ((BrushHandle)handle, p_interpolationPositions, p_interpolationValues, p_interpolationPositions.Length));
+        ((LineBrushHandle)handle, p_interpolationPositions, p_interpolationValues, p_interpolationPositions.Length));
     }
 
     int GetBlendCount()
     {
         int foo = 0;
         // Zero is returned if the native call leaves the count unset.
-        UpdateStatus(GdiPlusNative.GdipGetLineBlendCount((BrushHandle)handle, out foo));
+        UpdateStatus(GdiPlusNative.GdipGetLineBlendCount((LineBrushHandle)handle, out foo));
         return foo;
     }
 
     bool GetOrientation()
     {
         bool offsetIsHorizontal;
-        UpdateStatus(GdiPlusNative.GdipGetLineGammaCorrection((BrushHandle)handle, out offsetIsHorizontal));
+        UpdateStatus(GdiPlusNative.GdipGetLineGammaCorrection((LineBrushHandle)handle, out offsetIsHorizontal));
         return offsetIsHorizontal;
     }
 
     int GetInterpolationColorCount()
     {
         int foo = 0;
-        UpdateStatus(GdiPlusNative.GdipGetLinePresetBlendCount((BrushHandle)handle, out foo));
+        UpdateStatus(GdiPlusNative.GdipGetLinePresetBlendCount((LineBrushHandle)handle, out foo));
         return foo;
     }
 
@@ -90,7 +90,7 @@ internal sealed class GdiPlusBrush : NativeResource
     {
         int colorCount = p_blendColors.Length;
         int[] colorArray = new int[colorCount];
-        GdiPlusStatus foo = UpdateStatus(GdiPlusNative.GdipGetLinePresetBlend((BrushHandle)handle, colorArray, p_blendPositions, colorArray.Length));
+        GdiPlusStatus foo = UpdateStatus(GdiPlusNative.GdipGetLinePresetBlend((LineBrushHandle)handle, colorArray, p_blendPositions, colorArray.Length));
 
         if (foo == GdiPlusStatus.Ok)
         {
@@ -108,7 +108,7 @@ internal sealed class GdiPlusBrush : NativeResource
         // A linear brush always has exactly two colours, so p_blendColors must hold at least two
         // entries.
         int[] colorArray = new int[2];
-        GdiPlusStatus foo = UpdateStatus(GdiPlusNative.GdipGetLineColors((BrushHandle)handle, colorArray));
+        GdiPlusStatus foo = UpdateStatus(GdiPlusNative.GdipGetLineColors((LineBrushHandle)handle, colorArray));
         if (foo == GdiPlusStatus.Ok)
         {
             p_blendColors[0] = Color.FromArgb(colorArray[0]);
@@ -119,18 +119,18 @@ internal sealed class GdiPlusBrush : NativeResource
 
     GdiPlusStatus GetRectangle(out IntRect p_path)
     {
-        return UpdateStatus(GdiPlusNative.GdipGetLineRectI((BrushHandle)handle, out p_path));
+        return UpdateStatus(GdiPlusNative.GdipGetLineRectI((LineBrushHandle)handle, out p_path));
     }
 
     GdiPlusStatus GetRectangleF(out FloatRect p_path)
     {
-        return UpdateStatus(GdiPlusNative.GdipGetLineRect((BrushHandle)handle, out p_path));
+        return UpdateStatus(GdiPlusNative.GdipGetLineRect((LineBrushHandle)handle, out p_path));
     }
 
     GdiPlusWrapMode GetFlags()
     {
         GdiPlusWrapMode foo;
-        UpdateStatus(GdiPlusNative.GdipGetLineWrapMode((BrushHandle)handle, out foo));
+        UpdateStatus(GdiPlusNative.GdipGetLineWrapMode((LineBrushHandle)handle, out foo));
         return foo;
     }
 
@@ -141,22 +141,22 @@ internal sealed class GdiPlusBrush : NativeResource
     {
         return UpdateStatus
         (GdiPlusNative.GdipSetLineBlend
-        ((BrushHandle)handle, p_interpolationPositions, p_interpolationValues, p_interpolationPositions.Length));
+        ((LineBrushHandle)handle, p_interpolationPositions, p_interpolationValues, p_interpolationPositions.Length));
     }
 
     GdiPlusStatus SetSigmaBellShape(float p_angle, float p_mag)
     {
-        return UpdateStatus(GdiPlusNative.GdipSetLineSigmaBlend((BrushHandle)handle, p_angle, p_mag));
+        return UpdateStatus(GdiPlusNative.GdipSetLineSigmaBlend((LineBrushHandle)handle, p_angle, p_mag));
     }
 
     GdiPlusStatus SetLinearBlend(float p_angle, float p_mag)
     {
-        return UpdateStatus(GdiPlusNative.GdipSetLineLinearBlend((BrushHandle)handle, p_angle, p_mag));
+        return UpdateStatus(GdiPlusNative.GdipSetLineLinearBlend((LineBrushHandle)handle, p_angle, p_mag));
     }
 
     GdiPlusStatus SetTransformMode(bool p_multiplyByCurrent)
     {
-        return UpdateStatus(GdiPlusNative.GdipSetLineGammaCorrection((BrushHandle)handle, p_multiplyByCurrent));
+        return UpdateStatus(GdiPlusNative.GdipSetLineGammaCorrection((LineBrushHandle)handle, p_multiplyByCurrent));
     }
 
     /// <summary>
@@ -171,7 +171,7 @@ internal sealed class GdiPlusBrush : NativeResource
         {
             colorArray[i] = p_blendColors[i].ToArgb();
         }
-        return UpdateStatus(GdiPlusNative.GdipSetLinePresetBlend((BrushHandle)handle, colorArray, p_blendPositions, colorArray.Length));
+        return UpdateStatus(GdiPlusNative.GdipSetLinePresetBlend((LineBrushHandle)handle, colorArray, p_blendPositions, colorArray.Length));
     }
 
     /// <summary>
@@ -180,11 +180,11 @@ internal sealed class GdiPlusBrush : NativeResource
     /// </summary>
     GdiPlusStatus SetLinearColors(Color p_surroundColor, Color p_centerColor)
     {
-        return UpdateStatus(GdiPlusNative.GdipSetLineColors((BrushHandle)handle, p_surroundColor.ToArgb(), p_centerColor.ToArgb()));
+        return UpdateStatus(GdiPlusNative.GdipSetLineColors((LineBrushHandle)handle, p_surroundColor.ToArgb(), p_centerColor.ToArgb()));
     }
 
     GdiPlusStatus SetFlags(GdiPlusWrapMode p_fillMode)
     {
-        return UpdateStatus(GdiPlusNative.GdipSetLineWrapMode((BrushHandle)handle, p_fillMode));
+        return UpdateStatus(GdiPlusNative.GdipSetLineWrapMode((LineBrushHandle)handle, p_fillMode));
     }
 }

@@ -14,11 +14,11 @@ internal sealed class GdiPlusObject
     ///<summary>
     /// Internal native pointer, this is what we really work with
     ///</summary>
-    internal GdiPlusHandle NativeHandle;
+    internal ImageAttributesHandle NativeHandle;
 
     private GdiPlusObject()
     {
-        NativeHandle = default(GdiPlusHandle);
+        NativeHandle = default(ImageAttributesHandle);
         // The native call fills NativeHandle, and its status becomes the initial last status.
         lastStatus = GdiPlusNative.GdipCreateImageAttributes(out NativeHandle);
     }
@@ -26,7 +26,7 @@ internal sealed class GdiPlusObject
     /// <summary>
     ///  Done for image.Clone & Brush.Clone ...
     /// </summary>
-    internal GdiPlusObject(GdiPlusHandle nativeObject, GdiPlusStatus status)
+    internal GdiPlusObject(ImageAttributesHandle nativeObject, GdiPlusStatus status)
     {
         Attach(nativeObject);
         this.lastStatus = status;
@@ -56,7 +56,7 @@ internal sealed class GdiPlusObject
     /// </summary>
     private GdiPlusObject Clone()
     {
-        GdiPlusHandle cloneMatrix;
+        ImageAttributesHandle cloneMatrix;
         CheckStatus(GdiPlusNative.GdipCloneImageAttributes(this.NativeHandle, out cloneMatrix));
         // The clone receives this object's pending status as well as the new handle.
         return new GdiPlusObject(cloneMatrix, this.lastStatus);
@@ -93,7 +93,7 @@ internal sealed class GdiPlusObject
         return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, order, true, angle));
     }
 
-    internal void Attach(GdiPlusHandle p_nativeObject)
+    internal void Attach(ImageAttributesHandle p_nativeObject)
     {
         this.NativeHandle = p_nativeObject;
     }

@@ -115,20 +115,15 @@ internal struct GdiplusStartupOutput
     public IntPtr NotificationUnhook;
 }
 
-/// <summary>A native matrix handle; paths take it where they name a brush handle.</summary>
+/// <summary>A native matrix handle.</summary>
 [StructLayout(LayoutKind.Sequential)]
 internal struct MatrixHandle
 {
     private IntPtr value;
-
-    public static implicit operator BrushHandle(MatrixHandle matrix)
-    {
-        return (BrushHandle)new NativeHandle2 { Value = matrix.value };
-    }
 }
 
 /// <summary>A native region handle.</summary>
-internal sealed class NativeObject
+internal sealed class NativeRegion
 {
     internal IntPtr nativeHandle;
 }

@@ -6,28 +6,28 @@ using System.Drawing;
 /// </summary>
 internal sealed class GradientBrush : NativeResource {
     public GradientBrush(GdiPlusHatchStyle style, Color foreColor, Color backColor) {
-        ContextHandle brush;
-        brush = default(ContextHandle);
+        HatchBrushHandle brush;
+        brush = default(HatchBrushHandle);
         status = GdiPlusNative.GdipCreateHatchBrush(style, foreColor.ToArgb(), backColor.ToArgb(), out brush);
-        SetHandle((NativeHandle2)brush);
+        SetHandle((BrushHandle)brush);
     }
     private GdiPlusStatus GetForegroundColor(out Color color) {
         int argb;
         // If the call fails, argb keeps whatever the native side left in it, so check the returned
         // status first.
-        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetHatchBackgroundColor((ContextHandle)handle, out argb));
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetHatchBackgroundColor((HatchBrushHandle)handle, out argb));
         color = Color.FromArgb(argb);
         return result;
     }
     private GdiPlusStatus GetBackgroundColor(out Color color) {
         int argb;
-        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetHatchForegroundColor((ContextHandle)handle, out argb));
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetHatchForegroundColor((HatchBrushHandle)handle, out argb));
         color = Color.FromArgb(argb);
         return result;
     }
     private GdiPlusHatchStyle GetStyle() {
         GdiPlusHatchStyle style;
-        UpdateStatus(GdiPlusNative.GdipGetHatchStyle((ContextHandle)handle, out style));
+        UpdateStatus(GdiPlusNative.GdipGetHatchStyle((HatchBrushHandle)handle, out style));
         return style;
     }
 }

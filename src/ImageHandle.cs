@@ -1,19 +1,36 @@
-/// <summary>
-///  Defines a bitmap and its attributes.
-/// </summary>
+using System;
+using System.Runtime.InteropServices;
+
+[StructLayout(LayoutKind.Sequential)]
 internal struct ImageHandle
 {
+	private IntPtr id;
     /// <summary>
-    /// A raw handle value with no constructor. Only a default (zero) value or native output can
-    /// fill it.
+    /// Only null converts; any non-null string throws, and null yields a zero handle.
     /// </summary>
-    private nint value;
+    public static implicit operator ImageHandle(String value)
+    {
+        if (value != null)
+        {
+            throw new System.ArgumentException();
+        }
+
+        return new ImageHandle();
+    }
+
+    public static implicit operator ImageHandle(IntPtr value)
+    {
+        ImageHandle handle = new ImageHandle();
+        handle.id = value;
+        
+        return handle;
+    }
 
     /// <summary>
-    ///  Cast to Bitmap handler
+    /// Gives back the wrapped pointer unchanged.
     /// </summary>
-    public static implicit operator nint(ImageHandle p_handler)
+    public static implicit operator IntPtr(ImageHandle handle)
     {
-        return p_handler.value;
+        return handle.id;
     }
-};
+}

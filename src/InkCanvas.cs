@@ -12,7 +12,7 @@ internal sealed class InkCanvas: IDisposable
     /// Holds the first failure seen since the last TakeResult; success never overwrites it.
     /// </summary>
     protected GdiPlusStatus LastResult;
-    internal OptionalHandle Handle;
+    internal PathHandle Handle;
 
     public InkCanvas()
         : this(default(GdiPlusFillMode))
@@ -31,7 +31,7 @@ internal sealed class InkCanvas: IDisposable
     /// Adopts an existing native handle without creating one, so this instance owns it and will
     /// destroy it on Dispose.
     /// </summary>
-    protected InkCanvas(OptionalHandle handle)
+    protected InkCanvas(PathHandle handle)
     {
         this.LastResult = GdiPlusStatus.Ok;
         this.SetHandle(handle);
@@ -43,7 +43,7 @@ internal sealed class InkCanvas: IDisposable
     /// </summary>
     public InkCanvas(InkCanvas source)
     {
-        OptionalHandle clone = null;
+        PathHandle clone = null;
         this.RecordStatus(GdiPlusNative.GdipClonePath(source.Handle, out clone));
         this.SetHandle(clone);
     }
@@ -214,7 +214,7 @@ internal sealed class InkCanvas: IDisposable
     /// </summary>
     public GdiPlusStatus CombineWith(InkCanvas other, bool connect)
     {
-        OptionalHandle otherHandle = null;
+        PathHandle otherHandle = null;
         if (other != null)
         {
             otherHandle = other.Handle;
@@ -298,7 +298,7 @@ internal sealed class InkCanvas: IDisposable
     /// </summary>
     public InkCanvas Clone()
     {
-        OptionalHandle clone = null;
+        PathHandle clone = null;
         this.RecordStatus(GdiPlusNative.GdipClonePath(this.Handle, out clone));
         return new InkCanvas(clone);
     }
@@ -327,20 +327,20 @@ internal sealed class InkCanvas: IDisposable
         if (this.Handle != IntPtr.Zero)
         {
             GdiPlusNative.GdipDeletePath(this.Handle);
-            this.Handle = default(OptionalHandle);
+            this.Handle = default(PathHandle);
         }
     }
 
     public GdiPlusStatus FillWithBrush(NativeWrapper wrapper, float width)
     {
-        // A null wrapper sends a default brush handle to the native call.
-        BrushHandle brushHandle = default(BrushHandle);
+        // A null wrapper sends a default matrix handle to the native call.
+        MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
         {
-            brushHandle = wrapper.nativeHandle;
+            matrix = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.GdipFlattenPath(this.Handle, brushHandle, width));
+        return this.RecordStatus(GdiPlusNative.GdipFlattenPath(this.Handle, matrix, width));
     }
 
     public GdiPlusFillMode GetMode()
@@ -433,13 +433,13 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus DrawWithBrush(NativeWrapper wrapper, float width)
     {
-        BrushHandle brushHandle = default(BrushHandle);
+        MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
         {
-            brushHandle = wrapper.nativeHandle;
+            matrix = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.GdipWindingModeOutline(this.Handle, brushHandle, width));
+        return this.RecordStatus(GdiPlusNative.GdipWindingModeOutline(this.Handle, matrix, width));
     }
 
     public GdiPlusStatus Lock()
@@ -462,7 +462,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipSetPathMarker(this.Handle));
     }
 
-    private void SetHandle(OptionalHandle handle)
+    private void SetHandle(PathHandle handle)
     {
         this.Handle = handle;
     }
@@ -487,23 +487,23 @@ internal sealed class InkCanvas: IDisposable
 
     public GdiPlusStatus DrawBrushedPolygon(FloatPoint2[] points, FloatRect rect, NativeWrapper wrapper, GdiPlusWarpMode style, float value)
     {
-        BrushHandle brushHandle = default(BrushHandle);
+        MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
         {
-            brushHandle = wrapper.nativeHandle;
+            matrix = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.GdipWarpPath(this.Handle, brushHandle, points, points.Length, rect.X, rect.Y, rect.Width, rect.Height, style, value));
+        return this.RecordStatus(GdiPlusNative.GdipWarpPath(this.Handle, matrix, points, points.Length, rect.X, rect.Y, rect.Width, rect.Height, style, value));
     }
 
     public GdiPlusStatus StrokeWithPen(NativeBrush brush, NativeWrapper wrapper, float width)
     {
-        BrushHandle brushHandle = default(BrushHandle);
+        MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
         {
-            brushHandle = wrapper.nativeHandle;
+            matrix = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.GdipWidenPath(this.Handle, brush.handle, brushHandle, width));
+        return this.RecordStatus(GdiPlusNative.GdipWidenPath(this.Handle, brush.handle, matrix, width));
     }
 }

@@ -29,7 +29,7 @@ internal struct HandleHolder {
     private IntPtr handle;
 }
 
-internal struct GdiPlusHandle {
+internal struct ImageAttributesHandle {
     private IntPtr handle;
 }
 

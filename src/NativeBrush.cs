@@ -7,14 +7,14 @@ using System;
 internal sealed class NativeBrush: IDisposable
 {
 	protected GdiPlusStatus lastStatus;
-	internal NullableHandle handle;
+	internal PenHandle handle;
 
 	// Constructors
 
 	public NativeBrush(NativeResource brush, float width)
 	{
 		Unit unit = default(Unit);
-		handle = default(NullableHandle);
+		handle = default(PenHandle);
 		lastStatus = GdiPlusNative.GdipCreatePen2(brush.handle, width, unit, out handle);
 	}
 
@@ -22,7 +22,7 @@ internal sealed class NativeBrush: IDisposable
 	/// Used by Clone to adopt a handle the native side already created, carrying over the clone
 	/// call's status.
 	/// </summary>
-	private NativeBrush(NullableHandle hExisting, GdiPlusStatus status)
+	private NativeBrush(PenHandle hExisting, GdiPlusStatus status)
 	{
 		lastStatus = status;
 		SetHandle(hExisting);
@@ -31,7 +31,7 @@ internal sealed class NativeBrush: IDisposable
 	public NativeBrush(System.Drawing.Color color, float width)
 	{
 		Unit unit = default(Unit);
-		handle = default(NullableHandle);
+		handle = default(PenHandle);
 		lastStatus = GdiPlusNative.GdipCreatePen1(color.ToArgb(), width, unit, out handle);
 	}
 
@@ -39,7 +39,7 @@ internal sealed class NativeBrush: IDisposable
 
 	public NativeBrush Clone()
 	{
-		NullableHandle hNew;
+		PenHandle hNew;
 		lastStatus = GdiPlusNative.GdipClonePen(handle, out hNew);
 		return new NativeBrush(hNew, lastStatus);
 	}
@@ -58,7 +58,7 @@ internal sealed class NativeBrush: IDisposable
 		{
 			GdiPlusNative.GdipDeletePen(handle);
 			// Clearing the handle after deletion keeps a second release from deleting it twice.
-			handle = default(NullableHandle);
+			handle = default(PenHandle);
 		}
 	}
 
@@ -197,7 +197,7 @@ internal sealed class NativeBrush: IDisposable
 
 	public GdiPlusStatus SetLinearBlend(StatusTracker cap)
 	{
-		ObjectHandle capHandle = default(ObjectHandle);
+		CustomLineCapHandle capHandle = default(CustomLineCapHandle);
 		if (cap != null)
 		{
 			capHandle = cap.ResultHandle;
@@ -207,7 +207,7 @@ internal sealed class NativeBrush: IDisposable
 
 	public GdiPlusStatus SetSurroundBlend(StatusTracker cap)
 	{
-		ObjectHandle capHandle = default(ObjectHandle);
+		CustomLineCapHandle capHandle = default(CustomLineCapHandle);
 		if (cap != null)
 		{
 			capHandle = cap.ResultHandle;
@@ -250,7 +250,7 @@ internal sealed class NativeBrush: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenMiterLimit(handle, miterLimit));
 	}
 
-	private void SetHandle(NullableHandle hExisting)
+	private void SetHandle(PenHandle hExisting)
 	{
 		handle = hExisting;
 	}

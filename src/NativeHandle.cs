@@ -5,12 +5,12 @@ using System.Runtime.InteropServices;
 internal struct NativeHandle
 {
     private IntPtr _h;
-    public static implicit operator NativeHandle2(NativeHandle h)
+    public static implicit operator BrushHandle(NativeHandle h)
     {
-        return new NativeHandle2 { Value = h._h };
+        return new BrushHandle { Value = h._h };
     }
 
-    public static explicit operator NativeHandle(NativeHandle2 p)
+    public static explicit operator NativeHandle(BrushHandle p)
     {
         var h = new NativeHandle();
         h._h = p.Value;

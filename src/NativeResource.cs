@@ -6,20 +6,20 @@ using System;
 /// </summary>
 internal class NativeResource : IDisposable {
     protected GdiPlusStatus status;
-    internal NativeHandle2 handle;
+    internal BrushHandle handle;
     /// <summary>
     /// A default-built resource has no handle and starts in the NotImplemented state.
     /// </summary>
     public NativeResource() {
         UpdateStatus(GdiPlusStatus.NotImplemented);
     }
-    public NativeResource(NativeHandle2 nativeHandle, GdiPlusStatus initialStatus) {
+    public NativeResource(BrushHandle nativeHandle, GdiPlusStatus initialStatus) {
         status = initialStatus;
         SetHandle(nativeHandle);
     }
     internal virtual NativeResource Clone() {
-        NativeHandle2 clonedHandle;
-        clonedHandle = default(NativeHandle2);
+        BrushHandle clonedHandle;
+        clonedHandle = default(BrushHandle);
         UpdateStatus(GdiPlusNative.GdipCloneBrush(handle, out clonedHandle));
         // The clone receives this object's current status, including any earlier error that was
         // never taken.
@@ -35,7 +35,7 @@ internal class NativeResource : IDisposable {
         // undisposed handle is never freed.
         if (handle.Value != IntPtr.Zero) {
             GdiPlusNative.GdipDeleteBrush(handle);
-            handle = default(NativeHandle2);
+            handle = default(BrushHandle);
         }
     }
     private void Delete() {
@@ -51,7 +51,7 @@ internal class NativeResource : IDisposable {
         UpdateStatus(GdiPlusNative.GdipGetBrushType(handle, out type));
         return type;
     }
-    public void SetHandle(NativeHandle2 nativeHandle) {
+    public void SetHandle(BrushHandle nativeHandle) {
         handle = nativeHandle;
     }
     protected GdiPlusStatus UpdateStatus(GdiPlusStatus result) {

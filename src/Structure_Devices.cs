@@ -145,13 +145,13 @@ internal sealed class DateCodec
 internal sealed class StatusTracker
 {
     internal GdiPlusStatus Status;
-    internal ObjectHandle ResultHandle;
+    internal CustomLineCapHandle ResultHandle;
     public StatusTracker()
     {
         this.Status = GdiPlusStatus.Ok;
     }
 
-    public StatusTracker(ObjectHandle handle, GdiPlusStatus status)
+    public StatusTracker(CustomLineCapHandle handle, GdiPlusStatus status)
     {
         this.Status = status;
         Finit(handle);
@@ -159,9 +159,9 @@ internal sealed class StatusTracker
 
     public StatusTracker(InkCanvas outer, InkCanvas edge, GdiPlusLineCap options, float screen_factor)
     {
-        this.ResultHandle = default(ObjectHandle);
-        OptionalHandle out_marshaled = (string)null;
-        OptionalHandle edge_marshaled = (string)null;
+        this.ResultHandle = default(CustomLineCapHandle);
+        PathHandle out_marshaled = (string)null;
+        PathHandle edge_marshaled = (string)null;
         if (outer != null)
             out_marshaled = outer.Handle;
         if (edge != null)
@@ -174,7 +174,7 @@ internal sealed class StatusTracker
         GdiPlusNative.GdipDeleteCustomLineCap(this.ResultHandle);
     }
 
-    private void Finit(ObjectHandle h)
+    private void Finit(CustomLineCapHandle h)
     {
         this.ResultHandle = h;
     }
@@ -191,7 +191,7 @@ internal sealed class StatusTracker
         }
     }
 
-    public GdiPlusStatus Execute(ImageHandle first, ImageHandle second)
+    public GdiPlusStatus Execute(LineCapPointer first, LineCapPointer second)
     {
         return FtSetFigureStatus(GdiPlusNative.GdipGetCustomLineCapStrokeCaps(this.ResultHandle, first, second));
     }

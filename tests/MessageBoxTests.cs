@@ -318,7 +318,7 @@ public class MessageBoxDrawingTests
         {
             g.Clear(Color.White);
             IntPtr hdc = g.GetHdc();
-            object canvas = MessageBoxUi.Call(Lib.GetType("Canvas"), "CreateCanvas", Handle("GenericHandle", hdc));
+            object canvas = MessageBoxUi.Call(Lib.GetType("Canvas"), "CreateCanvas", Handle("DeviceContextHandle", hdc));
             try { draw(canvas); }
             finally { ((IDisposable)canvas).Dispose(); g.ReleaseHdc(hdc); }
         }
@@ -378,7 +378,7 @@ public class MessageBoxDrawingTests
         using (Bitmap bitmap = new Bitmap(40, 20))
         {
             // The bitmap keeps its native image: the wrapper is not disposed.
-            object image = New("NativeImage", Handle("ObjectHandle2", (IntPtr)typeof(Image).GetField("nativeObject", Any).GetValue(bitmap)), Enum.ToObject(Lib.GetType("GdiPlusStatus"), 0));
+            object image = New("NativeImage", Handle("ImageHandle", (IntPtr)typeof(Image).GetField("nativeObject", Any).GetValue(bitmap)), Enum.ToObject(Lib.GetType("GdiPlusStatus"), 0));
             Assert.Equal(new[] { 40u, 20u }, new[] { (uint)MessageBoxUi.Call(image, "GetWidth"), (uint)MessageBoxUi.Call(image, "GetHeight") });
         }
     }

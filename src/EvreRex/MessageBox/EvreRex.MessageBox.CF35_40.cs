@@ -164,7 +164,7 @@ internal sealed class NativeImage : System.IDisposable
 
     protected GdiPlusStatus fallbackStatus;
 
-    internal ObjectHandle2 handle;
+    internal ImageHandle handle;
 
     internal NativeImage()
     {
@@ -175,7 +175,7 @@ internal sealed class NativeImage : System.IDisposable
         GdiPlusNative.GdipCloneImage(source.handle, out handle);
     }
 
-    internal NativeImage(ObjectHandle2 nativeHandle, GdiPlusStatus status)
+    internal NativeImage(ImageHandle nativeHandle, GdiPlusStatus status)
     {
         SetHandle(nativeHandle);
     }
@@ -245,7 +245,7 @@ internal sealed class NativeImage : System.IDisposable
         return (uint)bounds.Height;
     }
 
-    internal void SetHandle(ObjectHandle2 nativeHandle)
+    internal void SetHandle(ImageHandle nativeHandle)
     {
         handle = nativeHandle;
     }

@@ -3,9 +3,9 @@ using System;
 /// <summary>
 /// An opaque pointer that can only be read by converting it to IntPtr.
 /// </summary>
-internal struct ObjectHandle {
+internal struct CustomLineCapHandle {
     private IntPtr handle;
-    public static implicit operator IntPtr(ObjectHandle objectHandle) {
+    public static implicit operator IntPtr(CustomLineCapHandle objectHandle) {
         return objectHandle.handle;
     }
 }

@@ -2,13 +2,13 @@ using System;
 using System.Runtime.InteropServices;
 
 [StructLayout(LayoutKind.Sequential)]
-internal struct ResourceHandle
+internal struct GraphicsHandle
 {
 	private IntPtr ie;
     /// <summary>
     /// Exposes the wrapped pointer; nothing shown here sets it.
     /// </summary>
-    public static implicit operator IntPtr(ResourceHandle handle)
+    public static implicit operator IntPtr(GraphicsHandle handle)
     {
         return handle.ie;
     }

@@ -5,19 +5,19 @@ using System.Runtime.InteropServices;
 /// Sequential single-field struct so it marshals the same as a bare IntPtr.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
-internal struct NativeHandle3
+internal struct WindowHandle
 {
 
-	private NativeHandle3(IntPtr value)
+	private WindowHandle(IntPtr value)
 	{ Value = value; }
 
 	/// <summary>
 	/// Implicit conversions both ways let an IntPtr and this handle be used interchangeably.
 	/// </summary>
-	static public implicit operator NativeHandle3(IntPtr handle) 
-	{ return new NativeHandle3(handle); }
+	static public implicit operator WindowHandle(IntPtr handle) 
+	{ return new WindowHandle(handle); }
 
-	static public implicit operator IntPtr(NativeHandle3 handle) 
+	static public implicit operator IntPtr(WindowHandle handle) 
 	{ return handle.Value; }
 
 	public IntPtr Value;
