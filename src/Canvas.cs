@@ -86,122 +86,122 @@ internal sealed class Canvas : IDisposable
         }
     }
 
-    public GdiPlusStatus DrawImageRect(NativeBrush pen, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawImageRect(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
     {
         return DrawImageRectScaled(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawImageRectF(NativeBrush pen, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawImageRectF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
     {
         return DrawImageRectScaledF(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawImageRectScaled(NativeBrush pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawImageRectScaled(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawArcI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawImageRectScaledF(NativeBrush pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawImageRectScaledF(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawArc(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawQuadPoints(NativeBrush pen, Offset point1, Offset point2, Offset point3, Offset point4)
+    public GdiPlusStatus DrawQuadPoints(NativePen pen, Offset point1, Offset point2, Offset point3, Offset point4)
     {
         return DrawQuadInts(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
     }
 
-    public GdiPlusStatus DrawQuadPointsF(NativeBrush pen, FloatPoint2 point1, FloatPoint2 point2, FloatPoint2 point3, FloatPoint2 point4)
+    public GdiPlusStatus DrawQuadPointsF(NativePen pen, FloatPoint point1, FloatPoint point2, FloatPoint point3, FloatPoint point4)
     {
         return DrawQuadFloats(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
     }
 
-    public GdiPlusStatus DrawQuadInts(NativeBrush pen, int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
+    public GdiPlusStatus DrawQuadInts(NativePen pen, int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBezierI(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawQuadFloats(NativeBrush pen, float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
+    public GdiPlusStatus DrawQuadFloats(NativePen pen, float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBezier(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawPolygonPoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawPolygonPoints(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBeziersI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolygonPointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawPolygonPointsF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBeziers(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolylinePoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawPolylinePoints(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurveI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolylinePointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawPolylinePointsF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawClosedCurvePoints(NativeBrush pen, Offset[] points, float tension)
+    public GdiPlusStatus DrawClosedCurvePoints(NativePen pen, Offset[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2I(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawClosedCurvePointsF(NativeBrush pen, FloatPoint2[] points, float tension)
+    public GdiPlusStatus DrawClosedCurvePointsF(NativePen pen, FloatPoint[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawCurvePoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawCurvePoints(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurveI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurvePointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawCurvePointsF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurveTensionPoints(NativeBrush pen, Offset[] points, float tension)
+    public GdiPlusStatus DrawCurveTensionPoints(NativePen pen, Offset[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve2I(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawCurveTensionPointsF(NativeBrush pen, FloatPoint2[] points, float tension)
+    public GdiPlusStatus DrawCurveTensionPointsF(NativePen pen, FloatPoint[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve2(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus FillPolygonPoints(NativeBrush pen, Offset[] points, int offset, int numberOfSegments, float tension)
+    public GdiPlusStatus FillPolygonPoints(NativePen pen, Offset[] points, int offset, int numberOfSegments, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve3I(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus FillPolygonPointsF(NativeBrush pen, FloatPoint2[] points, int offset, int numberOfSegments, float tension)
+    public GdiPlusStatus FillPolygonPointsF(NativePen pen, FloatPoint[] points, int offset, int numberOfSegments, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve3(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus DrawRect(NativeBrush pen, IntRect rect)
+    public GdiPlusStatus DrawRect(NativePen pen, IntRect rect)
     {
         return DrawRectInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus DrawRectF(NativeBrush pen, FloatRect rect)
+    public GdiPlusStatus DrawRectF(NativePen pen, FloatRect rect)
     {
         return DrawRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus DrawRectInts(NativeBrush pen, int x, int y, int width, int height)
+    public GdiPlusStatus DrawRectInts(NativePen pen, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawEllipseI(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus DrawRectFloats(NativeBrush pen, float x, float y, float width, float height)
+    public GdiPlusStatus DrawRectFloats(NativePen pen, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawEllipse(handle, pen.handle, x, y, width, height));
     }
@@ -210,15 +210,15 @@ internal sealed class Canvas : IDisposable
     /// Uses the shorter side as the size of a square, so the capsule path for it ends up as a plain
     /// square at rect's origin.
     /// </summary>
-    public void DrawRoundedRect(NativeBrush pen, FloatRect rect)
+    public void DrawRoundedRect(NativePen pen, FloatRect rect)
     {
         float size = rect.Width < rect.Height ? rect.Width : rect.Height;
         DrawRoundedRectFloats(pen, rect.X, rect.Y, size);
     }
 
-    public void DrawRoundedRectFloats(NativeBrush pen, float x, float y, float size)
+    public void DrawRoundedRectFloats(NativePen pen, float x, float y, float size)
     {
-        InkCanvas path = BuildCapsulePath(new FloatRect(x, y, size, size));
+        NativePath path = BuildCapsulePath(new FloatRect(x, y, size, size));
         DrawPath(pen, path);
         path.Dispose();
     }
@@ -235,7 +235,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsI(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
-    public GdiPlusStatus DrawBezierPointsF(NativeImage image, FloatPoint2[] points)
+    public GdiPlusStatus DrawBezierPointsF(NativeImage image, FloatPoint[] points)
     {
         int count = points.Length;
         if (count != 3 && count != 4)
@@ -245,7 +245,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipDrawImagePoints(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
-    public GdiPlusStatus DrawPointF(NativeImage image, FloatPoint2 point)
+    public GdiPlusStatus DrawPointF(NativeImage image, FloatPoint point)
     {
         return DrawPointXY(image, point.X, point.Y);
     }
@@ -314,7 +314,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint2[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
@@ -332,136 +332,136 @@ internal sealed class Canvas : IDisposable
         return DrawTextRectFloats(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
     }
 
-    public GdiPlusStatus DrawLinePoints(NativeBrush pen, Offset point1, Offset point2)
+    public GdiPlusStatus DrawLinePoints(NativePen pen, Offset point1, Offset point2)
     {
         return DrawLineInts(pen, point1.X, point1.Y, point2.X, point2.Y);
     }
 
-    public GdiPlusStatus DrawLinePointsF(NativeBrush pen, FloatPoint2 point1, FloatPoint2 point2)
+    public GdiPlusStatus DrawLinePointsF(NativePen pen, FloatPoint point1, FloatPoint point2)
     {
         return DrawLineFloats(pen, point1.X, point1.Y, point2.X, point2.Y);
     }
 
-    public GdiPlusStatus DrawLineInts(NativeBrush pen, int x1, int y1, int x2, int y2)
+    public GdiPlusStatus DrawLineInts(NativePen pen, int x1, int y1, int x2, int y2)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLineI(handle, pen.handle, x1, y1, x2, y2));
     }
 
-    public GdiPlusStatus DrawLineFloats(NativeBrush pen, float x1, float y1, float x2, float y2)
+    public GdiPlusStatus DrawLineFloats(NativePen pen, float x1, float y1, float x2, float y2)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLine(handle, pen.handle, x1, y1, x2, y2));
     }
 
-    public GdiPlusStatus DrawLinesPoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawLinesPoints(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLinesI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawLinesPointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawLinesPointsF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLines(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPath(NativeBrush pen, InkCanvas path)
+    public GdiPlusStatus DrawPath(NativePen pen, NativePath path)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPath(handle, pen != null ? pen.handle : default(PenHandle), path != null ? path.Handle : default(PathHandle)));
     }
 
-    public GdiPlusStatus DrawEllipseRect(NativeBrush pen, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawEllipseRect(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
     {
         return DrawEllipseInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawEllipseRectF(NativeBrush pen, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawEllipseRectF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
     {
         return DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawEllipseInts(NativeBrush pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawEllipseInts(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPieI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawEllipseFloats(NativeBrush pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawEllipseFloats(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPie(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus FillPoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus FillPoints(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPolygonI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillPointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus FillPointsF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPolygon(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillRectInts(NativeBrush pen, IntRect rect)
+    public GdiPlusStatus FillRectInts(NativePen pen, IntRect rect)
     {
         return FillRectIntsDirect(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectF(NativeBrush pen, FloatRect rect)
+    public GdiPlusStatus FillRectF(NativePen pen, FloatRect rect)
     {
         return FillRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectIntsDirect(NativeBrush pen, int x, int y, int width, int height)
+    public GdiPlusStatus FillRectIntsDirect(NativePen pen, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangleI(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectFloats(NativeBrush pen, float x, float y, float width, float height)
+    public GdiPlusStatus FillRectFloats(NativePen pen, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangle(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectangles(NativeBrush pen, IntRect[] rects)
+    public GdiPlusStatus FillRectangles(NativePen pen, IntRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectanglesI(handle, pen.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus FillRectanglesF(NativeBrush pen, FloatRect[] rects)
+    public GdiPlusStatus FillRectanglesF(NativePen pen, FloatRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangles(handle, pen.handle, rects, rects.Length));
     }
 
-    public void FillRoundedRect(NativeBrush pen, float x, float y, float width, float height, float radius)
+    public void FillRoundedRect(NativePen pen, float x, float y, float width, float height, float radius)
     {
-        InkCanvas path = BuildTopRoundedPathFloats(x, y, width, height, radius);
+        NativePath path = BuildTopRoundedPathFloats(x, y, width, height, radius);
         DrawPath(pen, path);
         path.Dispose();
     }
 
-    public void FillRoundedRectOpposite(NativeBrush pen, float x, float y, float width, float height, float radius)
+    public void FillRoundedRectOpposite(NativePen pen, float x, float y, float width, float height, float radius)
     {
-        InkCanvas path = BuildBottomRoundedPathFloats(x, y, width, height, radius);
+        NativePath path = BuildBottomRoundedPathFloats(x, y, width, height, radius);
         DrawPath(pen, path);
         path.Dispose();
     }
 
-    public void DrawRectBorder(NativeBrush pen, RectangleF rect, float radius)
+    public void DrawRectBorder(NativePen pen, RectangleF rect, float radius)
     {
         DrawBorderFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, radius);
     }
 
-    public void DrawBorderFloats(NativeBrush pen, float x, float y, float width, float height, float radius)
+    public void DrawBorderFloats(NativePen pen, float x, float y, float width, float height, float radius)
     {
         BorderSides sides = BorderSides.All;
         DrawBorderSides(pen, x, y, width, height, sides, radius);
     }
 
-    public void DrawBorderSides(NativeBrush pen, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void DrawBorderSides(NativePen pen, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         DrawBorderInRect(pen, new RectangleF(x, y, width, height), sides, radius);
     }
 
-    public void DrawBorderInRect(NativeBrush pen, RectangleF rect, BorderSides sides, float radius)
+    public void DrawBorderInRect(NativePen pen, RectangleF rect, BorderSides sides, float radius)
     {
         if (!rect.IsEmpty)
         {
-            InkCanvas path = BuildRoundedRectPath(new FloatRect(rect.X, rect.Y, rect.Width, rect.Height), sides, radius);
+            NativePath path = BuildRoundedRectPath(new FloatRect(rect.X, rect.Y, rect.Width, rect.Height), sides, radius);
             DrawPath(pen, path);
             path.Dispose();
         }
@@ -472,7 +472,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipFillClosedCurveI(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBorderPointsF(NativeResource brush, FloatPoint2[] points)
+    public GdiPlusStatus DrawBorderPointsF(NativeResource brush, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve(handle, brush.handle, points, points.Length));
     }
@@ -482,7 +482,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2I(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFMode(NativeResource brush, FloatPoint2[] points, GdiPlusFillMode fillMode, float tension)
+    public GdiPlusStatus DrawBorderPointsFMode(NativeResource brush, FloatPoint[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2(handle, brush.handle, points, points.Length, tension, fillMode));
     }
@@ -499,7 +499,7 @@ internal sealed class Canvas : IDisposable
 
     public void DrawBorderInts(NativeResource brush, int x, int y, int width, int height)
     {
-        InkCanvas path = new InkCanvas();
+        NativePath path = new NativePath();
         path.FillIntRectangle(x, y, width, height);
         DrawBorderPath(brush, path);
         path.Dispose();
@@ -507,13 +507,13 @@ internal sealed class Canvas : IDisposable
 
     public void DrawBorderRectFloats(NativeResource brush, float x, float y, float width, float height)
     {
-        InkCanvas path = new InkCanvas();
+        NativePath path = new NativePath();
         path.FillFloatRectangle(x, y, width, height);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
 
-    public GdiPlusStatus DrawBorderPath(NativeResource brush, InkCanvas path)
+    public GdiPlusStatus DrawBorderPath(NativeResource brush, NativePath path)
     {
         return RecordStatus(GdiPlusNative.GdipFillPath(handle, brush.handle, path.Handle));
     }
@@ -543,7 +543,7 @@ internal sealed class Canvas : IDisposable
         return DrawBorderPointsWrapMode(brush, points, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus DrawBorderPointsFDefault(NativeResource brush, FloatPoint2[] points)
+    public GdiPlusStatus DrawBorderPointsFDefault(NativeResource brush, FloatPoint[] points)
     {
         return DrawBorderPointsFWrapMode(brush, points, points.Length, GdiPlusFillMode.Alternate);
     }
@@ -553,7 +553,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipFillPolygonI(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFWrapMode(NativeResource brush, FloatPoint2[] points, int count, GdiPlusFillMode fillMode)
+    public GdiPlusStatus DrawBorderPointsFWrapMode(NativeResource brush, FloatPoint[] points, int count, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygon(handle, brush.handle, points, points.Length, fillMode));
     }
@@ -606,7 +606,7 @@ internal sealed class Canvas : IDisposable
     public void DrawBorderFloatsAll(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildRoundedRectPath(rect, radius);
+        NativePath path = BuildRoundedRectPath(rect, radius);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -614,7 +614,7 @@ internal sealed class Canvas : IDisposable
     public void DrawBorderSidesFloats(NativeResource brush, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildRoundedRectPath(rect, sides, radius);
+        NativePath path = BuildRoundedRectPath(rect, sides, radius);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -663,7 +663,7 @@ internal sealed class Canvas : IDisposable
     public void DrawBorderShapeF(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildTopRoundedPath(rect, radius);
+        NativePath path = BuildTopRoundedPath(rect, radius);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -681,7 +681,7 @@ internal sealed class Canvas : IDisposable
     public void DrawBorderRoundFloats(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildBottomRoundedPath(rect, radius);
+        NativePath path = BuildBottomRoundedPath(rect, radius);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -691,8 +691,8 @@ internal sealed class Canvas : IDisposable
     /// </summary>
     public void DrawGradientBorder(RectangleF rect, Color color1, Color color2, float radius)
     {
-        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
-        FloatPoint2 end = new FloatPoint2(rect.X, rect.Bottom);
+        FloatPoint start = new FloatPoint(rect.X, rect.Y);
+        FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
         using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
         {
             DrawGradientRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
@@ -702,7 +702,7 @@ internal sealed class Canvas : IDisposable
     public void DrawGradientRect(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildLeftRoundedPath(rect, radius);
+        NativePath path = BuildLeftRoundedPath(rect, radius);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -712,8 +712,8 @@ internal sealed class Canvas : IDisposable
     /// </summary>
     public void DrawGradientFill(RectangleF rect, Color color1, Color color2, float radius)
     {
-        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
-        FloatPoint2 end = new FloatPoint2(rect.X, rect.Bottom);
+        FloatPoint start = new FloatPoint(rect.X, rect.Y);
+        FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
         using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
         {
             DrawGradientRectFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
@@ -723,7 +723,7 @@ internal sealed class Canvas : IDisposable
     public void DrawGradientRectFloats(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildRightRoundedPath(rect, radius);
+        NativePath path = BuildRightRoundedPath(rect, radius);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -759,18 +759,18 @@ internal sealed class Canvas : IDisposable
     /// rectangle. If building the path fails, it falls back to the rectangle. The figure is always
     /// closed in the finally block.
     /// </summary>
-    private InkCanvas BuildCapsulePath(FloatRect rect)
+    private NativePath BuildCapsulePath(FloatRect rect)
     {
-        InkCanvas path = new InkCanvas();
+        NativePath path = new NativePath();
         try
         {
             float diameter;
             FloatRect arcRect;
-            FloatPoint size;
+            FloatSize size;
             if (rect.Width > rect.Height)
             {
                 diameter = rect.Height;
-                size = new FloatPoint(diameter, diameter);
+                size = new FloatSize(diameter, diameter);
                 arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
                 path.DrawRectangleF(arcRect, 90f, 180f);
                 arcRect.X = rect.Right() - diameter;
@@ -780,7 +780,7 @@ internal sealed class Canvas : IDisposable
             if (rect.Width < rect.Height)
             {
                 diameter = rect.Width;
-                size = new FloatPoint(diameter, diameter);
+                size = new FloatSize(diameter, diameter);
                 arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
                 path.DrawRectangleF(arcRect, 180f, 180f);
                 arcRect.Y = rect.Bottom() - diameter;
@@ -816,7 +816,7 @@ internal sealed class Canvas : IDisposable
         return handle;
     }
 
-    internal PenHandle GetNativeBrush(NativeBrush pen)
+    internal PenHandle GetNativeBrush(NativePen pen)
     {
         return pen.handle;
     }
@@ -831,9 +831,9 @@ internal sealed class Canvas : IDisposable
     /// its flag is set, or otherwise a straight line that continues the outline. Keep the order
     /// unchanged, because the path joins each figure to the one before it.
     /// </summary>
-    private InkCanvas BuildRoundedRectPath(FloatRect rect, BorderSides sides, float radius)
+    private NativePath BuildRoundedRectPath(FloatRect rect, BorderSides sides, float radius)
     {
-        InkCanvas path = new InkCanvas();
+        NativePath path = new NativePath();
         // With zero radius or no corners selected, the result is a plain rectangle.
         if (radius <= 0f || sides == 0)
         {
@@ -886,12 +886,12 @@ internal sealed class Canvas : IDisposable
     /// A radius of at least half the shorter side would make the arcs meet. That case becomes a
     /// capsule instead.
     /// </summary>
-    private InkCanvas BuildRoundedRectPath(FloatRect rect, float radius)
+    private NativePath BuildRoundedRectPath(FloatRect rect, float radius)
     {
-        InkCanvas path;
+        NativePath path;
         if (radius <= 0f)
         {
-            path = new InkCanvas();
+            path = new NativePath();
             path.DrawRectangleOutline(rect);
             path.End();
             return path;
@@ -902,7 +902,7 @@ internal sealed class Canvas : IDisposable
         }
         float diameter = radius * 2f;
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
-        path = new InkCanvas();
+        path = new NativePath();
         path.DrawRectangleF(arcRect, 180f, 90f);
         arcRect.X = rect.Right() - diameter;
         path.DrawRectangleF(arcRect, 270f, 90f);
@@ -918,12 +918,12 @@ internal sealed class Canvas : IDisposable
     /// Rounds only the top two corners. If the diameter reaches the width, one 180-degree arc
     /// covers the whole top instead of two corners.
     /// </summary>
-    private InkCanvas BuildTopRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildTopRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path;
+        NativePath path;
         if (radius <= 0f)
         {
-            path = new InkCanvas();
+            path = new NativePath();
             path.DrawRectangleOutline(rect);
             path.End();
             return path;
@@ -931,7 +931,7 @@ internal sealed class Canvas : IDisposable
         float diameter = radius * 2f;
         if (diameter >= rect.Width)
         {
-            path = new InkCanvas();
+            path = new NativePath();
             if (rect.Bottom() > rect.Y + radius)
             {
                 path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
@@ -945,7 +945,7 @@ internal sealed class Canvas : IDisposable
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
-        path = new InkCanvas();
+        path = new NativePath();
         if (rect.Bottom() > rect.Y + radius)
         {
             path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
@@ -965,12 +965,12 @@ internal sealed class Canvas : IDisposable
     /// Rounds only the bottom two corners. If the diameter reaches the width, it uses a single
     /// 180-degree arc.
     /// </summary>
-    private InkCanvas BuildBottomRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildBottomRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path;
+        NativePath path;
         if (radius <= 0f)
         {
-            path = new InkCanvas();
+            path = new NativePath();
             path.DrawRectangleOutline(rect);
             path.End();
             return path;
@@ -978,7 +978,7 @@ internal sealed class Canvas : IDisposable
         float diameter = radius * 2f;
         if (diameter >= rect.Width)
         {
-            path = new InkCanvas();
+            path = new NativePath();
             if (rect.Height - radius > 0f)
             {
                 path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
@@ -992,7 +992,7 @@ internal sealed class Canvas : IDisposable
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Bottom() - diameter, diameter, diameter);
-        path = new InkCanvas();
+        path = new NativePath();
         if (rect.Height > radius)
         {
             path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
@@ -1013,10 +1013,10 @@ internal sealed class Canvas : IDisposable
     /// the bottom edge join in order. If the diameter reaches the height, it uses a single arc of
     /// -180 degrees.
     /// </summary>
-    private InkCanvas BuildLeftRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildLeftRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path = new InkCanvas();
-        InkCanvas outline;
+        NativePath path = new NativePath();
+        NativePath outline;
         if (radius <= 0f)
         {
             outline = path;
@@ -1059,10 +1059,10 @@ internal sealed class Canvas : IDisposable
     /// Rounds the right corners, drawing clockwise. If the diameter reaches the height, it uses a
     /// single 180-degree arc.
     /// </summary>
-    private InkCanvas BuildRightRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildRightRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path = new InkCanvas();
-        InkCanvas outline;
+        NativePath path = new NativePath();
+        NativePath outline;
         if (radius <= 0f)
         {
             outline = path;
@@ -1101,19 +1101,19 @@ internal sealed class Canvas : IDisposable
         return path;
     }
 
-    public InkCanvas BuildRoundedRectPathFloats(float x, float y, float width, float height, float radius)
+    public NativePath BuildRoundedRectPathFloats(float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         return BuildRoundedRectPath(rect, radius);
     }
 
-    public InkCanvas BuildTopRoundedPathFloats(float x, float y, float width, float height, float radius)
+    public NativePath BuildTopRoundedPathFloats(float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         return BuildTopRoundedPath(rect, radius);
     }
 
-    public InkCanvas BuildBottomRoundedPathFloats(float x, float y, float width, float height, float radius)
+    public NativePath BuildBottomRoundedPathFloats(float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         return BuildBottomRoundedPath(rect, radius);
@@ -1180,7 +1180,7 @@ internal sealed class Canvas : IDisposable
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y), new FloatPoint2(rect.X, rect.Bottom), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            brush = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
             stopIndex++;
         }
         sizeIndex++;
@@ -1206,7 +1206,7 @@ internal sealed class Canvas : IDisposable
                 rect.Height = (float)sizes[sizeIndex];
                 // The gradient ends reach 1 pixel past the band on each side. This keeps the ends
                 // of the band from picking up the brush's wrap-around colours at the seams.
-                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y - 1f), new FloatPoint2(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
                 brush = gradient;
                 using (gradient)
                 {
@@ -1229,7 +1229,7 @@ internal sealed class Canvas : IDisposable
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y - 1f), new FloatPoint2(rect.X, rect.Bottom), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+            brush = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
         }
         segmentSides = sides & (BorderSides.BottomLeft | BorderSides.BottomRight);
         if (!rect.IsEmpty)
@@ -1255,7 +1255,7 @@ internal sealed class Canvas : IDisposable
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y), new FloatPoint2(rect.Right, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            brush = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
             stopIndex++;
         }
         sizeIndex++;
@@ -1276,7 +1276,7 @@ internal sealed class Canvas : IDisposable
                 }
                 rect.X = rect.Right;
                 rect.Width = (float)sizes[sizeIndex];
-                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint2(rect.X - 1f, rect.Y), new FloatPoint2(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
                 brush = gradient;
                 using (gradient)
                 {
@@ -1297,7 +1297,7 @@ internal sealed class Canvas : IDisposable
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X - 1f, rect.Y), new FloatPoint2(rect.Right, rect.Y), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+            brush = new GdiPlusBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
         }
         segmentSides = sides & (BorderSides.TopRight | BorderSides.BottomRight);
         if (!rect.IsEmpty)
@@ -1313,21 +1313,21 @@ internal sealed class Canvas : IDisposable
     /// </summary>
     private void FillSingleGradient(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
     {
-        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
-        FloatPoint2 end;
+        FloatPoint start = new FloatPoint(rect.X, rect.Y);
+        FloatPoint end;
         if (stops.Owner == Direction.Vertical)
         {
-            end = new FloatPoint2(rect.X, rect.Bottom);
+            end = new FloatPoint(rect.X, rect.Bottom);
         }
         else if (stops.Owner == Direction.Horizontal)
         {
-            end = new FloatPoint2(rect.Right, rect.Y);
+            end = new FloatPoint(rect.Right, rect.Y);
         }
         else
         {
             // When the direction is neither vertical nor horizontal, the gradient ends at a point
             // worked out from the first band size and the radius.
-            end = new FloatPoint2(0f, sizes[0] + radius);
+            end = new FloatPoint(0f, sizes[0] + radius);
         }
         using (GdiPlusBrush brush = new GdiPlusBrush(start, end, stops.GetItem(0).Color, stops.GetItem(1).Color))
         {

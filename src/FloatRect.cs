@@ -14,7 +14,7 @@ internal struct FloatRect {
         Width = width;
         Height = height;
     }
-    public FloatRect(FloatPoint2 position, FloatPoint size) {
+    public FloatRect(FloatPoint position, FloatSize size) {
         X = position.X;
         Y = position.Y;
         Width = size.X;
@@ -23,11 +23,11 @@ internal struct FloatRect {
     public FloatRect Clone() {
         return new FloatRect(X, Y, Width, Height);
     }
-    public void CopyPosition(out FloatPoint2 position) {
+    public void CopyPosition(out FloatPoint position) {
         position.X = X;
         position.Y = Y;
     }
-    public void CopySize(out FloatPoint size) {
+    public void CopySize(out FloatSize size) {
         size.X = Width;
         size.Y = Height;
     }
@@ -70,7 +70,7 @@ internal struct FloatRect {
     public bool ContainsPoint(float x, float y) {
         return x >= X && x < X + Width && y >= Y && y < Y + Height;
     }
-    public bool ContainsPoint(FloatPoint2 point) {
+    public bool ContainsPoint(FloatPoint point) {
         return ContainsPoint(point.X, point.Y);
     }
     public bool ContainsRect(FloatRect rect) {
@@ -82,7 +82,7 @@ internal struct FloatRect {
         Width += 2f * dx;
         Height += 2f * dy;
     }
-    public void Inflate(FloatPoint2 amount) {
+    public void Inflate(FloatPoint amount) {
         Inflate(amount.X, amount.Y);
     }
     /// <summary>
@@ -126,7 +126,7 @@ internal struct FloatRect {
         result.Height = bottom - top;
         return !result.IsEmpty();
     }
-    public void Offset(FloatPoint2 amount) {
+    public void Offset(FloatPoint amount) {
         Offset(amount.X, amount.Y);
     }
     public void Offset(float dx, float dy) {

@@ -17,7 +17,7 @@ internal sealed class GdiPlusBrush : NativeResource
         status = GdiPlusNative.GdipCreateLineBrushI(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    public GdiPlusBrush(FloatPoint2 p_rect, FloatPoint2 p_angle, Color p_startColor, Color p_endColor)
+    public GdiPlusBrush(FloatPoint p_rect, FloatPoint p_angle, Color p_startColor, Color p_endColor)
     {
         LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrush(ref p_rect, ref p_angle, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);

@@ -210,13 +210,13 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			FloatPoint2[] coords = new FloatPoint2[points.Length];
+			FloatPoint[] coords = new FloatPoint[points.Length];
 
 			// Converts integer points to floats, one for one, since the native call takes float
 			// coordinates.
 			for( int i= 0; i<points.Length; i++ )
 			{
-				coords[i] = new FloatPoint2(
+				coords[i] = new FloatPoint(
 					(float)points[i].X,
 					(float)points[i].Y);
 			}
@@ -401,7 +401,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			canvas.SetSmoothingMode(smoothingMode);
 
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				canvas.DrawLinePoints(
 					pen,
@@ -418,7 +418,7 @@ internal sealed class InkPainter: IDisposable
 		Color colour,
 		float penSize)
 	{
-		FloatPoint2[] coords = new FloatPoint2[points.Length];
+		FloatPoint[] coords = new FloatPoint[points.Length];
 
 		int i;
 		for (i = 0; i < points.Length; i++)
@@ -432,7 +432,7 @@ internal sealed class InkPainter: IDisposable
 		// No clip region is applied here, unlike most other native paths.
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				canvas.DrawLinesPointsF(pen, coords);
 			}
@@ -482,7 +482,7 @@ internal sealed class InkPainter: IDisposable
 			// invisible one.
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_NW, clampedRadius);
 				}
@@ -534,7 +534,7 @@ internal sealed class InkPainter: IDisposable
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_SW, clampedRadius);
 				}
@@ -578,7 +578,7 @@ internal sealed class InkPainter: IDisposable
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_ALL, radius);
 				}
@@ -631,7 +631,7 @@ internal sealed class InkPainter: IDisposable
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_WEST, clampedRadius);
 				}
@@ -676,7 +676,7 @@ internal sealed class InkPainter: IDisposable
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderFloats(pen, frect.X, frect.Y,
 						frect.Width, frect.Height, radius);
@@ -712,7 +712,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			canvas.SetSmoothingMode(smoothingMode);
 
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				canvas.DrawBorderFloats(pen, frect.X, frect.Y, frect.Width, frect.Height, radius);
 			}
@@ -738,7 +738,7 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				canvas.DrawRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
 			}
@@ -771,7 +771,7 @@ internal sealed class InkPainter: IDisposable
 			// Uses GdiPlusSmoothingMode.Exclude instead of the mode set through SetSmoothingMode.
 			canvas.SetSmoothingMode(GdiPlusSmoothingMode.Exclude);
 
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				// Uses the shorter side as the size so the shape stays square; for 40x30 the size
 				// is 30.

@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Owns a native handle, freed by Dispose. Errors are kept in status the same way as in
-/// NativeWrapper.
+/// NativeMatrix.
 /// </summary>
 internal class NativeResource : IDisposable {
     protected GdiPlusStatus status;

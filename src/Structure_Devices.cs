@@ -6,47 +6,47 @@ using System.Security.Cryptography;
 
 
 
-internal struct FloatPoint2
+internal struct FloatPoint
 {
     public float X;
     public float Y;
 
-    public FloatPoint2(FloatPoint2 point)
+    public FloatPoint(FloatPoint point)
     {
         this.X = point.X;
         this.Y = point.Y;
     }
-    public FloatPoint2(FloatPoint point)
+    public FloatPoint(FloatSize point)
     {
         this.X = point.X;
         this.Y = point.Y;
     }
 
-    public FloatPoint2(float x, float y)
+    public FloatPoint(float x, float y)
     {
         this.X = x;
         this.Y = y;
     }
 
-    public static FloatPoint2 operator +(FloatPoint2 point, FloatPoint2 value)
+    public static FloatPoint operator +(FloatPoint point, FloatPoint value)
     {
-        return new FloatPoint2(point.X + value.X, point.Y + value.Y);
+        return new FloatPoint(point.X + value.X, point.Y + value.Y);
     }
 
-    public static FloatPoint2 operator -(FloatPoint2 point, FloatPoint2 value)
+    public static FloatPoint operator -(FloatPoint point, FloatPoint value)
     {
-        return new FloatPoint2(point.X - value.X, point.Y - value.Y);
+        return new FloatPoint(point.X - value.X, point.Y - value.Y);
     }
 
     public override bool Equals(object obj)
     {
-        if (obj == null || !(obj is FloatPoint2))
+        if (obj == null || !(obj is FloatPoint))
             return false;
 
-        return EqualsValue((FloatPoint2)obj);
+        return EqualsValue((FloatPoint)obj);
     }
 
-    public bool EqualsValue(FloatPoint2 obj)
+    public bool EqualsValue(FloatPoint obj)
     {
         return this.X == obj.X && this.Y == obj.Y;
     }
@@ -142,22 +142,22 @@ internal sealed class DateCodec
     }
 }
 
-internal sealed class StatusTracker
+internal sealed class NativeCustomLineCap
 {
     internal GdiPlusStatus Status;
     internal CustomLineCapHandle ResultHandle;
-    public StatusTracker()
+    public NativeCustomLineCap()
     {
         this.Status = GdiPlusStatus.Ok;
     }
 
-    public StatusTracker(CustomLineCapHandle handle, GdiPlusStatus status)
+    public NativeCustomLineCap(CustomLineCapHandle handle, GdiPlusStatus status)
     {
         this.Status = status;
         Finit(handle);
     }
 
-    public StatusTracker(InkCanvas outer, InkCanvas edge, GdiPlusLineCap options, float screen_factor)
+    public NativeCustomLineCap(NativePath outer, NativePath edge, GdiPlusLineCap options, float screen_factor)
     {
         this.ResultHandle = default(CustomLineCapHandle);
         PathHandle out_marshaled = (string)null;

@@ -352,7 +352,7 @@ public class MessageBoxDrawingTests
     [Fact]
     public void TopAndBottomRoundedOutlinesStayInsideARectangleBelowTheTop()
     {
-        object pen = New("NativeBrush", Color.Black, 1f);
+        object pen = New("NativePen", Color.Black, 1f);
         // Rows 50 to 90; the narrow ones are as wide as the corners' diameter, so one arc rounds their end.
         using (Bitmap b = Draw(200, 120, c =>
         {

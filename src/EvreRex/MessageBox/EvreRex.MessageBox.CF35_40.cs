@@ -105,7 +105,7 @@ internal sealed class TrialTracker
 }
 }
 
-internal struct FloatPoint
+internal struct FloatSize
 {
     public float X;
 
@@ -114,38 +114,38 @@ internal struct FloatPoint
     /// <summary>
     /// Copies both coordinates from an existing point.
     /// </summary>
-    public FloatPoint(FloatPoint other)
+    public FloatSize(FloatSize other)
     {
         X = other.X;
         Y = other.Y;
     }
 
-    public FloatPoint(float x, float y)
+    public FloatSize(float x, float y)
     {
         X = x;
         Y = y;
     }
 
-    public static FloatPoint operator +(FloatPoint left, FloatPoint right)
+    public static FloatSize operator +(FloatSize left, FloatSize right)
     {
-        return new FloatPoint(left.X + right.X, left.Y + right.Y);
+        return new FloatSize(left.X + right.X, left.Y + right.Y);
     }
 
-    public static FloatPoint operator -(FloatPoint left, FloatPoint right)
+    public static FloatSize operator -(FloatSize left, FloatSize right)
     {
-        return new FloatPoint(left.X - right.X, left.Y - right.Y);
+        return new FloatSize(left.X - right.X, left.Y - right.Y);
     }
 
     public override bool Equals(object obj)
     {
-        if (obj == null || !(obj is FloatPoint))
+        if (obj == null || !(obj is FloatSize))
         {
             return false;
         }
-        return IsEqualTo((FloatPoint)obj);
+        return IsEqualTo((FloatSize)obj);
     }
 
-    public bool IsEqualTo(FloatPoint other)
+    public bool IsEqualTo(FloatSize other)
     {
         // Exact float comparison with no tolerance, so values that differ only by rounding are
         // unequal.
@@ -220,7 +220,7 @@ internal sealed class NativeImage : System.IDisposable
         return lastStatus;
     }
 
-    public GdiPlusStatus GetSize(out FloatPoint size)
+    public GdiPlusStatus GetSize(out FloatSize size)
     {
         GdiPlusStatus status = RecordStatus(GdiPlusNative.GdipGetImageDimension(handle, out var width, out var height));
         size.X = width;

@@ -5,7 +5,7 @@ using EvreRex.MessageBox;
 /// Wraps one native shape path handle; every builder call adds to that path and passes its status
 /// through RecordStatus.
 /// </summary>
-internal sealed class InkCanvas: IDisposable
+internal sealed class NativePath: IDisposable
 {
 
     /// <summary>
@@ -14,12 +14,12 @@ internal sealed class InkCanvas: IDisposable
     protected GdiPlusStatus LastResult;
     internal PathHandle Handle;
 
-    public InkCanvas()
+    public NativePath()
         : this(default(GdiPlusFillMode))
     {
     }
 
-    public InkCanvas(GdiPlusFillMode mode)
+    public NativePath(GdiPlusFillMode mode)
     {
         this.Handle = null;
         // The handle is set only through the out parameter, so a failed create leaves it at
@@ -31,7 +31,7 @@ internal sealed class InkCanvas: IDisposable
     /// Adopts an existing native handle without creating one, so this instance owns it and will
     /// destroy it on Dispose.
     /// </summary>
-    protected InkCanvas(PathHandle handle)
+    protected NativePath(PathHandle handle)
     {
         this.LastResult = GdiPlusStatus.Ok;
         this.SetHandle(handle);
@@ -41,7 +41,7 @@ internal sealed class InkCanvas: IDisposable
     /// Copies the source path into a new native handle; a failed clone is recorded and the handle
     /// is still taken as returned.
     /// </summary>
-    public InkCanvas(InkCanvas source)
+    public NativePath(NativePath source)
     {
         PathHandle clone = null;
         this.RecordStatus(GdiPlusNative.GdipClonePath(source.Handle, out clone));
@@ -73,7 +73,7 @@ internal sealed class InkCanvas: IDisposable
         return this.DrawIntQuad(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
     }
 
-    public GdiPlusStatus DrawQuadF(FloatPoint2 p1, FloatPoint2 p2, FloatPoint2 p3, FloatPoint2 p4)
+    public GdiPlusStatus DrawQuadF(FloatPoint p1, FloatPoint p2, FloatPoint p3, FloatPoint p4)
     {
         return this.DrawFloatQuad(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
     }
@@ -93,7 +93,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathBeziersI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBezier(FloatPoint2[] points)
+    public GdiPlusStatus DrawBezier(FloatPoint[] points)
     {
         int len = points.Length;
         // Fewer than four points cannot form one cubic segment, so nothing is added and Ok is
@@ -114,7 +114,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurveI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPointsF(FloatPoint2[] points)
+    public GdiPlusStatus DrawPointsF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve(this.Handle, points, points.Length));
     }
@@ -124,7 +124,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2I(this.Handle, points, points.Length, width));
     }
 
-    public GdiPlusStatus DrawPointsFWidth(FloatPoint2[] points, float width)
+    public GdiPlusStatus DrawPointsFWidth(FloatPoint[] points, float width)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2(this.Handle, points, points.Length, width));
     }
@@ -134,7 +134,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurveI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillPointsF(FloatPoint2[] points)
+    public GdiPlusStatus FillPointsF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurve(this.Handle, points, points.Length));
     }
@@ -144,7 +144,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2I(this.Handle, points, points.Length, width));
     }
 
-    public GdiPlusStatus FillPointsFWidth(FloatPoint2[] points, float width)
+    public GdiPlusStatus FillPointsFWidth(FloatPoint[] points, float width)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2(this.Handle, points, points.Length, width));
     }
@@ -154,7 +154,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3I(this.Handle, points, points.Length, index, count, factor));
     }
 
-    public GdiPlusStatus DrawPointsFShaded(FloatPoint2[] points, int index, int count, float factor)
+    public GdiPlusStatus DrawPointsFShaded(FloatPoint[] points, int index, int count, float factor)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3(this.Handle, points, points.Length, index, count, factor));
     }
@@ -184,7 +184,7 @@ internal sealed class InkCanvas: IDisposable
         return this.DrawIntLine(start.X, start.Y, end.X, end.Y);
     }
 
-    public GdiPlusStatus DrawLineF(FloatPoint2 start, FloatPoint2 end)
+    public GdiPlusStatus DrawLineF(FloatPoint start, FloatPoint end)
     {
         return this.DrawFloatLine(start.X, start.Y, end.X, end.Y);
     }
@@ -204,7 +204,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathLine2I(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawSegmentsF(FloatPoint2[] points)
+    public GdiPlusStatus DrawSegmentsF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathLine2(this.Handle, points, points.Length));
     }
@@ -212,7 +212,7 @@ internal sealed class InkCanvas: IDisposable
     /// <summary>
     /// A null other passes a null handle to the native call rather than failing here.
     /// </summary>
-    public GdiPlusStatus CombineWith(InkCanvas other, bool connect)
+    public GdiPlusStatus CombineWith(NativePath other, bool connect)
     {
         PathHandle otherHandle = null;
         if (other != null)
@@ -248,7 +248,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathPolygonI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurve(FloatPoint2[] points)
+    public GdiPlusStatus DrawCurve(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathPolygon(this.Handle, points, points.Length));
     }
@@ -259,12 +259,12 @@ internal sealed class InkCanvas: IDisposable
     /// </summary>
     public GdiPlusStatus DrawRectangleOutline(FloatRect rect)
     {
-        FloatPoint2[] poly = new FloatPoint2[4];
-        poly[0] = new FloatPoint2(rect.X, rect.Y);
-        poly[1] = new FloatPoint2(rect.X, rect.Y + rect.Height);
-        poly[2] = new FloatPoint2(rect.X + rect.Width, rect.Y + rect.Height);
-        poly[3] = new FloatPoint2(rect.X + rect.Width, rect.Y);
-        FloatPoint2[] pts = poly;
+        FloatPoint[] poly = new FloatPoint[4];
+        poly[0] = new FloatPoint(rect.X, rect.Y);
+        poly[1] = new FloatPoint(rect.X, rect.Y + rect.Height);
+        poly[2] = new FloatPoint(rect.X + rect.Width, rect.Y + rect.Height);
+        poly[3] = new FloatPoint(rect.X + rect.Width, rect.Y);
+        FloatPoint[] pts = poly;
         return this.RecordStatus(GdiPlusNative.GdipAddPathPolygon(this.Handle, pts, 4));
     }
 
@@ -296,11 +296,11 @@ internal sealed class InkCanvas: IDisposable
     /// <summary>
     /// The returned instance owns the cloned handle; disposing one leaves the other intact.
     /// </summary>
-    public InkCanvas Clone()
+    public NativePath Clone()
     {
         PathHandle clone = null;
         this.RecordStatus(GdiPlusNative.GdipClonePath(this.Handle, out clone));
-        return new InkCanvas(clone);
+        return new NativePath(clone);
     }
 
     public GdiPlusStatus Begin()
@@ -331,7 +331,7 @@ internal sealed class InkCanvas: IDisposable
         }
     }
 
-    public GdiPlusStatus FillWithBrush(NativeWrapper wrapper, float width)
+    public GdiPlusStatus FillWithBrush(NativeMatrix wrapper, float width)
     {
         // A null wrapper sends a default matrix handle to the native call.
         MatrixHandle matrix = default(MatrixHandle);
@@ -350,7 +350,7 @@ internal sealed class InkCanvas: IDisposable
         return mode;
     }
 
-    public GdiPlusStatus GetPosition(out FloatPoint2 position)
+    public GdiPlusStatus GetPosition(out FloatPoint position)
     {
         return this.RecordStatus(GdiPlusNative.GdipGetPathLastPoint(this.Handle, out position));
     }
@@ -370,7 +370,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipGetPathPointsI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus SetClipPointsF(FloatPoint2[] points)
+    public GdiPlusStatus SetClipPointsF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipGetPathPoints(this.Handle, points, points.Length));
     }
@@ -390,17 +390,17 @@ internal sealed class InkCanvas: IDisposable
         return count;
     }
 
-    public bool HitTestPoint(Offset point, NativeBrush brush, Canvas canvas)
+    public bool HitTestPoint(Offset point, NativePen brush, Canvas canvas)
     {
         return this.HitTest(point.X, point.Y, brush, canvas);
     }
 
-    public bool HitTestPointF(FloatPoint2 point, NativeBrush brush, Canvas canvas)
+    public bool HitTestPointF(FloatPoint point, NativePen brush, Canvas canvas)
     {
         return this.HitTest(point.X, point.Y, brush, canvas);
     }
 
-    public bool HitTest(float x, float y, NativeBrush brush, Canvas canvas)
+    public bool HitTest(float x, float y, NativePen brush, Canvas canvas)
     {
         bool hit;
         this.RecordStatus(GdiPlusNative.GdipIsOutlineVisiblePathPoint(this.Handle, x, y, brush.handle, canvas.handle, out hit));
@@ -412,7 +412,7 @@ internal sealed class InkCanvas: IDisposable
         return this.ContainsIntPoint(point.X, point.Y, canvas);
     }
 
-    public bool ContainsPointF(FloatPoint2 point, Canvas canvas)
+    public bool ContainsPointF(FloatPoint point, Canvas canvas)
     {
         return this.ContainsFloatPoint(point.X, point.Y, canvas);
     }
@@ -431,7 +431,7 @@ internal sealed class InkCanvas: IDisposable
         return inside;
     }
 
-    public GdiPlusStatus DrawWithBrush(NativeWrapper wrapper, float width)
+    public GdiPlusStatus DrawWithBrush(NativeMatrix wrapper, float width)
     {
         MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
@@ -485,7 +485,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipStartPathFigure(this.Handle));
     }
 
-    public GdiPlusStatus DrawBrushedPolygon(FloatPoint2[] points, FloatRect rect, NativeWrapper wrapper, GdiPlusWarpMode style, float value)
+    public GdiPlusStatus DrawBrushedPolygon(FloatPoint[] points, FloatRect rect, NativeMatrix wrapper, GdiPlusWarpMode style, float value)
     {
         MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
@@ -496,7 +496,7 @@ internal sealed class InkCanvas: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipWarpPath(this.Handle, matrix, points, points.Length, rect.X, rect.Y, rect.Width, rect.Height, style, value));
     }
 
-    public GdiPlusStatus StrokeWithPen(NativeBrush brush, NativeWrapper wrapper, float width)
+    public GdiPlusStatus StrokeWithPen(NativePen brush, NativeMatrix wrapper, float width)
     {
         MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)

@@ -4,14 +4,14 @@ using System;
 /// Wraps a native pen handle; failed calls record their status in lastStatus instead of throwing,
 /// and TakeStatus reads and clears it.
 /// </summary>
-internal sealed class NativeBrush: IDisposable
+internal sealed class NativePen: IDisposable
 {
 	protected GdiPlusStatus lastStatus;
 	internal PenHandle handle;
 
 	// Constructors
 
-	public NativeBrush(NativeResource brush, float width)
+	public NativePen(NativeResource brush, float width)
 	{
 		Unit unit = default(Unit);
 		handle = default(PenHandle);
@@ -22,13 +22,13 @@ internal sealed class NativeBrush: IDisposable
 	/// Used by Clone to adopt a handle the native side already created, carrying over the clone
 	/// call's status.
 	/// </summary>
-	private NativeBrush(PenHandle hExisting, GdiPlusStatus status)
+	private NativePen(PenHandle hExisting, GdiPlusStatus status)
 	{
 		lastStatus = status;
 		SetHandle(hExisting);
 	}
 
-	public NativeBrush(System.Drawing.Color color, float width)
+	public NativePen(System.Drawing.Color color, float width)
 	{
 		Unit unit = default(Unit);
 		handle = default(PenHandle);
@@ -37,11 +37,11 @@ internal sealed class NativeBrush: IDisposable
 
 	// Methods (public)
 
-	public NativeBrush Clone()
+	public NativePen Clone()
 	{
 		PenHandle hNew;
 		lastStatus = GdiPlusNative.GdipClonePen(handle, out hNew);
-		return new NativeBrush(hNew, lastStatus);
+		return new NativePen(hNew, lastStatus);
 	}
 
 	public void Dispose()
@@ -84,15 +84,15 @@ internal sealed class NativeBrush: IDisposable
 		return lastStatus;
 	}
 
-	public GdiPlusStatus GetLinearBlend(out StatusTracker cap)
+	public GdiPlusStatus GetLinearBlend(out NativeCustomLineCap cap)
 	{
-		cap = new StatusTracker();
+		cap = new NativeCustomLineCap();
 		return CheckStatus(GdiPlusNative.GdipGetPenCustomEndCap(handle, out cap.ResultHandle));
 	}
 
-	public GdiPlusStatus GetSurroundBlend(out StatusTracker cap)
+	public GdiPlusStatus GetSurroundBlend(out NativeCustomLineCap cap)
 	{
-		cap = new StatusTracker();
+		cap = new NativeCustomLineCap();
 		return CheckStatus(GdiPlusNative.GdipGetPenCustomStartCap(handle, out cap.ResultHandle));
 	}
 
@@ -195,7 +195,7 @@ internal sealed class NativeBrush: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenColor(handle, color.ToArgb()));
 	}
 
-	public GdiPlusStatus SetLinearBlend(StatusTracker cap)
+	public GdiPlusStatus SetLinearBlend(NativeCustomLineCap cap)
 	{
 		CustomLineCapHandle capHandle = default(CustomLineCapHandle);
 		if (cap != null)
@@ -205,7 +205,7 @@ internal sealed class NativeBrush: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenCustomEndCap(handle, capHandle));
 	}
 
-	public GdiPlusStatus SetSurroundBlend(StatusTracker cap)
+	public GdiPlusStatus SetSurroundBlend(NativeCustomLineCap cap)
 	{
 		CustomLineCapHandle capHandle = default(CustomLineCapHandle);
 		if (cap != null)

@@ -2,37 +2,37 @@
 /// Wraps a native matrix handle of six elements. The first non-Ok status from any call is kept
 /// until TakeStatus reads and clears it.
 /// </summary>
-internal sealed class NativeWrapper {
+internal sealed class NativeMatrix {
     protected GdiPlusStatus lastStatus;
     internal MatrixHandle nativeHandle;
-    private NativeWrapper() {
+    private NativeMatrix() {
         MatrixHandle handle;
         lastStatus = GdiPlusNative.GdipCreateMatrix(out handle);
         SetNativeHandle(handle);
     }
-    protected NativeWrapper(MatrixHandle handle) {
+    protected NativeMatrix(MatrixHandle handle) {
         lastStatus = GdiPlusStatus.Ok;
         SetNativeHandle(handle);
     }
     /// <summary>
     /// This copy constructor never creates its own handle, so SetElements runs on a default handle.
     /// </summary>
-    private NativeWrapper(NativeWrapper other) {
+    private NativeMatrix(NativeMatrix other) {
         float[] elements = new float[6];
         other.GetElements(elements);
         SetElements(elements[0], elements[1], elements[2], elements[3], elements[4], elements[5]);
     }
-    private NativeWrapper(FloatRect rect, FloatPoint2[] points) {
+    private NativeMatrix(FloatRect rect, FloatPoint[] points) {
         MatrixHandle handle;
         lastStatus = GdiPlusNative.GdipCreateMatrix3(ref rect, points, out handle);
         SetNativeHandle(handle);
     }
-    private NativeWrapper(float m11, float m12, float m21, float m22, float dx, float dy) {
+    private NativeMatrix(float m11, float m12, float m21, float m22, float dx, float dy) {
         MatrixHandle handle;
         lastStatus = GdiPlusNative.GdipCreateMatrix2(m11, m12, m21, m22, dx, dy, out handle);
         SetNativeHandle(handle);
     }
-    private bool EqualsMatrix(NativeWrapper other) {
+    private bool EqualsMatrix(NativeMatrix other) {
         float[] elements = new float[6];
         float[] otherElements = new float[6];
         GetElements(elements);

@@ -4,8 +4,8 @@ using System.Drawing;
 /// A brush made from a style and two colors. Creation errors are kept in status, and the handle is
 /// stored even on failure.
 /// </summary>
-internal sealed class GradientBrush : NativeResource {
-    public GradientBrush(GdiPlusHatchStyle style, Color foreColor, Color backColor) {
+internal sealed class NativeHatchBrush : NativeResource {
+    public NativeHatchBrush(GdiPlusHatchStyle style, Color foreColor, Color backColor) {
         HatchBrushHandle brush;
         brush = default(HatchBrushHandle);
         status = GdiPlusNative.GdipCreateHatchBrush(style, foreColor.ToArgb(), backColor.ToArgb(), out brush);
