@@ -4,12 +4,12 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential)]
 internal struct GraphicsHandle
 {
-	private IntPtr ie;
+	private IntPtr handle;
     /// <summary>
     /// Exposes the wrapped pointer; nothing shown here sets it.
     /// </summary>
     public static implicit operator IntPtr(GraphicsHandle handle)
     {
-        return handle.ie;
+        return handle.handle;
     }
 }

@@ -427,7 +427,7 @@ internal static partial class RoundedRectRenderer{
 			rectangle2 = new Rectangle( (-rectangle.Width + moduloX), 0, rectangle.Width, rectangle.Height);
 		}
 
-		GradientPainter2.DrawGradient( graphics, rectangle2, rfcs.Color1, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle2, rfcs.Color1, rfcs.Color4, grOrientation);
 
 		if(grOrientation == Direction.Vertical){
 			rectangle2.Offset( 0, rectangle.Height);
@@ -436,7 +436,7 @@ internal static partial class RoundedRectRenderer{
 			rectangle2.Offset( rectangle.Width, 0);
 		}
 
-		GradientPainter2.DrawGradient( graphics, rectangle2, rfcs.Color1, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle2, rfcs.Color1, rfcs.Color4, grOrientation);
 	}
 
 	/// <summary>
@@ -467,19 +467,19 @@ internal static partial class RoundedRectRenderer{
 		int offset2 = (rectangle.Width - offset1);
 
 		Rectangle rectangle1 = new Rectangle( (-rectangle.Width + moduloX), 0, offset1, rectangle.Height);
-		GradientPainter2.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
 
 		rectangle1.Offset( offset1, 0);
 		rectangle1.Width = offset2;
-		GradientPainter2.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
 
 		rectangle1.Offset( offset2, 0);
 		rectangle1.Width = offset1;
-		GradientPainter2.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
 
 		rectangle1.Offset( offset1, 0);
 		rectangle1.Width = offset2;
-		GradientPainter2.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
 	}
 
 	/// <summary>
@@ -494,19 +494,19 @@ internal static partial class RoundedRectRenderer{
 		int offset2 = (rectangle.Height - offset1);
 
 		Rectangle rectangle1 = new Rectangle( 0, (-rectangle.Height + moduloY), rectangle.Width, offset1);
-		GradientPainter2.DrawGradient(graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient(graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
 
 		rectangle1.Offset( 0, offset1);
 		rectangle1.Height = offset2;
-		GradientPainter2.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
 
 		rectangle1.Offset( 0, offset2);
 		rectangle1.Height = offset1;
-		GradientPainter2.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
 
 		rectangle1.Offset( 0, offset1);
 		rectangle1.Height = offset2;
-		GradientPainter2.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
 	}
 
 	/// <summary>

@@ -1125,10 +1125,10 @@ namespace EvreRex.iWheel
                     2 * aSize.Height / 7);
                 // The top band fades from the shadow color to the back color. The bottom band is
                 // the reverse.
-                GradientPainter2.DrawGradient(preRender, r1,
+                GradientFiller.DrawGradient(preRender, r1,
                                   fParent.Parent.ShadowColor, BackColor,
                                   Direction.Vertical);
-                GradientPainter2.DrawGradient(preRender, r2, BackColor, fParent.Parent.ShadowColor,
+                GradientFiller.DrawGradient(preRender, r2, BackColor, fParent.Parent.ShadowColor,
                                   Direction.Vertical);
             }
         }

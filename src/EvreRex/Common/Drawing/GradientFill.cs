@@ -3,12 +3,12 @@ using System.Drawing;
 namespace EvreRex.Common.Drawing
 {
     /// <summary>
-    /// Fills a rectangle with a two-colour gradient through the message box's GradientPainter2.
+    /// Fills a rectangle with a two-colour gradient through the message box's GradientFiller.
     /// </summary>
     public static class GradientFill
     {
         /// <summary>
-        /// The way the colour runs; the values are GradientPainter2's Direction values.
+        /// The way the colour runs; the values are GradientFiller's Direction values.
         /// </summary>
         public enum FillDirection
         {
@@ -18,7 +18,7 @@ namespace EvreRex.Common.Drawing
 
         public static void Fill(Graphics gr, Rectangle rect, Color startColor, Color endColor, FillDirection direction)
         {
-            GradientPainter2.DrawGradient(gr, rect, startColor, endColor, (Direction)direction);
+            GradientFiller.DrawGradient(gr, rect, startColor, endColor, (Direction)direction);
         }
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using EvreRex.MessageBox;
 
-internal sealed class GradientPainter2
+internal sealed class GradientFiller
 {
     internal static bool managedFallback;
 
