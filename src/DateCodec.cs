@@ -4,54 +4,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Security.Cryptography;
 
-
-
-internal struct FloatPoint
-{
-    public float X;
-    public float Y;
-
-    public FloatPoint(FloatPoint point)
-    {
-        this.X = point.X;
-        this.Y = point.Y;
-    }
-    public FloatPoint(FloatSize point)
-    {
-        this.X = point.X;
-        this.Y = point.Y;
-    }
-
-    public FloatPoint(float x, float y)
-    {
-        this.X = x;
-        this.Y = y;
-    }
-
-    public static FloatPoint operator +(FloatPoint point, FloatPoint value)
-    {
-        return new FloatPoint(point.X + value.X, point.Y + value.Y);
-    }
-
-    public static FloatPoint operator -(FloatPoint point, FloatPoint value)
-    {
-        return new FloatPoint(point.X - value.X, point.Y - value.Y);
-    }
-
-    public override bool Equals(object obj)
-    {
-        if (obj == null || !(obj is FloatPoint))
-            return false;
-
-        return EqualsValue((FloatPoint)obj);
-    }
-
-    public bool EqualsValue(FloatPoint obj)
-    {
-        return this.X == obj.X && this.Y == obj.Y;
-    }
-}
-
 internal sealed class DateCodec
 {
     [DllImport("kernel32.dll")]
@@ -139,60 +91,5 @@ internal sealed class DateCodec
 
         string text = DateCodec.DecryptText(encryptedText, aDevice, aDrive, aName, val, iv, iterations);
         return Convert.ToDateTime(text);
-    }
-}
-
-internal sealed class NativeCustomLineCap
-{
-    internal GdiPlusStatus Status;
-    internal CustomLineCapHandle ResultHandle;
-    public NativeCustomLineCap()
-    {
-        this.Status = GdiPlusStatus.Ok;
-    }
-
-    public NativeCustomLineCap(CustomLineCapHandle handle, GdiPlusStatus status)
-    {
-        this.Status = status;
-        Finit(handle);
-    }
-
-    public NativeCustomLineCap(NativePath outer, NativePath edge, GdiPlusLineCap options, float screen_factor)
-    {
-        this.ResultHandle = default(CustomLineCapHandle);
-        PathHandle out_marshaled = (string)null;
-        PathHandle edge_marshaled = (string)null;
-        if (outer != null)
-            out_marshaled = outer.Handle;
-        if (edge != null)
-            edge_marshaled = edge.Handle;
-        this.Status = GdiPlusNative.GdipCreateCustomLineCap(out_marshaled, edge_marshaled, options, screen_factor, out this.ResultHandle);
-    }
-
-    private void FdFinalizeNative()
-    {
-        GdiPlusNative.GdipDeleteCustomLineCap(this.ResultHandle);
-    }
-
-    private void Finit(CustomLineCapHandle h)
-    {
-        this.ResultHandle = h;
-    }
-
-    private GdiPlusStatus FtSetFigureStatus(GdiPlusStatus s)
-    {
-        if (s != GdiPlusStatus.Ok)
-        {
-            return (this.Status = s);
-        }
-        else
-        {
-            return s;
-        }
-    }
-
-    public GdiPlusStatus Execute(LineCapPointer first, LineCapPointer second)
-    {
-        return FtSetFigureStatus(GdiPlusNative.GdipGetCustomLineCapStrokeCaps(this.ResultHandle, first, second));
     }
 }
