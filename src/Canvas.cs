@@ -1169,7 +1169,7 @@ internal sealed class Canvas : IDisposable
     {
         int stopIndex = 0;
         int sizeIndex = 0;
-        rect.Height = (float)sizes[sizeIndex];
+        rect.Height = sizes[sizeIndex];
         NativeResource brush;
         // If the first stop is above 0, the first band is a solid fill in that stop's colour.
         // Otherwise it is the gradient from stop 0 to stop 1, and the stop index moves on so the
@@ -1203,7 +1203,7 @@ internal sealed class Canvas : IDisposable
                     break;
                 }
                 rect.Y = rect.Bottom;
-                rect.Height = (float)sizes[sizeIndex];
+                rect.Height = sizes[sizeIndex];
                 // The gradient ends reach 1 pixel past the band on each side. This keeps the ends
                 // of the band from picking up the brush's wrap-around colours at the seams.
                 GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
@@ -1220,7 +1220,7 @@ internal sealed class Canvas : IDisposable
             sizeIndex++;
         }
         rect.Y = rect.Bottom;
-        rect.Height = (float)sizes[sizeIndex];
+        rect.Height = sizes[sizeIndex];
         // The last band is solid when the last stop is below 100. Otherwise it is the gradient
         // from the previous stop to the last one.
         if (stops.GetItem(stopIndex).Position < 100)
@@ -1247,7 +1247,7 @@ internal sealed class Canvas : IDisposable
     {
         int stopIndex = 0;
         int sizeIndex = 0;
-        rect.Width = (float)sizes[sizeIndex];
+        rect.Width = sizes[sizeIndex];
         NativeResource brush;
         if (stops.GetItem(stopIndex).Position > 0)
         {
@@ -1275,7 +1275,7 @@ internal sealed class Canvas : IDisposable
                     break;
                 }
                 rect.X = rect.Right;
-                rect.Width = (float)sizes[sizeIndex];
+                rect.Width = sizes[sizeIndex];
                 GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
                 brush = gradient;
                 using (gradient)
@@ -1290,7 +1290,7 @@ internal sealed class Canvas : IDisposable
             sizeIndex++;
         }
         rect.X = rect.Right;
-        rect.Width = (float)sizes[sizeIndex];
+        rect.Width = sizes[sizeIndex];
         if (stops.GetItem(stopIndex).Position < 100)
         {
             brush = new ColorResource(stops.GetItem(stopIndex).Color);
@@ -1428,12 +1428,12 @@ internal sealed class Canvas : IDisposable
         {
             if (stops.Owner == Direction.Vertical)
             {
-                sizes[index] = (int)Math.Round((double)rect.Height * (double)stops.GetItem(index).Position / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Height * stops.GetItem(index).Position / 100d);
                 total += sizes[index];
             }
             else if (stops.Owner == Direction.Horizontal)
             {
-                sizes[index] = (int)Math.Round((double)rect.Width * (double)stops.GetItem(index).Position / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Width * stops.GetItem(index).Position / 100d);
                 total += sizes[index];
             }
             index++;
@@ -1446,11 +1446,11 @@ internal sealed class Canvas : IDisposable
         {
             if (stops.Owner == Direction.Vertical)
             {
-                sizes[index] = (int)Math.Round((double)rect.Height * (double)(stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Height * (stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
             }
             else if (stops.Owner == Direction.Horizontal)
             {
-                sizes[index] = (int)Math.Round((double)rect.Width * (double)(stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Width * (stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
             }
             total += sizes[index];
             stop++;

@@ -230,7 +230,7 @@ internal static class GdiHelper
         mode = inkMode & 0xffff;
         // The cast to uint makes the shift logical, so a negative inkMode such as 0xFFFF0001 gives
         // subMode 65535, which falls to default, instead of a negative number.
-        subMode = (int)(((uint)inkMode & (uint)0xffff0000) >> 16);
+        subMode = (int)(((uint)inkMode & 0xffff0000) >> 16);
 
         StringBuilder builder = new StringBuilder(StringResources2.ResolveString(-1873029059));
         switch (subMode)
@@ -340,7 +340,7 @@ internal static class GdiHelper
                 (p_Dest,
                 0, 0, p_Width, p_Height,
                 p_Source, 0, 0,
-                (uint)0x00CC0020);
+                0x00CC0020);
         }
     }
 

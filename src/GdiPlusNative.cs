@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.InteropServices.ComTypes;
 
 /// <summary>
-/// The GDI+ flat API entry points this part calls.
+/// The GDI+ flat API entry points the drawing classes call.
 /// </summary>
 internal static class GdiPlusNative
 {

@@ -15,7 +15,7 @@ internal sealed class GradientPainter
         public ushort Alpha;
 
         public TriVertex(int x, int y, Color color)
-            : this(x, y, (ushort)color.R, (ushort)color.G, (ushort)color.B, (ushort)color.A)
+            : this(x, y, color.R, color.G, color.B, color.A)
         {
         }
 

@@ -217,8 +217,8 @@ internal sealed class InkPainter: IDisposable
 			for( int i= 0; i<points.Length; i++ )
 			{
 				coords[i] = new FloatPoint(
-					(float)points[i].X,
-					(float)points[i].Y);
+					points[i].X,
+					points[i].Y);
 			}
 
 			// Applies the smoothing mode set by SetSmoothingMode; it stays at its default until that is called.

@@ -335,7 +335,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     public byte GetOpacityPercent()
     {
         // Opacity is stored as 0..255 and reported as a percent, e.g. 230 gives 90.
-        return (byte)Math.Round((double)backgroundOpacity / 255.0 * 100.0);
+        return (byte)Math.Round(backgroundOpacity / 255.0 * 100.0);
     }
 
     public void SetOpacityPercent(byte value)
@@ -346,7 +346,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         // Out-of-range values are ignored. The percent maps to 0..255, e.g. 50 gives 128 (127.5
         // rounds to even) and 100 gives 255.
-        backgroundOpacity = (byte)Math.Round((double)value / 100.0 * 255.0);
+        backgroundOpacity = (byte)Math.Round(value / 100.0 * 255.0);
         InvalidateContent();
     }
 
@@ -370,7 +370,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
 
     public byte GetAlphaPercent()
     {
-        return (byte)Math.Round((double)backgroundOpacity / 255.0 * 100.0);
+        return (byte)Math.Round(backgroundOpacity / 255.0 * 100.0);
     }
 
     public void SetAlphaPercent(byte value)
@@ -379,7 +379,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             return;
         }
-        backgroundOpacity = (byte)Math.Round((double)value / 100.0 * 255.0);
+        backgroundOpacity = (byte)Math.Round(value / 100.0 * 255.0);
         InvalidateContent();
     }
 
@@ -776,8 +776,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         // A negative difference, when the panel is larger than the parent client area, gives a
         // negative coordinate.
-        point.X = (int)Math.Round((double)((float)(clientRectangle.Width - base.Width) / 2f));
-        point.Y = (int)Math.Round((double)((float)(clientRectangle.Height - base.Height) / 2f));
+        point.X = (int)Math.Round((double)((clientRectangle.Width - base.Width) / 2f));
+        point.Y = (int)Math.Round((double)((clientRectangle.Height - base.Height) / 2f));
         ShowAt(point);
     }
 
@@ -1123,8 +1123,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
                 }
                 Point location = default(Point);
                 Rectangle clientRectangle = parentWindow.ClientRectangle;
-                location.X = (int)Math.Round((double)((float)(clientRectangle.Width - base.Width) / 2f));
-                location.Y = (int)Math.Round((double)((float)(parentWindow.ClientRectangle.Height - base.Height) / 2f));
+                location.X = (int)Math.Round((double)((clientRectangle.Width - base.Width) / 2f));
+                location.Y = (int)Math.Round((double)((parentWindow.ClientRectangle.Height - base.Height) / 2f));
                 Location = location;
                 DisposeBuffers(Buffers.Background | Buffers.Foreground);
                 CalculateButtonsRectangles();
@@ -1314,7 +1314,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         // capture. Border strips one border width thick are copied too. This way the pixels
         // outside the rounded frame show what lies under the panel.
         int num = (int)(2f * GetRoundness());
-        int num2 = (int)Math.Round((double)borderWidth);
+        int num2 = (int)Math.Round(borderWidth);
         Rectangle rectangle = new Rectangle(0, 0, num, num);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
         rectangle.Offset(base.Width - num, 0);
@@ -1424,7 +1424,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         inkColor2.Color2 = Color.Empty;
         inkColor2.Color3 = Color.Empty;
         inkColor2.Color4 = themeColors.BackColor;
-        Rectangle recDestination = new Rectangle(2, 2, (int)((float)base.Width - 3f), (int)((float)GetTitleBarHeight() - 3f));
+        Rectangle recDestination = new Rectangle(2, 2, (int)(base.Width - 3f), (int)(GetTitleBarHeight() - 3f));
         // When the radius exceeds half the title bar height, the bar rectangle is doubled so the
         // rounded shape still has room. The content block drawn next covers the extra part.
         if (cornerRadius > recDestination.Height / 2)
@@ -1432,8 +1432,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             recDestination.Height = recDestination.Height * 2;
         }
         painter.DrawInkRoundedRect(g, recDestination, cornerRadius, inkColor, Color.Transparent, 1f, Direction.Vertical);
-        painter.DrawInkRoundCorners(g, new Rectangle(2, GetContentTop(), (int)((float)base.Width - 3f), base.Height - GetTitleBarHeight() + 1), cornerRadius, inkColor2, Color.Transparent, 1f, Direction.Vertical);
-        painter.DrawRectangleBorder(g, new Rectangle((int)halfBorder, (int)halfBorder, (int)((float)base.Width - borderWidth), (int)((float)base.Height - borderWidth)), cornerRadius, themeColors.BorderColor, borderWidth);
+        painter.DrawInkRoundCorners(g, new Rectangle(2, GetContentTop(), (int)(base.Width - 3f), base.Height - GetTitleBarHeight() + 1), cornerRadius, inkColor2, Color.Transparent, 1f, Direction.Vertical);
+        painter.DrawRectangleBorder(g, new Rectangle((int)halfBorder, (int)halfBorder, (int)(base.Width - borderWidth), (int)(base.Height - borderWidth)), cornerRadius, themeColors.BorderColor, borderWidth);
         DrawButtons(g);
     }
 
@@ -1447,13 +1447,13 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         float num = 5f;
         // Equal share for each button, e.g. width 240, border 3, two buttons: (240 - 6 - 5) / 2 -
         // 5 = 109.5.
-        float num2 = ((float)base.Width - 2f * borderWidth - num) / (float)buttonRectangles.Length - num;
-        float num3 = (float)GetButtonHeight();
+        float num2 = (base.Width - 2f * borderWidth - num) / buttonRectangles.Length - num;
+        float num3 = GetButtonHeight();
         float num4 = borderWidth;
-        float num5 = (float)base.Height - borderWidth - (float)GetBottomMargin() - borderWidth - num3;
+        float num5 = base.Height - borderWidth - GetBottomMargin() - borderWidth - num3;
         bool flag = true;
-        int num6 = (int)Math.Ceiling((double)(num * (float)(buttonLabels.Length - 1)));
-        int num7 = (int)Math.Floor((double)((float)base.Width - 2f * borderWidth - 2f * num));
+        int num6 = (int)Math.Ceiling((double)(num * (buttonLabels.Length - 1)));
+        int num7 = (int)Math.Floor((double)(base.Width - 2f * borderWidth - 2f * num));
         List<int> list = new List<int>();
         for (int i = 0; i < buttonLabels.Length; i++)
         {
@@ -1470,7 +1470,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             num6 += num8;
             // If any label is wider than the equal share, every button instead gets its own
             // measured width plus an equal part of the leftover space.
-            if ((float)num8 > num2)
+            if (num8 > num2)
             {
                 flag = false;
             }
@@ -1487,7 +1487,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             num4 += num;
             if (!flag)
             {
-                num2 = (float)(num9 + list[j]);
+                num2 = (num9 + list[j]);
             }
             buttonRectangles[j].X = num4;
             buttonRectangles[j].Y = num5;
@@ -1517,8 +1517,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             return;
         }
         // The button corner radius is 2% of the panel height, e.g. 3 px at height 150.
-        float radius = (float)base.Height * 0.02f;
-        float lineWidth = (float)GetButtonSpacing();
+        float radius = base.Height * 0.02f;
+        float lineWidth = GetButtonSpacing();
         if (lineWidth < 1f)
         {
             lineWidth = 1f;
@@ -1625,7 +1625,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         width += 16;
         // 6 is the top and bottom frame allowance also used by GetMessageRectangle, so both
         // calculations agree on the free height.
-        int height = (int)Math.Ceiling((double)(6f + (float)GetMessageTop() + (float)messageSize.Height + (float)GetButtonAreaMargin() + (float)buttonAreaSize.Height + (float)(2 * GetButtonSpacing()) + (float)GetBottomMargin()));
+        int height = (int)Math.Ceiling((double)(6f + GetMessageTop() + messageSize.Height + GetButtonAreaMargin() + buttonAreaSize.Height + (2 * GetButtonSpacing()) + GetBottomMargin()));
         Size size = Size.Empty;
         size.Width = Math.Min(width, maximumWindowSize.Width);
         size.Height = Math.Min(height, maximumWindowSize.Height);
@@ -1654,7 +1654,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         // The width is the count times the widest label plus spacing, which replaces the running
         // sum. Every button is sized for the longest label.
-        result.Width = (int)((float)buttonLabels.Length * (num + buttonSpacing));
+        result.Width = (int)(buttonLabels.Length * (num + buttonSpacing));
         return result;
     }
 
@@ -1662,12 +1662,12 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         SizeF measure = GetMeasure(messageText, Font);
         Size imageDimension = GetImageDimension();
-        int maximumWidth = (int)Math.Floor((double)((float)maximumWindowSize.Width - 6f - 10f - (float)imageDimension.Width));
+        int maximumWidth = (int)Math.Floor((double)(maximumWindowSize.Width - 6f - 10f - imageDimension.Width));
         // A single line that fits is kept as measured, with its height raised to match the image
         // if the image is taller.
         if ((int)measure.Width < maximumWidth && measure.Height <= lineHeight)
         {
-            return new Size((int)(measure.Width + (float)imageDimension.Width), (int)Math.Max(lineHeight, (float)imageDimension.Height));
+            return new Size((int)(measure.Width + imageDimension.Width), (int)Math.Max(lineHeight, imageDimension.Height));
         }
         float num2 = 6f;
         // This aims for text about six times wider than tall: width = sqrt(area * 6). E.g. 600 x
@@ -1680,9 +1680,9 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             // The width grows to the widest wrapped line, because a single word can be longer than
             // the target width.
-            num4 = (int)Math.Ceiling((double)Math.Max(GetMeasure(linesForResize[i], Font).Width, (float)num4));
+            num4 = (int)Math.Ceiling((double)Math.Max(GetMeasure(linesForResize[i], Font).Width, num4));
         }
-        double num5 = Math.Max(Math.Ceiling((double)((float)linesForResize.Length * lineHeight)), (double)imageDimension.Height);
+        double num5 = Math.Max(Math.Ceiling((double)(linesForResize.Length * lineHeight)), imageDimension.Height);
         return new Size((int)Math.Ceiling((double)(num4 + imageDimension.Width)), (int)num5);
     }
 
@@ -1741,7 +1741,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         // The test is half-open, so a point on the right or bottom edge belongs to the next
         // button, not this one.
-        return (float)point.X >= rectangle.X && (float)point.X < rectangle.X + rectangle.Width && (float)point.Y >= rectangle.Y && (float)point.Y < rectangle.Y + rectangle.Height;
+        return point.X >= rectangle.X && point.X < rectangle.X + rectangle.Width && point.Y >= rectangle.Y && point.Y < rectangle.Y + rectangle.Height;
     }
 
     internal int GetSelectedIndex()
@@ -1761,18 +1761,18 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         float x = 8f;
         // At scale 1 with a 16 px title, y = 25 - 3 - 8 = 14, so the title straddles the content
         // top at 22.
-        float y = (float)GetTitleBarHeight() - 3f - (float)(titleSize.Height / 2);
-        float width = (float)base.Width - 6f - 10f;
-        float height = (float)titleSize.Height;
+        float y = GetTitleBarHeight() - 3f - (titleSize.Height / 2);
+        float width = base.Width - 6f - 10f;
+        float height = titleSize.Height;
         return new RectangleF(x, y, width, height);
     }
 
     private RectangleF GetMessageRectangle()
     {
         float x = 8f + GetImageAnchor().Width;
-        float y = (float)GetMessageTop() + 3f;
-        float width = (float)base.Width - 6f - 10f - GetImageAnchor().Width;
-        float height = (float)base.Height - 6f - (float)GetMessageTop() - (float)GetButtonAreaMargin() - (float)(2 * GetButtonSpacing()) - (float)GetButtonHeight() - (float)GetBottomMargin();
+        float y = GetMessageTop() + 3f;
+        float width = base.Width - 6f - 10f - GetImageAnchor().Width;
+        float height = base.Height - 6f - GetMessageTop() - GetButtonAreaMargin() - (2 * GetButtonSpacing()) - GetButtonHeight() - GetBottomMargin();
         return new RectangleF(x, y, width, height);
     }
 
@@ -1784,9 +1784,9 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     private RectangleF GetWorkingArea(int width, int height)
     {
         float x = 8f;
-        float y = (float)GetMessageTop() + 3f;
-        float areaWidth = (float)width - 6f - 10f;
-        float areaHeight = (float)height - 6f - (float)GetMessageTop() - (float)GetButtonAreaMargin() - (float)(2 * GetButtonSpacing()) - (float)GetButtonHeight() - (float)GetBottomMargin();
+        float y = GetMessageTop() + 3f;
+        float areaWidth = width - 6f - 10f;
+        float areaHeight = height - 6f - GetMessageTop() - GetButtonAreaMargin() - (2 * GetButtonSpacing()) - GetButtonHeight() - GetBottomMargin();
         return new RectangleF(x, y, areaWidth, areaHeight);
     }
 
@@ -1799,7 +1799,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             return new RectangleF(0f, 0f, 0f, 0f);
         }
-        SizeF sizeF = new SizeF((float)workingImage.Width, (float)workingImage.Height);
+        SizeF sizeF = new SizeF(workingImage.Width, workingImage.Height);
         RectangleF workingArea = GetWorkingArea();
         // The longer side is compared with half the working area. When it is larger, the image is
         // scaled to the full working-area size along that side, keeping its aspect ratio. Smaller
@@ -1844,7 +1844,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
 
     private int GetContentTop()
     {
-        return (int)Math.Round((double)((float)GetTitleBarHeight() - 3f));
+        return (int)Math.Round((double)(GetTitleBarHeight() - 3f));
     }
 
     private int GetMessageTop()
@@ -1867,8 +1867,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         // The panel is limited to 97% of the width and 90% of the height, e.g. 233 x 288 on a 240
         // x 320 area.
-        maximumWindowSize.Width = (int)Math.Round((double)((float)screenSize.Width * 0.97f), 0);
-        maximumWindowSize.Height = (int)Math.Round((double)((float)screenSize.Height * 0.9f), 0);
+        maximumWindowSize.Width = (int)Math.Round((double)(screenSize.Width * 0.97f), 0);
+        maximumWindowSize.Height = (int)Math.Round((double)(screenSize.Height * 0.9f), 0);
     }
 
     protected override void OnResize(EventArgs e)

@@ -93,7 +93,7 @@ internal sealed class NativeImage : System.IDisposable
     protected GdiPlusStatus RecordStatus(GdiPlusStatus status)
     {
         // Only non-zero statuses are stored, so a later success does not clear the last failure.
-        if ((int)status != 0)
+        if (status != GdiPlusStatus.Ok)
         {
             return lastStatus = status;
         }

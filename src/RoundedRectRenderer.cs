@@ -522,7 +522,7 @@ internal static partial class RoundedRectRenderer{
 			int i;
 			int y;
 			for(i = 0; i <= radius; i++){
-				y = (int)System.Math.Round( System.Math.Sqrt((double)((radius * radius) - (i * i))), 0);
+				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (i * i))), 0);
 				point1.X = (i + location.X);
 				point1.Y = ((radius - y) + location.Y);
 				lst1.Add( point1);
@@ -544,7 +544,7 @@ internal static partial class RoundedRectRenderer{
 			int y;
 			for(i = 0; i <= radius; i++){
 				int num3 = radius - i;
-				y = (int)System.Math.Round( System.Math.Sqrt((double)((radius * radius) - (num3 * num3))), 0);
+				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (num3 * num3))), 0);
 				point1.X = (i + location.X);
 				point1.Y = ((radius - y) + location.Y);
 				lst1.Add( point1);
@@ -565,7 +565,7 @@ internal static partial class RoundedRectRenderer{
 			int y;
 			int i = radius;
 			for(; i >= 0; i--){
-				y = (int)System.Math.Round( System.Math.Sqrt((double)((radius * radius) - (i * i))), 0);
+				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (i * i))), 0);
 				point1.X = (i + location.X);
 				point1.Y = (y + location.Y);
 				lst1.Add( point1);
@@ -587,7 +587,7 @@ internal static partial class RoundedRectRenderer{
 			int i = radius;
 			for(; i >= 0; i--){
 				int num3 = radius - i;
-				y = (int)System.Math.Round( System.Math.Sqrt((double)((radius * radius) - (num3 * num3))), 0);
+				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (num3 * num3))), 0);
 				point1.X = (i + location.X);
 				point1.Y = (y + location.Y);
 				lst1.Add( point1);
@@ -661,7 +661,7 @@ internal static partial class RoundedRectRenderer{
 		int y, xx;
 		for(xx = -size; xx <= 0; xx++){
 			point1.X = (rectangle.X + xx) + size;
-			y = (int)System.Math.Round( System.Math.Sqrt((double)((size * size) - (xx * xx))));
+			y = (int)System.Math.Round( System.Math.Sqrt(((size * size) - (xx * xx))));
 			point1.Y = (rectangle.Y + size) - y;
 			pointList.Add( point1);
 		}
@@ -697,7 +697,7 @@ internal static partial class RoundedRectRenderer{
 		int y, xx;
 		for(xx = size; xx >= 0; xx--){
 			point1.X = (rectangle.X + xx);
-			y = (int)System.Math.Round( System.Math.Sqrt((double)((size * size) - (xx * xx))));
+			y = (int)System.Math.Round( System.Math.Sqrt(((size * size) - (xx * xx))));
 			point1.Y = (rectangle.Y + size) - y;
 			pointList.Add( point1);
 		}
@@ -738,7 +738,7 @@ internal static partial class RoundedRectRenderer{
 		int y, xx;
 		for(xx = -size; xx <= 0; xx++){
 			point1.X = rectangle.X - xx;
-			y = (int)System.Math.Round( System.Math.Sqrt((double)((size * size) - (xx * xx))));
+			y = (int)System.Math.Round( System.Math.Sqrt(((size * size) - (xx * xx))));
 			point1.Y = (rectangle.Y + y);
 			pointList.Add( point1);
 		}
@@ -775,7 +775,7 @@ internal static partial class RoundedRectRenderer{
 		int y, xx;
 		for(xx = -size; xx <= 0; xx++){
 			point1.X = rectangle.X + xx + size;
-			y = (int)System.Math.Round( System.Math.Sqrt((double)((size * size) - (xx * xx))));
+			y = (int)System.Math.Round( System.Math.Sqrt(((size * size) - (xx * xx))));
 			point1.Y = (rectangle.Y + y);
 			pointList.Add( point1);
 		}
