@@ -267,7 +267,7 @@ internal sealed class Canvas : IDisposable
     {
         FloatRect bounds;
         Unit unit;
-        image.GetImageInfo(out bounds, out unit);
+        image.GetBounds(out bounds, out unit);
         return DrawTextRectFloats(image, rect, 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
@@ -275,7 +275,7 @@ internal sealed class Canvas : IDisposable
     {
         FloatRect bounds;
         Unit unit;
-        image.GetImageInfo(out bounds, out unit);
+        image.GetBounds(out bounds, out unit);
         // Places the image at its natural size with its top-left corner at x, y.
         bounds.Offset(x, y);
         return DrawTextRectFloats(image, bounds, 0f, 0f, bounds.Width, bounds.Height, unit, null);
@@ -295,7 +295,7 @@ internal sealed class Canvas : IDisposable
     {
         FloatRect bounds;
         Unit unit;
-        image.GetImageInfo(out bounds, out unit);
+        image.GetBounds(out bounds, out unit);
         return DrawTextRectFloats(image, new FloatRect(x, y, width, height), 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
@@ -304,22 +304,22 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ImageHandle), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
     }
 
-    public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, GdiPlusObject attributes)
+    public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
@@ -328,7 +328,7 @@ internal sealed class Canvas : IDisposable
     {
         FloatRect bounds;
         Unit imageUnit;
-        image.GetImageInfo(out bounds, out imageUnit);
+        image.GetBounds(out bounds, out imageUnit);
         return DrawTextRectFloats(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
     }
 

@@ -17,35 +17,35 @@ internal sealed class GdiPlusBrush : NativeResource
         status = GdiPlusNative.GdipCreateLineBrushI(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    public GdiPlusBrush(FloatPoint p_rect, FloatPoint p_angle, Color p_startColor, Color p_endColor)
+    public GdiPlusBrush(FloatPoint p_startPoint, FloatPoint p_endPoint, Color p_startColor, Color p_endColor)
     {
         LineBrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrush(ref p_rect, ref p_angle, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
+        status = GdiPlusNative.GdipCreateLineBrush(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
 
-    private GdiPlusBrush(IntRect p_points, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_wrapMode)
+    private GdiPlusBrush(IntRect p_rect, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_mode)
     {
         LineBrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrushFromRectI(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusWrapMode), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRectI(ref p_rect, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_mode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    public GdiPlusBrush(FloatRect p_points, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_wrapMode)
+    public GdiPlusBrush(FloatRect p_rect, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_mode)
     {
         LineBrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrushFromRect(ref p_points, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_wrapMode, default(GdiPlusWrapMode), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRect(ref p_rect, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_mode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    private GdiPlusBrush(IntRect p_path, Color p_c1, Color p_c2, float p_angle, bool p_isAngleScalable)
+    private GdiPlusBrush(IntRect p_rect, Color p_c1, Color p_c2, float p_angle, bool p_isAngleScalable)
     {
         LineBrushHandle brush = default(LineBrushHandle);
-        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngleI(ref p_path, p_c1.ToArgb(), p_c2.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngleI(ref p_rect, p_c1.ToArgb(), p_c2.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    private GdiPlusBrush(FloatRect p_path, Color p_centerColor, Color p_surroundColor, float p_angle, bool p_isAngleScalable)
+    private GdiPlusBrush(FloatRect p_rect, Color p_centerColor, Color p_surroundColor, float p_angle, bool p_isAngleScalable)
     {
         LineBrushHandle brush;
-        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngle(ref p_path, p_centerColor.ToArgb(), p_surroundColor.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
+        status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngle(ref p_rect, p_centerColor.ToArgb(), p_surroundColor.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
 
@@ -53,7 +53,7 @@ internal sealed class GdiPlusBrush : NativeResource
     /// The count comes from the positions array, so the values array must be at least as long as
     /// the positions array.
     /// </summary>
-    GdiPlusStatus SetBlend(float[] p_interpolationPositions, float[] p_interpolationValues)
+    GdiPlusStatus GetBlend(float[] p_interpolationPositions, float[] p_interpolationValues)
     {
         return UpdateStatus
         (GdiPlusNative.GdipGetLineBlend
@@ -62,24 +62,24 @@ internal sealed class GdiPlusBrush : NativeResource
 
     int GetBlendCount()
     {
-        int foo = 0;
+        int count = 0;
         // Zero is returned if the native call leaves the count unset.
-        UpdateStatus(GdiPlusNative.GdipGetLineBlendCount((LineBrushHandle)handle, out foo));
-        return foo;
+        UpdateStatus(GdiPlusNative.GdipGetLineBlendCount((LineBrushHandle)handle, out count));
+        return count;
     }
 
-    bool GetOrientation()
+    bool GetGammaCorrection()
     {
-        bool offsetIsHorizontal;
-        UpdateStatus(GdiPlusNative.GdipGetLineGammaCorrection((LineBrushHandle)handle, out offsetIsHorizontal));
-        return offsetIsHorizontal;
+        bool useGammaCorrection;
+        UpdateStatus(GdiPlusNative.GdipGetLineGammaCorrection((LineBrushHandle)handle, out useGammaCorrection));
+        return useGammaCorrection;
     }
 
     int GetInterpolationColorCount()
     {
-        int foo = 0;
-        UpdateStatus(GdiPlusNative.GdipGetLinePresetBlendCount((LineBrushHandle)handle, out foo));
-        return foo;
+        int count = 0;
+        UpdateStatus(GdiPlusNative.GdipGetLinePresetBlendCount((LineBrushHandle)handle, out count));
+        return count;
     }
 
     /// <summary>
@@ -90,9 +90,9 @@ internal sealed class GdiPlusBrush : NativeResource
     {
         int colorCount = p_blendColors.Length;
         int[] colorArray = new int[colorCount];
-        GdiPlusStatus foo = UpdateStatus(GdiPlusNative.GdipGetLinePresetBlend((LineBrushHandle)handle, colorArray, p_blendPositions, colorArray.Length));
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetLinePresetBlend((LineBrushHandle)handle, colorArray, p_blendPositions, colorArray.Length));
 
-        if (foo == GdiPlusStatus.Ok)
+        if (result == GdiPlusStatus.Ok)
         {
             for (int i = 0; i < colorCount; i++)
             {
@@ -100,7 +100,7 @@ internal sealed class GdiPlusBrush : NativeResource
             }
         }
 
-        return foo;
+        return result;
     }
 
     GdiPlusStatus GetLinearColors(Color[] p_blendColors)
@@ -108,36 +108,36 @@ internal sealed class GdiPlusBrush : NativeResource
         // A linear brush always has exactly two colours, so p_blendColors must hold at least two
         // entries.
         int[] colorArray = new int[2];
-        GdiPlusStatus foo = UpdateStatus(GdiPlusNative.GdipGetLineColors((LineBrushHandle)handle, colorArray));
-        if (foo == GdiPlusStatus.Ok)
+        GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetLineColors((LineBrushHandle)handle, colorArray));
+        if (result == GdiPlusStatus.Ok)
         {
             p_blendColors[0] = Color.FromArgb(colorArray[0]);
             p_blendColors[1] = Color.FromArgb(colorArray[1]);
         }
-        return foo;
+        return result;
     }
 
-    GdiPlusStatus GetRectangle(out IntRect p_path)
+    GdiPlusStatus GetRectangle(out IntRect p_rect)
     {
-        return UpdateStatus(GdiPlusNative.GdipGetLineRectI((LineBrushHandle)handle, out p_path));
+        return UpdateStatus(GdiPlusNative.GdipGetLineRectI((LineBrushHandle)handle, out p_rect));
     }
 
-    GdiPlusStatus GetRectangleF(out FloatRect p_path)
+    GdiPlusStatus GetRectangleF(out FloatRect p_rect)
     {
-        return UpdateStatus(GdiPlusNative.GdipGetLineRect((LineBrushHandle)handle, out p_path));
+        return UpdateStatus(GdiPlusNative.GdipGetLineRect((LineBrushHandle)handle, out p_rect));
     }
 
-    GdiPlusWrapMode GetFlags()
+    GdiPlusWrapMode GetWrapMode()
     {
-        GdiPlusWrapMode foo;
-        UpdateStatus(GdiPlusNative.GdipGetLineWrapMode((LineBrushHandle)handle, out foo));
-        return foo;
+        GdiPlusWrapMode wrapMode;
+        UpdateStatus(GdiPlusNative.GdipGetLineWrapMode((LineBrushHandle)handle, out wrapMode));
+        return wrapMode;
     }
 
     /// <summary>
     /// As with SetBlend, the positions array's length sets the count passed to the native call.
     /// </summary>
-    GdiPlusStatus SetFactorBlend(float[] p_interpolationPositions, float[] p_interpolationValues)
+    GdiPlusStatus SetBlend(float[] p_interpolationPositions, float[] p_interpolationValues)
     {
         return UpdateStatus
         (GdiPlusNative.GdipSetLineBlend
@@ -154,9 +154,9 @@ internal sealed class GdiPlusBrush : NativeResource
         return UpdateStatus(GdiPlusNative.GdipSetLineLinearBlend((LineBrushHandle)handle, p_angle, p_mag));
     }
 
-    GdiPlusStatus SetTransformMode(bool p_multiplyByCurrent)
+    GdiPlusStatus SetGammaCorrection(bool p_useGammaCorrection)
     {
-        return UpdateStatus(GdiPlusNative.GdipSetLineGammaCorrection((LineBrushHandle)handle, p_multiplyByCurrent));
+        return UpdateStatus(GdiPlusNative.GdipSetLineGammaCorrection((LineBrushHandle)handle, p_useGammaCorrection));
     }
 
     /// <summary>
@@ -183,8 +183,8 @@ internal sealed class GdiPlusBrush : NativeResource
         return UpdateStatus(GdiPlusNative.GdipSetLineColors((LineBrushHandle)handle, p_surroundColor.ToArgb(), p_centerColor.ToArgb()));
     }
 
-    GdiPlusStatus SetFlags(GdiPlusWrapMode p_fillMode)
+    GdiPlusStatus SetWrapMode(GdiPlusWrapMode p_wrapMode)
     {
-        return UpdateStatus(GdiPlusNative.GdipSetLineWrapMode((LineBrushHandle)handle, p_fillMode));
+        return UpdateStatus(GdiPlusNative.GdipSetLineWrapMode((LineBrushHandle)handle, p_wrapMode));
     }
 }

@@ -10,32 +10,32 @@ internal sealed class NativeCustomLineCap
     public NativeCustomLineCap(CustomLineCapHandle handle, GdiPlusStatus status)
     {
         this.Status = status;
-        Finit(handle);
+        SetHandle(handle);
     }
 
-    public NativeCustomLineCap(NativePath outer, NativePath edge, GdiPlusLineCap options, float screen_factor)
+    public NativeCustomLineCap(NativePath fillPath, NativePath strokePath, GdiPlusLineCap baseCap, float baseInset)
     {
         this.ResultHandle = default(CustomLineCapHandle);
-        PathHandle out_marshaled = (string)null;
-        PathHandle edge_marshaled = (string)null;
-        if (outer != null)
-            out_marshaled = outer.Handle;
-        if (edge != null)
-            edge_marshaled = edge.Handle;
-        this.Status = GdiPlusNative.GdipCreateCustomLineCap(out_marshaled, edge_marshaled, options, screen_factor, out this.ResultHandle);
+        PathHandle fillHandle = (string)null;
+        PathHandle strokeHandle = (string)null;
+        if (fillPath != null)
+            fillHandle = fillPath.Handle;
+        if (strokePath != null)
+            strokeHandle = strokePath.Handle;
+        this.Status = GdiPlusNative.GdipCreateCustomLineCap(fillHandle, strokeHandle, baseCap, baseInset, out this.ResultHandle);
     }
 
-    private void FdFinalizeNative()
+    private void Delete()
     {
         GdiPlusNative.GdipDeleteCustomLineCap(this.ResultHandle);
     }
 
-    private void Finit(CustomLineCapHandle h)
+    private void SetHandle(CustomLineCapHandle h)
     {
         this.ResultHandle = h;
     }
 
-    private GdiPlusStatus FtSetFigureStatus(GdiPlusStatus s)
+    private GdiPlusStatus SetStatus(GdiPlusStatus s)
     {
         if (s != GdiPlusStatus.Ok)
         {
@@ -47,8 +47,8 @@ internal sealed class NativeCustomLineCap
         }
     }
 
-    public GdiPlusStatus Execute(LineCapPointer first, LineCapPointer second)
+    public GdiPlusStatus GetStrokeCaps(LineCapPointer first, LineCapPointer second)
     {
-        return FtSetFigureStatus(GdiPlusNative.GdipGetCustomLineCapStrokeCaps(this.ResultHandle, first, second));
+        return SetStatus(GdiPlusNative.GdipGetCustomLineCapStrokeCaps(this.ResultHandle, first, second));
     }
 }

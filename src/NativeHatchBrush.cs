@@ -11,7 +11,7 @@ internal sealed class NativeHatchBrush : NativeResource {
         status = GdiPlusNative.GdipCreateHatchBrush(style, foreColor.ToArgb(), backColor.ToArgb(), out brush);
         SetHandle((BrushHandle)brush);
     }
-    private GdiPlusStatus GetForegroundColor(out Color color) {
+    private GdiPlusStatus GetBackgroundColor(out Color color) {
         int argb;
         // If the call fails, argb keeps whatever the native side left in it, so check the returned
         // status first.
@@ -19,7 +19,7 @@ internal sealed class NativeHatchBrush : NativeResource {
         color = Color.FromArgb(argb);
         return result;
     }
-    private GdiPlusStatus GetBackgroundColor(out Color color) {
+    private GdiPlusStatus GetForegroundColor(out Color color) {
         int argb;
         GdiPlusStatus result = UpdateStatus(GdiPlusNative.GdipGetHatchForegroundColor((HatchBrushHandle)handle, out argb));
         color = Color.FromArgb(argb);

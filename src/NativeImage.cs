@@ -44,14 +44,14 @@ internal sealed class NativeImage : System.IDisposable
         return new NativeImage(stream, useEmbeddedColorManagement);
     }
 
-    public GdiPlusStatus GetImageInfo(out FloatRect bounds, out Unit format)
+    public GdiPlusStatus GetBounds(out FloatRect bounds, out Unit format)
     {
         return RecordStatus(GdiPlusNative.GdipGetImageBounds(handle, out bounds, out format));
     }
 
     public uint GetWidth()
     {
-        GetImageInfo(out var bounds, out var _);
+        GetBounds(out var bounds, out var _);
         return (uint)bounds.Width;
     }
 
@@ -74,14 +74,14 @@ internal sealed class NativeImage : System.IDisposable
         return format;
     }
 
-    public GdiPlusStatus GetDimensionId(out System.Guid dimensionId)
+    public GdiPlusStatus GetRawFormat(out System.Guid format)
     {
-        return RecordStatus(GdiPlusNative.GdipGetImageRawFormat(handle, out dimensionId));
+        return RecordStatus(GdiPlusNative.GdipGetImageRawFormat(handle, out format));
     }
 
     public uint GetHeight()
     {
-        GetImageInfo(out var bounds, out var _);
+        GetBounds(out var bounds, out var _);
         return (uint)bounds.Height;
     }
 

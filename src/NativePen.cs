@@ -62,7 +62,7 @@ internal sealed class NativePen: IDisposable
 		}
 	}
 
-	public GdiPlusPenAlignment GetKind()
+	public GdiPlusPenAlignment GetAlignment()
 	{
 		GdiPlusPenAlignment mode;
 		CheckStatus(GdiPlusNative.GdipGetPenMode(handle, out mode));
@@ -84,33 +84,33 @@ internal sealed class NativePen: IDisposable
 		return lastStatus;
 	}
 
-	public GdiPlusStatus GetLinearBlend(out NativeCustomLineCap cap)
+	public GdiPlusStatus GetCustomEndCap(out NativeCustomLineCap cap)
 	{
 		cap = new NativeCustomLineCap();
 		return CheckStatus(GdiPlusNative.GdipGetPenCustomEndCap(handle, out cap.ResultHandle));
 	}
 
-	public GdiPlusStatus GetSurroundBlend(out NativeCustomLineCap cap)
+	public GdiPlusStatus GetCustomStartCap(out NativeCustomLineCap cap)
 	{
 		cap = new NativeCustomLineCap();
 		return CheckStatus(GdiPlusNative.GdipGetPenCustomStartCap(handle, out cap.ResultHandle));
 	}
 
-	public GdiPlusDashCap GetWrapMode()
+	public GdiPlusDashCap GetDashCap()
 	{
 		GdiPlusDashCap dashCap;
 		CheckStatus(GdiPlusNative.GdipGetPenDashCap197819(handle, out dashCap));
 		return dashCap;
 	}
 
-	public float GetGamma()
+	public float GetDashOffset()
 	{
 		float offset;
 		CheckStatus(GdiPlusNative.GdipGetPenDashOffset(handle, out offset));
 		return offset;
 	}
 
-	public GdiPlusStatus SetPresetColors(float[] dashArray)
+	public GdiPlusStatus GetDashPattern(float[] dashArray)
 	{
 		// Null or empty arrays are rejected before the native call and recorded as
 		// InvalidParameter.
@@ -121,7 +121,7 @@ internal sealed class NativePen: IDisposable
 		return CheckStatus(GdiPlusNative.GdipGetPenDashArray(handle, dashArray, dashArray.Length));
 	}
 
-	public int GetStopCount()
+	public int GetDashPatternCount()
 	{
 		int count = 0;
 		CheckStatus(GdiPlusNative.GdipGetPenDashCount(handle, out count));
@@ -135,7 +135,7 @@ internal sealed class NativePen: IDisposable
 		return style;
 	}
 
-	public GdiPlusLineCap GetCapType()
+	public GdiPlusLineCap GetEndCap()
 	{
 		GdiPlusLineCap cap;
 		CheckStatus(GdiPlusNative.GdipGetPenEndCap(handle, out cap));
@@ -152,40 +152,40 @@ internal sealed class NativePen: IDisposable
 		return status;
 	}
 
-	public GdiPlusLineJoin GetTransform()
+	public GdiPlusLineJoin GetLineJoin()
 	{
 		GdiPlusLineJoin lineJoin;
 		CheckStatus(GdiPlusNative.GdipGetPenLineJoin(handle, out lineJoin));
 		return lineJoin;
 	}
 
-	public float GetWidth()
+	public float GetMiterLimit()
 	{
 		float miterLimit;
 		CheckStatus(GdiPlusNative.GdipGetPenMiterLimit(handle, out miterLimit));
 		return miterLimit;
 	}
 
-	public GdiPlusLineCap GetMiterLimit()
+	public GdiPlusLineCap GetStartCap()
 	{
 		GdiPlusLineCap cap;
 		CheckStatus(GdiPlusNative.GdipGetPenStartCap(handle, out cap));
 		return cap;
 	}
 
-	public float GetDashOffset()
+	public float GetWidth()
 	{
 		float width;
 		CheckStatus(GdiPlusNative.GdipGetPenWidth(handle, out width));
 		return width;
 	}
 
-	public GdiPlusStatus SetKind(GdiPlusPenAlignment mode)
+	public GdiPlusStatus SetAlignment(GdiPlusPenAlignment mode)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenMode(handle, mode));
 	}
 
-	public GdiPlusStatus SetPen(NativeResource brush)
+	public GdiPlusStatus SetBrush(NativeResource brush)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenBrushFill(handle, brush.handle));
 	}
@@ -195,7 +195,7 @@ internal sealed class NativePen: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenColor(handle, color.ToArgb()));
 	}
 
-	public GdiPlusStatus SetLinearBlend(NativeCustomLineCap cap)
+	public GdiPlusStatus SetCustomEndCap(NativeCustomLineCap cap)
 	{
 		CustomLineCapHandle capHandle = default(CustomLineCapHandle);
 		if (cap != null)
@@ -205,7 +205,7 @@ internal sealed class NativePen: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenCustomEndCap(handle, capHandle));
 	}
 
-	public GdiPlusStatus SetSurroundBlend(NativeCustomLineCap cap)
+	public GdiPlusStatus SetCustomStartCap(NativeCustomLineCap cap)
 	{
 		CustomLineCapHandle capHandle = default(CustomLineCapHandle);
 		if (cap != null)
@@ -215,12 +215,12 @@ internal sealed class NativePen: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenCustomStartCap(handle, capHandle));
 	}
 
-	public GdiPlusStatus SetGamma(float offset)
+	public GdiPlusStatus SetDashOffset(float offset)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenDashOffset(handle, offset));
 	}
 
-	public GdiPlusStatus SetPresetOffsets(float[] dashArray)
+	public GdiPlusStatus SetDashPattern(float[] dashArray)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenDashArray(handle, dashArray, dashArray.Length));
 	}
@@ -230,7 +230,7 @@ internal sealed class NativePen: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenDashStyle(handle, style));
 	}
 
-	public GdiPlusStatus SetStartCap(GdiPlusLineCap cap)
+	public GdiPlusStatus SetEndCap(GdiPlusLineCap cap)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenEndCap(handle, cap));
 	}
@@ -240,12 +240,12 @@ internal sealed class NativePen: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenLineCap197819(handle, startCap, endCap, dashCap));
 	}
 
-	public GdiPlusStatus SetTransform(GdiPlusLineJoin lineJoin)
+	public GdiPlusStatus SetLineJoin(GdiPlusLineJoin lineJoin)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenLineJoin(handle, lineJoin));
 	}
 
-	public GdiPlusStatus SetWidth(float miterLimit)
+	public GdiPlusStatus SetMiterLimit(float miterLimit)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenMiterLimit(handle, miterLimit));
 	}
@@ -255,7 +255,7 @@ internal sealed class NativePen: IDisposable
 		handle = hExisting;
 	}
 
-	public GdiPlusStatus SetEndCap(GdiPlusLineCap cap)
+	public GdiPlusStatus SetStartCap(GdiPlusLineCap cap)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenStartCap(handle, cap));
 	}
@@ -273,7 +273,7 @@ internal sealed class NativePen: IDisposable
 		return status;
 	}
 
-	public GdiPlusStatus SetMiterLimit(float width)
+	public GdiPlusStatus SetWidth(float width)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenWidth(handle, width));
 	}

@@ -3,7 +3,7 @@ using System.Drawing;
 /// <summary>
 /// Wraps a native handle and keeps the last failing status until GetLastStatus reads and clears it.
 /// </summary>
-internal sealed class GdiPlusObject
+internal sealed class NativeImageAttributes
 {
     /// <summary>
     ///  The internal object. Do not access this directly,
@@ -16,7 +16,7 @@ internal sealed class GdiPlusObject
     ///</summary>
     internal ImageAttributesHandle NativeHandle;
 
-    private GdiPlusObject()
+    private NativeImageAttributes()
     {
         NativeHandle = default(ImageAttributesHandle);
         // The native call fills NativeHandle, and its status becomes the initial last status.
@@ -26,40 +26,40 @@ internal sealed class GdiPlusObject
     /// <summary>
     ///  Done for image.Clone & Brush.Clone ...
     /// </summary>
-    internal GdiPlusObject(ImageAttributesHandle nativeObject, GdiPlusStatus status)
+    internal NativeImageAttributes(ImageAttributesHandle nativeObject, GdiPlusStatus status)
     {
         Attach(nativeObject);
         this.lastStatus = status;
     }
 
     /// <summary>
-    /// The boolean argument selects between this plain variant and ResetWithColors, which passes
+    /// The boolean argument selects between this plain variant and SetColorKey, which passes
     /// colours.
     /// </summary>
-    private GdiPlusStatus Reset(GdiPlusColorAdjustType order)
+    private GdiPlusStatus ClearColorKey(GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, order, false, 0, 0));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, type, false, 0, 0));
     }
 
-    private GdiPlusStatus Translate(GdiPlusColorAdjustType order)
+    private GdiPlusStatus ClearGamma(GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, order, false, 0));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, type, false, 0));
     }
 
-    private GdiPlusStatus Scale(GdiPlusColorAdjustType order)
+    private GdiPlusStatus ClearNoOp(GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, order, false));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, type, false));
     }
 
     /// <summary>
-    ///  Clone the matrix
+    ///  Clone the attributes
     /// </summary>
-    private GdiPlusObject Clone()
+    private NativeImageAttributes Clone()
     {
-        ImageAttributesHandle cloneMatrix;
-        CheckStatus(GdiPlusNative.GdipCloneImageAttributes(this.NativeHandle, out cloneMatrix));
+        ImageAttributesHandle clone;
+        CheckStatus(GdiPlusNative.GdipCloneImageAttributes(this.NativeHandle, out clone));
         // The clone receives this object's pending status as well as the new handle.
-        return new GdiPlusObject(cloneMatrix, this.lastStatus);
+        return new NativeImageAttributes(clone, this.lastStatus);
     }
 
     private void ReleaseNative()
@@ -78,19 +78,19 @@ internal sealed class GdiPlusObject
         return status;
     }
 
-    private GdiPlusStatus Apply(GdiPlusColorAdjustType order)
+    private GdiPlusStatus Reset(GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipResetImageAttributes(this.NativeHandle, order));
+        return CheckStatus(GdiPlusNative.GdipResetImageAttributes(this.NativeHandle, type));
     }
 
-    private GdiPlusStatus ResetWithColors(Color c0, Color c1, GdiPlusColorAdjustType order)
+    private GdiPlusStatus SetColorKey(Color c0, Color c1, GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, order, true, c0.ToArgb(), c1.ToArgb()));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesColorKeys(this.NativeHandle, type, true, c0.ToArgb(), c1.ToArgb()));
     }
 
-    private GdiPlusStatus TranslateBy(float angle, GdiPlusColorAdjustType order)
+    private GdiPlusStatus SetGamma(float gamma, GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, order, true, angle));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesGamma(this.NativeHandle, type, true, gamma));
     }
 
     internal void Attach(ImageAttributesHandle p_nativeObject)
@@ -98,9 +98,9 @@ internal sealed class GdiPlusObject
         this.NativeHandle = p_nativeObject;
     }
 
-    private GdiPlusStatus ScaleBy(GdiPlusColorAdjustType order)
+    private GdiPlusStatus SetNoOp(GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, order, true));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesNoOp(this.NativeHandle, type, true));
     }
 
     /// <summary>
@@ -116,8 +116,8 @@ internal sealed class GdiPlusObject
         return p_status;
     }
 
-    private GdiPlusStatus Multiply(GdiPlusColorAdjustType order)
+    private GdiPlusStatus SetToIdentity(GdiPlusColorAdjustType type)
     {
-        return CheckStatus(GdiPlusNative.GdipSetImageAttributesToIdentity(this.NativeHandle, order));
+        return CheckStatus(GdiPlusNative.GdipSetImageAttributesToIdentity(this.NativeHandle, type));
     }
 }
