@@ -500,7 +500,7 @@ internal sealed class Canvas : IDisposable
     public void DrawBorderInts(NativeResource brush, int x, int y, int width, int height)
     {
         NativePath path = new NativePath();
-        path.FillIntRectangle(x, y, width, height);
+        path.AddIntEllipse(x, y, width, height);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -508,7 +508,7 @@ internal sealed class Canvas : IDisposable
     public void DrawBorderRectFloats(NativeResource brush, float x, float y, float width, float height)
     {
         NativePath path = new NativePath();
-        path.FillFloatRectangle(x, y, width, height);
+        path.AddFloatEllipse(x, y, width, height);
         DrawBorderPath(brush, path);
         path.Dispose();
     }
@@ -772,9 +772,9 @@ internal sealed class Canvas : IDisposable
                 diameter = rect.Height;
                 size = new FloatSize(diameter, diameter);
                 arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
-                path.DrawRectangleF(arcRect, 90f, 180f);
+                path.AddArcF(arcRect, 90f, 180f);
                 arcRect.X = rect.Right() - diameter;
-                path.DrawRectangleF(arcRect, 270f, 180f);
+                path.AddArcF(arcRect, 270f, 180f);
                 return path;
             }
             if (rect.Width < rect.Height)
@@ -782,21 +782,21 @@ internal sealed class Canvas : IDisposable
                 diameter = rect.Width;
                 size = new FloatSize(diameter, diameter);
                 arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
-                path.DrawRectangleF(arcRect, 180f, 180f);
+                path.AddArcF(arcRect, 180f, 180f);
                 arcRect.Y = rect.Bottom() - diameter;
-                path.DrawRectangleF(arcRect, 0f, 180f);
+                path.AddArcF(arcRect, 0f, 180f);
                 return path;
             }
-            path.FillRectangleF(rect);
+            path.AddEllipseF(rect);
             return path;
         }
         catch (Exception)
         {
-            path.FillRectangleF(rect);
+            path.AddEllipseF(rect);
         }
         finally
         {
-            path.End();
+            path.CloseFigure();
         }
         return path;
     }
@@ -837,48 +837,48 @@ internal sealed class Canvas : IDisposable
         // With zero radius or no corners selected, the result is a plain rectangle.
         if (radius <= 0f || sides == 0)
         {
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         float diameter = GetArcDiameter(rect, sides, radius);
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
         if ((sides & BorderSides.TopLeft) == BorderSides.TopLeft)
         {
-            path.DrawRectangleF(arcRect, 180f, 90f);
+            path.AddArcF(arcRect, 180f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.X, rect.Y, rect.Right() - diameter / 2f, rect.Y);
+            path.AddFloatLine(rect.X, rect.Y, rect.Right() - diameter / 2f, rect.Y);
         }
         arcRect.X = rect.Right() - diameter;
         if ((sides & BorderSides.TopRight) == BorderSides.TopRight)
         {
-            path.DrawRectangleF(arcRect, 270f, 90f);
+            path.AddArcF(arcRect, 270f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - diameter / 2f);
+            path.AddFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - diameter / 2f);
         }
         arcRect.Y = rect.Bottom() - diameter;
         if ((sides & BorderSides.BottomRight) == BorderSides.BottomRight)
         {
-            path.DrawRectangleF(arcRect, 0f, 90f);
+            path.AddArcF(arcRect, 0f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.Right(), rect.Bottom(), rect.X + diameter / 2f, rect.Bottom());
+            path.AddFloatLine(rect.Right(), rect.Bottom(), rect.X + diameter / 2f, rect.Bottom());
         }
         arcRect.X = rect.X;
         if ((sides & BorderSides.BottomLeft) == BorderSides.BottomLeft)
         {
-            path.DrawRectangleF(arcRect, 90f, 90f);
+            path.AddArcF(arcRect, 90f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + diameter / 2f);
+            path.AddFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + diameter / 2f);
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -892,8 +892,8 @@ internal sealed class Canvas : IDisposable
         if (radius <= 0f)
         {
             path = new NativePath();
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         if (radius >= Math.Min(rect.Width, rect.Height) / 2d)
@@ -903,14 +903,14 @@ internal sealed class Canvas : IDisposable
         float diameter = radius * 2f;
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
         path = new NativePath();
-        path.DrawRectangleF(arcRect, 180f, 90f);
+        path.AddArcF(arcRect, 180f, 90f);
         arcRect.X = rect.Right() - diameter;
-        path.DrawRectangleF(arcRect, 270f, 90f);
+        path.AddArcF(arcRect, 270f, 90f);
         arcRect.Y = rect.Bottom() - diameter;
-        path.DrawRectangleF(arcRect, 0f, 90f);
+        path.AddArcF(arcRect, 0f, 90f);
         arcRect.X = rect.Left();
-        path.DrawRectangleF(arcRect, 90f, 90f);
-        path.End();
+        path.AddArcF(arcRect, 90f, 90f);
+        path.CloseFigure();
         return path;
     }
 
@@ -924,8 +924,8 @@ internal sealed class Canvas : IDisposable
         if (radius <= 0f)
         {
             path = new NativePath();
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         float diameter = radius * 2f;
@@ -934,30 +934,30 @@ internal sealed class Canvas : IDisposable
             path = new NativePath();
             if (rect.Bottom() > rect.Y + radius)
             {
-                path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
+                path.AddFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
             }
-            path.DrawRectangleF(rect, 180f, 180f);
+            path.AddArcF(rect, 180f, 180f);
             if (rect.Bottom() > rect.Y + radius)
             {
-                path.DrawFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
+                path.AddFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
         path = new NativePath();
         if (rect.Bottom() > rect.Y + radius)
         {
-            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
+            path.AddFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
         }
-        path.DrawRectangleF(arcRect, 180f, 90f);
+        path.AddArcF(arcRect, 180f, 90f);
         arcRect.X = rect.Right() - diameter;
-        path.DrawRectangleF(arcRect, 270f, 90f);
+        path.AddArcF(arcRect, 270f, 90f);
         if (rect.Bottom() > rect.Y + radius)
         {
-            path.DrawFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
+            path.AddFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -971,8 +971,8 @@ internal sealed class Canvas : IDisposable
         if (radius <= 0f)
         {
             path = new NativePath();
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         float diameter = radius * 2f;
@@ -981,30 +981,30 @@ internal sealed class Canvas : IDisposable
             path = new NativePath();
             if (rect.Height - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
+                path.AddFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
             }
-            path.DrawRectangleF(rect, 0f, 180f);
+            path.AddArcF(rect, 0f, 180f);
             if (rect.Height - radius > 0f)
             {
-                path.DrawFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
+                path.AddFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Bottom() - diameter, diameter, diameter);
         path = new NativePath();
         if (rect.Height > radius)
         {
-            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
+            path.AddFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
         }
-        path.DrawRectangleF(arcRect, 0f, 90f);
+        path.AddArcF(arcRect, 0f, 90f);
         arcRect.X = rect.Left();
-        path.DrawRectangleF(arcRect, 90f, 90f);
+        path.AddArcF(arcRect, 90f, 90f);
         if (rect.Height > radius)
         {
-            path.DrawFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
+            path.AddFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -1020,8 +1020,8 @@ internal sealed class Canvas : IDisposable
         if (radius <= 0f)
         {
             outline = path;
-            outline.DrawRectangleOutline(rect);
-            outline.End();
+            outline.AddRectangle(rect);
+            outline.CloseFigure();
             return outline;
         }
         float diameter = radius * 2f;
@@ -1029,29 +1029,29 @@ internal sealed class Canvas : IDisposable
         {
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
+                path.AddFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
             }
-            path.DrawRectangleF(rect, 270f, -180f);
+            path.AddArcF(rect, 270f, -180f);
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.Right(), rect.Bottom());
+                path.AddFloatLine(rect.Right() - radius, rect.Bottom(), rect.Right(), rect.Bottom());
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
+            path.AddFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
         }
-        path.DrawRectangleF(arcRect, 270f, -90f);
+        path.AddArcF(arcRect, 270f, -90f);
         arcRect.Y = rect.Bottom() - diameter;
-        path.DrawRectangleF(arcRect, 180f, -90f);
+        path.AddArcF(arcRect, 180f, -90f);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.X + radius, rect.Bottom(), rect.Right(), rect.Bottom());
+            path.AddFloatLine(rect.X + radius, rect.Bottom(), rect.Right(), rect.Bottom());
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -1066,8 +1066,8 @@ internal sealed class Canvas : IDisposable
         if (radius <= 0f)
         {
             outline = path;
-            outline.DrawRectangleOutline(rect);
-            outline.End();
+            outline.AddRectangle(rect);
+            outline.CloseFigure();
             return outline;
         }
         float diameter = radius * 2f;
@@ -1075,29 +1075,29 @@ internal sealed class Canvas : IDisposable
         {
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
+                path.AddFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
             }
-            path.DrawRectangleF(rect, 270f, 180f);
+            path.AddArcF(rect, 270f, 180f);
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
+                path.AddFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Y, diameter, diameter);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
+            path.AddFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
         }
-        path.DrawRectangleF(arcRect, 270f, 90f);
+        path.AddArcF(arcRect, 270f, 90f);
         arcRect.Y = rect.Bottom() - diameter;
-        path.DrawRectangleF(arcRect, 0f, 90f);
+        path.AddArcF(arcRect, 0f, 90f);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
+            path.AddFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 

@@ -48,52 +48,52 @@ internal sealed class NativePath: IDisposable
         this.SetHandle(clone);
     }
 
-    public GdiPlusStatus DrawRectangle(IntRect rect, float first, float second)
+    public GdiPlusStatus AddArc(IntRect rect, float first, float second)
     {
-        return this.DrawIntRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+        return this.AddIntArc(rect.X, rect.Y, rect.Width, rect.Height, first, second);
     }
 
-    public GdiPlusStatus DrawRectangleF(FloatRect rect, float first, float second)
+    public GdiPlusStatus AddArcF(FloatRect rect, float first, float second)
     {
-        return this.DrawFloatRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+        return this.AddFloatArc(rect.X, rect.Y, rect.Width, rect.Height, first, second);
     }
 
-    public GdiPlusStatus DrawIntRectangle(int x, int y, int width, int height, float first, float second)
+    public GdiPlusStatus AddIntArc(int x, int y, int width, int height, float first, float second)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathArcI(this.Handle, x, y, width, height, first, second));
     }
 
-    public GdiPlusStatus DrawFloatRectangle(float x, float y, float width, float height, float first, float second)
+    public GdiPlusStatus AddFloatArc(float x, float y, float width, float height, float first, float second)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathArc(this.Handle, x, y, width, height, first, second));
     }
 
-    public GdiPlusStatus DrawQuad(Offset p1, Offset p2, Offset p3, Offset p4)
+    public GdiPlusStatus AddBezier(Offset p1, Offset p2, Offset p3, Offset p4)
     {
-        return this.DrawIntQuad(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
+        return this.AddIntBezier(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
     }
 
-    public GdiPlusStatus DrawQuadF(FloatPoint p1, FloatPoint p2, FloatPoint p3, FloatPoint p4)
+    public GdiPlusStatus AddBezierF(FloatPoint p1, FloatPoint p2, FloatPoint p3, FloatPoint p4)
     {
-        return this.DrawFloatQuad(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
+        return this.AddFloatBezier(p1.X, p1.Y, p2.X, p2.Y, p3.X, p3.Y, p4.X, p4.Y);
     }
 
-    public GdiPlusStatus DrawIntQuad(int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
+    public GdiPlusStatus AddIntBezier(int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathBezierI(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawFloatQuad(float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
+    public GdiPlusStatus AddFloatBezier(float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathBezier(this.Handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawIntPoints(Offset[] points)
+    public GdiPlusStatus AddIntBeziers(Offset[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathBeziersI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBezier(FloatPoint[] points)
+    public GdiPlusStatus AddBeziers(FloatPoint[] points)
     {
         int len = points.Length;
         // Fewer than four points cannot form one cubic segment, so nothing is added and Ok is
@@ -109,102 +109,102 @@ internal sealed class NativePath: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathBeziers(this.Handle, points, len));
     }
 
-    public GdiPlusStatus DrawPoints(Offset[] points)
+    public GdiPlusStatus AddClosedCurve(Offset[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurveI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPointsF(FloatPoint[] points)
+    public GdiPlusStatus AddClosedCurveF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPointsWidth(Offset[] points, float width)
+    public GdiPlusStatus AddClosedCurveTension(Offset[] points, float tension)
     {
-        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2I(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2I(this.Handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawPointsFWidth(FloatPoint[] points, float width)
+    public GdiPlusStatus AddClosedCurveFTension(FloatPoint[] points, float tension)
     {
-        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathClosedCurve2(this.Handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus FillPoints(Offset[] points)
+    public GdiPlusStatus AddCurve(Offset[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurveI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillPointsF(FloatPoint[] points)
+    public GdiPlusStatus AddCurveF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathCurve(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillPointsWidth(Offset[] points, float width)
+    public GdiPlusStatus AddCurveTension(Offset[] points, float tension)
     {
-        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2I(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2I(this.Handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus FillPointsFWidth(FloatPoint[] points, float width)
+    public GdiPlusStatus AddCurveFTension(FloatPoint[] points, float tension)
     {
-        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2(this.Handle, points, points.Length, width));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve2(this.Handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawPointsShaded(Offset[] points, int index, int count, float factor)
+    public GdiPlusStatus AddCurveSegments(Offset[] points, int offset, int numberOfSegments, float tension)
     {
-        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3I(this.Handle, points, points.Length, index, count, factor));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3I(this.Handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus DrawPointsFShaded(FloatPoint[] points, int index, int count, float factor)
+    public GdiPlusStatus AddCurveFSegments(FloatPoint[] points, int offset, int numberOfSegments, float tension)
     {
-        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3(this.Handle, points, points.Length, index, count, factor));
+        return this.RecordStatus(GdiPlusNative.GdipAddPathCurve3(this.Handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus FillRectangle(IntRect rect)
+    public GdiPlusStatus AddEllipse(IntRect rect)
     {
-        return this.FillIntRectangle(rect.X, rect.Y, rect.Width, rect.Height);
+        return this.AddIntEllipse(rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectangleF(FloatRect rect)
+    public GdiPlusStatus AddEllipseF(FloatRect rect)
     {
-        return this.FillFloatRectangle(rect.X, rect.Y, rect.Width, rect.Height);
+        return this.AddFloatEllipse(rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillIntRectangle(int x, int y, int width, int height)
+    public GdiPlusStatus AddIntEllipse(int x, int y, int width, int height)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathEllipseI(this.Handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillFloatRectangle(float x, float y, float width, float height)
+    public GdiPlusStatus AddFloatEllipse(float x, float y, float width, float height)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathEllipse(this.Handle, x, y, width, height));
     }
 
-    public GdiPlusStatus DrawLine(Offset start, Offset end)
+    public GdiPlusStatus AddLine(Offset start, Offset end)
     {
-        return this.DrawIntLine(start.X, start.Y, end.X, end.Y);
+        return this.AddIntLine(start.X, start.Y, end.X, end.Y);
     }
 
-    public GdiPlusStatus DrawLineF(FloatPoint start, FloatPoint end)
+    public GdiPlusStatus AddLineF(FloatPoint start, FloatPoint end)
     {
-        return this.DrawFloatLine(start.X, start.Y, end.X, end.Y);
+        return this.AddFloatLine(start.X, start.Y, end.X, end.Y);
     }
 
-    public GdiPlusStatus DrawIntLine(int x1, int y1, int x2, int y2)
+    public GdiPlusStatus AddIntLine(int x1, int y1, int x2, int y2)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathLineI(this.Handle, x1, y1, x2, y2));
     }
 
-    public GdiPlusStatus DrawFloatLine(float x1, float y1, float x2, float y2)
+    public GdiPlusStatus AddFloatLine(float x1, float y1, float x2, float y2)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathLine(this.Handle, x1, y1, x2, y2));
     }
 
-    public GdiPlusStatus DrawIntSegments(Offset[] points)
+    public GdiPlusStatus AddIntLines(Offset[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathLine2I(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawSegmentsF(FloatPoint[] points)
+    public GdiPlusStatus AddLinesF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathLine2(this.Handle, points, points.Length));
     }
@@ -212,7 +212,7 @@ internal sealed class NativePath: IDisposable
     /// <summary>
     /// A null other passes a null handle to the native call rather than failing here.
     /// </summary>
-    public GdiPlusStatus CombineWith(NativePath other, bool connect)
+    public GdiPlusStatus AddPath(NativePath other, bool connect)
     {
         PathHandle otherHandle = null;
         if (other != null)
@@ -223,32 +223,32 @@ internal sealed class NativePath: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathPath(this.Handle, otherHandle, connect));
     }
 
-    public GdiPlusStatus DrawRoundRectangle(IntRect rect, float first, float second)
+    public GdiPlusStatus AddPie(IntRect rect, float first, float second)
     {
-        return this.DrawIntRoundRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+        return this.AddIntPie(rect.X, rect.Y, rect.Width, rect.Height, first, second);
     }
 
-    public GdiPlusStatus DrawRoundRectangleF(FloatRect rect, float first, float second)
+    public GdiPlusStatus AddPieF(FloatRect rect, float first, float second)
     {
-        return this.DrawFloatRoundRectangle(rect.X, rect.Y, rect.Width, rect.Height, first, second);
+        return this.AddFloatPie(rect.X, rect.Y, rect.Width, rect.Height, first, second);
     }
 
-    public GdiPlusStatus DrawIntRoundRectangle(int x, int y, int width, int height, float first, float second)
+    public GdiPlusStatus AddIntPie(int x, int y, int width, int height, float first, float second)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathPieI(this.Handle, x, y, width, height, first, second));
     }
 
-    public GdiPlusStatus DrawFloatRoundRectangle(float x, float y, float width, float height, float first, float second)
+    public GdiPlusStatus AddFloatPie(float x, float y, float width, float height, float first, float second)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathPie(this.Handle, x, y, width, height, first, second));
     }
 
-    public GdiPlusStatus DrawIntCurve(Offset[] points)
+    public GdiPlusStatus AddIntPolygon(Offset[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathPolygonI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurve(FloatPoint[] points)
+    public GdiPlusStatus AddPolygon(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathPolygon(this.Handle, points, points.Length));
     }
@@ -257,7 +257,7 @@ internal sealed class NativePath: IDisposable
     /// Builds the corners in order top-left, bottom-left, bottom-right, top-right; for rect
     /// (10,20,30,40) that is (10,20),(10,60),(40,60),(40,20).
     /// </summary>
-    public GdiPlusStatus DrawRectangleOutline(FloatRect rect)
+    public GdiPlusStatus AddRectangle(FloatRect rect)
     {
         FloatPoint[] poly = new FloatPoint[4];
         poly[0] = new FloatPoint(rect.X, rect.Y);
@@ -268,12 +268,12 @@ internal sealed class NativePath: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipAddPathPolygon(this.Handle, pts, 4));
     }
 
-    public GdiPlusStatus DrawRectangles(IntRect[] rects)
+    public GdiPlusStatus AddRectangles(IntRect[] rects)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathRectanglesI(this.Handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus DrawRectanglesF(FloatRect[] rects)
+    public GdiPlusStatus AddRectanglesF(FloatRect[] rects)
     {
         return this.RecordStatus(GdiPlusNative.GdipAddPathRectangles(this.Handle, rects, rects.Length));
     }
@@ -288,7 +288,7 @@ internal sealed class NativePath: IDisposable
         GdiPlusNative.GdipCreatePath(default(GdiPlusFillMode), out this.Handle);
     }
 
-    public GdiPlusStatus Present()
+    public GdiPlusStatus ClearMarkers()
     {
         return this.RecordStatus(GdiPlusNative.GdipClearPathMarkers(this.Handle));
     }
@@ -303,12 +303,12 @@ internal sealed class NativePath: IDisposable
         return new NativePath(clone);
     }
 
-    public GdiPlusStatus Begin()
+    public GdiPlusStatus CloseAllFigures()
     {
         return this.RecordStatus(GdiPlusNative.GdipClosePathFigures(this.Handle));
     }
 
-    public GdiPlusStatus End()
+    public GdiPlusStatus CloseFigure()
     {
         return this.RecordStatus(GdiPlusNative.GdipClosePathFigure(this.Handle));
     }
@@ -331,7 +331,7 @@ internal sealed class NativePath: IDisposable
         }
     }
 
-    public GdiPlusStatus FillWithBrush(NativeMatrix wrapper, float width)
+    public GdiPlusStatus Flatten(NativeMatrix wrapper, float width)
     {
         // A null wrapper sends a default matrix handle to the native call.
         MatrixHandle matrix = default(MatrixHandle);
@@ -343,14 +343,14 @@ internal sealed class NativePath: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipFlattenPath(this.Handle, matrix, width));
     }
 
-    public GdiPlusFillMode GetMode()
+    public GdiPlusFillMode GetFillMode()
     {
         GdiPlusFillMode mode = 0;
         this.RecordStatus(GdiPlusNative.GdipGetPathFillMode(this.Handle, out mode));
         return mode;
     }
 
-    public GdiPlusStatus GetPosition(out FloatPoint position)
+    public GdiPlusStatus GetLastPoint(out FloatPoint position)
     {
         return this.RecordStatus(GdiPlusNative.GdipGetPathLastPoint(this.Handle, out position));
     }
@@ -365,12 +365,12 @@ internal sealed class NativePath: IDisposable
         return result;
     }
 
-    public GdiPlusStatus SetClipPoints(Offset[] points)
+    public GdiPlusStatus GetPoints(Offset[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipGetPathPointsI(this.Handle, points, points.Length));
     }
 
-    public GdiPlusStatus SetClipPointsF(FloatPoint[] points)
+    public GdiPlusStatus GetPointsF(FloatPoint[] points)
     {
         return this.RecordStatus(GdiPlusNative.GdipGetPathPoints(this.Handle, points, points.Length));
     }
@@ -378,32 +378,32 @@ internal sealed class NativePath: IDisposable
     /// <summary>
     /// Passes the whole array, so an empty array sends a length of zero.
     /// </summary>
-    public GdiPlusStatus LoadBytes(byte[] data)
+    public GdiPlusStatus GetPathTypes(byte[] data)
     {
         return this.RecordStatus(GdiPlusNative.GdipGetPathTypes(this.Handle, data, data.Length));
     }
 
-    public int GetCount()
+    public int GetPointCount()
     {
         int count = 0;
         this.RecordStatus(GdiPlusNative.GdipGetPointCount(this.Handle, out count));
         return count;
     }
 
-    public bool HitTestPoint(Offset point, NativePen brush, Canvas canvas)
+    public bool HitTestPoint(Offset point, NativePen pen, Canvas canvas)
     {
-        return this.HitTest(point.X, point.Y, brush, canvas);
+        return this.HitTest(point.X, point.Y, pen, canvas);
     }
 
-    public bool HitTestPointF(FloatPoint point, NativePen brush, Canvas canvas)
+    public bool HitTestPointF(FloatPoint point, NativePen pen, Canvas canvas)
     {
-        return this.HitTest(point.X, point.Y, brush, canvas);
+        return this.HitTest(point.X, point.Y, pen, canvas);
     }
 
-    public bool HitTest(float x, float y, NativePen brush, Canvas canvas)
+    public bool HitTest(float x, float y, NativePen pen, Canvas canvas)
     {
         bool hit;
-        this.RecordStatus(GdiPlusNative.GdipIsOutlineVisiblePathPoint(this.Handle, x, y, brush.handle, canvas.handle, out hit));
+        this.RecordStatus(GdiPlusNative.GdipIsOutlineVisiblePathPoint(this.Handle, x, y, pen.handle, canvas.handle, out hit));
         return hit;
     }
 
@@ -431,7 +431,7 @@ internal sealed class NativePath: IDisposable
         return inside;
     }
 
-    public GdiPlusStatus DrawWithBrush(NativeMatrix wrapper, float width)
+    public GdiPlusStatus Outline(NativeMatrix wrapper, float width)
     {
         MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
@@ -442,22 +442,22 @@ internal sealed class NativePath: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipWindingModeOutline(this.Handle, matrix, width));
     }
 
-    public GdiPlusStatus Lock()
+    public GdiPlusStatus ResetPath()
     {
         return this.RecordStatus(GdiPlusNative.GdipResetPath(this.Handle));
     }
 
-    public GdiPlusStatus Unlock()
+    public GdiPlusStatus Reverse()
     {
         return this.RecordStatus(GdiPlusNative.GdipReversePath(this.Handle));
     }
 
-    public GdiPlusStatus SetMode(GdiPlusFillMode mode)
+    public GdiPlusStatus SetFillMode(GdiPlusFillMode mode)
     {
         return this.RecordStatus(GdiPlusNative.GdipSetPathFillMode(this.Handle, mode));
     }
 
-    public GdiPlusStatus Commit()
+    public GdiPlusStatus SetMarker()
     {
         return this.RecordStatus(GdiPlusNative.GdipSetPathMarker(this.Handle));
     }
@@ -480,12 +480,12 @@ internal sealed class NativePath: IDisposable
         return status;
     }
 
-    public GdiPlusStatus Save()
+    public GdiPlusStatus StartFigure()
     {
         return this.RecordStatus(GdiPlusNative.GdipStartPathFigure(this.Handle));
     }
 
-    public GdiPlusStatus DrawBrushedPolygon(FloatPoint[] points, FloatRect rect, NativeMatrix wrapper, GdiPlusWarpMode style, float value)
+    public GdiPlusStatus Warp(FloatPoint[] points, FloatRect rect, NativeMatrix wrapper, GdiPlusWarpMode style, float value)
     {
         MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
@@ -496,7 +496,7 @@ internal sealed class NativePath: IDisposable
         return this.RecordStatus(GdiPlusNative.GdipWarpPath(this.Handle, matrix, points, points.Length, rect.X, rect.Y, rect.Width, rect.Height, style, value));
     }
 
-    public GdiPlusStatus StrokeWithPen(NativePen brush, NativeMatrix wrapper, float width)
+    public GdiPlusStatus Widen(NativePen pen, NativeMatrix wrapper, float width)
     {
         MatrixHandle matrix = default(MatrixHandle);
         if (wrapper != null)
@@ -504,6 +504,6 @@ internal sealed class NativePath: IDisposable
             matrix = wrapper.nativeHandle;
         }
 
-        return this.RecordStatus(GdiPlusNative.GdipWidenPath(this.Handle, brush.handle, matrix, width));
+        return this.RecordStatus(GdiPlusNative.GdipWidenPath(this.Handle, pen.handle, matrix, width));
     }
 }
