@@ -62,7 +62,7 @@ internal sealed class Canvas : IDisposable
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public GdiPlusStatus SetBrushColor(Color color)
+    public GdiPlusStatus Clear(Color color)
     {
         return RecordStatus(GdiPlusNative.GdipGraphicsClear(handle, color.ToArgb()));
     }
@@ -86,144 +86,144 @@ internal sealed class Canvas : IDisposable
         }
     }
 
-    public GdiPlusStatus DrawImageRect(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArc(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
     {
-        return DrawImageRectScaled(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawArcInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawImageRectF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArcF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
     {
-        return DrawImageRectScaledF(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawArcFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawImageRectScaled(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArcInts(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawArcI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawImageRectScaledF(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArcFloats(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawArc(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawQuadPoints(NativePen pen, Offset point1, Offset point2, Offset point3, Offset point4)
+    public GdiPlusStatus DrawBezier(NativePen pen, Offset point1, Offset point2, Offset point3, Offset point4)
     {
-        return DrawQuadInts(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
+        return DrawBezierInts(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
     }
 
-    public GdiPlusStatus DrawQuadPointsF(NativePen pen, FloatPoint point1, FloatPoint point2, FloatPoint point3, FloatPoint point4)
+    public GdiPlusStatus DrawBezierF(NativePen pen, FloatPoint point1, FloatPoint point2, FloatPoint point3, FloatPoint point4)
     {
-        return DrawQuadFloats(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
+        return DrawBezierFloats(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
     }
 
-    public GdiPlusStatus DrawQuadInts(NativePen pen, int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
+    public GdiPlusStatus DrawBezierInts(NativePen pen, int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBezierI(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawQuadFloats(NativePen pen, float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
+    public GdiPlusStatus DrawBezierFloats(NativePen pen, float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBezier(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawPolygonPoints(NativePen pen, Offset[] points)
+    public GdiPlusStatus DrawBeziers(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBeziersI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolygonPointsF(NativePen pen, FloatPoint[] points)
+    public GdiPlusStatus DrawBeziersF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBeziers(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolylinePoints(NativePen pen, Offset[] points)
+    public GdiPlusStatus DrawClosedCurve(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurveI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolylinePointsF(NativePen pen, FloatPoint[] points)
+    public GdiPlusStatus DrawClosedCurveF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawClosedCurvePoints(NativePen pen, Offset[] points, float tension)
+    public GdiPlusStatus DrawClosedCurveTension(NativePen pen, Offset[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2I(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawClosedCurvePointsF(NativePen pen, FloatPoint[] points, float tension)
+    public GdiPlusStatus DrawClosedCurveTensionF(NativePen pen, FloatPoint[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawCurvePoints(NativePen pen, Offset[] points)
+    public GdiPlusStatus DrawCurve(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurveI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurvePointsF(NativePen pen, FloatPoint[] points)
+    public GdiPlusStatus DrawCurveF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurveTensionPoints(NativePen pen, Offset[] points, float tension)
+    public GdiPlusStatus DrawCurveTension(NativePen pen, Offset[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve2I(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawCurveTensionPointsF(NativePen pen, FloatPoint[] points, float tension)
+    public GdiPlusStatus DrawCurveTensionF(NativePen pen, FloatPoint[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve2(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus FillPolygonPoints(NativePen pen, Offset[] points, int offset, int numberOfSegments, float tension)
+    public GdiPlusStatus DrawCurveSegments(NativePen pen, Offset[] points, int offset, int numberOfSegments, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve3I(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus FillPolygonPointsF(NativePen pen, FloatPoint[] points, int offset, int numberOfSegments, float tension)
+    public GdiPlusStatus DrawCurveSegmentsF(NativePen pen, FloatPoint[] points, int offset, int numberOfSegments, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve3(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus DrawRect(NativePen pen, IntRect rect)
+    public GdiPlusStatus DrawEllipse(NativePen pen, IntRect rect)
     {
-        return DrawRectInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawEllipseInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus DrawRectF(NativePen pen, FloatRect rect)
+    public GdiPlusStatus DrawEllipseF(NativePen pen, FloatRect rect)
     {
-        return DrawRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus DrawRectInts(NativePen pen, int x, int y, int width, int height)
+    public GdiPlusStatus DrawEllipseInts(NativePen pen, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawEllipseI(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus DrawRectFloats(NativePen pen, float x, float y, float width, float height)
+    public GdiPlusStatus DrawEllipseFloats(NativePen pen, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawEllipse(handle, pen.handle, x, y, width, height));
     }
 
     /// <summary>
-    /// Uses the shorter side as the size of a square, so the capsule path for it ends up as a plain
-    /// square at rect's origin.
+    /// Uses the shorter side as the size of a square, so the capsule path for it ends up as a circle
+    /// at rect's origin.
     /// </summary>
-    public void DrawRoundedRect(NativePen pen, FloatRect rect)
+    public void DrawCircle(NativePen pen, FloatRect rect)
     {
         float size = rect.Width < rect.Height ? rect.Width : rect.Height;
-        DrawRoundedRectFloats(pen, rect.X, rect.Y, size);
+        DrawCircleFloats(pen, rect.X, rect.Y, size);
     }
 
-    public void DrawRoundedRectFloats(NativePen pen, float x, float y, float size)
+    public void DrawCircleFloats(NativePen pen, float x, float y, float size)
     {
         NativePath path = BuildCapsulePath(new FloatRect(x, y, size, size));
         DrawPath(pen, path);
         path.Dispose();
     }
 
-    public GdiPlusStatus DrawBezierPoints(NativeImage image, Offset[] points)
+    public GdiPlusStatus DrawImagePoints(NativeImage image, Offset[] points)
     {
         // Image drawing to points takes 3 or 4 points only. Any other count is recorded as
         // InvalidParameter without a native call.
@@ -235,7 +235,7 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsI(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
-    public GdiPlusStatus DrawBezierPointsF(NativeImage image, FloatPoint[] points)
+    public GdiPlusStatus DrawImagePointsF(NativeImage image, FloatPoint[] points)
     {
         int count = points.Length;
         if (count != 3 && count != 4)
@@ -245,91 +245,91 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipDrawImagePoints(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
-    public GdiPlusStatus DrawPointF(NativeImage image, FloatPoint point)
+    public GdiPlusStatus DrawImagePointF(NativeImage image, FloatPoint point)
     {
-        return DrawPointXY(image, point.X, point.Y);
+        return DrawImageXY(image, point.X, point.Y);
     }
 
-    public GdiPlusStatus DrawPointInt(NativeImage image, Offset point)
+    public GdiPlusStatus DrawImagePoint(NativeImage image, Offset point)
     {
-        return DrawRectAt(image, point.X, point.Y);
+        return DrawImageAt(image, point.X, point.Y);
     }
 
-    public GdiPlusStatus DrawRectInt(NativeImage image, IntRect rect)
+    public GdiPlusStatus DrawImageRect(NativeImage image, IntRect rect)
     {
-        return DrawRectIntsOn(image, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawImageRectInts(image, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
     /// <summary>
     /// Draws the whole source image, at its own size and unit, scaled into rect.
     /// </summary>
-    public GdiPlusStatus DrawRectFOn(NativeImage image, FloatRect rect)
+    public GdiPlusStatus DrawImageRectF(NativeImage image, FloatRect rect)
     {
         FloatRect bounds;
         Unit unit;
         image.GetBounds(out bounds, out unit);
-        return DrawTextRectFloats(image, rect, 0f, 0f, bounds.Width, bounds.Height, unit, null);
+        return DrawImagePartRectF(image, rect, 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
-    public GdiPlusStatus DrawRectAt(NativeImage image, int x, int y)
+    public GdiPlusStatus DrawImageAt(NativeImage image, int x, int y)
     {
         FloatRect bounds;
         Unit unit;
         image.GetBounds(out bounds, out unit);
         // Places the image at its natural size with its top-left corner at x, y.
         bounds.Offset(x, y);
-        return DrawTextRectFloats(image, bounds, 0f, 0f, bounds.Width, bounds.Height, unit, null);
+        return DrawImagePartRectF(image, bounds, 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
-    public GdiPlusStatus DrawPointXY(NativeImage image, float x, float y)
+    public GdiPlusStatus DrawImageXY(NativeImage image, float x, float y)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImage(handle, image != null ? image.handle : default(ImageHandle), x, y));
     }
 
-    public GdiPlusStatus DrawRectIntsOn(NativeImage image, int x, int y, int width, int height)
+    public GdiPlusStatus DrawImageRectInts(NativeImage image, int x, int y, int width, int height)
     {
-        return DrawRectFOn(image, new FloatRect(x, y, width, height));
+        return DrawImageRectF(image, new FloatRect(x, y, width, height));
     }
 
-    public GdiPlusStatus DrawRectFloatsOn(NativeImage image, float x, float y, float width, float height)
+    public GdiPlusStatus DrawImageRectFloats(NativeImage image, float x, float y, float width, float height)
     {
         FloatRect bounds;
         Unit unit;
         image.GetBounds(out bounds, out unit);
-        return DrawTextRectFloats(image, new FloatRect(x, y, width, height), 0f, 0f, bounds.Width, bounds.Height, unit, null);
+        return DrawImagePartRectF(image, new FloatRect(x, y, width, height), 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
-    public GdiPlusStatus DrawTextInts(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit)
+    public GdiPlusStatus DrawImagePartAt(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ImageHandle), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
     }
 
-    public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    public GdiPlusStatus DrawImagePartPoints(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    public GdiPlusStatus DrawImagePartRect(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    public GdiPlusStatus DrawImagePartPointsF(NativeImage image, FloatPoint[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    public GdiPlusStatus DrawImagePartRectF(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
     {
         return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
     }
 
-    public GdiPlusStatus DrawTextRectF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit)
+    public GdiPlusStatus DrawImagePartAtF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit)
     {
         FloatRect bounds;
         Unit imageUnit;
         image.GetBounds(out bounds, out imageUnit);
-        return DrawTextRectFloats(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
+        return DrawImagePartRectF(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
     }
 
     public GdiPlusStatus DrawLinePoints(NativePen pen, Offset point1, Offset point2)
@@ -367,74 +367,74 @@ internal sealed class Canvas : IDisposable
         return RecordStatus(GdiPlusNative.GdipDrawPath(handle, pen != null ? pen.handle : default(PenHandle), path != null ? path.Handle : default(PathHandle)));
     }
 
-    public GdiPlusStatus DrawEllipseRect(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPie(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
     {
-        return DrawEllipseInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawPieInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawEllipseRectF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPieF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
     {
-        return DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawPieFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawEllipseInts(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPieInts(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPieI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawEllipseFloats(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPieFloats(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPie(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus FillPoints(NativePen pen, Offset[] points)
+    public GdiPlusStatus DrawPolygon(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPolygonI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillPointsF(NativePen pen, FloatPoint[] points)
+    public GdiPlusStatus DrawPolygonF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPolygon(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillRectInts(NativePen pen, IntRect rect)
+    public GdiPlusStatus DrawRectangle(NativePen pen, IntRect rect)
     {
-        return FillRectIntsDirect(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawRectangleInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectF(NativePen pen, FloatRect rect)
+    public GdiPlusStatus DrawRectangleF(NativePen pen, FloatRect rect)
     {
-        return FillRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawRectangleFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectIntsDirect(NativePen pen, int x, int y, int width, int height)
+    public GdiPlusStatus DrawRectangleInts(NativePen pen, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangleI(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectFloats(NativePen pen, float x, float y, float width, float height)
+    public GdiPlusStatus DrawRectangleFloats(NativePen pen, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangle(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectangles(NativePen pen, IntRect[] rects)
+    public GdiPlusStatus DrawRectangles(NativePen pen, IntRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectanglesI(handle, pen.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus FillRectanglesF(NativePen pen, FloatRect[] rects)
+    public GdiPlusStatus DrawRectanglesF(NativePen pen, FloatRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangles(handle, pen.handle, rects, rects.Length));
     }
 
-    public void FillRoundedRect(NativePen pen, float x, float y, float width, float height, float radius)
+    public void DrawTopRoundedRect(NativePen pen, float x, float y, float width, float height, float radius)
     {
         NativePath path = BuildTopRoundedPathFloats(x, y, width, height, radius);
         DrawPath(pen, path);
         path.Dispose();
     }
 
-    public void FillRoundedRectOpposite(NativePen pen, float x, float y, float width, float height, float radius)
+    public void DrawBottomRoundedRect(NativePen pen, float x, float y, float width, float height, float radius)
     {
         NativePath path = BuildBottomRoundedPathFloats(x, y, width, height, radius);
         DrawPath(pen, path);
@@ -467,155 +467,155 @@ internal sealed class Canvas : IDisposable
         }
     }
 
-    public GdiPlusStatus DrawBorderPoints(NativeResource brush, Offset[] points)
+    public GdiPlusStatus FillClosedCurve(NativeResource brush, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurveI(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBorderPointsF(NativeResource brush, FloatPoint[] points)
+    public GdiPlusStatus FillClosedCurveF(NativeResource brush, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBorderPointsMode(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode, float tension)
+    public GdiPlusStatus FillClosedCurveTension(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2I(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFMode(NativeResource brush, FloatPoint[] points, GdiPlusFillMode fillMode, float tension)
+    public GdiPlusStatus FillClosedCurveTensionF(NativeResource brush, FloatPoint[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public void DrawBorderRectInts(NativeResource brush, IntRect rect)
+    public void FillEllipse(NativeResource brush, IntRect rect)
     {
-        DrawBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        FillEllipseInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public void DrawBorderRectF(NativeResource brush, FloatRect rect)
+    public void FillEllipseF(NativeResource brush, FloatRect rect)
     {
-        DrawBorderRectFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        FillEllipseFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public void DrawBorderInts(NativeResource brush, int x, int y, int width, int height)
+    public void FillEllipseInts(NativeResource brush, int x, int y, int width, int height)
     {
         NativePath path = new NativePath();
         path.AddIntEllipse(x, y, width, height);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void DrawBorderRectFloats(NativeResource brush, float x, float y, float width, float height)
+    public void FillEllipseFloats(NativeResource brush, float x, float y, float width, float height)
     {
         NativePath path = new NativePath();
         path.AddFloatEllipse(x, y, width, height);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public GdiPlusStatus DrawBorderPath(NativeResource brush, NativePath path)
+    public GdiPlusStatus FillPath(NativeResource brush, NativePath path)
     {
         return RecordStatus(GdiPlusNative.GdipFillPath(handle, brush.handle, path.Handle));
     }
 
-    public GdiPlusStatus DrawBorderRectIntsRadius(NativeResource brush, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPie(NativeResource brush, IntRect rect, float startAngle, float sweepAngle)
     {
-        return DrawBorderIntsRadius(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return FillPieInts(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawBorderRectFRadius(NativeResource brush, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieF(NativeResource brush, FloatRect rect, float startAngle, float sweepAngle)
     {
-        return DrawBorderFloatsRadius(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return FillPieFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawBorderIntsRadius(NativeResource brush, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieInts(NativeResource brush, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipFillPieI(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawBorderFloatsRadius(NativeResource brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieFloats(NativeResource brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipFillPie(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawBorderPointsDefault(NativeResource brush, Offset[] points)
+    public GdiPlusStatus FillPolygon(NativeResource brush, Offset[] points)
     {
-        return DrawBorderPointsWrapMode(brush, points, GdiPlusFillMode.Alternate);
+        return FillPolygonMode(brush, points, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus DrawBorderPointsFDefault(NativeResource brush, FloatPoint[] points)
+    public GdiPlusStatus FillPolygonF(NativeResource brush, FloatPoint[] points)
     {
-        return DrawBorderPointsFWrapMode(brush, points, points.Length, GdiPlusFillMode.Alternate);
+        return FillPolygonModeF(brush, points, points.Length, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus DrawBorderPointsWrapMode(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode)
+    public GdiPlusStatus FillPolygonMode(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygonI(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFWrapMode(NativeResource brush, FloatPoint[] points, int count, GdiPlusFillMode fillMode)
+    public GdiPlusStatus FillPolygonModeF(NativeResource brush, FloatPoint[] points, int count, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygon(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus FillBorderRectInts(NativeResource brush, IntRect rect)
+    public GdiPlusStatus FillRectangle(NativeResource brush, IntRect rect)
     {
-        return FillBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        return FillRectangleInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillBorderRectF(NativeResource brush, FloatRect rect)
+    public GdiPlusStatus FillRectangleF(NativeResource brush, FloatRect rect)
     {
-        return FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        return FillRectangleFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillBorderInts(NativeResource brush, int x, int y, int width, int height)
+    public GdiPlusStatus FillRectangleInts(NativeResource brush, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangleI(handle, brush.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillBorderFloats(NativeResource brush, float x, float y, float width, float height)
+    public GdiPlusStatus FillRectangleFloats(NativeResource brush, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangle(handle, brush.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillBorderRects(NativeResource brush, IntRect[] rects)
+    public GdiPlusStatus FillRectangles(NativeResource brush, IntRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectanglesI(handle, brush.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus FillBorderRectsF(NativeResource brush, FloatRect[] rects)
+    public GdiPlusStatus FillRectanglesF(NativeResource brush, FloatRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangles(handle, brush.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus DrawBorderTransform(NativeResource brush, NativeRegion region)
+    public GdiPlusStatus FillRegion(NativeResource brush, NativeRegion region)
     {
         return RecordStatus(GdiPlusNative.GdipFillRegion(handle, brush.handle, region.nativeHandle));
     }
 
-    public void DrawBorderIntsAll(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillRoundedRectInts(NativeResource brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
         float widthF = System.Convert.ToSingle(width);
         float heightF = System.Convert.ToSingle(height);
         float radiusF = System.Convert.ToSingle(radius);
-        DrawBorderFloatsAll(brush, xF, yF, widthF, heightF, radiusF);
+        FillRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void DrawBorderFloatsAll(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildRoundedRectPath(rect, radius);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void DrawBorderSidesFloats(NativeResource brush, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void FillRoundedRectSides(NativeResource brush, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildRoundedRectPath(rect, sides, radius);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
@@ -650,85 +650,85 @@ internal sealed class Canvas : IDisposable
         FillVerticalSegments(stops, rect, sizes, sides, radius);
     }
 
-    public void DrawBorderShapeInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillTopRoundedRectInts(NativeResource brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
         float widthF = System.Convert.ToSingle(width);
         float heightF = System.Convert.ToSingle(height);
         float radiusF = System.Convert.ToSingle(radius);
-        DrawBorderShapeF(brush, xF, yF, widthF, heightF, radiusF);
+        FillTopRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void DrawBorderShapeF(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillTopRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildTopRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void DrawBorderRoundInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillBottomRoundedRectInts(NativeResource brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
         float widthF = System.Convert.ToSingle(width);
         float heightF = System.Convert.ToSingle(height);
         float radiusF = System.Convert.ToSingle(radius);
-        DrawBorderRoundFloats(brush, xF, yF, widthF, heightF, radiusF);
+        FillBottomRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void DrawBorderRoundFloats(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillBottomRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildBottomRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
     /// <summary>
     /// The gradient runs from the top edge to the bottom edge and fills the left-rounded shape.
     /// </summary>
-    public void DrawGradientBorder(RectangleF rect, Color color1, Color color2, float radius)
+    public void FillLeftRoundedGradient(RectangleF rect, Color color1, Color color2, float radius)
     {
         FloatPoint start = new FloatPoint(rect.X, rect.Y);
         FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
         using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
         {
-            DrawGradientRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
+            FillLeftRoundedRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
         }
     }
 
-    public void DrawGradientRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillLeftRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildLeftRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
     /// <summary>
     /// The gradient runs from the top edge to the bottom edge and fills the right-rounded shape.
     /// </summary>
-    public void DrawGradientFill(RectangleF rect, Color color1, Color color2, float radius)
+    public void FillRightRoundedGradient(RectangleF rect, Color color1, Color color2, float radius)
     {
         FloatPoint start = new FloatPoint(rect.X, rect.Y);
         FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
         using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
         {
-            DrawGradientRectFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
+            FillRightRoundedRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
         }
     }
 
-    public void DrawGradientRectFloats(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillRightRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildRightRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void SetPen(GdiPlusFlushIntention intention)
+    public void Flush(GdiPlusFlushIntention intention)
     {
         GdiPlusNative.GdipFlush(handle, intention);
     }
@@ -738,25 +738,25 @@ internal sealed class Canvas : IDisposable
         return new Canvas(deviceContext);
     }
 
-    public static Canvas CreateCanvasWithFlags(DeviceContextHandle deviceContext, DeviceHandle device)
+    public static Canvas CreateCanvasWithDevice(DeviceContextHandle deviceContext, DeviceHandle device)
     {
         return new Canvas(deviceContext, device);
     }
 
-    public static Canvas CreateCanvasFromFile(WindowHandle window, bool useIcm)
+    public static Canvas CreateCanvasFromWindow(WindowHandle window, bool useIcm)
     {
         return new Canvas(window, useIcm);
     }
 
-    public static Canvas CreateCanvasFromSurface(NativeImage image)
+    public static Canvas CreateCanvasFromImage(NativeImage image)
     {
         return new Canvas(image);
     }
 
     /// <summary>
     /// A rectangle wider than it is tall gets half-circle ends on the left and right. One taller
-    /// than it is wide gets half-circle ends at the top and bottom. A square becomes a plain
-    /// rectangle. If building the path fails, it falls back to the rectangle. The figure is always
+    /// than it is wide gets half-circle ends at the top and bottom. A square becomes a circle. If
+    /// building the path fails, it falls back to the ellipse in the rectangle. The figure is always
     /// closed in the finally block.
     /// </summary>
     private NativePath BuildCapsulePath(FloatRect rect)
@@ -802,9 +802,9 @@ internal sealed class Canvas : IDisposable
     }
 
     /// <summary>
-    /// The returned device context is to be given back through SetSource.
+    /// The returned device context is to be given back through ReleaseDC.
     /// </summary>
-    public DeviceContextHandle GetImageSource()
+    public DeviceContextHandle GetDC()
     {
         DeviceContextHandle deviceContext;
         RecordStatus(GdiPlusNative.GdipGetDC(handle, out deviceContext));
@@ -816,12 +816,12 @@ internal sealed class Canvas : IDisposable
         return handle;
     }
 
-    internal PenHandle GetNativeBrush(NativePen pen)
+    internal PenHandle GetNativePen(NativePen pen)
     {
         return pen.handle;
     }
 
-    public GdiPlusStatus GetDpi(out int x, out int y)
+    public GdiPlusStatus GetRenderingOrigin(out int x, out int y)
     {
         return RecordStatus(GdiPlusNative.GdipGetRenderingOrigin(handle, out x, out y));
     }
@@ -1126,7 +1126,7 @@ internal sealed class Canvas : IDisposable
         return mode;
     }
 
-    public void SetSource(DeviceContextHandle deviceContext)
+    public void ReleaseDC(DeviceContextHandle deviceContext)
     {
         RecordStatus(GdiPlusNative.GdipReleaseDC(handle, deviceContext));
     }
@@ -1136,7 +1136,7 @@ internal sealed class Canvas : IDisposable
         this.handle = handle;
     }
 
-    public GdiPlusStatus SetTranslation(int x, int y)
+    public GdiPlusStatus SetRenderingOrigin(int x, int y)
     {
         return RecordStatus(GdiPlusNative.GdipSetRenderingOrigin(handle, x, y));
     }
@@ -1187,7 +1187,7 @@ internal sealed class Canvas : IDisposable
         BorderSides segmentSides = sides & (BorderSides.TopLeft | BorderSides.TopRight);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
         // Each pass draws the gap from stopIndex to the next stop. When two stops share a
@@ -1212,7 +1212,7 @@ internal sealed class Canvas : IDisposable
                 {
                     if (!rect.IsEmpty)
                     {
-                        FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+                        FillRectangleFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
                     }
                 }
             }
@@ -1234,7 +1234,7 @@ internal sealed class Canvas : IDisposable
         segmentSides = sides & (BorderSides.BottomLeft | BorderSides.BottomRight);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
     }
@@ -1262,7 +1262,7 @@ internal sealed class Canvas : IDisposable
         BorderSides segmentSides = sides & (BorderSides.TopLeft | BorderSides.BottomLeft);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
         while (stopIndex < stops.Count - 1)
@@ -1282,7 +1282,7 @@ internal sealed class Canvas : IDisposable
                 {
                     if (!rect.IsEmpty)
                     {
-                        FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+                        FillRectangleFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
                     }
                 }
             }
@@ -1302,7 +1302,7 @@ internal sealed class Canvas : IDisposable
         segmentSides = sides & (BorderSides.TopRight | BorderSides.BottomRight);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
     }
@@ -1333,7 +1333,7 @@ internal sealed class Canvas : IDisposable
         {
             if (!rect.IsEmpty)
             {
-                DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, sides, radius);
+                FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, sides, radius);
             }
         }
     }

@@ -226,7 +226,7 @@ internal sealed class InkPainter: IDisposable
 
 			using(ColorResource brush = new ColorResource(colour))
 			{
-				canvas.DrawBorderPointsFDefault(brush, coords);
+				canvas.FillPolygonF(brush, coords);
 			}
 		}
 		graphics.ReleaseHdc(hdc);
@@ -740,7 +740,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			using (NativePen pen = new NativePen(colour, penSize))
 			{
-				canvas.DrawRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+				canvas.DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
 			}
 		}
 		graphics.ReleaseHdc(hdc);
@@ -753,7 +753,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			using (ColorResource brush = new ColorResource(colour))
 			{
-				canvas.DrawBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+				canvas.FillEllipseInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
 			}
 		}
 		graphics.ReleaseHdc(hdc);
@@ -777,11 +777,11 @@ internal sealed class InkPainter: IDisposable
 				// is 30.
 				if (rect.Height <= rect.Width)
 				{
-					canvas.DrawRoundedRectFloats(pen, rect.X, rect.Y, rect.Height);
+					canvas.DrawCircleFloats(pen, rect.X, rect.Y, rect.Height);
 				}
 				else
 				{
-					canvas.DrawRoundedRectFloats(pen, rect.X, rect.Y, rect.Width);
+					canvas.DrawCircleFloats(pen, rect.X, rect.Y, rect.Width);
 				}
 			}
 		}

@@ -356,10 +356,10 @@ public class MessageBoxDrawingTests
         // Rows 50 to 90; the narrow ones are as wide as the corners' diameter, so one arc rounds their end.
         using (Bitmap b = Draw(200, 120, c =>
         {
-            MessageBoxUi.Call(c, "FillRoundedRect", pen, 10f, 50f, 60f, 40f, 10f);
-            MessageBoxUi.Call(c, "FillRoundedRect", pen, 80f, 50f, 20f, 40f, 10f);
-            MessageBoxUi.Call(c, "FillRoundedRectOpposite", pen, 110f, 50f, 60f, 40f, 10f);
-            MessageBoxUi.Call(c, "FillRoundedRectOpposite", pen, 175f, 50f, 20f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawTopRoundedRect", pen, 10f, 50f, 60f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawTopRoundedRect", pen, 80f, 50f, 20f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawBottomRoundedRect", pen, 110f, 50f, 60f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawBottomRoundedRect", pen, 175f, 50f, 20f, 40f, 10f);
         }))
         {
             int outside = 0;
