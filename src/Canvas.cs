@@ -467,37 +467,37 @@ internal sealed class Canvas : IDisposable
         }
     }
 
-    public GdiPlusStatus FillClosedCurve(NativeResource brush, Offset[] points)
+    public GdiPlusStatus FillClosedCurve(NativeBrush brush, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurveI(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillClosedCurveF(NativeResource brush, FloatPoint[] points)
+    public GdiPlusStatus FillClosedCurveF(NativeBrush brush, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillClosedCurveTension(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode, float tension)
+    public GdiPlusStatus FillClosedCurveTension(NativeBrush brush, Offset[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2I(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public GdiPlusStatus FillClosedCurveTensionF(NativeResource brush, FloatPoint[] points, GdiPlusFillMode fillMode, float tension)
+    public GdiPlusStatus FillClosedCurveTensionF(NativeBrush brush, FloatPoint[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public void FillEllipse(NativeResource brush, IntRect rect)
+    public void FillEllipse(NativeBrush brush, IntRect rect)
     {
         FillEllipseInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public void FillEllipseF(NativeResource brush, FloatRect rect)
+    public void FillEllipseF(NativeBrush brush, FloatRect rect)
     {
         FillEllipseFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public void FillEllipseInts(NativeResource brush, int x, int y, int width, int height)
+    public void FillEllipseInts(NativeBrush brush, int x, int y, int width, int height)
     {
         NativePath path = new NativePath();
         path.AddIntEllipse(x, y, width, height);
@@ -505,7 +505,7 @@ internal sealed class Canvas : IDisposable
         path.Dispose();
     }
 
-    public void FillEllipseFloats(NativeResource brush, float x, float y, float width, float height)
+    public void FillEllipseFloats(NativeBrush brush, float x, float y, float width, float height)
     {
         NativePath path = new NativePath();
         path.AddFloatEllipse(x, y, width, height);
@@ -513,87 +513,87 @@ internal sealed class Canvas : IDisposable
         path.Dispose();
     }
 
-    public GdiPlusStatus FillPath(NativeResource brush, NativePath path)
+    public GdiPlusStatus FillPath(NativeBrush brush, NativePath path)
     {
         return RecordStatus(GdiPlusNative.GdipFillPath(handle, brush.handle, path.Handle));
     }
 
-    public GdiPlusStatus FillPie(NativeResource brush, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPie(NativeBrush brush, IntRect rect, float startAngle, float sweepAngle)
     {
         return FillPieInts(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus FillPieF(NativeResource brush, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieF(NativeBrush brush, FloatRect rect, float startAngle, float sweepAngle)
     {
         return FillPieFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus FillPieInts(NativeResource brush, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieInts(NativeBrush brush, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipFillPieI(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus FillPieFloats(NativeResource brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieFloats(NativeBrush brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipFillPie(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus FillPolygon(NativeResource brush, Offset[] points)
+    public GdiPlusStatus FillPolygon(NativeBrush brush, Offset[] points)
     {
         return FillPolygonMode(brush, points, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus FillPolygonF(NativeResource brush, FloatPoint[] points)
+    public GdiPlusStatus FillPolygonF(NativeBrush brush, FloatPoint[] points)
     {
         return FillPolygonModeF(brush, points, points.Length, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus FillPolygonMode(NativeResource brush, Offset[] points, GdiPlusFillMode fillMode)
+    public GdiPlusStatus FillPolygonMode(NativeBrush brush, Offset[] points, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygonI(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus FillPolygonModeF(NativeResource brush, FloatPoint[] points, int count, GdiPlusFillMode fillMode)
+    public GdiPlusStatus FillPolygonModeF(NativeBrush brush, FloatPoint[] points, int count, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygon(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus FillRectangle(NativeResource brush, IntRect rect)
+    public GdiPlusStatus FillRectangle(NativeBrush brush, IntRect rect)
     {
         return FillRectangleInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectangleF(NativeResource brush, FloatRect rect)
+    public GdiPlusStatus FillRectangleF(NativeBrush brush, FloatRect rect)
     {
         return FillRectangleFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectangleInts(NativeResource brush, int x, int y, int width, int height)
+    public GdiPlusStatus FillRectangleInts(NativeBrush brush, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangleI(handle, brush.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectangleFloats(NativeResource brush, float x, float y, float width, float height)
+    public GdiPlusStatus FillRectangleFloats(NativeBrush brush, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangle(handle, brush.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectangles(NativeResource brush, IntRect[] rects)
+    public GdiPlusStatus FillRectangles(NativeBrush brush, IntRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectanglesI(handle, brush.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus FillRectanglesF(NativeResource brush, FloatRect[] rects)
+    public GdiPlusStatus FillRectanglesF(NativeBrush brush, FloatRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangles(handle, brush.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus FillRegion(NativeResource brush, NativeRegion region)
+    public GdiPlusStatus FillRegion(NativeBrush brush, NativeRegion region)
     {
         return RecordStatus(GdiPlusNative.GdipFillRegion(handle, brush.handle, region.nativeHandle));
     }
 
-    public void FillRoundedRectInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillRoundedRectInts(NativeBrush brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
@@ -603,7 +603,7 @@ internal sealed class Canvas : IDisposable
         FillRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void FillRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildRoundedRectPath(rect, radius);
@@ -611,7 +611,7 @@ internal sealed class Canvas : IDisposable
         path.Dispose();
     }
 
-    public void FillRoundedRectSides(NativeResource brush, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void FillRoundedRectSides(NativeBrush brush, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildRoundedRectPath(rect, sides, radius);
@@ -650,7 +650,7 @@ internal sealed class Canvas : IDisposable
         FillVerticalSegments(stops, rect, sizes, sides, radius);
     }
 
-    public void FillTopRoundedRectInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillTopRoundedRectInts(NativeBrush brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
@@ -660,7 +660,7 @@ internal sealed class Canvas : IDisposable
         FillTopRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void FillTopRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillTopRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildTopRoundedPath(rect, radius);
@@ -668,7 +668,7 @@ internal sealed class Canvas : IDisposable
         path.Dispose();
     }
 
-    public void FillBottomRoundedRectInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillBottomRoundedRectInts(NativeBrush brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
@@ -678,7 +678,7 @@ internal sealed class Canvas : IDisposable
         FillBottomRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void FillBottomRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillBottomRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildBottomRoundedPath(rect, radius);
@@ -693,13 +693,13 @@ internal sealed class Canvas : IDisposable
     {
         FloatPoint start = new FloatPoint(rect.X, rect.Y);
         FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
-        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
+        using (NativeLineBrush brush = new NativeLineBrush(start, end, color1, color2))
         {
             FillLeftRoundedRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
         }
     }
 
-    public void FillLeftRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillLeftRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildLeftRoundedPath(rect, radius);
@@ -714,13 +714,13 @@ internal sealed class Canvas : IDisposable
     {
         FloatPoint start = new FloatPoint(rect.X, rect.Y);
         FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
-        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
+        using (NativeLineBrush brush = new NativeLineBrush(start, end, color1, color2))
         {
             FillRightRoundedRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
         }
     }
 
-    public void FillRightRoundedRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillRightRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         NativePath path = BuildRightRoundedPath(rect, radius);
@@ -1170,17 +1170,17 @@ internal sealed class Canvas : IDisposable
         int stopIndex = 0;
         int sizeIndex = 0;
         rect.Height = sizes[sizeIndex];
-        NativeResource brush;
+        NativeBrush brush;
         // If the first stop is above 0, the first band is a solid fill in that stop's colour.
         // Otherwise it is the gradient from stop 0 to stop 1, and the stop index moves on so the
         // loop starts at the next gap.
         if (stops.GetItem(stopIndex).Position > 0)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
             stopIndex++;
         }
         sizeIndex++;
@@ -1206,7 +1206,7 @@ internal sealed class Canvas : IDisposable
                 rect.Height = sizes[sizeIndex];
                 // The gradient ends reach 1 pixel past the band on each side. This keeps the ends
                 // of the band from picking up the brush's wrap-around colours at the seams.
-                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                NativeLineBrush gradient = new NativeLineBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
                 brush = gradient;
                 using (gradient)
                 {
@@ -1225,11 +1225,11 @@ internal sealed class Canvas : IDisposable
         // from the previous stop to the last one.
         if (stops.GetItem(stopIndex).Position < 100)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
         }
         segmentSides = sides & (BorderSides.BottomLeft | BorderSides.BottomRight);
         if (!rect.IsEmpty)
@@ -1248,14 +1248,14 @@ internal sealed class Canvas : IDisposable
         int stopIndex = 0;
         int sizeIndex = 0;
         rect.Width = sizes[sizeIndex];
-        NativeResource brush;
+        NativeBrush brush;
         if (stops.GetItem(stopIndex).Position > 0)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
             stopIndex++;
         }
         sizeIndex++;
@@ -1276,7 +1276,7 @@ internal sealed class Canvas : IDisposable
                 }
                 rect.X = rect.Right;
                 rect.Width = sizes[sizeIndex];
-                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                NativeLineBrush gradient = new NativeLineBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
                 brush = gradient;
                 using (gradient)
                 {
@@ -1293,11 +1293,11 @@ internal sealed class Canvas : IDisposable
         rect.Width = sizes[sizeIndex];
         if (stops.GetItem(stopIndex).Position < 100)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
         }
         segmentSides = sides & (BorderSides.TopRight | BorderSides.BottomRight);
         if (!rect.IsEmpty)
@@ -1329,7 +1329,7 @@ internal sealed class Canvas : IDisposable
             // worked out from the first band size and the radius.
             end = new FloatPoint(0f, sizes[0] + radius);
         }
-        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, stops.GetItem(0).Color, stops.GetItem(1).Color))
+        using (NativeLineBrush brush = new NativeLineBrush(start, end, stops.GetItem(0).Color, stops.GetItem(1).Color))
         {
             if (!rect.IsEmpty)
             {

@@ -19,8 +19,7 @@ internal sealed class ImageWrapper : IDisposable {
     /// releases it for both.
     /// </summary>
     public ImageWrapper Clone() {
-        ImageWrapper copy = MemberwiseClone() as ImageWrapper;
-        return copy;
+        return MemberwiseClone() as ImageWrapper;
     }
     /// <summary>
     /// Releases the COM reference. Calling Dispose more than once is harmless because the field is

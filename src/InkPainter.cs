@@ -224,7 +224,7 @@ internal sealed class InkPainter: IDisposable
 			// Applies the smoothing mode set by SetSmoothingMode; it stays at its default until that is called.
 			canvas.SetSmoothingMode(smoothingMode);
 
-			using(ColorResource brush = new ColorResource(colour))
+			using(NativeSolidBrush brush = new NativeSolidBrush(colour))
 			{
 				canvas.FillPolygonF(brush, coords);
 			}
@@ -751,7 +751,7 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			using (ColorResource brush = new ColorResource(colour))
+			using (NativeSolidBrush brush = new NativeSolidBrush(colour))
 			{
 				canvas.FillEllipseInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
 			}

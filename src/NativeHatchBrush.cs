@@ -4,7 +4,7 @@ using System.Drawing;
 /// A brush made from a style and two colors. Creation errors are kept in status, and the handle is
 /// stored even on failure.
 /// </summary>
-internal sealed class NativeHatchBrush : NativeResource {
+internal sealed class NativeHatchBrush : NativeBrush {
     public NativeHatchBrush(GdiPlusHatchStyle style, Color foreColor, Color backColor) {
         HatchBrushHandle brush;
         brush = default(HatchBrushHandle);

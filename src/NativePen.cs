@@ -11,7 +11,7 @@ internal sealed class NativePen: IDisposable
 
 	// Constructors
 
-	public NativePen(NativeResource brush, float width)
+	public NativePen(NativeBrush brush, float width)
 	{
 		Unit unit = default(Unit);
 		handle = default(PenHandle);
@@ -185,7 +185,7 @@ internal sealed class NativePen: IDisposable
 		return CheckStatus(GdiPlusNative.GdipSetPenMode(handle, mode));
 	}
 
-	public GdiPlusStatus SetBrush(NativeResource brush)
+	public GdiPlusStatus SetBrush(NativeBrush brush)
 	{
 		return CheckStatus(GdiPlusNative.GdipSetPenBrushFill(handle, brush.handle));
 	}

@@ -3,11 +3,11 @@ using System.Drawing;
 /// <summary>
 /// A solid-color brush that also keeps the color managed-side for hashing.
 /// </summary>
-internal sealed class ColorResource : NativeResource {
+internal sealed class NativeSolidBrush : NativeBrush {
     private Color color;
-    public ColorResource() {
+    public NativeSolidBrush() {
     }
-    public ColorResource(Color color) {
+    public NativeSolidBrush(Color color) {
         SolidBrushHandle fill;
         status = GdiPlusNative.GdipCreateSolidFill(color.ToArgb(), out fill);
         SetHandle((BrushHandle)fill);

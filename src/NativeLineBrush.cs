@@ -4,45 +4,45 @@ using System.Drawing;
 /// Each constructor creates a native brush, keeps the call's status in status, and adopts the
 /// resulting handle even when that status is not Ok.
 /// </summary>
-internal sealed class GdiPlusBrush : NativeResource
+internal sealed class NativeLineBrush : NativeBrush
 {
-    public GdiPlusBrush()
+    public NativeLineBrush()
     {
     }
 
-    private GdiPlusBrush(Offset p_startPoint, Offset p_endPoint, Color p_startColor, Color p_endColor)
+    private NativeLineBrush(Offset p_startPoint, Offset p_endPoint, Color p_startColor, Color p_endColor)
     {
         LineBrushHandle brush;
         // Start and end colours are passed as packed ARGB ints. Default flags are used.
         status = GdiPlusNative.GdipCreateLineBrushI(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    public GdiPlusBrush(FloatPoint p_startPoint, FloatPoint p_endPoint, Color p_startColor, Color p_endColor)
+    public NativeLineBrush(FloatPoint p_startPoint, FloatPoint p_endPoint, Color p_startColor, Color p_endColor)
     {
         LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrush(ref p_startPoint, ref p_endPoint, p_startColor.ToArgb(), p_endColor.ToArgb(), default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
 
-    private GdiPlusBrush(IntRect p_rect, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_mode)
+    private NativeLineBrush(IntRect p_rect, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_mode)
     {
         LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrushFromRectI(ref p_rect, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_mode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    public GdiPlusBrush(FloatRect p_rect, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_mode)
+    public NativeLineBrush(FloatRect p_rect, Color p_boundaryColor, Color p_innerColor, GdiPlusLinearGradientMode p_mode)
     {
         LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrushFromRect(ref p_rect, p_boundaryColor.ToArgb(), p_innerColor.ToArgb(), p_mode, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    private GdiPlusBrush(IntRect p_rect, Color p_c1, Color p_c2, float p_angle, bool p_isAngleScalable)
+    private NativeLineBrush(IntRect p_rect, Color p_c1, Color p_c2, float p_angle, bool p_isAngleScalable)
     {
         LineBrushHandle brush = default(LineBrushHandle);
         status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngleI(ref p_rect, p_c1.ToArgb(), p_c2.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);
         SetHandle(brush);
     }
-    private GdiPlusBrush(FloatRect p_rect, Color p_centerColor, Color p_surroundColor, float p_angle, bool p_isAngleScalable)
+    private NativeLineBrush(FloatRect p_rect, Color p_centerColor, Color p_surroundColor, float p_angle, bool p_isAngleScalable)
     {
         LineBrushHandle brush;
         status = GdiPlusNative.GdipCreateLineBrushFromRectWithAngle(ref p_rect, p_centerColor.ToArgb(), p_surroundColor.ToArgb(), p_angle, p_isAngleScalable, default(GdiPlusWrapMode), out brush);

@@ -4,27 +4,26 @@ using System;
 /// Owns a native handle, freed by Dispose. Errors are kept in status the same way as in
 /// NativeMatrix.
 /// </summary>
-internal class NativeResource : IDisposable {
+internal class NativeBrush : IDisposable {
     protected GdiPlusStatus status;
     internal BrushHandle handle;
     /// <summary>
     /// A default-built resource has no handle and starts in the NotImplemented state.
     /// </summary>
-    public NativeResource() {
+    public NativeBrush() {
         UpdateStatus(GdiPlusStatus.NotImplemented);
     }
-    public NativeResource(BrushHandle nativeHandle, GdiPlusStatus initialStatus) {
+    public NativeBrush(BrushHandle nativeHandle, GdiPlusStatus initialStatus) {
         status = initialStatus;
         SetHandle(nativeHandle);
     }
-    internal virtual NativeResource Clone() {
+    internal virtual NativeBrush Clone() {
         BrushHandle clonedHandle;
         clonedHandle = default(BrushHandle);
         UpdateStatus(GdiPlusNative.GdipCloneBrush(handle, out clonedHandle));
         // The clone receives this object's current status, including any earlier error that was
         // never taken.
-        NativeResource clone = new NativeResource(clonedHandle, status);
-        return clone;
+        return new NativeBrush(clonedHandle, status);
     }
     public void Dispose() {
         ReleaseResources(true);
@@ -46,7 +45,7 @@ internal class NativeResource : IDisposable {
         status = GdiPlusStatus.Ok;
         return lastStatus;
     }
-    private BrushType GetResourceType() {
+    private BrushType GetBrushType() {
         BrushType type;
         UpdateStatus(GdiPlusNative.GdipGetBrushType(handle, out type));
         return type;
