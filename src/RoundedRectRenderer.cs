@@ -30,7 +30,7 @@ internal static partial class RoundedRectRenderer{
 		List<Point> pointList = new List<Point>();
 		List<Point> lst2;
 		if((corners & RoundedRectRenderer.CornerFlags.Top_Left) == RoundedRectRenderer.CornerFlags.Top_Left){
-			lst2 = graphics_GetQuadrantPointsTopLeft(new Point(rectangle.X, rectangle.Y), cornerRadius);
+			lst2 = GetQuadrantPointsTopLeft(new Point(rectangle.X, rectangle.Y), cornerRadius);
 			pointList.AddRange(lst2);
 		}
 		else{
@@ -41,7 +41,7 @@ internal static partial class RoundedRectRenderer{
 			// The top-right arc is anchored at its left edge, Width - cornerRadius in from the
 			// left. Unlike FillTexturedCorners, the radius is not clamped here, so a radius over
 			// half the width or height makes the arcs overlap.
-			list = graphics_GetQuadrantPointsTopRight(new Point(rectangle.X + rectangle.Width - cornerRadius, rectangle.Y), cornerRadius);
+			list = GetQuadrantPointsTopRight(new Point(rectangle.X + rectangle.Width - cornerRadius, rectangle.Y), cornerRadius);
 			pointList.AddRange(list);
 		}
 		else{
@@ -49,7 +49,7 @@ internal static partial class RoundedRectRenderer{
 		}
 		List<Point> list3;
 		if((corners & RoundedRectRenderer.CornerFlags.Bottom_Right) == RoundedRectRenderer.CornerFlags.Bottom_Right){
-			list3 = graphics_GetQuadrantPointsBottomRight(new Point(rectangle.X + rectangle.Width - cornerRadius, rectangle.Y + rectangle.Height - cornerRadius), cornerRadius);
+			list3 = GetQuadrantPointsBottomRight(new Point(rectangle.X + rectangle.Width - cornerRadius, rectangle.Y + rectangle.Height - cornerRadius), cornerRadius);
 			pointList.AddRange(list3);
 		}
 		else{
@@ -57,7 +57,7 @@ internal static partial class RoundedRectRenderer{
 		}
 		List<Point> list5;
 		if((corners & RoundedRectRenderer.CornerFlags.Bottom_Left) == RoundedRectRenderer.CornerFlags.Bottom_Left){
-			list5 = graphics_GetQuadrantPointsBottomLeft(new Point(rectangle.X, rectangle.Y + rectangle.Height - cornerRadius), cornerRadius);
+			list5 = GetQuadrantPointsBottomLeft(new Point(rectangle.X, rectangle.Y + rectangle.Height - cornerRadius), cornerRadius);
 			pointList.AddRange(list5);
 		}
 		else{
@@ -69,19 +69,19 @@ internal static partial class RoundedRectRenderer{
 		}
 	}
 
-	internal static void FillRoundedRect(Graphics graphics, Rectangle rectangle, int cornerRadius, InkColor rfcs,
+	internal static void FillRoundedRect(Graphics graphics, Rectangle rectangle, int cornerRadius, InkColor colors,
 			Color borderColor, float borderWidth){
 		RoundedRectRenderer.CornerFlags toDraw = RoundedRectRenderer.CornerFlags.Top_Left | RoundedRectRenderer.CornerFlags.Top_Right |
 			RoundedRectRenderer.CornerFlags.Bottom_Left | RoundedRectRenderer.CornerFlags.Bottom_Right;
 		Direction grOrientation0 = Direction.Vertical;
-		RoundedRectRenderer.FillTexturedCorners(graphics, rectangle, cornerRadius, toDraw, rfcs, borderColor, borderWidth, grOrientation0);
+		RoundedRectRenderer.FillTexturedCorners(graphics, rectangle, cornerRadius, toDraw, colors, borderColor, borderWidth, grOrientation0);
 	}
 
-	internal static void FillRoundedRectWithOrientation(Graphics graphics, Rectangle rectangle, int cornerRadius, InkColor rfcs, Color borderColor,
+	internal static void FillRoundedRectWithOrientation(Graphics graphics, Rectangle rectangle, int cornerRadius, InkColor colors, Color borderColor,
 			float borderWidth, Direction grOrientation){
 		RoundedRectRenderer.CornerFlags toDraw = RoundedRectRenderer.CornerFlags.Top_Left | RoundedRectRenderer.CornerFlags.Top_Right |
 			RoundedRectRenderer.CornerFlags.Bottom_Left | RoundedRectRenderer.CornerFlags.Bottom_Right;
-		RoundedRectRenderer.FillTexturedCorners(graphics, rectangle, cornerRadius, toDraw, rfcs, borderColor, borderWidth,
+		RoundedRectRenderer.FillTexturedCorners(graphics, rectangle, cornerRadius, toDraw, colors, borderColor, borderWidth,
 			grOrientation);
 	}
 
@@ -92,7 +92,7 @@ internal static partial class RoundedRectRenderer{
 	/// between the arcs.
 	/// </summary>
 	internal static void FillTexturedCorners(Graphics graphics, Rectangle rectangle, int cornerRadius, RoundedRectRenderer.CornerFlags toDraw,
-			InkColor rfcs, Color borderColor, float borderWidth, Direction grOrientation){
+			InkColor colors, Color borderColor, float borderWidth, Direction grOrientation){
 
 		// The texture is one pixel wide for a vertical gradient and one pixel high for a
 		// horizontal one. TextureBrush tiles it across the whole fill. For example, a vertical
@@ -120,13 +120,13 @@ internal static partial class RoundedRectRenderer{
                 // Four colours are used when Color2 and Color3 are both set, and two colours when
                 // only Color1 and Color4 are set. With neither, flag stays true and only the
                 // borders are drawn.
-                if (!Color.Empty.Equals(rfcs.Color2) && !Color.Empty.Equals(rfcs.Color3))
+                if (!Color.Empty.Equals(colors.Color2) && !Color.Empty.Equals(colors.Color3))
                 {
-                    graphics_DrawFourColorGradient(g, rectangle, rfcs, grOrientation);
+                    DrawFourColorGradient(g, rectangle, colors, grOrientation);
                 }
-                else if (!Color.Empty.Equals(rfcs.Color1) && !Color.Empty.Equals(rfcs.Color4))
+                else if (!Color.Empty.Equals(colors.Color1) && !Color.Empty.Equals(colors.Color4))
                 {
-                    graphics_DrawTwoColorGradient(g, rectangle, rfcs, grOrientation);
+                    DrawTwoColorGradient(g, rectangle, colors, grOrientation);
                 }
                 else
                 {
@@ -215,20 +215,20 @@ internal static partial class RoundedRectRenderer{
                     {
                         // The corner pieces are drawn after the main polygon, so their fill and
                         // arc stroke cover its edges at the corner squares.
-                        DrawSingleRoundedCorner1(graphics,
+                        DrawTopLeftCorner(graphics,
                                                  new Rectangle(rectangle.X, rectangle.Y, radius, radius), brush2,
                                                  borderColor, borderWidth, flag);
                     }
                     if ((toDraw & RoundedRectRenderer.CornerFlags.Top_Right) == RoundedRectRenderer.CornerFlags.Top_Right)
                     {
-                        DrawSingleRoundedCorner2(graphics,
+                        DrawTopRightCorner(graphics,
                                                  new Rectangle(rectangle.X + rectangle.Width - radius, rectangle.Y, radius,
                                                                radius), brush2, borderColor, borderWidth, flag);
                     }
                     if ((toDraw & RoundedRectRenderer.CornerFlags.Bottom_Right) ==
                         RoundedRectRenderer.CornerFlags.Bottom_Right)
                     {
-                        DrawSingleRoundedCorner3(graphics,
+                        DrawBottomRightCorner(graphics,
                                                  new Rectangle(rectangle.X + rectangle.Width - radius,
                                                                rectangle.Y + rectangle.Height - radius, radius, radius),
                                                  brush2, borderColor, borderWidth, flag);
@@ -236,7 +236,7 @@ internal static partial class RoundedRectRenderer{
                     if ((toDraw & RoundedRectRenderer.CornerFlags.Bottom_Left) ==
                         RoundedRectRenderer.CornerFlags.Bottom_Left)
                     {
-                        DrawSingleRoundedCorner4(graphics,
+                        DrawBottomLeftCorner(graphics,
                                                  new Rectangle(rectangle.X, rectangle.Y + rectangle.Height - radius,
                                                                radius, radius), brush2, borderColor, borderWidth, flag);
                     }
@@ -325,7 +325,7 @@ internal static partial class RoundedRectRenderer{
 	/// FillTexturedCorners, an Empty borderColor is not filtered out before new Pen.
 	/// </summary>
 	internal static void FillTexturedPolygon(Graphics graphics, Rectangle rectangle, int cornerRadius,
-			RoundedRectRenderer.CornerFlags toDraw, InkColor rfcs, Color borderColor, float borderWidth,
+			RoundedRectRenderer.CornerFlags toDraw, InkColor colors, Color borderColor, float borderWidth,
 			Direction grOrientation){
 		int w = grOrientation == Direction.Vertical? 1: rectangle.Width;
 		int h = grOrientation == Direction.Horizontal? 1: rectangle.Height;
@@ -334,13 +334,13 @@ internal static partial class RoundedRectRenderer{
             using (Graphics graphics2 = Graphics.FromImage(bitmap))
             {
                 bool flag = false;
-                if (!Color.Empty.Equals(rfcs.Color2) && !Color.Empty.Equals(rfcs.Color3))
+                if (!Color.Empty.Equals(colors.Color2) && !Color.Empty.Equals(colors.Color3))
                 {
-                    graphics_DrawFourColorGradient(graphics2, rectangle, rfcs, grOrientation);
+                    DrawFourColorGradient(graphics2, rectangle, colors, grOrientation);
                 }
-                else if (!Color.Empty.Equals(rfcs.Color1) && !Color.Empty.Equals(rfcs.Color4))
+                else if (!Color.Empty.Equals(colors.Color1) && !Color.Empty.Equals(colors.Color4))
                 {
-                    graphics_DrawTwoColorGradient(graphics2, rectangle, rfcs, grOrientation);
+                    DrawTwoColorGradient(graphics2, rectangle, colors, grOrientation);
                 }
                 else
                 {
@@ -351,7 +351,7 @@ internal static partial class RoundedRectRenderer{
                     List<Point> pointList = new List<Point>();
                     if ((toDraw & RoundedRectRenderer.CornerFlags.Top_Left) == RoundedRectRenderer.CornerFlags.Top_Left)
                     {
-                        List<Point> collection = graphics_GetQuadrantPointsTopLeft(new Point(rectangle.X, rectangle.Y), cornerRadius);
+                        List<Point> collection = GetQuadrantPointsTopLeft(new Point(rectangle.X, rectangle.Y), cornerRadius);
                         pointList.AddRange(collection);
                     }
                     else
@@ -360,7 +360,7 @@ internal static partial class RoundedRectRenderer{
                     }
                     if ((toDraw & RoundedRectRenderer.CornerFlags.Top_Right) == RoundedRectRenderer.CornerFlags.Top_Right)
                     {
-                        List<Point> collection = graphics_GetQuadrantPointsTopRight(new Point(rectangle.X + rectangle.Width - cornerRadius, rectangle.Y), cornerRadius);
+                        List<Point> collection = GetQuadrantPointsTopRight(new Point(rectangle.X + rectangle.Width - cornerRadius, rectangle.Y), cornerRadius);
                         pointList.AddRange(collection);
                     }
                     else
@@ -370,7 +370,7 @@ internal static partial class RoundedRectRenderer{
                     if ((toDraw & RoundedRectRenderer.CornerFlags.Bottom_Right) ==
                         RoundedRectRenderer.CornerFlags.Bottom_Right)
                     {
-                        List<Point> collection = graphics_GetQuadrantPointsBottomRight(
+                        List<Point> collection = GetQuadrantPointsBottomRight(
                                 new Point(rectangle.X + rectangle.Width - cornerRadius,
                                           rectangle.Y + rectangle.Height - cornerRadius), cornerRadius);
                         pointList.AddRange(collection);
@@ -382,7 +382,7 @@ internal static partial class RoundedRectRenderer{
                     if ((toDraw & RoundedRectRenderer.CornerFlags.Bottom_Left) ==
                         RoundedRectRenderer.CornerFlags.Bottom_Left)
                     {
-                        List<Point> collection = graphics_GetQuadrantPointsBottomLeft(
+                        List<Point> collection = GetQuadrantPointsBottomLeft(
                                 new Point(rectangle.X, rectangle.Y + rectangle.Height - cornerRadius), cornerRadius);
                         pointList.AddRange(collection);
                     }
@@ -413,7 +413,7 @@ internal static partial class RoundedRectRenderer{
 	/// rectangle sits on screen. For example, Y=130 and Height=100 draw at -70 and 30, covering the
 	/// bitmap from 0. The modulo fails with a zero Height or Width.
 	/// </summary>
-	private static void graphics_DrawTwoColorGradient(Graphics graphics, Rectangle rectangle, InkColor rfcs,
+	private static void DrawTwoColorGradient(Graphics graphics, Rectangle rectangle, InkColor colors,
 			Direction grOrientation){
 
 		Rectangle rectangle2;
@@ -427,7 +427,7 @@ internal static partial class RoundedRectRenderer{
 			rectangle2 = new Rectangle( (-rectangle.Width + moduloX), 0, rectangle.Width, rectangle.Height);
 		}
 
-		GradientFiller.DrawGradient( graphics, rectangle2, rfcs.Color1, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle2, colors.Color1, colors.Color4, grOrientation);
 
 		if(grOrientation == Direction.Vertical){
 			rectangle2.Offset( 0, rectangle.Height);
@@ -436,20 +436,20 @@ internal static partial class RoundedRectRenderer{
 			rectangle2.Offset( rectangle.Width, 0);
 		}
 
-		GradientFiller.DrawGradient( graphics, rectangle2, rfcs.Color1, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle2, colors.Color1, colors.Color4, grOrientation);
 	}
 
 	/// <summary>
 	/// For a Vertical gradient the bands are stacked along Y, which is why it calls the H helper;
 	/// Horizontal calls the V helper.
 	/// </summary>
-	private static void graphics_DrawFourColorGradient(Graphics graphics, Rectangle rectangle, InkColor rfcs,
+	private static void DrawFourColorGradient(Graphics graphics, Rectangle rectangle, InkColor colors,
 			Direction grOrientation){
 		if(grOrientation == Direction.Vertical){
-			graphics_DrawNormalDirectionH( graphics, rectangle, rfcs, grOrientation);
+			DrawNormalDirectionH( graphics, rectangle, colors, grOrientation);
 		}
 		else{
-			graphics_DrawNormalDirectionV( graphics, rectangle, rfcs, grOrientation);
+			DrawNormalDirectionV( graphics, rectangle, colors, grOrientation);
 		}
 	}
 
@@ -459,7 +459,7 @@ internal static partial class RoundedRectRenderer{
 	/// twice, starting one width before the phase offset, so the tiled bitmap is covered. An odd
 	/// width gives the extra pixel to the second half; for example, 101 splits into 50 and 51.
 	/// </summary>
-	private static void graphics_DrawNormalDirectionV(Graphics graphics, Rectangle rectangle, InkColor rfcs,
+	private static void DrawNormalDirectionV(Graphics graphics, Rectangle rectangle, InkColor colors,
 			Direction grOrientation){
 
 		int moduloX = (rectangle.X % rectangle.Width);
@@ -467,26 +467,26 @@ internal static partial class RoundedRectRenderer{
 		int offset2 = (rectangle.Width - offset1);
 
 		Rectangle rectangle1 = new Rectangle( (-rectangle.Width + moduloX), 0, offset1, rectangle.Height);
-		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, colors.Color1, colors.Color2, grOrientation);
 
 		rectangle1.Offset( offset1, 0);
 		rectangle1.Width = offset2;
-		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, colors.Color3, colors.Color4, grOrientation);
 
 		rectangle1.Offset( offset2, 0);
 		rectangle1.Width = offset1;
-		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, colors.Color1, colors.Color2, grOrientation);
 
 		rectangle1.Offset( offset1, 0);
 		rectangle1.Width = offset2;
-		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, colors.Color3, colors.Color4, grOrientation);
 	}
 
 	/// <summary>
 	/// This is the vertical-stacking version of the V helper, with the same half split. For
 	/// example, Height 40 gives two bands of 20, repeated from -40 plus the Y modulo.
 	/// </summary>
-	private static void graphics_DrawNormalDirectionH(Graphics graphics, Rectangle rectangle, InkColor rfcs,
+	private static void DrawNormalDirectionH(Graphics graphics, Rectangle rectangle, InkColor colors,
 			Direction grOrientation){
 
 		int moduloY = (rectangle.Y % rectangle.Height);
@@ -494,19 +494,19 @@ internal static partial class RoundedRectRenderer{
 		int offset2 = (rectangle.Height - offset1);
 
 		Rectangle rectangle1 = new Rectangle( 0, (-rectangle.Height + moduloY), rectangle.Width, offset1);
-		GradientFiller.DrawGradient(graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient(graphics, rectangle1, colors.Color1, colors.Color2, grOrientation);
 
 		rectangle1.Offset( 0, offset1);
 		rectangle1.Height = offset2;
-		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, colors.Color3, colors.Color4, grOrientation);
 
 		rectangle1.Offset( 0, offset2);
 		rectangle1.Height = offset1;
-		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color1, rfcs.Color2, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, colors.Color1, colors.Color2, grOrientation);
 
 		rectangle1.Offset( 0, offset1);
 		rectangle1.Height = offset2;
-		GradientFiller.DrawGradient( graphics, rectangle1, rfcs.Color3, rfcs.Color4, grOrientation);
+		GradientFiller.DrawGradient( graphics, rectangle1, colors.Color3, colors.Color4, grOrientation);
 	}
 
 	/// <summary>
@@ -514,7 +514,7 @@ internal static partial class RoundedRectRenderer{
 	/// square. Y comes from the rounded circle height, sqrt(r*r - i*i). For example, r=3 gives Y
 	/// offsets 0,0,1,3.
 	/// </summary>
-	private static List<Point> graphics_GetQuadrantPointsTopRight(Point location, int radius){
+	private static List<Point> GetQuadrantPointsTopRight(Point location, int radius){
 		List<Point> lst1 = new List<Point>();
 		Point point1;
 		point1 = new Point();
@@ -535,7 +535,7 @@ internal static partial class RoundedRectRenderer{
 	/// Mirrors the top-right arc, going left to right from the left edge up to the top. For
 	/// example, r=3 gives Y offsets 3,1,0,0.
 	/// </summary>
-	private static List<Point> graphics_GetQuadrantPointsTopLeft(Point location, int radius){
+	private static List<Point> GetQuadrantPointsTopLeft(Point location, int radius){
 		List<Point> lst1 = new List<Point>();
 		Point point1;
 		point1 = new Point();
@@ -557,7 +557,7 @@ internal static partial class RoundedRectRenderer{
 	/// Runs i from radius down to 0, so the points go from the right side to the bottom. This keeps
 	/// the polygon's clockwise order.
 	/// </summary>
-	private static List<Point> graphics_GetQuadrantPointsBottomRight(Point location, int radius){
+	private static List<Point> GetQuadrantPointsBottomRight(Point location, int radius){
 		List<Point> lst1 = new List<Point>();
 		Point point1;
 		point1 = new Point();
@@ -578,7 +578,7 @@ internal static partial class RoundedRectRenderer{
 	/// Runs from the bottom toward the left side, again in clockwise order, ending at location's
 	/// left edge.
 	/// </summary>
-	private static List<Point> graphics_GetQuadrantPointsBottomLeft(Point location, int radius){
+	private static List<Point> GetQuadrantPointsBottomLeft(Point location, int radius){
 		List<Point> lst1 = new List<Point>();
 		Point point1;
 		point1 = new Point();
@@ -608,10 +608,10 @@ internal static partial class RoundedRectRenderer{
 			bool skipFill = false;
 			using(Graphics graph = Graphics.FromImage( bitmap)){
 				if(!Color.Empty.Equals( color.Color2) && !Color.Empty.Equals( color.Color3)){
-					graphics_DrawFourColorGradient( graph, rectangle, color, gOrientation);
+					DrawFourColorGradient( graph, rectangle, color, gOrientation);
 				}
 				else if(!Color.Empty.Equals( color.Color1) && !Color.Empty.Equals( color.Color4)){
-					graphics_DrawTwoColorGradient( graph, rectangle, color, gOrientation);
+					DrawTwoColorGradient( graph, rectangle, color, gOrientation);
 				}
 				else{
 					skipFill = true;
@@ -627,13 +627,13 @@ internal static partial class RoundedRectRenderer{
 				else{
 					diameter = rectangle.Width / 2;
 				}
-				RoundedRectRenderer.DrawSingleRoundedCorner1( graphics, new Rectangle( rectangle.X, rectangle.Y, diameter, diameter), brush,
+				RoundedRectRenderer.DrawTopLeftCorner( graphics, new Rectangle( rectangle.X, rectangle.Y, diameter, diameter), brush,
 					border, borderWidth, skipFill);
-				RoundedRectRenderer.DrawSingleRoundedCorner2( graphics, new Rectangle( rectangle.X + diameter, rectangle.Y, diameter,
+				RoundedRectRenderer.DrawTopRightCorner( graphics, new Rectangle( rectangle.X + diameter, rectangle.Y, diameter,
 					diameter), brush, border, borderWidth, skipFill);
-				RoundedRectRenderer.DrawSingleRoundedCorner3( graphics, new Rectangle( rectangle.X + diameter, rectangle.Y + diameter,
+				RoundedRectRenderer.DrawBottomRightCorner( graphics, new Rectangle( rectangle.X + diameter, rectangle.Y + diameter,
 					diameter, diameter), brush, border, borderWidth, skipFill);
-				RoundedRectRenderer.DrawSingleRoundedCorner4( graphics, new Rectangle( rectangle.X, rectangle.Y + diameter, diameter, diameter),
+				RoundedRectRenderer.DrawBottomLeftCorner( graphics, new Rectangle( rectangle.X, rectangle.Y + diameter, diameter, diameter),
 					brush, border, borderWidth, skipFill);
 			}
 		}
@@ -646,7 +646,7 @@ internal static partial class RoundedRectRenderer{
 	/// removed before stroking, so only the arc gets a border. The shorter side of the square is
 	/// used as the radius.
 	/// </summary>
-	private static void DrawSingleRoundedCorner1(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
+	private static void DrawTopLeftCorner(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
 			bool skipTextureBrush){
 		List<Point> pointList = new List<Point>();
 		int size;
@@ -682,7 +682,7 @@ internal static partial class RoundedRectRenderer{
 	/// <summary>
 	/// This is the top-right quarter, centred at the square's bottom-left corner.
 	/// </summary>
-	private static void DrawSingleRoundedCorner2(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
+	private static void DrawTopRightCorner(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
 			bool skipTextureBrush){
 		List<Point> pointList = new List<Point>();
 		int size;
@@ -723,7 +723,7 @@ internal static partial class RoundedRectRenderer{
 	/// This is the bottom-right quarter, centred at the square's top-left corner, traced from the
 	/// right side to the bottom.
 	/// </summary>
-	private static void DrawSingleRoundedCorner3(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
+	private static void DrawBottomRightCorner(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
 			bool skipTextureBrush){
 		List<Point> pointList = new List<Point>();
 		int size;
@@ -760,7 +760,7 @@ internal static partial class RoundedRectRenderer{
 	/// <summary>
 	/// This is the bottom-left quarter, centred at the square's top-right corner.
 	/// </summary>
-	private static void DrawSingleRoundedCorner4(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
+	private static void DrawBottomLeftCorner(Graphics graphics, Rectangle rectangle, TextureBrush brush, Color pen1, float borderWidth,
 			bool skipTextureBrush){
 		List<Point> pointList = new List<Point>();
 		int size;

@@ -9,10 +9,10 @@ using System.Runtime.InteropServices;
 internal sealed class StartupInput
 {
 
-    public StartupInput(int dstate, bool suppressBackground, bool suppressCodecs)
+    public StartupInput(int callback, bool suppressBackground, bool suppressCodecs)
     {
         Version = 1;
-        m_dstate = dstate;
+        debugEventCallback = callback;
         suppressBackgroundThread = suppressBackground;
         suppressExternalCodecs = suppressCodecs;
     }
@@ -23,7 +23,7 @@ internal sealed class StartupInput
 
     // Fields
     public uint Version;
-    private int m_dstate;
+    private int debugEventCallback;
     public bool suppressBackgroundThread;
     public bool suppressExternalCodecs;
 
