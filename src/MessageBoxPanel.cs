@@ -939,8 +939,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         base.OnClick(e);
         // A click outside every button gives -1, which FinalizeDialog ignores apart from stopping
         // the countdown.
-        int num = MouseOverButton(PointToClient(Control.MousePosition));
-        FinalizeDialog(num);
+        int buttonIndex = MouseOverButton(PointToClient(Control.MousePosition));
+        FinalizeDialog(buttonIndex);
     }
 
     private void FinalizeDialog(int result)
@@ -1288,14 +1288,14 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             string text = Path.Combine(GetExecutableFolder(), filename);
             IntPtr intPtr = Marshal.StringToBSTR(text);
             IntPtr hdc = g.GetHdc();
-            int num = DrawPNG(intPtr, hdc, (int)GetImageAnchor().X, (int)GetImageAnchor().Y);
-            if (num != 0)
+            int result = DrawPNG(intPtr, hdc, (int)GetImageAnchor().X, (int)GetImageAnchor().Y);
+            if (result != 0)
             {
-                if (num == 1)
+                if (result == 1)
                 {
                     throw new Exception(StringResources2.ResolveString(-1873028646), new Exception(StringResources2.ResolveString(-1873028639) + text + StringResources2.ResolveString(-1873028842)));
                 }
-                throw new Exception(StringResources2.ResolveString(-1873028792) + num.ToString());
+                throw new Exception(StringResources2.ResolveString(-1873028792) + result.ToString());
             }
             g.ReleaseHdc(hdc);
             Marshal.FreeBSTR(intPtr);
@@ -1313,23 +1313,23 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         // Corner squares of twice the radius, e.g. 20 px for radius 10, are copied from the
         // capture. Border strips one border width thick are copied too. This way the pixels
         // outside the rounded frame show what lies under the panel.
-        int num = (int)(2f * GetRoundness());
-        int num2 = (int)Math.Round(borderWidth);
-        Rectangle rectangle = new Rectangle(0, 0, num, num);
+        int cornerSize = (int)(2f * GetRoundness());
+        int borderSize = (int)Math.Round(borderWidth);
+        Rectangle rectangle = new Rectangle(0, 0, cornerSize, cornerSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(base.Width - num, 0);
+        rectangle.Offset(base.Width - cornerSize, 0);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(0, base.Height - num);
+        rectangle.Offset(0, base.Height - cornerSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(num - base.Width, 0);
+        rectangle.Offset(cornerSize - base.Width, 0);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle = new Rectangle(num, 0, base.Width - 2 * num, num2);
+        rectangle = new Rectangle(cornerSize, 0, base.Width - 2 * cornerSize, borderSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(0, base.Height - num2);
+        rectangle.Offset(0, base.Height - borderSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle = new Rectangle(0, num, num2, base.Height - 2 * num);
+        rectangle = new Rectangle(0, cornerSize, borderSize, base.Height - 2 * cornerSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(base.Width - num2, 0);
+        rectangle.Offset(base.Width - borderSize, 0);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
     }
 
@@ -1444,17 +1444,17 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             return;
         }
         buttonRectangles = new RectangleF[buttonLabels.Length];
-        float num = 5f;
+        float spacing = 5f;
         // Equal share for each button, e.g. width 240, border 3, two buttons: (240 - 6 - 5) / 2 -
         // 5 = 109.5.
-        float num2 = (base.Width - 2f * borderWidth - num) / buttonRectangles.Length - num;
-        float num3 = GetButtonHeight();
-        float num4 = borderWidth;
-        float num5 = base.Height - borderWidth - GetBottomMargin() - borderWidth - num3;
-        bool flag = true;
-        int num6 = (int)Math.Ceiling((double)(num * (buttonLabels.Length - 1)));
-        int num7 = (int)Math.Floor((double)(base.Width - 2f * borderWidth - 2f * num));
-        List<int> list = new List<int>();
+        float buttonWidth = (base.Width - 2f * borderWidth - spacing) / buttonRectangles.Length - spacing;
+        float buttonHeight = GetButtonHeight();
+        float x = borderWidth;
+        float y = base.Height - borderWidth - GetBottomMargin() - borderWidth - buttonHeight;
+        bool equalWidths = true;
+        int neededWidth = (int)Math.Ceiling((double)(spacing * (buttonLabels.Length - 1)));
+        int availableWidth = (int)Math.Floor((double)(base.Width - 2f * borderWidth - 2f * spacing));
+        List<int> labelWidths = new List<int>();
         for (int i = 0; i < buttonLabels.Length; i++)
         {
             string text = buttonLabels[i];
@@ -1465,35 +1465,35 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
                 text += StringResources2.ResolveString(-1873028964);
             }
             SizeF measure = GetMeasure(StringResources2.ResolveString(-1873028984) + text + StringResources2.ResolveString(-1873028984), buttonFont);
-            int num8 = (int)Math.Ceiling((double)measure.Width);
-            list.Add(num8);
-            num6 += num8;
+            int labelWidth = (int)Math.Ceiling((double)measure.Width);
+            labelWidths.Add(labelWidth);
+            neededWidth += labelWidth;
             // If any label is wider than the equal share, every button instead gets its own
             // measured width plus an equal part of the leftover space.
-            if (num8 > num2)
+            if (labelWidth > buttonWidth)
             {
-                flag = false;
+                equalWidths = false;
             }
         }
-        int num9 = 0;
-        if (!flag)
+        int extraWidth = 0;
+        if (!equalWidths)
         {
             // The division is integer division. A negative leftover shrinks every button below its
             // measured width.
-            num9 = (int)Math.Floor((double)((num7 - num6) / buttonRectangles.Length));
+            extraWidth = (int)Math.Floor((double)((availableWidth - neededWidth) / buttonRectangles.Length));
         }
         for (int j = 0; j < buttonRectangles.Length; j++)
         {
-            num4 += num;
-            if (!flag)
+            x += spacing;
+            if (!equalWidths)
             {
-                num2 = (num9 + list[j]);
+                buttonWidth = (extraWidth + labelWidths[j]);
             }
-            buttonRectangles[j].X = num4;
-            buttonRectangles[j].Y = num5;
-            buttonRectangles[j].Width = num2;
-            buttonRectangles[j].Height = num3;
-            num4 += num2;
+            buttonRectangles[j].X = x;
+            buttonRectangles[j].Y = y;
+            buttonRectangles[j].Width = buttonWidth;
+            buttonRectangles[j].Height = buttonHeight;
+            x += buttonWidth;
         }
     }
 
@@ -1640,7 +1640,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         Size result = new Size(0, GetButtonHeight());
         float buttonSpacing = 5f;
-        float num = 0f;
+        float widestLabel = 0f;
         for (int i = 0; i < buttonLabels.Length; i++)
         {
             string text = buttonLabels[i];
@@ -1650,11 +1650,11 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             }
             SizeF measure = GetMeasure(StringResources2.ResolveString(-1873028984) + text + StringResources2.ResolveString(-1873028984), buttonFont);
             result.Width += (int)(measure.Width + buttonSpacing);
-            num = Math.Max(measure.Width, num);
+            widestLabel = Math.Max(measure.Width, widestLabel);
         }
         // The width is the count times the widest label plus spacing, which replaces the running
         // sum. Every button is sized for the longest label.
-        result.Width = (int)(buttonLabels.Length * (num + buttonSpacing));
+        result.Width = (int)(buttonLabels.Length * (widestLabel + buttonSpacing));
         return result;
     }
 
@@ -1669,21 +1669,21 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             return new Size((int)(measure.Width + imageDimension.Width), (int)Math.Max(lineHeight, imageDimension.Height));
         }
-        float num2 = 6f;
+        float aspectRatio = 6f;
         // This aims for text about six times wider than tall: width = sqrt(area * 6). E.g. 600 x
         // 15 gives sqrt(54000) ≈ 232 px, limited to between minimumWidth and maximumWidth.
-        double num3 = Math.Sqrt((double)(measure.Width * measure.Height * num2));
-        int num4 = Math.Max((int)Math.Ceiling(num3), minimumWidth);
-        num4 = Math.Min(maximumWidth, num4);
-        linesForResize = TextWrapper.WrapTextLines(_graph, Font, Text, num4);
+        double idealWidth = Math.Sqrt((double)(measure.Width * measure.Height * aspectRatio));
+        int messageWidth = Math.Max((int)Math.Ceiling(idealWidth), minimumWidth);
+        messageWidth = Math.Min(maximumWidth, messageWidth);
+        linesForResize = TextWrapper.WrapTextLines(_graph, Font, Text, messageWidth);
         for (int i = 0; i < linesForResize.Length; i++)
         {
             // The width grows to the widest wrapped line, because a single word can be longer than
             // the target width.
-            num4 = (int)Math.Ceiling((double)Math.Max(GetMeasure(linesForResize[i], Font).Width, num4));
+            messageWidth = (int)Math.Ceiling((double)Math.Max(GetMeasure(linesForResize[i], Font).Width, messageWidth));
         }
-        double num5 = Math.Max(Math.Ceiling((double)(linesForResize.Length * lineHeight)), imageDimension.Height);
-        return new Size((int)Math.Ceiling((double)(num4 + imageDimension.Width)), (int)num5);
+        double messageHeight = Math.Max(Math.Ceiling((double)(linesForResize.Length * lineHeight)), imageDimension.Height);
+        return new Size((int)Math.Ceiling((double)(messageWidth + imageDimension.Width)), (int)messageHeight);
     }
 
     private Size GetImageDimension()
@@ -1792,7 +1792,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
 
     private RectangleF GetImageAnchor()
     {
-        float num = 0f;
+        float scale = 0f;
         Size workingImage = GetImageDimension();
         // With no image the anchor is empty, so the message starts at x = 8 at full width.
         if (Size.Empty.Equals(workingImage))
@@ -1808,16 +1808,16 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             if (sizeF.Width > workingArea.Width / 2f)
             {
-                num = workingArea.Width / sizeF.Width;
+                scale = workingArea.Width / sizeF.Width;
             }
         }
         else if (sizeF.Height > workingArea.Height / 2f)
         {
-            num = workingArea.Height / sizeF.Height;
+            scale = workingArea.Height / sizeF.Height;
         }
-        if (num > 0f && num < 1f)
+        if (scale > 0f && scale < 1f)
         {
-            return new RectangleF(workingArea.X, workingArea.Y, sizeF.Width * num, sizeF.Height * num);
+            return new RectangleF(workingArea.X, workingArea.Y, sizeF.Width * scale, sizeF.Height * scale);
         }
         return new RectangleF(workingArea.X, workingArea.Y, sizeF.Width, sizeF.Height);
     }

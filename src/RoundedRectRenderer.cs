@@ -543,8 +543,8 @@ internal static partial class RoundedRectRenderer{
 			int i;
 			int y;
 			for(i = 0; i <= radius; i++){
-				int num3 = radius - i;
-				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (num3 * num3))), 0);
+				int dx = radius - i;
+				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (dx * dx))), 0);
 				point1.X = (i + location.X);
 				point1.Y = ((radius - y) + location.Y);
 				lst1.Add( point1);
@@ -586,8 +586,8 @@ internal static partial class RoundedRectRenderer{
 			int y;
 			int i = radius;
 			for(; i >= 0; i--){
-				int num3 = radius - i;
-				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (num3 * num3))), 0);
+				int dx = radius - i;
+				y = (int)System.Math.Round( System.Math.Sqrt(((radius * radius) - (dx * dx))), 0);
 				point1.X = (i + location.X);
 				point1.Y = (y + location.Y);
 				lst1.Add( point1);
