@@ -25,7 +25,7 @@ internal static class GdiHelper
     /// <summary>
     ///  API déclaration pour GDI+ (CE)
     /// </summary>
-    [DllImport("coredll.dll", EntryPoint = "AlphaBlend")]
+    [DllImport("coredll.dll")]
     private static extern int
         AlphaBlend(
         IntPtr p_hdcDest,
@@ -38,12 +38,12 @@ internal static class GdiHelper
         int p_ySrc,
         int p_cxSrc,
         int p_cySrc,
-        ColorBytes p_ftn);
+        BlendFunction p_ftn);
 
     /// <summary>
     ///  API déclaration pour GDI+ (Mobile 2003)
     /// </summary>
-    [DllImport("gdi32.dll", EntryPoint="GdiAlphaBlend")]
+    [DllImport("gdi32.dll")]
     private static extern bool
                      GdiAlphaBlend(
                      IntPtr p_hdcDest,
@@ -56,7 +56,7 @@ internal static class GdiHelper
                      int p_ySrc,
                      int p_cxSrc,
                      int p_cySrc,
-                     ColorBytes p_ftn);
+                     BlendFunction p_ftn);
 
     /// <summary>
     ///  API déclaration pour GDI+ (Mobile 2003)
@@ -91,13 +91,13 @@ internal static class GdiHelper
     /// <summary>
     ///  API déclaration pour GDI+ (bibliothèque native)
     /// </summary>
-    [DllImport("EvreRex.Common.dll", EntryPoint = "BeeAlphaBlend", SetLastError = true)]
+    [DllImport("EvreRex.Common.dll", SetLastError = true)]
     private static extern IntPtr BeeAlphaBlend(IntPtr p_Dest, IntPtr p_bmp, byte p_Transparency);
 
     /// <summary>
     ///  API déclaration pour GDI+ (bibliothèque native)
     /// </summary>
-    [DllImport("EvreRex.Common.dll", EntryPoint = "BeeAlphaBlend3", SetLastError = true)]
+    [DllImport("EvreRex.Common.dll", SetLastError = true)]
     private static extern bool BeeAlphaBlend3(IntPtr p_Dest, IntPtr p_Bmp, int p_Width, int p_Height, byte p_Transparency);
 
     /// <summary>
@@ -110,7 +110,7 @@ internal static class GdiHelper
         IntPtr destHdc = p_Graphics.GetHdc();
         IntPtr drop = CreateCompatibleDC(destHdc);
         IntPtr drop2 = SelectObject(drop, p_Bmp.GetHbitmap());
-        GdiAlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height, drop, 0, 0, p_Bmp.Width, p_Bmp.Height, new ColorBytes(0, 0, p_Alpha, 0));
+        GdiAlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height, drop, 0, 0, p_Bmp.Width, p_Bmp.Height, new BlendFunction(0, 0, p_Alpha, 0));
         // Selecting the original object back returns the HBITMAP that was selected, so it can be
         // deleted here.
         IntPtr drop3 = SelectObject(drop, drop2);
@@ -126,7 +126,7 @@ internal static class GdiHelper
     /// </summary>
     static public bool DrawAlphaBitmap(Graphics p_Graphics, Bitmap p_Bmp, byte p_Alpha, int p_X, int p_Y)
     {
-        ColorBytes blendFunc = new ColorBytes(0, 0, p_Alpha, 0);
+        BlendFunction blendFunc = new BlendFunction(0, 0, p_Alpha, 0);
 
         // Only Windows CE takes the AlphaBlend path; other platforms use DrawBitmapWithGdi.
         if (Environment.OSVersion.Platform == PlatformID.WinCE)

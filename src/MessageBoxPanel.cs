@@ -1885,7 +1885,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
     }
 
-    [DllImport("PNGNative.dll", EntryPoint = "DrawPNG", SetLastError = true)]
+    [DllImport("PNGNative.dll", SetLastError = true)]
     private static extern int DrawPNG(IntPtr input, IntPtr hdc, int x, int y);
 
     private Bitmap backgroundImage;
