@@ -108,14 +108,14 @@ internal static class GdiHelper
     static public void DrawBitmapWithGdi(Graphics p_Graphics, Bitmap p_Bmp, int p_X, int p_Y, byte p_Alpha)
     {
         IntPtr destHdc = p_Graphics.GetHdc();
-        IntPtr drop = CreateCompatibleDC(destHdc);
-        IntPtr drop2 = SelectObject(drop, p_Bmp.GetHbitmap());
-        GdiAlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height, drop, 0, 0, p_Bmp.Width, p_Bmp.Height, new BlendFunction(0, 0, p_Alpha, 0));
+        IntPtr memoryDc = CreateCompatibleDC(destHdc);
+        IntPtr previousObject = SelectObject(memoryDc, p_Bmp.GetHbitmap());
+        GdiAlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height, memoryDc, 0, 0, p_Bmp.Width, p_Bmp.Height, new BlendFunction(0, 0, p_Alpha, 0));
         // Selecting the original object back returns the HBITMAP that was selected, so it can be
         // deleted here.
-        IntPtr drop3 = SelectObject(drop, drop2);
-        DeleteObject(drop3);
-        DeleteDC(drop);
+        IntPtr selectedBitmap = SelectObject(memoryDc, previousObject);
+        DeleteObject(selectedBitmap);
+        DeleteDC(memoryDc);
         p_Graphics.ReleaseHdc(destHdc);
     }
 
@@ -139,14 +139,14 @@ internal static class GdiHelper
 
             // The source DC comes from a Graphics on the bitmap itself, so the bitmap is its own
             // blend source.
-            using (Graphics gdest = System.Drawing.Graphics.FromImage(p_Bmp))
+            using (Graphics bitmapGraphics = System.Drawing.Graphics.FromImage(p_Bmp))
             {
                 IntPtr destHdc = p_Graphics.GetHdc();
-                IntPtr destHdc2 = gdest.GetHdc();
+                IntPtr sourceHdc = bitmapGraphics.GetHdc();
                 try
                 {
                     AlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height,
-                        destHdc2, 0, 0, p_Bmp.Width, p_Bmp.Height, blendFunc);
+                        sourceHdc, 0, 0, p_Bmp.Width, p_Bmp.Height, blendFunc);
                 }
                 catch (MissingMethodException) // in case MethodName didn't exist in library.
                 {
@@ -159,10 +159,10 @@ internal static class GdiHelper
                         destHdc = IntPtr.Zero;
                     }
                     dummy = IntPtr.Zero;
-                    if (!dummy.Equals(destHdc2))
+                    if (!dummy.Equals(sourceHdc))
                     {
-                        gdest.ReleaseHdc(destHdc2);
-                        destHdc2 = IntPtr.Zero;
+                        bitmapGraphics.ReleaseHdc(sourceHdc);
+                        sourceHdc = IntPtr.Zero;
                     }
 
                     // The fallback draws only after both DCs are released, and the flag is set
@@ -181,10 +181,10 @@ internal static class GdiHelper
                 }
 
                 released = IntPtr.Zero;
-                if (!released.Equals(destHdc2))
+                if (!released.Equals(sourceHdc))
                 {
-                    gdest.ReleaseHdc(destHdc2);
-                    destHdc2 = IntPtr.Zero;
+                    bitmapGraphics.ReleaseHdc(sourceHdc);
+                    sourceHdc = IntPtr.Zero;
                 }
             }
         }
