@@ -620,20 +620,20 @@ internal sealed class Canvas : IDisposable
     }
 
     /// <summary>
-    /// stops.Owner chooses whether the bands are stacked vertically or laid out horizontally.
+    /// stops.Direction chooses whether the bands are stacked vertically or laid out horizontally.
     /// </summary>
-    public void DrawSegmentedBorder(ItemCollection stops, RectangleF rect, float radius)
+    public void DrawSegmentedBorder(GradientStopCollection stops, RectangleF rect, float radius)
     {
         DrawSegmentedBorderFloats(stops, rect.X, rect.Y, rect.Width, rect.Height, radius);
     }
 
-    public void DrawSegmentedBorderFloats(ItemCollection stops, float x, float y, float width, float height, float radius)
+    public void DrawSegmentedBorderFloats(GradientStopCollection stops, float x, float y, float width, float height, float radius)
     {
         BorderSides sides = BorderSides.All;
         DrawSegmentedBorderSides(stops, x, y, width, height, sides, radius);
     }
 
-    public void DrawSegmentedBorderSides(ItemCollection stops, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void DrawSegmentedBorderSides(GradientStopCollection stops, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         RectangleF rect = new RectangleF(x, y, width, height);
         int[] sizes = GetSegmentSizes(stops, rect);
@@ -642,7 +642,7 @@ internal sealed class Canvas : IDisposable
             FillSingleGradient(stops, rect, sizes, sides, radius);
             return;
         }
-        if (stops.Owner == Direction.Horizontal)
+        if (stops.Direction == Direction.Horizontal)
         {
             FillHorizontalSegments(stops, rect, sizes, sides, radius);
             return;
@@ -1165,7 +1165,7 @@ internal sealed class Canvas : IDisposable
     /// rectangles, so they stay square where they meet. The sizes must come from GetSegmentSizes
     /// for the same stops and rectangle.
     /// </summary>
-    private void FillVerticalSegments(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    private void FillVerticalSegments(GradientStopCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
     {
         int stopIndex = 0;
         int sizeIndex = 0;
@@ -1243,7 +1243,7 @@ internal sealed class Canvas : IDisposable
     /// Same as FillVerticalSegments, turned sideways. Bands run left to right, the first band gets
     /// the left corners and the last band gets the right corners.
     /// </summary>
-    private void FillHorizontalSegments(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    private void FillHorizontalSegments(GradientStopCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
     {
         int stopIndex = 0;
         int sizeIndex = 0;
@@ -1311,15 +1311,15 @@ internal sealed class Canvas : IDisposable
     /// With only one band there is a single gradient from the first stop to the second, drawn over
     /// the whole rounded shape. Any stops after the second are not used in this case.
     /// </summary>
-    private void FillSingleGradient(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    private void FillSingleGradient(GradientStopCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
     {
         FloatPoint start = new FloatPoint(rect.X, rect.Y);
         FloatPoint end;
-        if (stops.Owner == Direction.Vertical)
+        if (stops.Direction == Direction.Vertical)
         {
             end = new FloatPoint(rect.X, rect.Bottom);
         }
-        else if (stops.Owner == Direction.Horizontal)
+        else if (stops.Direction == Direction.Horizontal)
         {
             end = new FloatPoint(rect.Right, rect.Y);
         }
@@ -1397,7 +1397,7 @@ internal sealed class Canvas : IDisposable
     /// band when the last stop is below 100. Positions are read as percentages of the length.
     /// Example: height 200 with stops at 20, 50 and 100 gives bands 40, 60 and 100.
     /// </summary>
-    private int[] GetSegmentSizes(ItemCollection stops, RectangleF rect)
+    private int[] GetSegmentSizes(GradientStopCollection stops, RectangleF rect)
     {
         int index = 0;
         int total = 0;
@@ -1426,12 +1426,12 @@ internal sealed class Canvas : IDisposable
         // 200 with the first stop at 20 gives 40.
         if (stops.GetItem(index).Position > 0)
         {
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
                 sizes[index] = (int)Math.Round((double)rect.Height * stops.GetItem(index).Position / 100d);
                 total += sizes[index];
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
                 sizes[index] = (int)Math.Round((double)rect.Width * stops.GetItem(index).Position / 100d);
                 total += sizes[index];
@@ -1444,11 +1444,11 @@ internal sealed class Canvas : IDisposable
         // so. The final step below takes up that remainder.
         while (stop < stops.Count - 1)
         {
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
                 sizes[index] = (int)Math.Round((double)rect.Height * (stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
                 sizes[index] = (int)Math.Round((double)rect.Width * (stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
             }
@@ -1464,11 +1464,11 @@ internal sealed class Canvas : IDisposable
         if (stops.GetItem(stops.Count - 1).Position < 100)
         {
             int last = sizes.Length - 1;
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
                 sizes[last] = (int)(rect.Height - total);
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
                 sizes[last] = (int)(rect.Width - total);
             }
@@ -1476,11 +1476,11 @@ internal sealed class Canvas : IDisposable
         else
         {
             int last = sizes.Length - 1;
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
                 sizes[last] += (int)(rect.Height - total);
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
                 sizes[last] += (int)(rect.Width - total);
             }

@@ -360,11 +360,11 @@ internal sealed class InkPainter: IDisposable
 	/// Stops are placed at 0 and 100 always, with optional colours at 49 and 50; a colour equal to
 	/// Color.Empty is left out, so two to four stops result.
 	/// </summary>
-	private ItemCollection CreateGradient(InkColor inkColor, Direction direction)
+	private GradientStopCollection CreateGradient(InkColor inkColor, Direction direction)
 	{
-		ItemCollection stops = new ItemCollection();
+		GradientStopCollection stops = new GradientStopCollection();
 
-		stops.Owner = direction;
+		stops.Direction = direction;
 
 		// Add primary colour to list of colours
 		stops.Add(new GradientStop(0, inkColor.Color1));
@@ -466,7 +466,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
 			// Caps the radius at half the width; integer division means a width of 7 gives 3.
 			float clampedRadius = radius;
@@ -521,7 +521,7 @@ internal sealed class InkPainter: IDisposable
 			canvas.SetSmoothingMode(smoothingMode);
 
 			// The gradient always uses CAP_FLAT here, ignoring the direction parameter.
-			ItemCollection gradient = CreateGradient(inkColor, Direction.CAP_FLAT);
+			GradientStopCollection gradient = CreateGradient(inkColor, Direction.CAP_FLAT);
 
 			float clampedRadius = radius;
 
@@ -572,7 +572,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
 			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_ALL, radius);
 
@@ -617,7 +617,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
 			float clampedRadius = radius;
 
@@ -670,7 +670,7 @@ internal sealed class InkPainter: IDisposable
 		{
 			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
 			canvas.DrawSegmentedBorder(gradient, frect, radius);
 

@@ -327,8 +327,8 @@ public class MessageBoxDrawingTests
 
     static object Stops(string direction, params object[] positionsAndColours)
     {
-        object stops = New("ItemCollection");
-        stops.GetType().GetField("Owner").SetValue(stops, Enum.Parse(Lib.GetType("Direction"), direction));
+        object stops = New("GradientStopCollection");
+        stops.GetType().GetField("Direction").SetValue(stops, Enum.Parse(Lib.GetType("Direction"), direction));
         for (int i = 0; i < positionsAndColours.Length; i += 2)
             MessageBoxUi.Call(stops, "Add", New("GradientStop", positionsAndColours[i], positionsAndColours[i + 1]));
         return stops;

@@ -3,20 +3,20 @@ using System.Collections;
 using System.Reflection;
 
 /// <summary>
-///  Collection des tabulations Tabbar.
+///  The stops of a segmented gradient fill.
 /// </summary>
 [DefaultMember("Item")]
-internal sealed class ItemCollection : CollectionBase
+internal sealed class GradientStopCollection : CollectionBase
 {
     /// <summary>
-    /// The owner is stored, but this collection never reads it.
+    /// The way the stops run; the collection keeps it for the painter and never reads it.
     /// </summary>
-    public Direction Owner;
+    public Direction Direction;
 
     /// <summary>
     ///  Constructeur par défaut.
     /// </summary>
-    public ItemCollection()
+    public GradientStopCollection()
     {
     }
 
