@@ -622,18 +622,18 @@ internal sealed class Canvas : IDisposable
     /// <summary>
     /// stops.Direction chooses whether the bands are stacked vertically or laid out horizontally.
     /// </summary>
-    public void DrawSegmentedBorder(GradientStopCollection stops, RectangleF rect, float radius)
+    public void FillSegmentedGradient(GradientStopCollection stops, RectangleF rect, float radius)
     {
-        DrawSegmentedBorderFloats(stops, rect.X, rect.Y, rect.Width, rect.Height, radius);
+        FillSegmentedGradientFloats(stops, rect.X, rect.Y, rect.Width, rect.Height, radius);
     }
 
-    public void DrawSegmentedBorderFloats(GradientStopCollection stops, float x, float y, float width, float height, float radius)
+    public void FillSegmentedGradientFloats(GradientStopCollection stops, float x, float y, float width, float height, float radius)
     {
         BorderSides sides = BorderSides.All;
-        DrawSegmentedBorderSides(stops, x, y, width, height, sides, radius);
+        FillSegmentedGradientSides(stops, x, y, width, height, sides, radius);
     }
 
-    public void DrawSegmentedBorderSides(GradientStopCollection stops, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void FillSegmentedGradientSides(GradientStopCollection stops, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         RectangleF rect = new RectangleF(x, y, width, height);
         int[] sizes = GetSegmentSizes(stops, rect);

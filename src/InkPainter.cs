@@ -476,7 +476,7 @@ internal sealed class InkPainter: IDisposable
 				clampedRadius = (rect.Width / 2);
 			}
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_NW, clampedRadius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_NW, clampedRadius);
 
 			// A transparent border colour skips the outline entirely rather than drawing an
 			// invisible one.
@@ -530,7 +530,7 @@ internal sealed class InkPainter: IDisposable
 				clampedRadius = (rect.Width / 2);
 			}
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_SW, clampedRadius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_SW, clampedRadius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
@@ -574,7 +574,7 @@ internal sealed class InkPainter: IDisposable
 
 			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_ALL, radius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_ALL, radius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
@@ -627,7 +627,7 @@ internal sealed class InkPainter: IDisposable
 				clampedRadius = (rect.Height / 2);
 			}
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_WEST, clampedRadius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_WEST, clampedRadius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
@@ -672,7 +672,7 @@ internal sealed class InkPainter: IDisposable
 
 			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
-			canvas.DrawSegmentedBorder(gradient, frect, radius);
+			canvas.FillSegmentedGradient(gradient, frect, radius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{

@@ -338,14 +338,14 @@ public class MessageBoxDrawingTests
     public void SegmentedFillsDrawALeadingBandBeforeAFirstStopAboveZeroAndAHardEdgeWhereTwoStopsMeet()
     {
         RectangleF all = new RectangleF(0, 0, 100, 100);
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Vertical", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
             Assert.Equal(Color.Red.ToArgb(), b.GetPixel(50, 10).ToArgb());
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Horizontal", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Horizontal", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
             Assert.Equal(Color.Red.ToArgb(), b.GetPixel(10, 50).ToArgb());
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 0, Color.Red, 50, Color.Red, 50, Color.Blue, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Vertical", 0, Color.Red, 50, Color.Red, 50, Color.Blue, 100, Color.Blue), all, 0f)))
             Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, new[] { b.GetPixel(50, 25).ToArgb(), b.GetPixel(50, 75).ToArgb() });
         // A repeated end stop after the first band: that band reaches 100 and is the last.
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 0, Color.Red, 100, Color.Blue, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Vertical", 0, Color.Red, 100, Color.Blue, 100, Color.Blue), all, 0f)))
             Assert.NotEqual(Color.White.ToArgb(), b.GetPixel(50, 50).ToArgb());
     }
 
