@@ -8,20 +8,20 @@ internal sealed class Canvas : IDisposable
 {
     protected GdiPlusStatus lastStatus;
 
-    internal ResourceHandle handle;
+    internal GraphicsHandle handle;
 
     private ResourceManager my_ResourceManager;
 
-    protected Canvas(ResourceHandle handle)
+    protected Canvas(GraphicsHandle handle)
     {
         lastStatus = GdiPlusStatus.Ok;
         SetHandle(handle);
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public Canvas(GenericHandle deviceContext)
+    public Canvas(DeviceContextHandle deviceContext)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         lastStatus = GdiPlusNative.GdipCreateFromHDC(deviceContext, out nativeHandle);
         SetHandle(nativeHandle);
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
@@ -29,7 +29,7 @@ internal sealed class Canvas : IDisposable
 
     public Canvas(NativeImage image)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         // With a null image no native call is made, and the canvas keeps a default handle.
         if (image != null)
         {
@@ -39,17 +39,17 @@ internal sealed class Canvas : IDisposable
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public Canvas(GenericHandle deviceContext, HandleValue device)
+    public Canvas(DeviceContextHandle deviceContext, DeviceHandle device)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         lastStatus = GdiPlusNative.GdipCreateFromHDC2(deviceContext, (IntPtr)device, out nativeHandle);
         SetHandle(nativeHandle);
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public Canvas(NativeHandle3 window, bool useIcm)
+    public Canvas(WindowHandle window, bool useIcm)
     {
-        ResourceHandle nativeHandle = default(ResourceHandle);
+        GraphicsHandle nativeHandle = default(GraphicsHandle);
         if (useIcm)
         {
             lastStatus = GdiPlusNative.GdipCreateFromHWNDICM(window, out nativeHandle);
@@ -62,7 +62,7 @@ internal sealed class Canvas : IDisposable
         my_ResourceManager = new ResourceManager(StringResources2.ResolveString(-1873027934), Assembly.GetExecutingAssembly());
     }
 
-    public GdiPlusStatus SetBrushColor(Color color)
+    public GdiPlusStatus Clear(Color color)
     {
         return RecordStatus(GdiPlusNative.GdipGraphicsClear(handle, color.ToArgb()));
     }
@@ -82,148 +82,148 @@ internal sealed class Canvas : IDisposable
         if ((IntPtr)handle != IntPtr.Zero)
         {
             GdiPlusNative.GdipDeleteGraphics(handle);
-            handle = default(ResourceHandle);
+            handle = default(GraphicsHandle);
         }
     }
 
-    public GdiPlusStatus DrawImageRect(NativeBrush pen, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArc(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
     {
-        return DrawImageRectScaled(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawArcInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawImageRectF(NativeBrush pen, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArcF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
     {
-        return DrawImageRectScaledF(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawArcFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawImageRectScaled(NativeBrush pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArcInts(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawArcI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawImageRectScaledF(NativeBrush pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawArcFloats(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawArc(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawQuadPoints(NativeBrush pen, Offset point1, Offset point2, Offset point3, Offset point4)
+    public GdiPlusStatus DrawBezier(NativePen pen, Offset point1, Offset point2, Offset point3, Offset point4)
     {
-        return DrawQuadInts(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
+        return DrawBezierInts(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
     }
 
-    public GdiPlusStatus DrawQuadPointsF(NativeBrush pen, FloatPoint2 point1, FloatPoint2 point2, FloatPoint2 point3, FloatPoint2 point4)
+    public GdiPlusStatus DrawBezierF(NativePen pen, FloatPoint point1, FloatPoint point2, FloatPoint point3, FloatPoint point4)
     {
-        return DrawQuadFloats(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
+        return DrawBezierFloats(pen, point1.X, point1.Y, point2.X, point2.Y, point3.X, point3.Y, point4.X, point4.Y);
     }
 
-    public GdiPlusStatus DrawQuadInts(NativeBrush pen, int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
+    public GdiPlusStatus DrawBezierInts(NativePen pen, int x1, int y1, int x2, int y2, int x3, int y3, int x4, int y4)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBezierI(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawQuadFloats(NativeBrush pen, float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
+    public GdiPlusStatus DrawBezierFloats(NativePen pen, float x1, float y1, float x2, float y2, float x3, float y3, float x4, float y4)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBezier(handle, pen.handle, x1, y1, x2, y2, x3, y3, x4, y4));
     }
 
-    public GdiPlusStatus DrawPolygonPoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawBeziers(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBeziersI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolygonPointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawBeziersF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawBeziers(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolylinePoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawClosedCurve(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurveI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPolylinePointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawClosedCurveF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawClosedCurvePoints(NativeBrush pen, Offset[] points, float tension)
+    public GdiPlusStatus DrawClosedCurveTension(NativePen pen, Offset[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2I(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawClosedCurvePointsF(NativeBrush pen, FloatPoint2[] points, float tension)
+    public GdiPlusStatus DrawClosedCurveTensionF(NativePen pen, FloatPoint[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawClosedCurve2(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawCurvePoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawCurve(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurveI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurvePointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawCurveF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawCurveTensionPoints(NativeBrush pen, Offset[] points, float tension)
+    public GdiPlusStatus DrawCurveTension(NativePen pen, Offset[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve2I(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus DrawCurveTensionPointsF(NativeBrush pen, FloatPoint2[] points, float tension)
+    public GdiPlusStatus DrawCurveTensionF(NativePen pen, FloatPoint[] points, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve2(handle, pen.handle, points, points.Length, tension));
     }
 
-    public GdiPlusStatus FillPolygonPoints(NativeBrush pen, Offset[] points, int offset, int numberOfSegments, float tension)
+    public GdiPlusStatus DrawCurveSegments(NativePen pen, Offset[] points, int offset, int numberOfSegments, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve3I(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus FillPolygonPointsF(NativeBrush pen, FloatPoint2[] points, int offset, int numberOfSegments, float tension)
+    public GdiPlusStatus DrawCurveSegmentsF(NativePen pen, FloatPoint[] points, int offset, int numberOfSegments, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipDrawCurve3(handle, pen.handle, points, points.Length, offset, numberOfSegments, tension));
     }
 
-    public GdiPlusStatus DrawRect(NativeBrush pen, IntRect rect)
+    public GdiPlusStatus DrawEllipse(NativePen pen, IntRect rect)
     {
-        return DrawRectInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawEllipseInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus DrawRectF(NativeBrush pen, FloatRect rect)
+    public GdiPlusStatus DrawEllipseF(NativePen pen, FloatRect rect)
     {
-        return DrawRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus DrawRectInts(NativeBrush pen, int x, int y, int width, int height)
+    public GdiPlusStatus DrawEllipseInts(NativePen pen, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawEllipseI(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus DrawRectFloats(NativeBrush pen, float x, float y, float width, float height)
+    public GdiPlusStatus DrawEllipseFloats(NativePen pen, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawEllipse(handle, pen.handle, x, y, width, height));
     }
 
     /// <summary>
-    /// Uses the shorter side as the size of a square, so the capsule path for it ends up as a plain
-    /// square at rect's origin.
+    /// Uses the shorter side as the size of a square, so the capsule path for it ends up as a circle
+    /// at rect's origin.
     /// </summary>
-    public void DrawRoundedRect(NativeBrush pen, FloatRect rect)
+    public void DrawCircle(NativePen pen, FloatRect rect)
     {
         float size = rect.Width < rect.Height ? rect.Width : rect.Height;
-        DrawRoundedRectFloats(pen, rect.X, rect.Y, size);
+        DrawCircleFloats(pen, rect.X, rect.Y, size);
     }
 
-    public void DrawRoundedRectFloats(NativeBrush pen, float x, float y, float size)
+    public void DrawCircleFloats(NativePen pen, float x, float y, float size)
     {
-        InkCanvas path = BuildCapsulePath(new FloatRect(x, y, size, size));
+        NativePath path = BuildCapsulePath(new FloatRect(x, y, size, size));
         DrawPath(pen, path);
         path.Dispose();
     }
 
-    public GdiPlusStatus DrawBezierPoints(NativeImage image, Offset[] points)
+    public GdiPlusStatus DrawImagePoints(NativeImage image, Offset[] points)
     {
         // Image drawing to points takes 3 or 4 points only. Any other count is recorded as
         // InvalidParameter without a native call.
@@ -232,408 +232,408 @@ internal sealed class Canvas : IDisposable
         {
             return RecordStatus(GdiPlusStatus.InvalidParameter);
         }
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointsI(handle, image != null ? image.handle : default(ObjectHandle2), points, count));
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsI(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
-    public GdiPlusStatus DrawBezierPointsF(NativeImage image, FloatPoint2[] points)
+    public GdiPlusStatus DrawImagePointsF(NativeImage image, FloatPoint[] points)
     {
         int count = points.Length;
         if (count != 3 && count != 4)
         {
             return RecordStatus(GdiPlusStatus.InvalidParameter);
         }
-        return RecordStatus(GdiPlusNative.GdipDrawImagePoints(handle, image != null ? image.handle : default(ObjectHandle2), points, count));
+        return RecordStatus(GdiPlusNative.GdipDrawImagePoints(handle, image != null ? image.handle : default(ImageHandle), points, count));
     }
 
-    public GdiPlusStatus DrawPointF(NativeImage image, FloatPoint2 point)
+    public GdiPlusStatus DrawImagePointF(NativeImage image, FloatPoint point)
     {
-        return DrawPointXY(image, point.X, point.Y);
+        return DrawImageXY(image, point.X, point.Y);
     }
 
-    public GdiPlusStatus DrawPointInt(NativeImage image, Offset point)
+    public GdiPlusStatus DrawImagePoint(NativeImage image, Offset point)
     {
-        return DrawRectAt(image, point.X, point.Y);
+        return DrawImageAt(image, point.X, point.Y);
     }
 
-    public GdiPlusStatus DrawRectInt(NativeImage image, IntRect rect)
+    public GdiPlusStatus DrawImageRect(NativeImage image, IntRect rect)
     {
-        return DrawRectIntsOn(image, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawImageRectInts(image, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
     /// <summary>
     /// Draws the whole source image, at its own size and unit, scaled into rect.
     /// </summary>
-    public GdiPlusStatus DrawRectFOn(NativeImage image, FloatRect rect)
+    public GdiPlusStatus DrawImageRectF(NativeImage image, FloatRect rect)
     {
         FloatRect bounds;
-        TextFormat unit;
-        image.GetImageInfo(out bounds, out unit);
-        return DrawTextRectFloats(image, rect, 0f, 0f, bounds.Width, bounds.Height, unit, null);
+        Unit unit;
+        image.GetBounds(out bounds, out unit);
+        return DrawImagePartRectF(image, rect, 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
-    public GdiPlusStatus DrawRectAt(NativeImage image, int x, int y)
+    public GdiPlusStatus DrawImageAt(NativeImage image, int x, int y)
     {
         FloatRect bounds;
-        TextFormat unit;
-        image.GetImageInfo(out bounds, out unit);
+        Unit unit;
+        image.GetBounds(out bounds, out unit);
         // Places the image at its natural size with its top-left corner at x, y.
         bounds.Offset(x, y);
-        return DrawTextRectFloats(image, bounds, 0f, 0f, bounds.Width, bounds.Height, unit, null);
+        return DrawImagePartRectF(image, bounds, 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
-    public GdiPlusStatus DrawPointXY(NativeImage image, float x, float y)
+    public GdiPlusStatus DrawImageXY(NativeImage image, float x, float y)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawImage(handle, image != null ? image.handle : default(ObjectHandle2), x, y));
+        return RecordStatus(GdiPlusNative.GdipDrawImage(handle, image != null ? image.handle : default(ImageHandle), x, y));
     }
 
-    public GdiPlusStatus DrawRectIntsOn(NativeImage image, int x, int y, int width, int height)
+    public GdiPlusStatus DrawImageRectInts(NativeImage image, int x, int y, int width, int height)
     {
-        return DrawRectFOn(image, new FloatRect(x, y, width, height));
+        return DrawImageRectF(image, new FloatRect(x, y, width, height));
     }
 
-    public GdiPlusStatus DrawRectFloatsOn(NativeImage image, float x, float y, float width, float height)
-    {
-        FloatRect bounds;
-        TextFormat unit;
-        image.GetImageInfo(out bounds, out unit);
-        return DrawTextRectFloats(image, new FloatRect(x, y, width, height), 0f, 0f, bounds.Width, bounds.Height, unit, null);
-    }
-
-    public GdiPlusStatus DrawTextInts(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit)
-    {
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ObjectHandle2), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
-    }
-
-    public GdiPlusStatus DrawTextPointsInts(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
-    {
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
-    }
-
-    public GdiPlusStatus DrawTextRectInts(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
-    {
-        return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
-    }
-
-    public GdiPlusStatus DrawTextPointsFloats(NativeImage image, FloatPoint2[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
-    {
-        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ObjectHandle2), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
-    }
-
-    public GdiPlusStatus DrawTextRectFloats(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit, GdiPlusObject attributes)
-    {
-        return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ObjectHandle2), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(GdiPlusHandle), IntPtr.Zero, IntPtr.Zero));
-    }
-
-    public GdiPlusStatus DrawTextRectF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, TextFormat srcUnit)
+    public GdiPlusStatus DrawImageRectFloats(NativeImage image, float x, float y, float width, float height)
     {
         FloatRect bounds;
-        TextFormat imageUnit;
-        image.GetImageInfo(out bounds, out imageUnit);
-        return DrawTextRectFloats(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
+        Unit unit;
+        image.GetBounds(out bounds, out unit);
+        return DrawImagePartRectF(image, new FloatRect(x, y, width, height), 0f, 0f, bounds.Width, bounds.Height, unit, null);
     }
 
-    public GdiPlusStatus DrawLinePoints(NativeBrush pen, Offset point1, Offset point2)
+    public GdiPlusStatus DrawImagePartAt(NativeImage image, int x, int y, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointRectI(handle, image != null ? image.handle : default(ImageHandle), x, y, srcX, srcY, srcWidth, srcHeight, srcUnit));
+    }
+
+    public GdiPlusStatus DrawImagePartPoints(NativeImage image, Offset[] destinationPoints, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRectI(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawImagePartRect(NativeImage image, IntRect destination, int srcX, int srcY, int srcWidth, int srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImageRectRectI(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawImagePartPointsF(NativeImage image, FloatPoint[] destinationPoints, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImagePointsRect(handle, image != null ? image.handle : default(ImageHandle), destinationPoints, destinationPoints.Length, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawImagePartRectF(NativeImage image, FloatRect destination, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit, NativeImageAttributes attributes)
+    {
+        return RecordStatus(GdiPlusNative.GdipDrawImageRectRect(handle, image != null ? image.handle : default(ImageHandle), destination.X, destination.Y, destination.Width, destination.Height, srcX, srcY, srcWidth, srcHeight, srcUnit, attributes != null ? attributes.NativeHandle : default(ImageAttributesHandle), IntPtr.Zero, IntPtr.Zero));
+    }
+
+    public GdiPlusStatus DrawImagePartAtF(NativeImage image, float x, float y, float srcX, float srcY, float srcWidth, float srcHeight, Unit srcUnit)
+    {
+        FloatRect bounds;
+        Unit imageUnit;
+        image.GetBounds(out bounds, out imageUnit);
+        return DrawImagePartRectF(image, new FloatRect(x, y, srcWidth, srcHeight), srcX, srcY, srcWidth, srcHeight, srcUnit, null);
+    }
+
+    public GdiPlusStatus DrawLinePoints(NativePen pen, Offset point1, Offset point2)
     {
         return DrawLineInts(pen, point1.X, point1.Y, point2.X, point2.Y);
     }
 
-    public GdiPlusStatus DrawLinePointsF(NativeBrush pen, FloatPoint2 point1, FloatPoint2 point2)
+    public GdiPlusStatus DrawLinePointsF(NativePen pen, FloatPoint point1, FloatPoint point2)
     {
         return DrawLineFloats(pen, point1.X, point1.Y, point2.X, point2.Y);
     }
 
-    public GdiPlusStatus DrawLineInts(NativeBrush pen, int x1, int y1, int x2, int y2)
+    public GdiPlusStatus DrawLineInts(NativePen pen, int x1, int y1, int x2, int y2)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLineI(handle, pen.handle, x1, y1, x2, y2));
     }
 
-    public GdiPlusStatus DrawLineFloats(NativeBrush pen, float x1, float y1, float x2, float y2)
+    public GdiPlusStatus DrawLineFloats(NativePen pen, float x1, float y1, float x2, float y2)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLine(handle, pen.handle, x1, y1, x2, y2));
     }
 
-    public GdiPlusStatus DrawLinesPoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawLinesPoints(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLinesI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawLinesPointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawLinesPointsF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawLines(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawPath(NativeBrush pen, InkCanvas path)
+    public GdiPlusStatus DrawPath(NativePen pen, NativePath path)
     {
-        return RecordStatus(GdiPlusNative.GdipDrawPath(handle, pen != null ? pen.handle : default(NullableHandle), path != null ? path.Handle : default(OptionalHandle)));
+        return RecordStatus(GdiPlusNative.GdipDrawPath(handle, pen != null ? pen.handle : default(PenHandle), path != null ? path.Handle : default(PathHandle)));
     }
 
-    public GdiPlusStatus DrawEllipseRect(NativeBrush pen, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPie(NativePen pen, IntRect rect, float startAngle, float sweepAngle)
     {
-        return DrawEllipseInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawPieInts(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawEllipseRectF(NativeBrush pen, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPieF(NativePen pen, FloatRect rect, float startAngle, float sweepAngle)
     {
-        return DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return DrawPieFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawEllipseInts(NativeBrush pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPieInts(NativePen pen, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPieI(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawEllipseFloats(NativeBrush pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus DrawPieFloats(NativePen pen, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPie(handle, pen.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus FillPoints(NativeBrush pen, Offset[] points)
+    public GdiPlusStatus DrawPolygon(NativePen pen, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPolygonI(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillPointsF(NativeBrush pen, FloatPoint2[] points)
+    public GdiPlusStatus DrawPolygonF(NativePen pen, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipDrawPolygon(handle, pen.handle, points, points.Length));
     }
 
-    public GdiPlusStatus FillRectInts(NativeBrush pen, IntRect rect)
+    public GdiPlusStatus DrawRectangle(NativePen pen, IntRect rect)
     {
-        return FillRectIntsDirect(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawRectangleInts(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectF(NativeBrush pen, FloatRect rect)
+    public GdiPlusStatus DrawRectangleF(NativePen pen, FloatRect rect)
     {
-        return FillRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+        return DrawRectangleFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillRectIntsDirect(NativeBrush pen, int x, int y, int width, int height)
+    public GdiPlusStatus DrawRectangleInts(NativePen pen, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangleI(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectFloats(NativeBrush pen, float x, float y, float width, float height)
+    public GdiPlusStatus DrawRectangleFloats(NativePen pen, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangle(handle, pen.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillRectangles(NativeBrush pen, IntRect[] rects)
+    public GdiPlusStatus DrawRectangles(NativePen pen, IntRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectanglesI(handle, pen.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus FillRectanglesF(NativeBrush pen, FloatRect[] rects)
+    public GdiPlusStatus DrawRectanglesF(NativePen pen, FloatRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipDrawRectangles(handle, pen.handle, rects, rects.Length));
     }
 
-    public void FillRoundedRect(NativeBrush pen, float x, float y, float width, float height, float radius)
+    public void DrawTopRoundedRect(NativePen pen, float x, float y, float width, float height, float radius)
     {
-        InkCanvas path = BuildTopRoundedPathFloats(x, y, width, height, radius);
+        NativePath path = BuildTopRoundedPathFloats(x, y, width, height, radius);
         DrawPath(pen, path);
         path.Dispose();
     }
 
-    public void FillRoundedRectOpposite(NativeBrush pen, float x, float y, float width, float height, float radius)
+    public void DrawBottomRoundedRect(NativePen pen, float x, float y, float width, float height, float radius)
     {
-        InkCanvas path = BuildBottomRoundedPathFloats(x, y, width, height, radius);
+        NativePath path = BuildBottomRoundedPathFloats(x, y, width, height, radius);
         DrawPath(pen, path);
         path.Dispose();
     }
 
-    public void DrawRectBorder(NativeBrush pen, RectangleF rect, float radius)
+    public void DrawRectBorder(NativePen pen, RectangleF rect, float radius)
     {
         DrawBorderFloats(pen, rect.X, rect.Y, rect.Width, rect.Height, radius);
     }
 
-    public void DrawBorderFloats(NativeBrush pen, float x, float y, float width, float height, float radius)
+    public void DrawBorderFloats(NativePen pen, float x, float y, float width, float height, float radius)
     {
         BorderSides sides = BorderSides.All;
         DrawBorderSides(pen, x, y, width, height, sides, radius);
     }
 
-    public void DrawBorderSides(NativeBrush pen, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void DrawBorderSides(NativePen pen, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         DrawBorderInRect(pen, new RectangleF(x, y, width, height), sides, radius);
     }
 
-    public void DrawBorderInRect(NativeBrush pen, RectangleF rect, BorderSides sides, float radius)
+    public void DrawBorderInRect(NativePen pen, RectangleF rect, BorderSides sides, float radius)
     {
         if (!rect.IsEmpty)
         {
-            InkCanvas path = BuildRoundedRectPath(new FloatRect(rect.X, rect.Y, rect.Width, rect.Height), sides, radius);
+            NativePath path = BuildRoundedRectPath(new FloatRect(rect.X, rect.Y, rect.Width, rect.Height), sides, radius);
             DrawPath(pen, path);
             path.Dispose();
         }
     }
 
-    public GdiPlusStatus DrawBorderPoints(NativeResource brush, Offset[] points)
+    public GdiPlusStatus FillClosedCurve(NativeBrush brush, Offset[] points)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurveI(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBorderPointsF(NativeResource brush, FloatPoint2[] points)
+    public GdiPlusStatus FillClosedCurveF(NativeBrush brush, FloatPoint[] points)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve(handle, brush.handle, points, points.Length));
     }
 
-    public GdiPlusStatus DrawBorderPointsMode(NativeResource brush, Offset[] points, WrapMode fillMode, float tension)
+    public GdiPlusStatus FillClosedCurveTension(NativeBrush brush, Offset[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2I(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFMode(NativeResource brush, FloatPoint2[] points, WrapMode fillMode, float tension)
+    public GdiPlusStatus FillClosedCurveTensionF(NativeBrush brush, FloatPoint[] points, GdiPlusFillMode fillMode, float tension)
     {
         return RecordStatus(GdiPlusNative.GdipFillClosedCurve2(handle, brush.handle, points, points.Length, tension, fillMode));
     }
 
-    public void DrawBorderRectInts(NativeResource brush, IntRect rect)
+    public void FillEllipse(NativeBrush brush, IntRect rect)
     {
-        DrawBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        FillEllipseInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public void DrawBorderRectF(NativeResource brush, FloatRect rect)
+    public void FillEllipseF(NativeBrush brush, FloatRect rect)
     {
-        DrawBorderRectFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        FillEllipseFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public void DrawBorderInts(NativeResource brush, int x, int y, int width, int height)
+    public void FillEllipseInts(NativeBrush brush, int x, int y, int width, int height)
     {
-        InkCanvas path = new InkCanvas();
-        path.FillIntRectangle(x, y, width, height);
-        DrawBorderPath(brush, path);
+        NativePath path = new NativePath();
+        path.AddIntEllipse(x, y, width, height);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void DrawBorderRectFloats(NativeResource brush, float x, float y, float width, float height)
+    public void FillEllipseFloats(NativeBrush brush, float x, float y, float width, float height)
     {
-        InkCanvas path = new InkCanvas();
-        path.FillFloatRectangle(x, y, width, height);
-        DrawBorderPath(brush, path);
+        NativePath path = new NativePath();
+        path.AddFloatEllipse(x, y, width, height);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public GdiPlusStatus DrawBorderPath(NativeResource brush, InkCanvas path)
+    public GdiPlusStatus FillPath(NativeBrush brush, NativePath path)
     {
         return RecordStatus(GdiPlusNative.GdipFillPath(handle, brush.handle, path.Handle));
     }
 
-    public GdiPlusStatus DrawBorderRectIntsRadius(NativeResource brush, IntRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPie(NativeBrush brush, IntRect rect, float startAngle, float sweepAngle)
     {
-        return DrawBorderIntsRadius(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return FillPieInts(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawBorderRectFRadius(NativeResource brush, FloatRect rect, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieF(NativeBrush brush, FloatRect rect, float startAngle, float sweepAngle)
     {
-        return DrawBorderFloatsRadius(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
+        return FillPieFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, startAngle, sweepAngle);
     }
 
-    public GdiPlusStatus DrawBorderIntsRadius(NativeResource brush, int x, int y, int width, int height, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieInts(NativeBrush brush, int x, int y, int width, int height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipFillPieI(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawBorderFloatsRadius(NativeResource brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
+    public GdiPlusStatus FillPieFloats(NativeBrush brush, float x, float y, float width, float height, float startAngle, float sweepAngle)
     {
         return RecordStatus(GdiPlusNative.GdipFillPie(handle, brush.handle, x, y, width, height, startAngle, sweepAngle));
     }
 
-    public GdiPlusStatus DrawBorderPointsDefault(NativeResource brush, Offset[] points)
+    public GdiPlusStatus FillPolygon(NativeBrush brush, Offset[] points)
     {
-        return DrawBorderPointsWrapMode(brush, points, WrapMode.Alternate);
+        return FillPolygonMode(brush, points, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus DrawBorderPointsFDefault(NativeResource brush, FloatPoint2[] points)
+    public GdiPlusStatus FillPolygonF(NativeBrush brush, FloatPoint[] points)
     {
-        return DrawBorderPointsFWrapMode(brush, points, points.Length, WrapMode.Alternate);
+        return FillPolygonModeF(brush, points, points.Length, GdiPlusFillMode.Alternate);
     }
 
-    public GdiPlusStatus DrawBorderPointsWrapMode(NativeResource brush, Offset[] points, WrapMode fillMode)
+    public GdiPlusStatus FillPolygonMode(NativeBrush brush, Offset[] points, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygonI(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus DrawBorderPointsFWrapMode(NativeResource brush, FloatPoint2[] points, int count, WrapMode fillMode)
+    public GdiPlusStatus FillPolygonModeF(NativeBrush brush, FloatPoint[] points, int count, GdiPlusFillMode fillMode)
     {
         return RecordStatus(GdiPlusNative.GdipFillPolygon(handle, brush.handle, points, points.Length, fillMode));
     }
 
-    public GdiPlusStatus FillBorderRectInts(NativeResource brush, IntRect rect)
+    public GdiPlusStatus FillRectangle(NativeBrush brush, IntRect rect)
     {
-        return FillBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        return FillRectangleInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillBorderRectF(NativeResource brush, FloatRect rect)
+    public GdiPlusStatus FillRectangleF(NativeBrush brush, FloatRect rect)
     {
-        return FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+        return FillRectangleFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
     }
 
-    public GdiPlusStatus FillBorderInts(NativeResource brush, int x, int y, int width, int height)
+    public GdiPlusStatus FillRectangleInts(NativeBrush brush, int x, int y, int width, int height)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangleI(handle, brush.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillBorderFloats(NativeResource brush, float x, float y, float width, float height)
+    public GdiPlusStatus FillRectangleFloats(NativeBrush brush, float x, float y, float width, float height)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangle(handle, brush.handle, x, y, width, height));
     }
 
-    public GdiPlusStatus FillBorderRects(NativeResource brush, IntRect[] rects)
+    public GdiPlusStatus FillRectangles(NativeBrush brush, IntRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectanglesI(handle, brush.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus FillBorderRectsF(NativeResource brush, FloatRect[] rects)
+    public GdiPlusStatus FillRectanglesF(NativeBrush brush, FloatRect[] rects)
     {
         return RecordStatus(GdiPlusNative.GdipFillRectangles(handle, brush.handle, rects, rects.Length));
     }
 
-    public GdiPlusStatus DrawBorderTransform(NativeResource brush, NativeObject region)
+    public GdiPlusStatus FillRegion(NativeBrush brush, NativeRegion region)
     {
         return RecordStatus(GdiPlusNative.GdipFillRegion(handle, brush.handle, region.nativeHandle));
     }
 
-    public void DrawBorderIntsAll(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillRoundedRectInts(NativeBrush brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
         float widthF = System.Convert.ToSingle(width);
         float heightF = System.Convert.ToSingle(height);
         float radiusF = System.Convert.ToSingle(radius);
-        DrawBorderFloatsAll(brush, xF, yF, widthF, heightF, radiusF);
+        FillRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void DrawBorderFloatsAll(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildRoundedRectPath(rect, radius);
-        DrawBorderPath(brush, path);
+        NativePath path = BuildRoundedRectPath(rect, radius);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void DrawBorderSidesFloats(NativeResource brush, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void FillRoundedRectSides(NativeBrush brush, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildRoundedRectPath(rect, sides, radius);
-        DrawBorderPath(brush, path);
+        NativePath path = BuildRoundedRectPath(rect, sides, radius);
+        FillPath(brush, path);
         path.Dispose();
     }
 
     /// <summary>
-    /// stops.Owner chooses whether the bands are stacked vertically or laid out horizontally.
+    /// stops.Direction chooses whether the bands are stacked vertically or laid out horizontally.
     /// </summary>
-    public void DrawSegmentedBorder(ItemCollection stops, RectangleF rect, float radius)
+    public void FillSegmentedGradient(GradientStopCollection stops, RectangleF rect, float radius)
     {
-        DrawSegmentedBorderFloats(stops, rect.X, rect.Y, rect.Width, rect.Height, radius);
+        FillSegmentedGradientFloats(stops, rect.X, rect.Y, rect.Width, rect.Height, radius);
     }
 
-    public void DrawSegmentedBorderFloats(ItemCollection stops, float x, float y, float width, float height, float radius)
+    public void FillSegmentedGradientFloats(GradientStopCollection stops, float x, float y, float width, float height, float radius)
     {
         BorderSides sides = BorderSides.All;
-        DrawSegmentedBorderSides(stops, x, y, width, height, sides, radius);
+        FillSegmentedGradientSides(stops, x, y, width, height, sides, radius);
     }
 
-    public void DrawSegmentedBorderSides(ItemCollection stops, float x, float y, float width, float height, BorderSides sides, float radius)
+    public void FillSegmentedGradientSides(GradientStopCollection stops, float x, float y, float width, float height, BorderSides sides, float radius)
     {
         RectangleF rect = new RectangleF(x, y, width, height);
         int[] sizes = GetSegmentSizes(stops, rect);
@@ -642,7 +642,7 @@ internal sealed class Canvas : IDisposable
             FillSingleGradient(stops, rect, sizes, sides, radius);
             return;
         }
-        if (stops.Owner == Direction.Horizontal)
+        if (stops.Direction == Direction.Horizontal)
         {
             FillHorizontalSegments(stops, rect, sizes, sides, radius);
             return;
@@ -650,178 +650,178 @@ internal sealed class Canvas : IDisposable
         FillVerticalSegments(stops, rect, sizes, sides, radius);
     }
 
-    public void DrawBorderShapeInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillTopRoundedRectInts(NativeBrush brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
         float widthF = System.Convert.ToSingle(width);
         float heightF = System.Convert.ToSingle(height);
         float radiusF = System.Convert.ToSingle(radius);
-        DrawBorderShapeF(brush, xF, yF, widthF, heightF, radiusF);
+        FillTopRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void DrawBorderShapeF(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillTopRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildTopRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        NativePath path = BuildTopRoundedPath(rect, radius);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void DrawBorderRoundInts(NativeResource brush, int x, int y, int width, int height, int radius)
+    public void FillBottomRoundedRectInts(NativeBrush brush, int x, int y, int width, int height, int radius)
     {
         float xF = System.Convert.ToSingle(x);
         float yF = System.Convert.ToSingle(y);
         float widthF = System.Convert.ToSingle(width);
         float heightF = System.Convert.ToSingle(height);
         float radiusF = System.Convert.ToSingle(radius);
-        DrawBorderRoundFloats(brush, xF, yF, widthF, heightF, radiusF);
+        FillBottomRoundedRect(brush, xF, yF, widthF, heightF, radiusF);
     }
 
-    public void DrawBorderRoundFloats(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillBottomRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildBottomRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        NativePath path = BuildBottomRoundedPath(rect, radius);
+        FillPath(brush, path);
         path.Dispose();
     }
 
     /// <summary>
     /// The gradient runs from the top edge to the bottom edge and fills the left-rounded shape.
     /// </summary>
-    public void DrawGradientBorder(RectangleF rect, Color color1, Color color2, float radius)
+    public void FillLeftRoundedGradient(RectangleF rect, Color color1, Color color2, float radius)
     {
-        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
-        FloatPoint2 end = new FloatPoint2(rect.X, rect.Bottom);
-        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
+        FloatPoint start = new FloatPoint(rect.X, rect.Y);
+        FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
+        using (NativeLineBrush brush = new NativeLineBrush(start, end, color1, color2))
         {
-            DrawGradientRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
+            FillLeftRoundedRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
         }
     }
 
-    public void DrawGradientRect(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillLeftRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildLeftRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        NativePath path = BuildLeftRoundedPath(rect, radius);
+        FillPath(brush, path);
         path.Dispose();
     }
 
     /// <summary>
     /// The gradient runs from the top edge to the bottom edge and fills the right-rounded shape.
     /// </summary>
-    public void DrawGradientFill(RectangleF rect, Color color1, Color color2, float radius)
+    public void FillRightRoundedGradient(RectangleF rect, Color color1, Color color2, float radius)
     {
-        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
-        FloatPoint2 end = new FloatPoint2(rect.X, rect.Bottom);
-        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, color1, color2))
+        FloatPoint start = new FloatPoint(rect.X, rect.Y);
+        FloatPoint end = new FloatPoint(rect.X, rect.Bottom);
+        using (NativeLineBrush brush = new NativeLineBrush(start, end, color1, color2))
         {
-            DrawGradientRectFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
+            FillRightRoundedRect(brush, rect.X, rect.Y, rect.Width, rect.Height, radius);
         }
     }
 
-    public void DrawGradientRectFloats(NativeResource brush, float x, float y, float width, float height, float radius)
+    public void FillRightRoundedRect(NativeBrush brush, float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
-        InkCanvas path = BuildRightRoundedPath(rect, radius);
-        DrawBorderPath(brush, path);
+        NativePath path = BuildRightRoundedPath(rect, radius);
+        FillPath(brush, path);
         path.Dispose();
     }
 
-    public void SetPen(PenHandle intention)
+    public void Flush(GdiPlusFlushIntention intention)
     {
         GdiPlusNative.GdipFlush(handle, intention);
     }
 
-    public static Canvas CreateCanvas(GenericHandle deviceContext)
+    public static Canvas CreateCanvas(DeviceContextHandle deviceContext)
     {
         return new Canvas(deviceContext);
     }
 
-    public static Canvas CreateCanvasWithFlags(GenericHandle deviceContext, HandleValue device)
+    public static Canvas CreateCanvasWithDevice(DeviceContextHandle deviceContext, DeviceHandle device)
     {
         return new Canvas(deviceContext, device);
     }
 
-    public static Canvas CreateCanvasFromFile(NativeHandle3 window, bool useIcm)
+    public static Canvas CreateCanvasFromWindow(WindowHandle window, bool useIcm)
     {
         return new Canvas(window, useIcm);
     }
 
-    public static Canvas CreateCanvasFromSurface(NativeImage image)
+    public static Canvas CreateCanvasFromImage(NativeImage image)
     {
         return new Canvas(image);
     }
 
     /// <summary>
     /// A rectangle wider than it is tall gets half-circle ends on the left and right. One taller
-    /// than it is wide gets half-circle ends at the top and bottom. A square becomes a plain
-    /// rectangle. If building the path fails, it falls back to the rectangle. The figure is always
+    /// than it is wide gets half-circle ends at the top and bottom. A square becomes a circle. If
+    /// building the path fails, it falls back to the ellipse in the rectangle. The figure is always
     /// closed in the finally block.
     /// </summary>
-    private InkCanvas BuildCapsulePath(FloatRect rect)
+    private NativePath BuildCapsulePath(FloatRect rect)
     {
-        InkCanvas path = new InkCanvas();
+        NativePath path = new NativePath();
         try
         {
             float diameter;
             FloatRect arcRect;
-            FloatPoint size;
+            FloatSize size;
             if (rect.Width > rect.Height)
             {
                 diameter = rect.Height;
-                size = new FloatPoint(diameter, diameter);
+                size = new FloatSize(diameter, diameter);
                 arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
-                path.DrawRectangleF(arcRect, 90f, 180f);
+                path.AddArcF(arcRect, 90f, 180f);
                 arcRect.X = rect.Right() - diameter;
-                path.DrawRectangleF(arcRect, 270f, 180f);
+                path.AddArcF(arcRect, 270f, 180f);
                 return path;
             }
             if (rect.Width < rect.Height)
             {
                 diameter = rect.Width;
-                size = new FloatPoint(diameter, diameter);
+                size = new FloatSize(diameter, diameter);
                 arcRect = new FloatRect(rect.X, rect.Y, size.X, size.Y);
-                path.DrawRectangleF(arcRect, 180f, 180f);
+                path.AddArcF(arcRect, 180f, 180f);
                 arcRect.Y = rect.Bottom() - diameter;
-                path.DrawRectangleF(arcRect, 0f, 180f);
+                path.AddArcF(arcRect, 0f, 180f);
                 return path;
             }
-            path.FillRectangleF(rect);
+            path.AddEllipseF(rect);
             return path;
         }
         catch (Exception)
         {
-            path.FillRectangleF(rect);
+            path.AddEllipseF(rect);
         }
         finally
         {
-            path.End();
+            path.CloseFigure();
         }
         return path;
     }
 
     /// <summary>
-    /// The returned device context is to be given back through SetSource.
+    /// The returned device context is to be given back through ReleaseDC.
     /// </summary>
-    public GenericHandle GetImageSource()
+    public DeviceContextHandle GetDC()
     {
-        GenericHandle deviceContext;
+        DeviceContextHandle deviceContext;
         RecordStatus(GdiPlusNative.GdipGetDC(handle, out deviceContext));
         return deviceContext;
     }
 
-    internal ResourceHandle GetHandle()
+    internal GraphicsHandle GetHandle()
     {
         return handle;
     }
 
-    internal NullableHandle GetNativeBrush(NativeBrush pen)
+    internal PenHandle GetNativePen(NativePen pen)
     {
         return pen.handle;
     }
 
-    public GdiPlusStatus GetDpi(out int x, out int y)
+    public GdiPlusStatus GetRenderingOrigin(out int x, out int y)
     {
         return RecordStatus(GdiPlusNative.GdipGetRenderingOrigin(handle, out x, out y));
     }
@@ -831,54 +831,54 @@ internal sealed class Canvas : IDisposable
     /// its flag is set, or otherwise a straight line that continues the outline. Keep the order
     /// unchanged, because the path joins each figure to the one before it.
     /// </summary>
-    private InkCanvas BuildRoundedRectPath(FloatRect rect, BorderSides sides, float radius)
+    private NativePath BuildRoundedRectPath(FloatRect rect, BorderSides sides, float radius)
     {
-        InkCanvas path = new InkCanvas();
+        NativePath path = new NativePath();
         // With zero radius or no corners selected, the result is a plain rectangle.
         if (radius <= 0f || sides == 0)
         {
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         float diameter = GetArcDiameter(rect, sides, radius);
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
         if ((sides & BorderSides.TopLeft) == BorderSides.TopLeft)
         {
-            path.DrawRectangleF(arcRect, 180f, 90f);
+            path.AddArcF(arcRect, 180f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.X, rect.Y, rect.Right() - diameter / 2f, rect.Y);
+            path.AddFloatLine(rect.X, rect.Y, rect.Right() - diameter / 2f, rect.Y);
         }
         arcRect.X = rect.Right() - diameter;
         if ((sides & BorderSides.TopRight) == BorderSides.TopRight)
         {
-            path.DrawRectangleF(arcRect, 270f, 90f);
+            path.AddArcF(arcRect, 270f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - diameter / 2f);
+            path.AddFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - diameter / 2f);
         }
         arcRect.Y = rect.Bottom() - diameter;
         if ((sides & BorderSides.BottomRight) == BorderSides.BottomRight)
         {
-            path.DrawRectangleF(arcRect, 0f, 90f);
+            path.AddArcF(arcRect, 0f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.Right(), rect.Bottom(), rect.X + diameter / 2f, rect.Bottom());
+            path.AddFloatLine(rect.Right(), rect.Bottom(), rect.X + diameter / 2f, rect.Bottom());
         }
         arcRect.X = rect.X;
         if ((sides & BorderSides.BottomLeft) == BorderSides.BottomLeft)
         {
-            path.DrawRectangleF(arcRect, 90f, 90f);
+            path.AddArcF(arcRect, 90f, 90f);
         }
         else
         {
-            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + diameter / 2f);
+            path.AddFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + diameter / 2f);
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -886,14 +886,14 @@ internal sealed class Canvas : IDisposable
     /// A radius of at least half the shorter side would make the arcs meet. That case becomes a
     /// capsule instead.
     /// </summary>
-    private InkCanvas BuildRoundedRectPath(FloatRect rect, float radius)
+    private NativePath BuildRoundedRectPath(FloatRect rect, float radius)
     {
-        InkCanvas path;
+        NativePath path;
         if (radius <= 0f)
         {
-            path = new InkCanvas();
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path = new NativePath();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         if (radius >= Math.Min(rect.Width, rect.Height) / 2d)
@@ -902,15 +902,15 @@ internal sealed class Canvas : IDisposable
         }
         float diameter = radius * 2f;
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
-        path = new InkCanvas();
-        path.DrawRectangleF(arcRect, 180f, 90f);
+        path = new NativePath();
+        path.AddArcF(arcRect, 180f, 90f);
         arcRect.X = rect.Right() - diameter;
-        path.DrawRectangleF(arcRect, 270f, 90f);
+        path.AddArcF(arcRect, 270f, 90f);
         arcRect.Y = rect.Bottom() - diameter;
-        path.DrawRectangleF(arcRect, 0f, 90f);
+        path.AddArcF(arcRect, 0f, 90f);
         arcRect.X = rect.Left();
-        path.DrawRectangleF(arcRect, 90f, 90f);
-        path.End();
+        path.AddArcF(arcRect, 90f, 90f);
+        path.CloseFigure();
         return path;
     }
 
@@ -918,46 +918,46 @@ internal sealed class Canvas : IDisposable
     /// Rounds only the top two corners. If the diameter reaches the width, one 180-degree arc
     /// covers the whole top instead of two corners.
     /// </summary>
-    private InkCanvas BuildTopRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildTopRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path;
+        NativePath path;
         if (radius <= 0f)
         {
-            path = new InkCanvas();
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path = new NativePath();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         float diameter = radius * 2f;
         if (diameter >= rect.Width)
         {
-            path = new InkCanvas();
+            path = new NativePath();
             if (rect.Bottom() > rect.Y + radius)
             {
-                path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
+                path.AddFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
             }
-            path.DrawRectangleF(rect, 180f, 180f);
+            path.AddArcF(rect, 180f, 180f);
             if (rect.Bottom() > rect.Y + radius)
             {
-                path.DrawFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
+                path.AddFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
-        path = new InkCanvas();
+        path = new NativePath();
         if (rect.Bottom() > rect.Y + radius)
         {
-            path.DrawFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
+            path.AddFloatLine(rect.X, rect.Bottom(), rect.X, rect.Y + radius);
         }
-        path.DrawRectangleF(arcRect, 180f, 90f);
+        path.AddArcF(arcRect, 180f, 90f);
         arcRect.X = rect.Right() - diameter;
-        path.DrawRectangleF(arcRect, 270f, 90f);
+        path.AddArcF(arcRect, 270f, 90f);
         if (rect.Bottom() > rect.Y + radius)
         {
-            path.DrawFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
+            path.AddFloatLine(rect.Right(), rect.Y + radius, rect.Right(), rect.Bottom());
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -965,46 +965,46 @@ internal sealed class Canvas : IDisposable
     /// Rounds only the bottom two corners. If the diameter reaches the width, it uses a single
     /// 180-degree arc.
     /// </summary>
-    private InkCanvas BuildBottomRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildBottomRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path;
+        NativePath path;
         if (radius <= 0f)
         {
-            path = new InkCanvas();
-            path.DrawRectangleOutline(rect);
-            path.End();
+            path = new NativePath();
+            path.AddRectangle(rect);
+            path.CloseFigure();
             return path;
         }
         float diameter = radius * 2f;
         if (diameter >= rect.Width)
         {
-            path = new InkCanvas();
+            path = new NativePath();
             if (rect.Height - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
+                path.AddFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
             }
-            path.DrawRectangleF(rect, 0f, 180f);
+            path.AddArcF(rect, 0f, 180f);
             if (rect.Height - radius > 0f)
             {
-                path.DrawFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
+                path.AddFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Bottom() - diameter, diameter, diameter);
-        path = new InkCanvas();
+        path = new NativePath();
         if (rect.Height > radius)
         {
-            path.DrawFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
+            path.AddFloatLine(rect.Right(), rect.Y, rect.Right(), rect.Bottom() - radius);
         }
-        path.DrawRectangleF(arcRect, 0f, 90f);
+        path.AddArcF(arcRect, 0f, 90f);
         arcRect.X = rect.Left();
-        path.DrawRectangleF(arcRect, 90f, 90f);
+        path.AddArcF(arcRect, 90f, 90f);
         if (rect.Height > radius)
         {
-            path.DrawFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
+            path.AddFloatLine(rect.X, rect.Bottom() - radius, rect.X, rect.Y);
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -1013,15 +1013,15 @@ internal sealed class Canvas : IDisposable
     /// the bottom edge join in order. If the diameter reaches the height, it uses a single arc of
     /// -180 degrees.
     /// </summary>
-    private InkCanvas BuildLeftRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildLeftRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path = new InkCanvas();
-        InkCanvas outline;
+        NativePath path = new NativePath();
+        NativePath outline;
         if (radius <= 0f)
         {
             outline = path;
-            outline.DrawRectangleOutline(rect);
-            outline.End();
+            outline.AddRectangle(rect);
+            outline.CloseFigure();
             return outline;
         }
         float diameter = radius * 2f;
@@ -1029,29 +1029,29 @@ internal sealed class Canvas : IDisposable
         {
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
+                path.AddFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
             }
-            path.DrawRectangleF(rect, 270f, -180f);
+            path.AddArcF(rect, 270f, -180f);
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.Right(), rect.Bottom());
+                path.AddFloatLine(rect.Right() - radius, rect.Bottom(), rect.Right(), rect.Bottom());
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.X, rect.Y, diameter, diameter);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
+            path.AddFloatLine(rect.Right(), rect.Y, rect.X + radius, rect.Y);
         }
-        path.DrawRectangleF(arcRect, 270f, -90f);
+        path.AddArcF(arcRect, 270f, -90f);
         arcRect.Y = rect.Bottom() - diameter;
-        path.DrawRectangleF(arcRect, 180f, -90f);
+        path.AddArcF(arcRect, 180f, -90f);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.X + radius, rect.Bottom(), rect.Right(), rect.Bottom());
+            path.AddFloatLine(rect.X + radius, rect.Bottom(), rect.Right(), rect.Bottom());
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
@@ -1059,15 +1059,15 @@ internal sealed class Canvas : IDisposable
     /// Rounds the right corners, drawing clockwise. If the diameter reaches the height, it uses a
     /// single 180-degree arc.
     /// </summary>
-    private InkCanvas BuildRightRoundedPath(FloatRect rect, float radius)
+    private NativePath BuildRightRoundedPath(FloatRect rect, float radius)
     {
-        InkCanvas path = new InkCanvas();
-        InkCanvas outline;
+        NativePath path = new NativePath();
+        NativePath outline;
         if (radius <= 0f)
         {
             outline = path;
-            outline.DrawRectangleOutline(rect);
-            outline.End();
+            outline.AddRectangle(rect);
+            outline.CloseFigure();
             return outline;
         }
         float diameter = radius * 2f;
@@ -1075,73 +1075,73 @@ internal sealed class Canvas : IDisposable
         {
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
+                path.AddFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
             }
-            path.DrawRectangleF(rect, 270f, 180f);
+            path.AddArcF(rect, 270f, 180f);
             if (rect.Width - radius > 0f)
             {
-                path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
+                path.AddFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
             }
-            path.End();
+            path.CloseFigure();
             return path;
         }
         FloatRect arcRect = new FloatRect(rect.Right() - diameter, rect.Y, diameter, diameter);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
+            path.AddFloatLine(rect.X, rect.Y, rect.Right() - radius, rect.Y);
         }
-        path.DrawRectangleF(arcRect, 270f, 90f);
+        path.AddArcF(arcRect, 270f, 90f);
         arcRect.Y = rect.Bottom() - diameter;
-        path.DrawRectangleF(arcRect, 0f, 90f);
+        path.AddArcF(arcRect, 0f, 90f);
         if (rect.Width > radius)
         {
-            path.DrawFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
+            path.AddFloatLine(rect.Right() - radius, rect.Bottom(), rect.X, rect.Bottom());
         }
-        path.End();
+        path.CloseFigure();
         return path;
     }
 
-    public InkCanvas BuildRoundedRectPathFloats(float x, float y, float width, float height, float radius)
+    public NativePath BuildRoundedRectPathFloats(float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         return BuildRoundedRectPath(rect, radius);
     }
 
-    public InkCanvas BuildTopRoundedPathFloats(float x, float y, float width, float height, float radius)
+    public NativePath BuildTopRoundedPathFloats(float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         return BuildTopRoundedPath(rect, radius);
     }
 
-    public InkCanvas BuildBottomRoundedPathFloats(float x, float y, float width, float height, float radius)
+    public NativePath BuildBottomRoundedPathFloats(float x, float y, float width, float height, float radius)
     {
         FloatRect rect = new FloatRect(x, y, width, height);
         return BuildBottomRoundedPath(rect, radius);
     }
 
-    public Region2 GetRegion()
+    public GdiPlusSmoothingMode GetSmoothingMode()
     {
-        Region2 mode;
+        GdiPlusSmoothingMode mode;
         RecordStatus(GdiPlusNative.GdipGetSmoothingMode(handle, out mode));
         return mode;
     }
 
-    public void SetSource(GenericHandle deviceContext)
+    public void ReleaseDC(DeviceContextHandle deviceContext)
     {
         RecordStatus(GdiPlusNative.GdipReleaseDC(handle, deviceContext));
     }
 
-    protected void SetHandle(ResourceHandle handle)
+    protected void SetHandle(GraphicsHandle handle)
     {
         this.handle = handle;
     }
 
-    public GdiPlusStatus SetTranslation(int x, int y)
+    public GdiPlusStatus SetRenderingOrigin(int x, int y)
     {
         return RecordStatus(GdiPlusNative.GdipSetRenderingOrigin(handle, x, y));
     }
 
-    public GdiPlusStatus SetRegion(Region2 mode)
+    public GdiPlusStatus SetSmoothingMode(GdiPlusSmoothingMode mode)
     {
         return RecordStatus(GdiPlusNative.GdipSetSmoothingMode(handle, mode));
     }
@@ -1165,29 +1165,29 @@ internal sealed class Canvas : IDisposable
     /// rectangles, so they stay square where they meet. The sizes must come from GetSegmentSizes
     /// for the same stops and rectangle.
     /// </summary>
-    private void FillVerticalSegments(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    private void FillVerticalSegments(GradientStopCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
     {
         int stopIndex = 0;
         int sizeIndex = 0;
-        rect.Height = (float)sizes[sizeIndex];
-        NativeResource brush;
+        rect.Height = sizes[sizeIndex];
+        NativeBrush brush;
         // If the first stop is above 0, the first band is a solid fill in that stop's colour.
         // Otherwise it is the gradient from stop 0 to stop 1, and the stop index moves on so the
         // loop starts at the next gap.
         if (stops.GetItem(stopIndex).Position > 0)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y), new FloatPoint2(rect.X, rect.Bottom), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
             stopIndex++;
         }
         sizeIndex++;
         BorderSides segmentSides = sides & (BorderSides.TopLeft | BorderSides.TopRight);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
         // Each pass draws the gap from stopIndex to the next stop. When two stops share a
@@ -1203,16 +1203,16 @@ internal sealed class Canvas : IDisposable
                     break;
                 }
                 rect.Y = rect.Bottom;
-                rect.Height = (float)sizes[sizeIndex];
+                rect.Height = sizes[sizeIndex];
                 // The gradient ends reach 1 pixel past the band on each side. This keeps the ends
                 // of the band from picking up the brush's wrap-around colours at the seams.
-                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y - 1f), new FloatPoint2(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                NativeLineBrush gradient = new NativeLineBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom + 1f), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
                 brush = gradient;
                 using (gradient)
                 {
                     if (!rect.IsEmpty)
                     {
-                        FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+                        FillRectangleFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
                     }
                 }
             }
@@ -1220,21 +1220,21 @@ internal sealed class Canvas : IDisposable
             sizeIndex++;
         }
         rect.Y = rect.Bottom;
-        rect.Height = (float)sizes[sizeIndex];
+        rect.Height = sizes[sizeIndex];
         // The last band is solid when the last stop is below 100. Otherwise it is the gradient
         // from the previous stop to the last one.
         if (stops.GetItem(stopIndex).Position < 100)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y - 1f), new FloatPoint2(rect.X, rect.Bottom), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X, rect.Y - 1f), new FloatPoint(rect.X, rect.Bottom), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
         }
         segmentSides = sides & (BorderSides.BottomLeft | BorderSides.BottomRight);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
     }
@@ -1243,26 +1243,26 @@ internal sealed class Canvas : IDisposable
     /// Same as FillVerticalSegments, turned sideways. Bands run left to right, the first band gets
     /// the left corners and the last band gets the right corners.
     /// </summary>
-    private void FillHorizontalSegments(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    private void FillHorizontalSegments(GradientStopCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
     {
         int stopIndex = 0;
         int sizeIndex = 0;
-        rect.Width = (float)sizes[sizeIndex];
-        NativeResource brush;
+        rect.Width = sizes[sizeIndex];
+        NativeBrush brush;
         if (stops.GetItem(stopIndex).Position > 0)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X, rect.Y), new FloatPoint2(rect.Right, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
             stopIndex++;
         }
         sizeIndex++;
         BorderSides segmentSides = sides & (BorderSides.TopLeft | BorderSides.BottomLeft);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
         while (stopIndex < stops.Count - 1)
@@ -1275,14 +1275,14 @@ internal sealed class Canvas : IDisposable
                     break;
                 }
                 rect.X = rect.Right;
-                rect.Width = (float)sizes[sizeIndex];
-                GdiPlusBrush gradient = new GdiPlusBrush(new FloatPoint2(rect.X - 1f, rect.Y), new FloatPoint2(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
+                rect.Width = sizes[sizeIndex];
+                NativeLineBrush gradient = new NativeLineBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right + 1f, rect.Y), stops.GetItem(stopIndex).Color, stops.GetItem(stopIndex + 1).Color);
                 brush = gradient;
                 using (gradient)
                 {
                     if (!rect.IsEmpty)
                     {
-                        FillBorderFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
+                        FillRectangleFloats(brush, rect.X, rect.Y, rect.Width, rect.Height);
                     }
                 }
             }
@@ -1290,19 +1290,19 @@ internal sealed class Canvas : IDisposable
             sizeIndex++;
         }
         rect.X = rect.Right;
-        rect.Width = (float)sizes[sizeIndex];
+        rect.Width = sizes[sizeIndex];
         if (stops.GetItem(stopIndex).Position < 100)
         {
-            brush = new ColorResource(stops.GetItem(stopIndex).Color);
+            brush = new NativeSolidBrush(stops.GetItem(stopIndex).Color);
         }
         else
         {
-            brush = new GdiPlusBrush(new FloatPoint2(rect.X - 1f, rect.Y), new FloatPoint2(rect.Right, rect.Y), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
+            brush = new NativeLineBrush(new FloatPoint(rect.X - 1f, rect.Y), new FloatPoint(rect.Right, rect.Y), stops.GetItem(stopIndex - 1).Color, stops.GetItem(stopIndex).Color);
         }
         segmentSides = sides & (BorderSides.TopRight | BorderSides.BottomRight);
         if (!rect.IsEmpty)
         {
-            DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
+            FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, segmentSides, radius);
         }
         brush.Dispose();
     }
@@ -1311,29 +1311,29 @@ internal sealed class Canvas : IDisposable
     /// With only one band there is a single gradient from the first stop to the second, drawn over
     /// the whole rounded shape. Any stops after the second are not used in this case.
     /// </summary>
-    private void FillSingleGradient(ItemCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
+    private void FillSingleGradient(GradientStopCollection stops, RectangleF rect, int[] sizes, BorderSides sides, float radius)
     {
-        FloatPoint2 start = new FloatPoint2(rect.X, rect.Y);
-        FloatPoint2 end;
-        if (stops.Owner == Direction.Vertical)
+        FloatPoint start = new FloatPoint(rect.X, rect.Y);
+        FloatPoint end;
+        if (stops.Direction == Direction.Vertical)
         {
-            end = new FloatPoint2(rect.X, rect.Bottom);
+            end = new FloatPoint(rect.X, rect.Bottom);
         }
-        else if (stops.Owner == Direction.Horizontal)
+        else if (stops.Direction == Direction.Horizontal)
         {
-            end = new FloatPoint2(rect.Right, rect.Y);
+            end = new FloatPoint(rect.Right, rect.Y);
         }
         else
         {
             // When the direction is neither vertical nor horizontal, the gradient ends at a point
             // worked out from the first band size and the radius.
-            end = new FloatPoint2(0f, sizes[0] + radius);
+            end = new FloatPoint(0f, sizes[0] + radius);
         }
-        using (GdiPlusBrush brush = new GdiPlusBrush(start, end, stops.GetItem(0).Color, stops.GetItem(1).Color))
+        using (NativeLineBrush brush = new NativeLineBrush(start, end, stops.GetItem(0).Color, stops.GetItem(1).Color))
         {
             if (!rect.IsEmpty)
             {
-                DrawBorderSidesFloats(brush, rect.X, rect.Y, rect.Width, rect.Height, sides, radius);
+                FillRoundedRectSides(brush, rect.X, rect.Y, rect.Width, rect.Height, sides, radius);
             }
         }
     }
@@ -1397,7 +1397,7 @@ internal sealed class Canvas : IDisposable
     /// band when the last stop is below 100. Positions are read as percentages of the length.
     /// Example: height 200 with stops at 20, 50 and 100 gives bands 40, 60 and 100.
     /// </summary>
-    private int[] GetSegmentSizes(ItemCollection stops, RectangleF rect)
+    private int[] GetSegmentSizes(GradientStopCollection stops, RectangleF rect)
     {
         int index = 0;
         int total = 0;
@@ -1426,14 +1426,14 @@ internal sealed class Canvas : IDisposable
         // 200 with the first stop at 20 gives 40.
         if (stops.GetItem(index).Position > 0)
         {
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
-                sizes[index] = (int)Math.Round((double)rect.Height * (double)stops.GetItem(index).Position / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Height * stops.GetItem(index).Position / 100d);
                 total += sizes[index];
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
-                sizes[index] = (int)Math.Round((double)rect.Width * (double)stops.GetItem(index).Position / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Width * stops.GetItem(index).Position / 100d);
                 total += sizes[index];
             }
             index++;
@@ -1444,13 +1444,13 @@ internal sealed class Canvas : IDisposable
         // so. The final step below takes up that remainder.
         while (stop < stops.Count - 1)
         {
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
-                sizes[index] = (int)Math.Round((double)rect.Height * (double)(stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Height * (stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
-                sizes[index] = (int)Math.Round((double)rect.Width * (double)(stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
+                sizes[index] = (int)Math.Round((double)rect.Width * (stops.GetItem(stop + 1).Position - stops.GetItem(stop).Position) / 100d);
             }
             total += sizes[index];
             stop++;
@@ -1464,11 +1464,11 @@ internal sealed class Canvas : IDisposable
         if (stops.GetItem(stops.Count - 1).Position < 100)
         {
             int last = sizes.Length - 1;
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
                 sizes[last] = (int)(rect.Height - total);
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
                 sizes[last] = (int)(rect.Width - total);
             }
@@ -1476,11 +1476,11 @@ internal sealed class Canvas : IDisposable
         else
         {
             int last = sizes.Length - 1;
-            if (stops.Owner == Direction.Vertical)
+            if (stops.Direction == Direction.Vertical)
             {
                 sizes[last] += (int)(rect.Height - total);
             }
-            else if (stops.Owner == Direction.Horizontal)
+            else if (stops.Direction == Direction.Horizontal)
             {
                 sizes[last] += (int)(rect.Width - total);
             }

@@ -25,7 +25,7 @@ internal static class GdiHelper
     /// <summary>
     ///  API déclaration pour GDI+ (CE)
     /// </summary>
-    [DllImport("coredll.dll", EntryPoint = "AlphaBlend")]
+    [DllImport("coredll.dll")]
     private static extern int
         AlphaBlend(
         IntPtr p_hdcDest,
@@ -38,12 +38,12 @@ internal static class GdiHelper
         int p_ySrc,
         int p_cxSrc,
         int p_cySrc,
-        ColorBytes p_ftn);
+        BlendFunction p_ftn);
 
     /// <summary>
     ///  API déclaration pour GDI+ (Mobile 2003)
     /// </summary>
-    [DllImport("gdi32.dll", EntryPoint="GdiAlphaBlend")]
+    [DllImport("gdi32.dll")]
     private static extern bool
                      GdiAlphaBlend(
                      IntPtr p_hdcDest,
@@ -56,7 +56,7 @@ internal static class GdiHelper
                      int p_ySrc,
                      int p_cxSrc,
                      int p_cySrc,
-                     ColorBytes p_ftn);
+                     BlendFunction p_ftn);
 
     /// <summary>
     ///  API déclaration pour GDI+ (Mobile 2003)
@@ -91,13 +91,13 @@ internal static class GdiHelper
     /// <summary>
     ///  API déclaration pour GDI+ (bibliothèque native)
     /// </summary>
-    [DllImport("EvreRex.Common.dll", EntryPoint = "BeeAlphaBlend", SetLastError = true)]
+    [DllImport("EvreRex.Common.dll", SetLastError = true)]
     private static extern IntPtr BeeAlphaBlend(IntPtr p_Dest, IntPtr p_bmp, byte p_Transparency);
 
     /// <summary>
     ///  API déclaration pour GDI+ (bibliothèque native)
     /// </summary>
-    [DllImport("EvreRex.Common.dll", EntryPoint = "BeeAlphaBlend3", SetLastError = true)]
+    [DllImport("EvreRex.Common.dll", SetLastError = true)]
     private static extern bool BeeAlphaBlend3(IntPtr p_Dest, IntPtr p_Bmp, int p_Width, int p_Height, byte p_Transparency);
 
     /// <summary>
@@ -108,14 +108,14 @@ internal static class GdiHelper
     static public void DrawBitmapWithGdi(Graphics p_Graphics, Bitmap p_Bmp, int p_X, int p_Y, byte p_Alpha)
     {
         IntPtr destHdc = p_Graphics.GetHdc();
-        IntPtr drop = CreateCompatibleDC(destHdc);
-        IntPtr drop2 = SelectObject(drop, p_Bmp.GetHbitmap());
-        GdiAlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height, drop, 0, 0, p_Bmp.Width, p_Bmp.Height, new ColorBytes(0, 0, p_Alpha, 0));
+        IntPtr memoryDc = CreateCompatibleDC(destHdc);
+        IntPtr previousObject = SelectObject(memoryDc, p_Bmp.GetHbitmap());
+        GdiAlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height, memoryDc, 0, 0, p_Bmp.Width, p_Bmp.Height, new BlendFunction(0, 0, p_Alpha, 0));
         // Selecting the original object back returns the HBITMAP that was selected, so it can be
         // deleted here.
-        IntPtr drop3 = SelectObject(drop, drop2);
-        DeleteObject(drop3);
-        DeleteDC(drop);
+        IntPtr selectedBitmap = SelectObject(memoryDc, previousObject);
+        DeleteObject(selectedBitmap);
+        DeleteDC(memoryDc);
         p_Graphics.ReleaseHdc(destHdc);
     }
 
@@ -126,7 +126,7 @@ internal static class GdiHelper
     /// </summary>
     static public bool DrawAlphaBitmap(Graphics p_Graphics, Bitmap p_Bmp, byte p_Alpha, int p_X, int p_Y)
     {
-        ColorBytes blendFunc = new ColorBytes(0, 0, p_Alpha, 0);
+        BlendFunction blendFunc = new BlendFunction(0, 0, p_Alpha, 0);
 
         // Only Windows CE takes the AlphaBlend path; other platforms use DrawBitmapWithGdi.
         if (Environment.OSVersion.Platform == PlatformID.WinCE)
@@ -139,14 +139,14 @@ internal static class GdiHelper
 
             // The source DC comes from a Graphics on the bitmap itself, so the bitmap is its own
             // blend source.
-            using (Graphics gdest = System.Drawing.Graphics.FromImage(p_Bmp))
+            using (Graphics bitmapGraphics = System.Drawing.Graphics.FromImage(p_Bmp))
             {
                 IntPtr destHdc = p_Graphics.GetHdc();
-                IntPtr destHdc2 = gdest.GetHdc();
+                IntPtr sourceHdc = bitmapGraphics.GetHdc();
                 try
                 {
                     AlphaBlend(destHdc, p_X, p_Y, p_Bmp.Width, p_Bmp.Height,
-                        destHdc2, 0, 0, p_Bmp.Width, p_Bmp.Height, blendFunc);
+                        sourceHdc, 0, 0, p_Bmp.Width, p_Bmp.Height, blendFunc);
                 }
                 catch (MissingMethodException) // in case MethodName didn't exist in library.
                 {
@@ -159,10 +159,10 @@ internal static class GdiHelper
                         destHdc = IntPtr.Zero;
                     }
                     dummy = IntPtr.Zero;
-                    if (!dummy.Equals(destHdc2))
+                    if (!dummy.Equals(sourceHdc))
                     {
-                        gdest.ReleaseHdc(destHdc2);
-                        destHdc2 = IntPtr.Zero;
+                        bitmapGraphics.ReleaseHdc(sourceHdc);
+                        sourceHdc = IntPtr.Zero;
                     }
 
                     // The fallback draws only after both DCs are released, and the flag is set
@@ -181,10 +181,10 @@ internal static class GdiHelper
                 }
 
                 released = IntPtr.Zero;
-                if (!released.Equals(destHdc2))
+                if (!released.Equals(sourceHdc))
                 {
-                    gdest.ReleaseHdc(destHdc2);
-                    destHdc2 = IntPtr.Zero;
+                    bitmapGraphics.ReleaseHdc(sourceHdc);
+                    sourceHdc = IntPtr.Zero;
                 }
             }
         }
@@ -230,7 +230,7 @@ internal static class GdiHelper
         mode = inkMode & 0xffff;
         // The cast to uint makes the shift logical, so a negative inkMode such as 0xFFFF0001 gives
         // subMode 65535, which falls to default, instead of a negative number.
-        subMode = (int)(((uint)inkMode & (uint)0xffff0000) >> 16);
+        subMode = (int)(((uint)inkMode & 0xffff0000) >> 16);
 
         StringBuilder builder = new StringBuilder(StringResources2.ResolveString(-1873029059));
         switch (subMode)
@@ -340,7 +340,7 @@ internal static class GdiHelper
                 (p_Dest,
                 0, 0, p_Width, p_Height,
                 p_Source, 0, 0,
-                (uint)0x00CC0020);
+                0x00CC0020);
         }
     }
 

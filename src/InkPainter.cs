@@ -3,7 +3,6 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 using EvreRex.MessageBox;
-using StartupOutput = GdiplusStartupOutput;
 
 /// <summary>
 /// Paints shapes through native GDI+ when it is started, and through System.Drawing otherwise;
@@ -17,9 +16,9 @@ internal sealed class InkPainter: IDisposable
 	/// </summary>
 	internal static bool ManagedMode = false;
 
-	static private StartupOutput startupOutput;
+	static private GdiplusStartupOutput startupOutput;
 
-	private Region2 clipRegion;
+	private GdiPlusSmoothingMode smoothingMode;
 
 	/// <summary>
 	/// The startup token is shared by all instances; only the first constructor starts GDI+ and the
@@ -211,23 +210,23 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			FloatPoint2[] coords = new FloatPoint2[points.Length];
+			FloatPoint[] coords = new FloatPoint[points.Length];
 
 			// Converts integer points to floats, one for one, since the native call takes float
 			// coordinates.
 			for( int i= 0; i<points.Length; i++ )
 			{
-				coords[i] = new FloatPoint2(
-					(float)points[i].X,
-					(float)points[i].Y);
+				coords[i] = new FloatPoint(
+					points[i].X,
+					points[i].Y);
 			}
 
-			// Applies the region set by ApplySettings; it stays null until that is called.
-			canvas.SetRegion(clipRegion);
+			// Applies the smoothing mode set by SetSmoothingMode; it stays at its default until that is called.
+			canvas.SetSmoothingMode(smoothingMode);
 
-			using(ColorResource brush = new ColorResource(colour))
+			using(NativeSolidBrush brush = new NativeSolidBrush(colour))
 			{
-				canvas.DrawBorderPointsFDefault(brush, coords);
+				canvas.FillPolygonF(brush, coords);
 			}
 		}
 		graphics.ReleaseHdc(hdc);
@@ -343,16 +342,16 @@ internal sealed class InkPainter: IDisposable
 	}
 
 	/// <summary>
-	/// Ignored when GDI+ is unavailable, so the region stays as it was.
+	/// Ignored when GDI+ is unavailable, so the smoothing mode stays as it was.
 	/// </summary>
-	public void ApplySettings(Region2 region)
+	public void SetSmoothingMode(GdiPlusSmoothingMode mode)
 	{
 		if(GdiplusInterop.gdiplusUnavailable)
 		{
 			return;
 		}
 
-		clipRegion = region;
+		smoothingMode = mode;
 	}
 	#endregion
 
@@ -361,11 +360,11 @@ internal sealed class InkPainter: IDisposable
 	/// Stops are placed at 0 and 100 always, with optional colours at 49 and 50; a colour equal to
 	/// Color.Empty is left out, so two to four stops result.
 	/// </summary>
-	private ItemCollection CreateGradient(InkColor inkColor, Direction direction)
+	private GradientStopCollection CreateGradient(InkColor inkColor, Direction direction)
 	{
-		ItemCollection stops = new ItemCollection();
+		GradientStopCollection stops = new GradientStopCollection();
 
-		stops.Owner = direction;
+		stops.Direction = direction;
 
 		// Add primary colour to list of colours
 		stops.Add(new GradientStop(0, inkColor.Color1));
@@ -400,9 +399,9 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				canvas.DrawLinePoints(
 					pen,
@@ -419,7 +418,7 @@ internal sealed class InkPainter: IDisposable
 		Color colour,
 		float penSize)
 	{
-		FloatPoint2[] coords = new FloatPoint2[points.Length];
+		FloatPoint[] coords = new FloatPoint[points.Length];
 
 		int i;
 		for (i = 0; i < points.Length; i++)
@@ -433,7 +432,7 @@ internal sealed class InkPainter: IDisposable
 		// No clip region is applied here, unlike most other native paths.
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				canvas.DrawLinesPointsF(pen, coords);
 			}
@@ -465,9 +464,9 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
 			// Caps the radius at half the width; integer division means a width of 7 gives 3.
 			float clampedRadius = radius;
@@ -477,13 +476,13 @@ internal sealed class InkPainter: IDisposable
 				clampedRadius = (rect.Width / 2);
 			}
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_NW, clampedRadius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_NW, clampedRadius);
 
 			// A transparent border colour skips the outline entirely rather than drawing an
 			// invisible one.
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_NW, clampedRadius);
 				}
@@ -519,10 +518,10 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
 			// The gradient always uses CAP_FLAT here, ignoring the direction parameter.
-			ItemCollection gradient = CreateGradient(inkColor, Direction.CAP_FLAT);
+			GradientStopCollection gradient = CreateGradient(inkColor, Direction.CAP_FLAT);
 
 			float clampedRadius = radius;
 
@@ -531,11 +530,11 @@ internal sealed class InkPainter: IDisposable
 				clampedRadius = (rect.Width / 2);
 			}
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_SW, clampedRadius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_SW, clampedRadius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_SW, clampedRadius);
 				}
@@ -571,15 +570,15 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_ALL, radius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_ALL, radius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_ALL, radius);
 				}
@@ -616,9 +615,9 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
 			float clampedRadius = radius;
 
@@ -628,11 +627,11 @@ internal sealed class InkPainter: IDisposable
 				clampedRadius = (rect.Height / 2);
 			}
 
-			canvas.DrawSegmentedBorderSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_WEST, clampedRadius);
+			canvas.FillSegmentedGradientSides(gradient, rect.X, rect.Y, rect.Width, rect.Height, BorderSides.CRV_WEST, clampedRadius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderSides(pen, frect.X, frect.Y, frect.Width, frect.Height, BorderSides.CRV_WEST, clampedRadius);
 				}
@@ -669,15 +668,15 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
-			ItemCollection gradient = CreateGradient(inkColor, direction);
+			GradientStopCollection gradient = CreateGradient(inkColor, direction);
 
-			canvas.DrawSegmentedBorder(gradient, frect, radius);
+			canvas.FillSegmentedGradient(gradient, frect, radius);
 
 			if (!Color.Transparent.Equals(borderColor))
 			{
-				using (NativeBrush pen = new NativeBrush(borderColor, penSize))
+				using (NativePen pen = new NativePen(borderColor, penSize))
 				{
 					canvas.DrawBorderFloats(pen, frect.X, frect.Y,
 						frect.Width, frect.Height, radius);
@@ -711,9 +710,9 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = new Canvas(hdc))
 		{
-			canvas.SetRegion(clipRegion);
+			canvas.SetSmoothingMode(smoothingMode);
 
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				canvas.DrawBorderFloats(pen, frect.X, frect.Y, frect.Width, frect.Height, radius);
 			}
@@ -739,9 +738,9 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
-				canvas.DrawRectFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
+				canvas.DrawEllipseFloats(pen, rect.X, rect.Y, rect.Width, rect.Height);
 			}
 		}
 		graphics.ReleaseHdc(hdc);
@@ -752,9 +751,9 @@ internal sealed class InkPainter: IDisposable
 		IntPtr hdc = graphics.GetHdc();
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			using (ColorResource brush = new ColorResource(colour))
+			using (NativeSolidBrush brush = new NativeSolidBrush(colour))
 			{
-				canvas.DrawBorderInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
+				canvas.FillEllipseInts(brush, rect.X, rect.Y, rect.Width, rect.Height);
 			}
 		}
 		graphics.ReleaseHdc(hdc);
@@ -769,20 +768,20 @@ internal sealed class InkPainter: IDisposable
 
 		using (Canvas canvas = Canvas.CreateCanvas(hdc))
 		{
-			// Uses Region2.Exclude instead of the region set through ApplySettings.
-			canvas.SetRegion(Region2.Exclude);
+			// Uses GdiPlusSmoothingMode.Exclude instead of the mode set through SetSmoothingMode.
+			canvas.SetSmoothingMode(GdiPlusSmoothingMode.Exclude);
 
-			using (NativeBrush pen = new NativeBrush(colour, penSize))
+			using (NativePen pen = new NativePen(colour, penSize))
 			{
 				// Uses the shorter side as the size so the shape stays square; for 40x30 the size
 				// is 30.
 				if (rect.Height <= rect.Width)
 				{
-					canvas.DrawRoundedRectFloats(pen, rect.X, rect.Y, rect.Height);
+					canvas.DrawCircleFloats(pen, rect.X, rect.Y, rect.Height);
 				}
 				else
 				{
-					canvas.DrawRoundedRectFloats(pen, rect.X, rect.Y, rect.Width);
+					canvas.DrawCircleFloats(pen, rect.X, rect.Y, rect.Width);
 				}
 			}
 		}

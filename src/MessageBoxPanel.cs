@@ -335,7 +335,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     public byte GetOpacityPercent()
     {
         // Opacity is stored as 0..255 and reported as a percent, e.g. 230 gives 90.
-        return (byte)Math.Round((double)backgroundOpacity / 255.0 * 100.0);
+        return (byte)Math.Round(backgroundOpacity / 255.0 * 100.0);
     }
 
     public void SetOpacityPercent(byte value)
@@ -346,7 +346,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         // Out-of-range values are ignored. The percent maps to 0..255, e.g. 50 gives 128 (127.5
         // rounds to even) and 100 gives 255.
-        backgroundOpacity = (byte)Math.Round((double)value / 100.0 * 255.0);
+        backgroundOpacity = (byte)Math.Round(value / 100.0 * 255.0);
         InvalidateContent();
     }
 
@@ -370,7 +370,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
 
     public byte GetAlphaPercent()
     {
-        return (byte)Math.Round((double)backgroundOpacity / 255.0 * 100.0);
+        return (byte)Math.Round(backgroundOpacity / 255.0 * 100.0);
     }
 
     public void SetAlphaPercent(byte value)
@@ -379,7 +379,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             return;
         }
-        backgroundOpacity = (byte)Math.Round((double)value / 100.0 * 255.0);
+        backgroundOpacity = (byte)Math.Round(value / 100.0 * 255.0);
         InvalidateContent();
     }
 
@@ -776,8 +776,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         // A negative difference, when the panel is larger than the parent client area, gives a
         // negative coordinate.
-        point.X = (int)Math.Round((double)((float)(clientRectangle.Width - base.Width) / 2f));
-        point.Y = (int)Math.Round((double)((float)(clientRectangle.Height - base.Height) / 2f));
+        point.X = (int)Math.Round((double)((clientRectangle.Width - base.Width) / 2f));
+        point.Y = (int)Math.Round((double)((clientRectangle.Height - base.Height) / 2f));
         ShowAt(point);
     }
 
@@ -939,8 +939,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         base.OnClick(e);
         // A click outside every button gives -1, which FinalizeDialog ignores apart from stopping
         // the countdown.
-        int num = MouseOverButton(PointToClient(Control.MousePosition));
-        FinalizeDialog(num);
+        int buttonIndex = MouseOverButton(PointToClient(Control.MousePosition));
+        FinalizeDialog(buttonIndex);
     }
 
     private void FinalizeDialog(int result)
@@ -1123,8 +1123,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
                 }
                 Point location = default(Point);
                 Rectangle clientRectangle = parentWindow.ClientRectangle;
-                location.X = (int)Math.Round((double)((float)(clientRectangle.Width - base.Width) / 2f));
-                location.Y = (int)Math.Round((double)((float)(parentWindow.ClientRectangle.Height - base.Height) / 2f));
+                location.X = (int)Math.Round((double)((clientRectangle.Width - base.Width) / 2f));
+                location.Y = (int)Math.Round((double)((parentWindow.ClientRectangle.Height - base.Height) / 2f));
                 Location = location;
                 DisposeBuffers(Buffers.Background | Buffers.Foreground);
                 CalculateButtonsRectangles();
@@ -1288,14 +1288,14 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             string text = Path.Combine(GetExecutableFolder(), filename);
             IntPtr intPtr = Marshal.StringToBSTR(text);
             IntPtr hdc = g.GetHdc();
-            int num = DrawPNG(intPtr, hdc, (int)GetImageAnchor().X, (int)GetImageAnchor().Y);
-            if (num != 0)
+            int result = DrawPNG(intPtr, hdc, (int)GetImageAnchor().X, (int)GetImageAnchor().Y);
+            if (result != 0)
             {
-                if (num == 1)
+                if (result == 1)
                 {
                     throw new Exception(StringResources2.ResolveString(-1873028646), new Exception(StringResources2.ResolveString(-1873028639) + text + StringResources2.ResolveString(-1873028842)));
                 }
-                throw new Exception(StringResources2.ResolveString(-1873028792) + num.ToString());
+                throw new Exception(StringResources2.ResolveString(-1873028792) + result.ToString());
             }
             g.ReleaseHdc(hdc);
             Marshal.FreeBSTR(intPtr);
@@ -1313,23 +1313,23 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         // Corner squares of twice the radius, e.g. 20 px for radius 10, are copied from the
         // capture. Border strips one border width thick are copied too. This way the pixels
         // outside the rounded frame show what lies under the panel.
-        int num = (int)(2f * GetRoundness());
-        int num2 = (int)Math.Round((double)borderWidth);
-        Rectangle rectangle = new Rectangle(0, 0, num, num);
+        int cornerSize = (int)(2f * GetRoundness());
+        int borderSize = (int)Math.Round(borderWidth);
+        Rectangle rectangle = new Rectangle(0, 0, cornerSize, cornerSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(base.Width - num, 0);
+        rectangle.Offset(base.Width - cornerSize, 0);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(0, base.Height - num);
+        rectangle.Offset(0, base.Height - cornerSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(num - base.Width, 0);
+        rectangle.Offset(cornerSize - base.Width, 0);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle = new Rectangle(num, 0, base.Width - 2 * num, num2);
+        rectangle = new Rectangle(cornerSize, 0, base.Width - 2 * cornerSize, borderSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(0, base.Height - num2);
+        rectangle.Offset(0, base.Height - borderSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle = new Rectangle(0, num, num2, base.Height - 2 * num);
+        rectangle = new Rectangle(0, cornerSize, borderSize, base.Height - 2 * cornerSize);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
-        rectangle.Offset(base.Width - num2, 0);
+        rectangle.Offset(base.Width - borderSize, 0);
         g.DrawImage(bufferOpaque, rectangle, rectangle, GraphicsUnit.Pixel);
     }
 
@@ -1405,11 +1405,11 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         if (Environment.OSVersion.Platform != PlatformID.WinCE)
         {
-            painter.ApplySettings(Region2.Desktop);
+            painter.SetSmoothingMode(GdiPlusSmoothingMode.Desktop);
         }
         else
         {
-            painter.ApplySettings(Region2.Device);
+            painter.SetSmoothingMode(GdiPlusSmoothingMode.Device);
         }
         // Half the border width offsets the border rectangle, so the pen stroke stays inside the
         // control bounds.
@@ -1424,7 +1424,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         inkColor2.Color2 = Color.Empty;
         inkColor2.Color3 = Color.Empty;
         inkColor2.Color4 = themeColors.BackColor;
-        Rectangle recDestination = new Rectangle(2, 2, (int)((float)base.Width - 3f), (int)((float)GetTitleBarHeight() - 3f));
+        Rectangle recDestination = new Rectangle(2, 2, (int)(base.Width - 3f), (int)(GetTitleBarHeight() - 3f));
         // When the radius exceeds half the title bar height, the bar rectangle is doubled so the
         // rounded shape still has room. The content block drawn next covers the extra part.
         if (cornerRadius > recDestination.Height / 2)
@@ -1432,8 +1432,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             recDestination.Height = recDestination.Height * 2;
         }
         painter.DrawInkRoundedRect(g, recDestination, cornerRadius, inkColor, Color.Transparent, 1f, Direction.Vertical);
-        painter.DrawInkRoundCorners(g, new Rectangle(2, GetContentTop(), (int)((float)base.Width - 3f), base.Height - GetTitleBarHeight() + 1), cornerRadius, inkColor2, Color.Transparent, 1f, Direction.Vertical);
-        painter.DrawRectangleBorder(g, new Rectangle((int)halfBorder, (int)halfBorder, (int)((float)base.Width - borderWidth), (int)((float)base.Height - borderWidth)), cornerRadius, themeColors.BorderColor, borderWidth);
+        painter.DrawInkRoundCorners(g, new Rectangle(2, GetContentTop(), (int)(base.Width - 3f), base.Height - GetTitleBarHeight() + 1), cornerRadius, inkColor2, Color.Transparent, 1f, Direction.Vertical);
+        painter.DrawRectangleBorder(g, new Rectangle((int)halfBorder, (int)halfBorder, (int)(base.Width - borderWidth), (int)(base.Height - borderWidth)), cornerRadius, themeColors.BorderColor, borderWidth);
         DrawButtons(g);
     }
 
@@ -1444,17 +1444,17 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             return;
         }
         buttonRectangles = new RectangleF[buttonLabels.Length];
-        float num = 5f;
+        float spacing = 5f;
         // Equal share for each button, e.g. width 240, border 3, two buttons: (240 - 6 - 5) / 2 -
         // 5 = 109.5.
-        float num2 = ((float)base.Width - 2f * borderWidth - num) / (float)buttonRectangles.Length - num;
-        float num3 = (float)GetButtonHeight();
-        float num4 = borderWidth;
-        float num5 = (float)base.Height - borderWidth - (float)GetBottomMargin() - borderWidth - num3;
-        bool flag = true;
-        int num6 = (int)Math.Ceiling((double)(num * (float)(buttonLabels.Length - 1)));
-        int num7 = (int)Math.Floor((double)((float)base.Width - 2f * borderWidth - 2f * num));
-        List<int> list = new List<int>();
+        float buttonWidth = (base.Width - 2f * borderWidth - spacing) / buttonRectangles.Length - spacing;
+        float buttonHeight = GetButtonHeight();
+        float x = borderWidth;
+        float y = base.Height - borderWidth - GetBottomMargin() - borderWidth - buttonHeight;
+        bool equalWidths = true;
+        int neededWidth = (int)Math.Ceiling((double)(spacing * (buttonLabels.Length - 1)));
+        int availableWidth = (int)Math.Floor((double)(base.Width - 2f * borderWidth - 2f * spacing));
+        List<int> labelWidths = new List<int>();
         for (int i = 0; i < buttonLabels.Length; i++)
         {
             string text = buttonLabels[i];
@@ -1465,35 +1465,35 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
                 text += StringResources2.ResolveString(-1873028964);
             }
             SizeF measure = GetMeasure(StringResources2.ResolveString(-1873028984) + text + StringResources2.ResolveString(-1873028984), buttonFont);
-            int num8 = (int)Math.Ceiling((double)measure.Width);
-            list.Add(num8);
-            num6 += num8;
+            int labelWidth = (int)Math.Ceiling((double)measure.Width);
+            labelWidths.Add(labelWidth);
+            neededWidth += labelWidth;
             // If any label is wider than the equal share, every button instead gets its own
             // measured width plus an equal part of the leftover space.
-            if ((float)num8 > num2)
+            if (labelWidth > buttonWidth)
             {
-                flag = false;
+                equalWidths = false;
             }
         }
-        int num9 = 0;
-        if (!flag)
+        int extraWidth = 0;
+        if (!equalWidths)
         {
             // The division is integer division. A negative leftover shrinks every button below its
             // measured width.
-            num9 = (int)Math.Floor((double)((num7 - num6) / buttonRectangles.Length));
+            extraWidth = (int)Math.Floor((double)((availableWidth - neededWidth) / buttonRectangles.Length));
         }
         for (int j = 0; j < buttonRectangles.Length; j++)
         {
-            num4 += num;
-            if (!flag)
+            x += spacing;
+            if (!equalWidths)
             {
-                num2 = (float)(num9 + list[j]);
+                buttonWidth = (extraWidth + labelWidths[j]);
             }
-            buttonRectangles[j].X = num4;
-            buttonRectangles[j].Y = num5;
-            buttonRectangles[j].Width = num2;
-            buttonRectangles[j].Height = num3;
-            num4 += num2;
+            buttonRectangles[j].X = x;
+            buttonRectangles[j].Y = y;
+            buttonRectangles[j].Width = buttonWidth;
+            buttonRectangles[j].Height = buttonHeight;
+            x += buttonWidth;
         }
     }
 
@@ -1517,8 +1517,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             return;
         }
         // The button corner radius is 2% of the panel height, e.g. 3 px at height 150.
-        float radius = (float)base.Height * 0.02f;
-        float lineWidth = (float)GetButtonSpacing();
+        float radius = base.Height * 0.02f;
+        float lineWidth = GetButtonSpacing();
         if (lineWidth < 1f)
         {
             lineWidth = 1f;
@@ -1625,7 +1625,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         width += 16;
         // 6 is the top and bottom frame allowance also used by GetMessageRectangle, so both
         // calculations agree on the free height.
-        int height = (int)Math.Ceiling((double)(6f + (float)GetMessageTop() + (float)messageSize.Height + (float)GetButtonAreaMargin() + (float)buttonAreaSize.Height + (float)(2 * GetButtonSpacing()) + (float)GetBottomMargin()));
+        int height = (int)Math.Ceiling((double)(6f + GetMessageTop() + messageSize.Height + GetButtonAreaMargin() + buttonAreaSize.Height + (2 * GetButtonSpacing()) + GetBottomMargin()));
         Size size = Size.Empty;
         size.Width = Math.Min(width, maximumWindowSize.Width);
         size.Height = Math.Min(height, maximumWindowSize.Height);
@@ -1640,7 +1640,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
         Size result = new Size(0, GetButtonHeight());
         float buttonSpacing = 5f;
-        float num = 0f;
+        float widestLabel = 0f;
         for (int i = 0; i < buttonLabels.Length; i++)
         {
             string text = buttonLabels[i];
@@ -1650,11 +1650,11 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
             }
             SizeF measure = GetMeasure(StringResources2.ResolveString(-1873028984) + text + StringResources2.ResolveString(-1873028984), buttonFont);
             result.Width += (int)(measure.Width + buttonSpacing);
-            num = Math.Max(measure.Width, num);
+            widestLabel = Math.Max(measure.Width, widestLabel);
         }
         // The width is the count times the widest label plus spacing, which replaces the running
         // sum. Every button is sized for the longest label.
-        result.Width = (int)((float)buttonLabels.Length * (num + buttonSpacing));
+        result.Width = (int)(buttonLabels.Length * (widestLabel + buttonSpacing));
         return result;
     }
 
@@ -1662,28 +1662,28 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         SizeF measure = GetMeasure(messageText, Font);
         Size imageDimension = GetImageDimension();
-        int maximumWidth = (int)Math.Floor((double)((float)maximumWindowSize.Width - 6f - 10f - (float)imageDimension.Width));
+        int maximumWidth = (int)Math.Floor((double)(maximumWindowSize.Width - 6f - 10f - imageDimension.Width));
         // A single line that fits is kept as measured, with its height raised to match the image
         // if the image is taller.
         if ((int)measure.Width < maximumWidth && measure.Height <= lineHeight)
         {
-            return new Size((int)(measure.Width + (float)imageDimension.Width), (int)Math.Max(lineHeight, (float)imageDimension.Height));
+            return new Size((int)(measure.Width + imageDimension.Width), (int)Math.Max(lineHeight, imageDimension.Height));
         }
-        float num2 = 6f;
+        float aspectRatio = 6f;
         // This aims for text about six times wider than tall: width = sqrt(area * 6). E.g. 600 x
         // 15 gives sqrt(54000) ≈ 232 px, limited to between minimumWidth and maximumWidth.
-        double num3 = Math.Sqrt((double)(measure.Width * measure.Height * num2));
-        int num4 = Math.Max((int)Math.Ceiling(num3), minimumWidth);
-        num4 = Math.Min(maximumWidth, num4);
-        linesForResize = TextWrapper.WrapTextLines(_graph, Font, Text, num4);
+        double idealWidth = Math.Sqrt((double)(measure.Width * measure.Height * aspectRatio));
+        int messageWidth = Math.Max((int)Math.Ceiling(idealWidth), minimumWidth);
+        messageWidth = Math.Min(maximumWidth, messageWidth);
+        linesForResize = TextWrapper.WrapTextLines(_graph, Font, Text, messageWidth);
         for (int i = 0; i < linesForResize.Length; i++)
         {
             // The width grows to the widest wrapped line, because a single word can be longer than
             // the target width.
-            num4 = (int)Math.Ceiling((double)Math.Max(GetMeasure(linesForResize[i], Font).Width, (float)num4));
+            messageWidth = (int)Math.Ceiling((double)Math.Max(GetMeasure(linesForResize[i], Font).Width, messageWidth));
         }
-        double num5 = Math.Max(Math.Ceiling((double)((float)linesForResize.Length * lineHeight)), (double)imageDimension.Height);
-        return new Size((int)Math.Ceiling((double)(num4 + imageDimension.Width)), (int)num5);
+        double messageHeight = Math.Max(Math.Ceiling((double)(linesForResize.Length * lineHeight)), imageDimension.Height);
+        return new Size((int)Math.Ceiling((double)(messageWidth + imageDimension.Width)), (int)messageHeight);
     }
 
     private Size GetImageDimension()
@@ -1741,7 +1741,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         // The test is half-open, so a point on the right or bottom edge belongs to the next
         // button, not this one.
-        return (float)point.X >= rectangle.X && (float)point.X < rectangle.X + rectangle.Width && (float)point.Y >= rectangle.Y && (float)point.Y < rectangle.Y + rectangle.Height;
+        return point.X >= rectangle.X && point.X < rectangle.X + rectangle.Width && point.Y >= rectangle.Y && point.Y < rectangle.Y + rectangle.Height;
     }
 
     internal int GetSelectedIndex()
@@ -1761,18 +1761,18 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         float x = 8f;
         // At scale 1 with a 16 px title, y = 25 - 3 - 8 = 14, so the title straddles the content
         // top at 22.
-        float y = (float)GetTitleBarHeight() - 3f - (float)(titleSize.Height / 2);
-        float width = (float)base.Width - 6f - 10f;
-        float height = (float)titleSize.Height;
+        float y = GetTitleBarHeight() - 3f - (titleSize.Height / 2);
+        float width = base.Width - 6f - 10f;
+        float height = titleSize.Height;
         return new RectangleF(x, y, width, height);
     }
 
     private RectangleF GetMessageRectangle()
     {
         float x = 8f + GetImageAnchor().Width;
-        float y = (float)GetMessageTop() + 3f;
-        float width = (float)base.Width - 6f - 10f - GetImageAnchor().Width;
-        float height = (float)base.Height - 6f - (float)GetMessageTop() - (float)GetButtonAreaMargin() - (float)(2 * GetButtonSpacing()) - (float)GetButtonHeight() - (float)GetBottomMargin();
+        float y = GetMessageTop() + 3f;
+        float width = base.Width - 6f - 10f - GetImageAnchor().Width;
+        float height = base.Height - 6f - GetMessageTop() - GetButtonAreaMargin() - (2 * GetButtonSpacing()) - GetButtonHeight() - GetBottomMargin();
         return new RectangleF(x, y, width, height);
     }
 
@@ -1784,22 +1784,22 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     private RectangleF GetWorkingArea(int width, int height)
     {
         float x = 8f;
-        float y = (float)GetMessageTop() + 3f;
-        float areaWidth = (float)width - 6f - 10f;
-        float areaHeight = (float)height - 6f - (float)GetMessageTop() - (float)GetButtonAreaMargin() - (float)(2 * GetButtonSpacing()) - (float)GetButtonHeight() - (float)GetBottomMargin();
+        float y = GetMessageTop() + 3f;
+        float areaWidth = width - 6f - 10f;
+        float areaHeight = height - 6f - GetMessageTop() - GetButtonAreaMargin() - (2 * GetButtonSpacing()) - GetButtonHeight() - GetBottomMargin();
         return new RectangleF(x, y, areaWidth, areaHeight);
     }
 
     private RectangleF GetImageAnchor()
     {
-        float num = 0f;
+        float scale = 0f;
         Size workingImage = GetImageDimension();
         // With no image the anchor is empty, so the message starts at x = 8 at full width.
         if (Size.Empty.Equals(workingImage))
         {
             return new RectangleF(0f, 0f, 0f, 0f);
         }
-        SizeF sizeF = new SizeF((float)workingImage.Width, (float)workingImage.Height);
+        SizeF sizeF = new SizeF(workingImage.Width, workingImage.Height);
         RectangleF workingArea = GetWorkingArea();
         // The longer side is compared with half the working area. When it is larger, the image is
         // scaled to the full working-area size along that side, keeping its aspect ratio. Smaller
@@ -1808,16 +1808,16 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         {
             if (sizeF.Width > workingArea.Width / 2f)
             {
-                num = workingArea.Width / sizeF.Width;
+                scale = workingArea.Width / sizeF.Width;
             }
         }
         else if (sizeF.Height > workingArea.Height / 2f)
         {
-            num = workingArea.Height / sizeF.Height;
+            scale = workingArea.Height / sizeF.Height;
         }
-        if (num > 0f && num < 1f)
+        if (scale > 0f && scale < 1f)
         {
-            return new RectangleF(workingArea.X, workingArea.Y, sizeF.Width * num, sizeF.Height * num);
+            return new RectangleF(workingArea.X, workingArea.Y, sizeF.Width * scale, sizeF.Height * scale);
         }
         return new RectangleF(workingArea.X, workingArea.Y, sizeF.Width, sizeF.Height);
     }
@@ -1844,7 +1844,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
 
     private int GetContentTop()
     {
-        return (int)Math.Round((double)((float)GetTitleBarHeight() - 3f));
+        return (int)Math.Round((double)(GetTitleBarHeight() - 3f));
     }
 
     private int GetMessageTop()
@@ -1867,8 +1867,8 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
     {
         // The panel is limited to 97% of the width and 90% of the height, e.g. 233 x 288 on a 240
         // x 320 area.
-        maximumWindowSize.Width = (int)Math.Round((double)((float)screenSize.Width * 0.97f), 0);
-        maximumWindowSize.Height = (int)Math.Round((double)((float)screenSize.Height * 0.9f), 0);
+        maximumWindowSize.Width = (int)Math.Round((double)(screenSize.Width * 0.97f), 0);
+        maximumWindowSize.Height = (int)Math.Round((double)(screenSize.Height * 0.9f), 0);
     }
 
     protected override void OnResize(EventArgs e)
@@ -1885,7 +1885,7 @@ internal sealed class MessageBoxPanel : UserControl, ISupportInitialize
         }
     }
 
-    [DllImport("PNGNative.dll", EntryPoint = "DrawPNG", SetLastError = true)]
+    [DllImport("PNGNative.dll", SetLastError = true)]
     private static extern int DrawPNG(IntPtr input, IntPtr hdc, int x, int y);
 
     private Bitmap backgroundImage;

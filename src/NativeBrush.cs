@@ -1,280 +1,62 @@
 using System;
 
 /// <summary>
-/// Wraps a native pen handle; failed calls record their status in lastStatus instead of throwing,
-/// and TakeStatus reads and clears it.
+/// Owns a native handle, freed by Dispose. Errors are kept in status the same way as in
+/// NativeMatrix.
 /// </summary>
-internal sealed class NativeBrush: IDisposable
-{
-	protected GdiPlusStatus lastStatus;
-	internal NullableHandle handle;
-
-	// Constructors
-
-	public NativeBrush(NativeResource brush, float width)
-	{
-		TextFormat unit = default(TextFormat);
-		handle = default(NullableHandle);
-		lastStatus = GdiPlusNative.GdipCreatePen2(brush.handle, width, unit, out handle);
-	}
-
-	/// <summary>
-	/// Used by Clone to adopt a handle the native side already created, carrying over the clone
-	/// call's status.
-	/// </summary>
-	private NativeBrush(NullableHandle hExisting, GdiPlusStatus status)
-	{
-		lastStatus = status;
-		SetHandle(hExisting);
-	}
-
-	public NativeBrush(System.Drawing.Color color, float width)
-	{
-		TextFormat unit = default(TextFormat);
-		handle = default(NullableHandle);
-		lastStatus = GdiPlusNative.GdipCreatePen1(color.ToArgb(), width, unit, out handle);
-	}
-
-	// Methods (public)
-
-	public NativeBrush Clone()
-	{
-		NullableHandle hNew;
-		lastStatus = GdiPlusNative.GdipClonePen(handle, out hNew);
-		return new NativeBrush(hNew, lastStatus);
-	}
-
-	public void Dispose()
-	{
-		ReleaseHandle(true);
-		GC.SuppressFinalize(this);
-	}
-
-	private void ReleaseHandle(bool disposing)
-	{
-		// A zero handle means never created or already released, so Dispose may run more than
-		// once.
-		if ((IntPtr)handle != IntPtr.Zero)
-		{
-			GdiPlusNative.GdipDeletePen(handle);
-			// Clearing the handle after deletion keeps a second release from deleting it twice.
-			handle = default(NullableHandle);
-		}
-	}
-
-	public MatrixHandle GetKind()
-	{
-		MatrixHandle mode;
-		CheckStatus(GdiPlusNative.GdipGetPenMode(handle, out mode));
-		return mode;
-	}
-
-	public GdiPlusStatus GetColor(out System.Drawing.Color color)
-	{
-		// Color stays at ARGB 0 unless the native read succeeds.
-		color = System.Drawing.Color.FromArgb(0);
-		int argb;
-		CheckStatus(GdiPlusNative.GdipGetPenColor(handle, out argb));
-		// lastStatus holds the oldest unread failure, so an earlier error left untaken also keeps
-		// color at 0 here.
-		if (lastStatus == GdiPlusStatus.Ok)
-		{
-			color = System.Drawing.Color.FromArgb(argb);
-		}
-		return lastStatus;
-	}
-
-	public GdiPlusStatus GetLinearBlend(out StatusTracker cap)
-	{
-		cap = new StatusTracker();
-		return CheckStatus(GdiPlusNative.GdipGetPenCustomEndCap(handle, out cap.ResultHandle));
-	}
-
-	public GdiPlusStatus GetSurroundBlend(out StatusTracker cap)
-	{
-		cap = new StatusTracker();
-		return CheckStatus(GdiPlusNative.GdipGetPenCustomStartCap(handle, out cap.ResultHandle));
-	}
-
-	public PointArray GetWrapMode()
-	{
-		PointArray dashCap;
-		CheckStatus(GdiPlusNative.GdipGetPenDashCap197819(handle, out dashCap));
-		return dashCap;
-	}
-
-	public float GetGamma()
-	{
-		float offset;
-		CheckStatus(GdiPlusNative.GdipGetPenDashOffset(handle, out offset));
-		return offset;
-	}
-
-	public GdiPlusStatus SetPresetColors(float[] dashArray)
-	{
-		// Null or empty arrays are rejected before the native call and recorded as
-		// InvalidParameter.
-		if (dashArray == null || dashArray.Length == 0)
-		{
-			return CheckStatus(GdiPlusStatus.InvalidParameter);
-		}
-		return CheckStatus(GdiPlusNative.GdipGetPenDashArray(handle, dashArray, dashArray.Length));
-	}
-
-	public int GetStopCount()
-	{
-		int count = 0;
-		CheckStatus(GdiPlusNative.GdipGetPenDashCount(handle, out count));
-		return count;
-	}
-
-	public FillModeValue GetDashStyle()
-	{
-		FillModeValue style;
-		CheckStatus(GdiPlusNative.GdipGetPenDashStyle(handle, out style));
-		return style;
-	}
-
-	public DrawOptions GetCapType()
-	{
-		DrawOptions cap;
-		CheckStatus(GdiPlusNative.GdipGetPenEndCap(handle, out cap));
-		return cap;
-	}
-
-	/// <summary>
-	/// Returns the stored status and resets it to Ok, so each failure is reported once.
-	/// </summary>
-	public GdiPlusStatus TakeStatus()
-	{
-		GdiPlusStatus status = lastStatus;
-		lastStatus = GdiPlusStatus.Ok;
-		return status;
-	}
-
-	public TextureImage GetTransform()
-	{
-		TextureImage lineJoin;
-		CheckStatus(GdiPlusNative.GdipGetPenLineJoin(handle, out lineJoin));
-		return lineJoin;
-	}
-
-	public float GetWidth()
-	{
-		float miterLimit;
-		CheckStatus(GdiPlusNative.GdipGetPenMiterLimit(handle, out miterLimit));
-		return miterLimit;
-	}
-
-	public DrawOptions GetMiterLimit()
-	{
-		DrawOptions cap;
-		CheckStatus(GdiPlusNative.GdipGetPenStartCap(handle, out cap));
-		return cap;
-	}
-
-	public float GetDashOffset()
-	{
-		float width;
-		CheckStatus(GdiPlusNative.GdipGetPenWidth(handle, out width));
-		return width;
-	}
-
-	public GdiPlusStatus SetKind(MatrixHandle mode)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenMode(handle, mode));
-	}
-
-	public GdiPlusStatus SetPen(NativeResource brush)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenBrushFill(handle, brush.handle));
-	}
-
-	public GdiPlusStatus SetColor(System.Drawing.Color color)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenColor(handle, color.ToArgb()));
-	}
-
-	public GdiPlusStatus SetLinearBlend(StatusTracker cap)
-	{
-		ObjectHandle capHandle = default(ObjectHandle);
-		if (cap != null)
-		{
-			capHandle = cap.ResultHandle;
-		}
-		return CheckStatus(GdiPlusNative.GdipSetPenCustomEndCap(handle, capHandle));
-	}
-
-	public GdiPlusStatus SetSurroundBlend(StatusTracker cap)
-	{
-		ObjectHandle capHandle = default(ObjectHandle);
-		if (cap != null)
-		{
-			capHandle = cap.ResultHandle;
-		}
-		return CheckStatus(GdiPlusNative.GdipSetPenCustomStartCap(handle, capHandle));
-	}
-
-	public GdiPlusStatus SetGamma(float offset)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenDashOffset(handle, offset));
-	}
-
-	public GdiPlusStatus SetPresetOffsets(float[] dashArray)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenDashArray(handle, dashArray, dashArray.Length));
-	}
-
-	public GdiPlusStatus SetDashStyle(FillModeValue style)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenDashStyle(handle, style));
-	}
-
-	public GdiPlusStatus SetStartCap(DrawOptions cap)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenEndCap(handle, cap));
-	}
-
-	public GdiPlusStatus SetLineCaps(DrawOptions startCap, DrawOptions endCap, PointArray dashCap)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenLineCap197819(handle, startCap, endCap, dashCap));
-	}
-
-	public GdiPlusStatus SetTransform(TextureImage lineJoin)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenLineJoin(handle, lineJoin));
-	}
-
-	public GdiPlusStatus SetWidth(float miterLimit)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenMiterLimit(handle, miterLimit));
-	}
-
-	private void SetHandle(NullableHandle hExisting)
-	{
-		handle = hExisting;
-	}
-
-	public GdiPlusStatus SetEndCap(DrawOptions cap)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenStartCap(handle, cap));
-	}
-
-	/// <summary>
-	/// Only failures overwrite lastStatus; a success never clears an earlier error, only TakeStatus
-	/// does.
-	/// </summary>
-	private GdiPlusStatus CheckStatus(GdiPlusStatus status)
-	{
-		if (status != GdiPlusStatus.Ok)
-		{
-			return lastStatus = status;
-		}
-		return status;
-	}
-
-	public GdiPlusStatus SetMiterLimit(float width)
-	{
-		return CheckStatus(GdiPlusNative.GdipSetPenWidth(handle, width));
-	}
+internal class NativeBrush : IDisposable {
+    protected GdiPlusStatus status;
+    internal BrushHandle handle;
+    /// <summary>
+    /// A default-built resource has no handle and starts in the NotImplemented state.
+    /// </summary>
+    public NativeBrush() {
+        UpdateStatus(GdiPlusStatus.NotImplemented);
+    }
+    public NativeBrush(BrushHandle nativeHandle, GdiPlusStatus initialStatus) {
+        status = initialStatus;
+        SetHandle(nativeHandle);
+    }
+    internal virtual NativeBrush Clone() {
+        BrushHandle clonedHandle;
+        clonedHandle = default(BrushHandle);
+        UpdateStatus(GdiPlusNative.GdipCloneBrush(handle, out clonedHandle));
+        // The clone receives this object's current status, including any earlier error that was
+        // never taken.
+        return new NativeBrush(clonedHandle, status);
+    }
+    public void Dispose() {
+        ReleaseResources(true);
+        GC.SuppressFinalize(this);
+    }
+    protected virtual void ReleaseResources(bool disposing) {
+        // Clearing the handle makes a second Dispose do nothing. The type has no finalizer, so an
+        // undisposed handle is never freed.
+        if (handle.Value != IntPtr.Zero) {
+            GdiPlusNative.GdipDeleteBrush(handle);
+            handle = default(BrushHandle);
+        }
+    }
+    private void Delete() {
+        ReleaseResources(true);
+    }
+    public GdiPlusStatus TakeStatus() {
+        GdiPlusStatus lastStatus = status;
+        status = GdiPlusStatus.Ok;
+        return lastStatus;
+    }
+    private BrushType GetBrushType() {
+        BrushType type;
+        UpdateStatus(GdiPlusNative.GdipGetBrushType(handle, out type));
+        return type;
+    }
+    public void SetHandle(BrushHandle nativeHandle) {
+        handle = nativeHandle;
+    }
+    protected GdiPlusStatus UpdateStatus(GdiPlusStatus result) {
+        if (result != GdiPlusStatus.Ok) {
+            return status = result;
+        }
+        return result;
+    }
 }

@@ -318,7 +318,7 @@ public class MessageBoxDrawingTests
         {
             g.Clear(Color.White);
             IntPtr hdc = g.GetHdc();
-            object canvas = MessageBoxUi.Call(Lib.GetType("Canvas"), "CreateCanvas", Handle("GenericHandle", hdc));
+            object canvas = MessageBoxUi.Call(Lib.GetType("Canvas"), "CreateCanvas", Handle("DeviceContextHandle", hdc));
             try { draw(canvas); }
             finally { ((IDisposable)canvas).Dispose(); g.ReleaseHdc(hdc); }
         }
@@ -327,8 +327,8 @@ public class MessageBoxDrawingTests
 
     static object Stops(string direction, params object[] positionsAndColours)
     {
-        object stops = New("ItemCollection");
-        stops.GetType().GetField("Owner").SetValue(stops, Enum.Parse(Lib.GetType("Direction"), direction));
+        object stops = New("GradientStopCollection");
+        stops.GetType().GetField("Direction").SetValue(stops, Enum.Parse(Lib.GetType("Direction"), direction));
         for (int i = 0; i < positionsAndColours.Length; i += 2)
             MessageBoxUi.Call(stops, "Add", New("GradientStop", positionsAndColours[i], positionsAndColours[i + 1]));
         return stops;
@@ -338,28 +338,28 @@ public class MessageBoxDrawingTests
     public void SegmentedFillsDrawALeadingBandBeforeAFirstStopAboveZeroAndAHardEdgeWhereTwoStopsMeet()
     {
         RectangleF all = new RectangleF(0, 0, 100, 100);
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Vertical", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
             Assert.Equal(Color.Red.ToArgb(), b.GetPixel(50, 10).ToArgb());
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Horizontal", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Horizontal", 20, Color.Red, 50, Color.Lime, 100, Color.Blue), all, 0f)))
             Assert.Equal(Color.Red.ToArgb(), b.GetPixel(10, 50).ToArgb());
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 0, Color.Red, 50, Color.Red, 50, Color.Blue, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Vertical", 0, Color.Red, 50, Color.Red, 50, Color.Blue, 100, Color.Blue), all, 0f)))
             Assert.Equal(new[] { Color.Red.ToArgb(), Color.Blue.ToArgb() }, new[] { b.GetPixel(50, 25).ToArgb(), b.GetPixel(50, 75).ToArgb() });
         // A repeated end stop after the first band: that band reaches 100 and is the last.
-        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "DrawSegmentedBorder", Stops("Vertical", 0, Color.Red, 100, Color.Blue, 100, Color.Blue), all, 0f)))
+        using (Bitmap b = Draw(100, 100, c => MessageBoxUi.Call(c, "FillSegmentedGradient", Stops("Vertical", 0, Color.Red, 100, Color.Blue, 100, Color.Blue), all, 0f)))
             Assert.NotEqual(Color.White.ToArgb(), b.GetPixel(50, 50).ToArgb());
     }
 
     [Fact]
     public void TopAndBottomRoundedOutlinesStayInsideARectangleBelowTheTop()
     {
-        object pen = New("NativeBrush", Color.Black, 1f);
+        object pen = New("NativePen", Color.Black, 1f);
         // Rows 50 to 90; the narrow ones are as wide as the corners' diameter, so one arc rounds their end.
         using (Bitmap b = Draw(200, 120, c =>
         {
-            MessageBoxUi.Call(c, "FillRoundedRect", pen, 10f, 50f, 60f, 40f, 10f);
-            MessageBoxUi.Call(c, "FillRoundedRect", pen, 80f, 50f, 20f, 40f, 10f);
-            MessageBoxUi.Call(c, "FillRoundedRectOpposite", pen, 110f, 50f, 60f, 40f, 10f);
-            MessageBoxUi.Call(c, "FillRoundedRectOpposite", pen, 175f, 50f, 20f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawTopRoundedRect", pen, 10f, 50f, 60f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawTopRoundedRect", pen, 80f, 50f, 20f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawBottomRoundedRect", pen, 110f, 50f, 60f, 40f, 10f);
+            MessageBoxUi.Call(c, "DrawBottomRoundedRect", pen, 175f, 50f, 20f, 40f, 10f);
         }))
         {
             int outside = 0;
@@ -378,7 +378,7 @@ public class MessageBoxDrawingTests
         using (Bitmap bitmap = new Bitmap(40, 20))
         {
             // The bitmap keeps its native image: the wrapper is not disposed.
-            object image = New("NativeImage", Handle("ObjectHandle2", (IntPtr)typeof(Image).GetField("nativeObject", Any).GetValue(bitmap)), Enum.ToObject(Lib.GetType("GdiPlusStatus"), 0));
+            object image = New("NativeImage", Handle("ImageHandle", (IntPtr)typeof(Image).GetField("nativeObject", Any).GetValue(bitmap)), Enum.ToObject(Lib.GetType("GdiPlusStatus"), 0));
             Assert.Equal(new[] { 40u, 20u }, new[] { (uint)MessageBoxUi.Call(image, "GetWidth"), (uint)MessageBoxUi.Call(image, "GetHeight") });
         }
     }

@@ -3,14 +3,14 @@ using System.Drawing;
 /// <summary>
 /// A solid-color brush that also keeps the color managed-side for hashing.
 /// </summary>
-internal sealed class ColorResource : NativeResource {
+internal sealed class NativeSolidBrush : NativeBrush {
     private Color color;
-    public ColorResource() {
+    public NativeSolidBrush() {
     }
-    public ColorResource(Color color) {
-        PenHandle2 fill;
-        status = GdiPlusNative.afb(color.ToArgb(), out fill);
-        SetHandle((NativeHandle2)fill);
+    public NativeSolidBrush(Color color) {
+        SolidBrushHandle fill;
+        status = GdiPlusNative.GdipCreateSolidFill(color.ToArgb(), out fill);
+        SetHandle((BrushHandle)fill);
         this.color = color;
     }
     /// <summary>
@@ -19,7 +19,7 @@ internal sealed class ColorResource : NativeResource {
     /// </summary>
     private GdiPlusStatus GetColor(out Color result) {
         int argb;
-        UpdateStatus(GdiPlusNative.aki((PenHandle2)handle, out argb));
+        UpdateStatus(GdiPlusNative.GdipGetSolidFillColor((SolidBrushHandle)handle, out argb));
         result = Color.FromArgb(argb);
         color = result;
         return status;
@@ -31,6 +31,6 @@ internal sealed class ColorResource : NativeResource {
         return color.GetHashCode();
     }
     private GdiPlusStatus SetColor(Color value) {
-        return UpdateStatus(GdiPlusNative.amx((PenHandle2)handle, value.ToArgb()));
+        return UpdateStatus(GdiPlusNative.GdipSetSolidFillColor((SolidBrushHandle)handle, value.ToArgb()));
     }
 }

@@ -4,54 +4,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Security.Cryptography;
 
-
-
-internal struct FloatPoint2
-{
-    public float X;
-    public float Y;
-
-    public FloatPoint2(FloatPoint2 point)
-    {
-        this.X = point.X;
-        this.Y = point.Y;
-    }
-    public FloatPoint2(FloatPoint point)
-    {
-        this.X = point.X;
-        this.Y = point.Y;
-    }
-
-    public FloatPoint2(float x, float y)
-    {
-        this.X = x;
-        this.Y = y;
-    }
-
-    public static FloatPoint2 operator +(FloatPoint2 point, FloatPoint2 value)
-    {
-        return new FloatPoint2(point.X + value.X, point.Y + value.Y);
-    }
-
-    public static FloatPoint2 operator -(FloatPoint2 point, FloatPoint2 value)
-    {
-        return new FloatPoint2(point.X - value.X, point.Y - value.Y);
-    }
-
-    public override bool Equals(object obj)
-    {
-        if (obj == null || !(obj is FloatPoint2))
-            return false;
-
-        return EqualsValue((FloatPoint2)obj);
-    }
-
-    public bool EqualsValue(FloatPoint2 obj)
-    {
-        return this.X == obj.X && this.Y == obj.Y;
-    }
-}
-
 internal sealed class DateCodec
 {
     [DllImport("kernel32.dll")]
@@ -139,60 +91,5 @@ internal sealed class DateCodec
 
         string text = DateCodec.DecryptText(encryptedText, aDevice, aDrive, aName, val, iv, iterations);
         return Convert.ToDateTime(text);
-    }
-}
-
-internal sealed class StatusTracker
-{
-    internal GdiPlusStatus Status;
-    internal ObjectHandle ResultHandle;
-    public StatusTracker()
-    {
-        this.Status = GdiPlusStatus.Ok;
-    }
-
-    public StatusTracker(ObjectHandle handle, GdiPlusStatus status)
-    {
-        this.Status = status;
-        Finit(handle);
-    }
-
-    public StatusTracker(InkCanvas outer, InkCanvas edge, DrawOptions options, float screen_factor)
-    {
-        this.ResultHandle = default(ObjectHandle);
-        OptionalHandle out_marshaled = (string)null;
-        OptionalHandle edge_marshaled = (string)null;
-        if (outer != null)
-            out_marshaled = outer.Handle;
-        if (edge != null)
-            edge_marshaled = edge.Handle;
-        this.Status = GdiPlusNative.Dia_CreateAppearanceAdjustment(out_marshaled, edge_marshaled, options, screen_factor, out this.ResultHandle);
-    }
-
-    private void FdFinalizeNative()
-    {
-        GdiPlusNative.Dia_DisposeAppearanceAdjustment(this.ResultHandle);
-    }
-
-    private void Finit(ObjectHandle h)
-    {
-        this.ResultHandle = h;
-    }
-
-    private GdiPlusStatus FtSetFigureStatus(GdiPlusStatus s)
-    {
-        if (s != GdiPlusStatus.Ok)
-        {
-            return (this.Status = s);
-        }
-        else
-        {
-            return s;
-        }
-    }
-
-    public GdiPlusStatus Execute(ImageHandle first, ImageHandle second)
-    {
-        return FtSetFigureStatus(GdiPlusNative.Dia_GetAppearance(this.ResultHandle, first, second));
     }
 }

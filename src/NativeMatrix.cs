@@ -2,37 +2,37 @@
 /// Wraps a native matrix handle of six elements. The first non-Ok status from any call is kept
 /// until TakeStatus reads and clears it.
 /// </summary>
-internal sealed class NativeWrapper {
+internal sealed class NativeMatrix {
     protected GdiPlusStatus lastStatus;
-    internal c nativeHandle;
-    private NativeWrapper() {
-        c handle;
-        lastStatus = GdiPlusNative.aem(out handle);
+    internal MatrixHandle nativeHandle;
+    private NativeMatrix() {
+        MatrixHandle handle;
+        lastStatus = GdiPlusNative.GdipCreateMatrix(out handle);
         SetNativeHandle(handle);
     }
-    protected NativeWrapper(c handle) {
+    protected NativeMatrix(MatrixHandle handle) {
         lastStatus = GdiPlusStatus.Ok;
         SetNativeHandle(handle);
     }
     /// <summary>
     /// This copy constructor never creates its own handle, so SetElements runs on a default handle.
     /// </summary>
-    private NativeWrapper(NativeWrapper other) {
+    private NativeMatrix(NativeMatrix other) {
         float[] elements = new float[6];
         other.GetElements(elements);
         SetElements(elements[0], elements[1], elements[2], elements[3], elements[4], elements[5]);
     }
-    private NativeWrapper(FloatRect rect, FloatPoint2[] points) {
-        c handle;
-        lastStatus = GdiPlusNative.aeo(ref rect, points, out handle);
+    private NativeMatrix(FloatRect rect, FloatPoint[] points) {
+        MatrixHandle handle;
+        lastStatus = GdiPlusNative.GdipCreateMatrix3(ref rect, points, out handle);
         SetNativeHandle(handle);
     }
-    private NativeWrapper(float m11, float m12, float m21, float m22, float dx, float dy) {
-        c handle;
-        lastStatus = GdiPlusNative.aen(m11, m12, m21, m22, dx, dy, out handle);
+    private NativeMatrix(float m11, float m12, float m21, float m22, float dx, float dy) {
+        MatrixHandle handle;
+        lastStatus = GdiPlusNative.GdipCreateMatrix2(m11, m12, m21, m22, dx, dy, out handle);
         SetNativeHandle(handle);
     }
-    private bool EqualsMatrix(NativeWrapper other) {
+    private bool EqualsMatrix(NativeMatrix other) {
         float[] elements = new float[6];
         float[] otherElements = new float[6];
         GetElements(elements);
@@ -45,10 +45,10 @@ internal sealed class NativeWrapper {
         return true;
     }
     private void Delete() {
-        GdiPlusNative.afk(nativeHandle);
+        GdiPlusNative.GdipDeleteMatrix(nativeHandle);
     }
     private GdiPlusStatus GetElements(float[] elements) {
-        return UpdateStatus(GdiPlusNative.aio(nativeHandle, elements));
+        return UpdateStatus(GdiPlusNative.GdipGetMatrixElements(nativeHandle, elements));
     }
     /// <summary>
     /// Returns the stored error and resets it to Ok, so each error is reported once.
@@ -79,12 +79,12 @@ internal sealed class NativeWrapper {
     /// Loads the identity matrix with elements 1, 0, 0, 1, 0 and 0.
     /// </summary>
     private GdiPlusStatus Reset() {
-        return UpdateStatus(GdiPlusNative.alt(nativeHandle, 1f, 0f, 0f, 1f, 0f, 0f));
+        return UpdateStatus(GdiPlusNative.GdipSetMatrixElements(nativeHandle, 1f, 0f, 0f, 1f, 0f, 0f));
     }
     private GdiPlusStatus SetElements(float m11, float m12, float m21, float m22, float dx, float dy) {
-        return UpdateStatus(GdiPlusNative.alt(nativeHandle, m11, m12, m21, m22, dx, dy));
+        return UpdateStatus(GdiPlusNative.GdipSetMatrixElements(nativeHandle, m11, m12, m21, m22, dx, dy));
     }
-    private void SetNativeHandle(c handle) {
+    private void SetNativeHandle(MatrixHandle handle) {
         nativeHandle = handle;
     }
     /// <summary>
