@@ -17,13 +17,13 @@ class MainForm : TForm
         Text = "Receipt order " + order.OrderNumber;
         ClientSize = new Size(480, 640);
         BackgroundImage = MakeBackground(Color.SteelBlue, Color.LightCyan);
-        // 007: the traceable lines in a TouchListLite (one row "main text|secondary text" a line), over the form's background.
+        // TouchList: the traceable lines in a TouchListLite (one row "main text|secondary text" a line), over the form's background.
         TouchListLite lines = new TouchListLite { Name = "TraceableLines", Bounds = new Rectangle(8, 8, 464, 90), OpacityPercent = 70 };
         lines.Items = order.POTraceableLines.ConvertAll(line => string.Format("{0}  {1}|{2} to receive{3}{4}{5}", line.StockCode, line.Description,
             line.QtyOutstanding, line.LotTracked ? "  lot" : "", line.SerialTracked ? "  serial" : "", line.ExpiryDate ? "  expiry" : "")).ToArray();
         Controls.Add(lines);
 
-        // 004 MessageBox: the button shows the drawn message box, by turns through MessageBoxModal.Show and
+        // MessageBox: the button shows the drawn message box, by turns through MessageBoxModal.Show and
         // through a themed MessageBox component; the label shows the button index chosen (10 s auto-close).
         Label boxResult = new Label { Name = "MessageBoxResult", Bounds = new Rectangle(136, 182, 336, 24) };
         Button showBox = new Button { Name = "ShowMessageBox", Text = "Message box", Bounds = new Rectangle(8, 176, 120, 30) };
@@ -60,7 +60,7 @@ class MainForm : TForm
         button("Add", 328, addCylinder);
         button("Remove", 400, (s, e) => wheel.Cylinders.RemoveAt(wheel.Cylinders.Count - 1));
 
-        // 003 Keyboard: the sample layout (Sample.bkd) under a TextBox it types into
+        // Keyboard: the sample layout (Sample.bkd) under a TextBox it types into
         TextBox typed = new TextBox { Name = "KeyboardTarget", Bounds = new Rectangle(8, 424, 240, 24) };
         Controls.Add(typed);
         Controls.Add(new EvreRex.Keyboard.KeyboardControl { Name = "Keyboard", Bounds = new Rectangle(8, 452, 240, 90), BKDFile = "Sample.bkd", DestinationControl = typed });

@@ -1,4 +1,4 @@
-// Stand-in for the hidden string table behind Resources.GetString(int) (003's serializer): the
+// Stand-in for the hidden string table behind Resources.GetString(int) (the keyboard's serializer): the
 // table is not in the files, so each id gives an opaque token, its decimal text.
 using System.Globalization;
 

@@ -1,5 +1,5 @@
-/* Stand-in for Windows CE's coredll (Linux has none): the keyboard calls of KeyboardControl
- * (003). keybd_event and WM_CHAR messages become XTest key events on the X display; they reach the
+/* Stand-in for Windows CE's coredll (Linux has none): the keyboard calls of
+ * KeyboardControl. keybd_event and WM_CHAR messages become XTest key events on the X display; they reach the
  * window that has the X input focus, so the top-level viewable window is given that focus first
  * (no window manager runs under Xvfb). Mono then hands the keys to its focused control.
  * GetKeyState reads the X keyboard: pressed keys, and the Caps Lock lock state. */
